@@ -1,0 +1,16 @@
+using System.Windows;
+
+namespace SystemInfo;
+
+/// <summary>
+/// Логика взаимодействия для SystemInfoView.xaml
+/// Interaction logic for SystemInfoView.xaml
+/// </summary>
+public partial class SystemInfoView : Window
+{
+	public SystemInfoView()
+	{
+		// Loads the XAML markup; it must run before any element is accessed.
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,14 @@
+using System.Windows;
+
+namespace FenteNo.DAM.Library.Styles;
+
+public partial class TreeViewStyle : ResourceDictionary
+{
+	/// <summary>
+	/// Empty code-behind for a XAML resource dictionary; the resources themselves are defined in
+	/// the paired XAML.
+	/// </summary>
+	public TreeViewStyle()
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using Common.Infrastructure.ApplicationEnvironment;
+using FenteNo.DAM.Core.Models.Nodes;
+
+namespace FenteNo.DAM.Library.ViewModels.Shortcuts
+{
+    /// <summary>
+    /// Shortcut with no behaviour beyond ShortcutNodeViewModel.
+    /// </summary>
+    public class RatedFolderViewModel : ShortcutNodeViewModel
+    {
+        public RatedFolderViewModel(SmartFilterNodeModel smartFilterModel, NodeViewModel parent, IDispatcher dispatcher)
+            : base(smartFilterModel, parent, dispatcher)
+        {
+        }
+    }
+}

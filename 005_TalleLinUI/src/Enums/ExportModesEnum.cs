@@ -1,0 +1,10 @@
+namespace TalleLin.UI.Enums;
+
+/// <summary>
+/// Destination for an export.
+/// </summary>
+public enum ExportModesEnum
+{
+    Disk,
+    Email,
+}

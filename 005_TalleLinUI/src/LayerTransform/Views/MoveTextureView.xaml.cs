@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using Common.Core.Interfaces.ImageView;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.ImageProcessing.Layers;
+using Common.UI.Extensions;
+using TalleLin.UI.LayerTransform.Models;
+using TalleLin.UI.LayerTransform.ViewModels;
+using Unity;
+using Unity.Resolution;
+
+namespace TalleLin.UI.LayerTransform.Views;
+
+public partial class MoveTextureView : UserControl
+{
+	private readonly IImageView _imageView;
+
+	private MoveTextureViewModel _moveTextureViewModel;
+
+	private Point _mouseDownPosition;
+
+	private int _mouseDownTimeStamp;
+
+	/// <summary>
+	/// Builds its view model by hand from container-resolved services, so it needs a view that has
+	/// already been created and passed in.
+	/// </summary>
+	public MoveTextureView(IImageView imageView)
+	{
+		_imageView = imageView;
+		InitializeComponent();
+		LoadDataContext();
+	}
+
+	private void LoadDataContext()
+	{
+		MoveTextureModel model = IOContainer.Instance.Resolve<MoveTextureModel>(new ResolverOverride[0]);
+		IImageComposerStorage composerStorage = IOContainer.Instance.Resolve<IImageComposerStorage>(new ResolverOverride[0]);
+		Prism.Events.IEventAggregator eventAggregator = IOContainer.Instance.Resolve<Prism.Events.IEventAggregator>(new ResolverOverride[0]);
+		Common.Core.Models.History.IImageOperationManager historyService = IOContainer.Instance.Resolve<Common.Core.Models.History.IImageOperationManager>(new ResolverOverride[0]);
+		Common.Core.Interfaces.History.IHistoryNavigator historyNavigator = IOContainer.Instance.Resolve<Common.Core.Interfaces.History.IHistoryNavigator>(new ResolverOverride[0]);
+		_moveTextureViewModel = new MoveTextureViewModel(model, _imageView, composerStorage, eventAggregator, historyService, historyNavigator);
+		MoveTextureViewModel dataContext = _moveTextureViewModel;
+		base.DataContext = dataContext;
+	}
+
+	private void OnMouseDown(object sender, MouseButtonEventArgs e)
+	{
+		// Only a single click records the press; later clicks of a double-click leave the stored
+		// point alone.
+		if (e.ClickCount == 1)
+		{
+			_mouseDownPosition = e.GetPosition(this);
+			_mouseDownTimeStamp = e.Timestamp;
+		}
+	}
+
+	private void OnMouseUp(object sender, MouseButtonEventArgs e)
+	{
+		// A default point means no press is pending. A press exactly at the control's origin
+		// therefore never selects a layer.
+		if (!(_mouseDownPosition == default(Point)) && e.ClickCount == 1)
+		{
+			// A click counts as a selection only if the pointer has not moved at all and the
+			// button comes up within the system double-click time.
+			if (e.GetPosition(this) == _mouseDownPosition && e.Timestamp - _mouseDownTimeStamp < System.Windows.Forms.SystemInformation.DoubleClickTime)
+			{
+				SelectLayer(_mouseDownPosition);
+			}
+			// Cleared after each release so that a release without a matching press is ignored.
+			_mouseDownPosition = default(Point);
+		}
+	}
+
+	/// <summary>
+	/// Hit-tests the layers from topmost to bottom (the list is reversed) and selects the first one
+	/// whose transformed rectangle contains the point.
+	/// </summary>
+	private void SelectLayer(Point point)
+	{
+		double scale = _moveTextureViewModel.GetScale();
+		IEnumerable<ILayerModel> enumerable = _moveTextureViewModel.GetLayers()?.Reverse();
+		if (enumerable?.Any() == true)
+		{
+			Point imagePosition = _moveTextureViewModel.GetImagePosition();
+			Common.ImageProcessing.Primitives.IntSize imageSize = _moveTextureViewModel.GetImageSize();
+			foreach (ILayerModel item in enumerable)
+			{
+				Common.ImageProcessing.Primitives.IntSize size = item.GetSize();
+				int num = size.Width - imageSize.Width;
+				int num2 = size.Height - imageSize.Height;
+				Point point2 = new Point(imagePosition.X, imagePosition.Y);
+				// Centres a layer of a different size on the image. For example, a layer 101
+				// pixels wider than the image gives a shift of 50.5, which rounds to 50 (banker's
+				// rounding of halves).
+				Vector vector = new Vector(Math.Round((double)num / 2.0), Math.Round((double)num2 / 2.0));
+				point2.Offset(vector.X, vector.Y);
+				Matrix identity = Matrix.Identity;
+				identity.Translate(point2.X, point2.Y);
+				// Integer division here truncates odd sizes, so a 101-pixel-wide layer scales
+				// about x = 50, not 50.5.
+				identity.ScaleAt(scale, scale, (double)(size.Width / 2), (double)(size.Height / 2));
+				// The layer's own transform is applied before the view placement and zoom, so
+				// hit-testing matches what is drawn.
+				identity = item.GetTransform().ToMatrix() * identity;
+				// The layer is also centred within the control's current rendered size.
+				identity.Translate((base.RenderSize.Width - (double)size.Width) / 2.0, (base.RenderSize.Height - (double)size.Height) / 2.0);
+				Geometry geometry = new RectangleGeometry(new Rect(0.0, 0.0, size.Width, size.Height), 0.0, 0.0, new MatrixTransform(identity));
+				if (geometry.FillContains(point))
+				{
+					_moveTextureViewModel.SetCurrentLayer(item);
+					break;
+				}
+			}
+		}
+	}
+}

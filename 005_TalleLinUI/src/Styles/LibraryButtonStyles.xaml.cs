@@ -1,0 +1,10 @@
+using System.Windows;
+
+namespace TalleLin.UI.Styles;
+
+/// <summary>
+/// Interaction logic for LibraryButtonStyles.xaml
+/// </summary>
+public partial class LibraryButtonStyles
+{
+}

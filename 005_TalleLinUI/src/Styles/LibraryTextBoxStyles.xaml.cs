@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace TalleLin.UI.Styles
+{
+    public partial class LibraryTextBoxStyles
+    {
+    }
+}

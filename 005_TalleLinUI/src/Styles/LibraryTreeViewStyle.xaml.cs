@@ -1,0 +1,12 @@
+using System.Windows;
+using FenteNo.DAM.Core.Models;
+using FenteNo.DAM.Library.ViewModels.ContextMenu;
+
+namespace TalleLin.UI.Styles;
+
+/// <summary>
+/// Interaction logic for LibraryTreeViewStyle.xaml
+/// </summary>
+public partial class LibraryTreeViewStyle
+{
+}

@@ -1,0 +1,10 @@
+namespace TalleLin.UI.ViewModels.LeftPanel.Button
+{
+    /// <summary>
+    /// Only one value, Layers.
+    /// </summary>
+    public enum LayerButtonType
+    {
+        Layers
+    }
+}

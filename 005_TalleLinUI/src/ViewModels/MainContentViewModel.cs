@@ -1,0 +1,78 @@
+using Common.Core.Enums;
+using Common.Infrastructure;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Events;
+using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Models;
+using Common.Infrastructure.Interfaces.Plugin;
+using Common.Infrastructure.Interfaces.ViewModels;
+using Common.Infrastructure.Logics;
+using Common.Infrastructure.Managers;
+using Common.Infrastructure.Models.ErrorApp;
+using Common.Infrastructure.Models.MainContentModel;
+using Common.Infrastructure.Settings;
+using Common.Localizer.Helpers;
+using Common.Web.Helpers;
+using LottieSharp;
+using Prism.Commands;
+using Prism.Events;
+using FenteNo.DAM.Core.Enums;
+using FenteNo.DAM.Core.Helpers;
+using FenteNo.DAM.Core.Interfaces.Onboarding;
+using FenteNo.DAM.Core.Models.MainContent;
+using FenteNo.DAM.Core.Models.Projects;
+using FenteNo.DAM.Core.Settings;
+using FenteNo.DAM.Core.Storages;
+using FenteNo.RightPanel.ViewModels.Transform;
+using FenteNo.UI.BatchMode;
+using FenteNo.UI.Interfaces;
+using FenteNo.UI.Interfaces.Instruments;
+using FenteNo.UI.Models.Interfaces;
+using FenteNo.UI.ViewModels;
+using FenteNo.UI.ViewModels.Actions;
+using FenteNo.UI.ViewModels.BatchMode;
+using FenteNo.UI.ViewModels.BottomPanel;
+using FenteNo.UI.ViewModels.Images;
+using FenteNo.UI.ViewModels.Instruments;
+using FenteNo.UI.ViewModels.MainContent;
+using FenteNo.UI.ViewModels.Models;
+using FenteNo.UI.ViewModels.Models.Interfaces;
+using FenteNo.UI.ViewModels.Processing;
+using FenteNo.UI.ViewModels.RightPanel;
+using FenteNo.UI.ViewModels.RightPanel.WhiteBalance;
+using FenteNo.UI.ViewModels.WhiteBalance;
+using TalleLin.UI.Models;
+using TalleLin.UI.ViewModels.RightPanel.Templates;
+using System.Timers;
+using System.Windows;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+
+namespace TalleLin.UI.ViewModels
+{
+    /// <summary>
+    /// Main editing view model. It adds only the presets tab and passes every other service to the
+    /// base class.
+    /// </summary>
+    public class MainContentViewModel : BaseMainContentViewModel
+    {
+        private PresetsTabsViewModel _presetsTabViewModel;
+
+        public PresetsTabsViewModel PresetsTabViewModel { get => _presetsTabViewModel; set => SetProperty(ref _presetsTabViewModel, value); }
+
+        public MainContentViewModel(L5MainContentModel model, INavigationModel navigationModel,
+            FenteNo.UI.ViewModels.BottomPanel.ImageSettingsViewModel imageSettingsViewModel,
+            FenteNo.UI.ViewModels.BottomPanel.AdjustmentsProgressViewModel adjustmentsProgressViewModel,
+            FenteNo.UI.ViewModels.BottomPanel.BottomToastViewModel bottomToastViewModel,
+            FenteNo.UI.ViewModels.BottomPanel.ProcessingStatusViewModel processingStatusViewModel,
+            Common.Infrastructure.Interfaces.ViewModels.ITopToolbarViewModel topToolbarViewModel,
+            IRightPanelNavigationModel rightPanelNavigationModel, PresetsTabsViewModel presetsTabViewModel, IOnboardingService onboardingService, IPluginManager pluginManager, IWindowHelper windowHelper, IEventAggregator eventAggregator, EvderiaAPIHelper evderiaAPIHelper, IInstallerSettings installerSettings, IImageComposerStorage imageComposerStorage, DAMStorage storage, ProjectsStorage projectsStorage, IDAMSettings damSettings, IApplicationInfo applicationInfo, IChecklistService checklistService)
+            : base(model, navigationModel, topToolbarViewModel, imageSettingsViewModel, adjustmentsProgressViewModel, bottomToastViewModel, processingStatusViewModel, rightPanelNavigationModel, onboardingService, pluginManager, windowHelper, eventAggregator, evderiaAPIHelper, installerSettings, imageComposerStorage, storage, projectsStorage, damSettings, applicationInfo, checklistService)
+        {
+            // Sets the field directly, so no change notice is raised during construction. Later
+            // changes should go through the property so the view is updated.
+            _presetsTabViewModel = presetsTabViewModel;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace TalleLin.UI.ViewModels.RightPanel.Overlays.Button
+{
+    /// <summary>
+    /// Only one value, Overlays.
+    /// </summary>
+    public enum OverlayButtonType
+    {
+        Overlays
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using Common.MVVM.ViewModels;
+using Common.UI.CategoriesView.ViewModels;
+using TalleLin.Core.Templates.Models;
+using TalleLin.UI.Enums;
+using TalleLin.UI.ViewModels.Base.Interfaces;
+
+namespace TalleLin.UI.ViewModels.RightPanel.Templates.Interfaces;
+
+/// <summary>
+/// Wraps a template collection model and must be disposed by its owner.
+/// </summary>
+public interface ITemplateCollectionViewModel : IDisposable
+{
+    INewTemplateCollectionModel TemplateCollectionModel { get; }
+}

@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace TalleLin.UI.Views
+{
+    /// <summary>
+    /// Interaction logic for AdjustmentsProgressView.xaml
+    /// </summary>
+    public partial class AdjustmentsProgressView : UserControl
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; the layout is an empty grid.
+        /// </summary>
+        public AdjustmentsProgressView()
+        {
+            InitializeComponent();
+        }
+    }
+}

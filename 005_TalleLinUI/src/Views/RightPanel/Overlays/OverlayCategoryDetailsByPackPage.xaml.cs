@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace TalleLin.UI.Views.RightPanel.Overlays;
+
+public partial class OverlayCategoryDetailsByPackPage : Page
+{
+    /// <summary>
+    /// Code-behind only; the page content comes from the XAML.
+    /// </summary>
+    public OverlayCategoryDetailsByPackPage()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,20 @@
+using Common.Infrastructure.ApplicationEnvironment;
+
+namespace FenteNo.DAM.Infrastructure.Interfaces
+{
+    /// <summary>
+    /// Path contract that adds catalog-aware and settings locations.
+    /// </summary>
+    public interface IDAMPathsProvider : IPathsProvider
+    {
+        IDAMCatalogPathsProvider CatalogPathsProvider { get; }
+
+        string GetStateSettingsDirectoryPath();
+        string GetStateSettingsFilePath();
+        string GetBlackListFilePath();
+        /// <summary>
+        /// Re-declared here so callers holding only this interface can reach it.
+        /// </summary>
+        string GetAppResourcePath();
+    }
+}

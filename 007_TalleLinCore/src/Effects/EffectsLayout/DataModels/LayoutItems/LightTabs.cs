@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+namespace TalleLin.Core.Effects.EffectsLayout.DataModels.LayoutItems
+{
+    /// <summary>
+    /// Вкладка с эффектами
+    /// </summary>
+    public class LightTabs : LayoutItem
+    {
+        /// <summary>
+        /// Группы эффектов
+        /// </summary>
+		[JsonProperty("groups")]
+        public List<LightTabGroup> TabGroups { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TalleLin.Core.Effects.EffectsLayout.DataModels.LayoutItems
+{
+    /// <summary>
+    /// Разделитель
+    /// </summary>
+    internal class Separator : LayoutItem
+    {
+    }
+}

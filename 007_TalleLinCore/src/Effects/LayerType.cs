@@ -1,0 +1,28 @@
+namespace TalleLin.Core.Effects
+{
+    /// <summary>
+    /// All is the first member, so it is the default value of the enum.
+    /// </summary>
+    public enum LayerType
+    {
+        /// <summary>
+        /// Все
+        /// </summary>
+        All,
+
+        /// <summary>
+        /// Настройка
+        /// </summary>
+        Adjustment,
+
+        /// <summary>
+        /// Ретушь
+        /// </summary>
+        Retouch,
+
+        /// <summary>
+        /// Пластика
+        /// </summary>
+        Reshape
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyraTo
+{
+    /// <summary>
+    /// Holds camera profile members.
+    /// </summary>
+    public class MiplCameraProfiles
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CyraTo
+{
+    /// <summary>
+    /// Holds the core migration members.
+    /// </summary>
+    public class MiplCoreMigrator
+    {
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Interfaces.Filters;
+using FenteNo.Core.Interfaces.Tutorial;
+using FenteNo.DAM.Core.Interfaces.Tutorial;
+using TalleLin.EducationCenter.Models;
+
+namespace TalleLin.EducationCenter.ViewModels;
+
+/// <summary>
+/// Defines a tutorial step to execute code for filter.
+/// </summary>
+public class FilterStep : IElementStep
+{
+    readonly IHintExecutor _hintExecutor;
+
+    readonly IUserAction _userAction;
+
+    FilterType _filterType;
+
+    bool _isHook;
+
+    /// <summary>
+    /// Occurs  when step is executed.
+    /// </summary>
+    public event Action StepExecuted;
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="FilterStep"/> class.
+    /// </summary>
+    /// <param name="filterType">Type of the filter.</param>
+    /// <param name="hintExecutor">Instance of <see cref="IHintExecutor"/> class.</param>
+    public FilterStep(FilterType filterType, IHintExecutor hintExecutor)
+    {
+        _hintExecutor = hintExecutor;
+        // Subscribed once for the lifetime of the step and never removed, independent of the hook
+        // state.
+        _hintExecutor.DevelopCreated += OnDevelopCreated;
+        _filterType = filterType;
+        // The step owns its UserAction; the same instance must be passed to both HookUserChange
+        // and UnHookUserChange so the executor can match them.
+        var userAction = new UserAction();
+        userAction.UserChangedEffectParameter += OnUserChangedEffectParameter;
+        _userAction = userAction;
+    }
+
+    /// <inheritdoc />
+    public void HookElement()
+    {
+        UnHookElement();
+        // Hooking registers the user action for this filter type; completion comes from
+        // UserChangedEffectParameter.
+        _hintExecutor.HookUserChange(_filterType, _userAction);
+        _isHook = true;
+    }
+
+    /// <inheritdoc />
+    public void UnHookElement()
+    {
+        if (_isHook)
+        {
+            _hintExecutor.UnHookUserChange(_filterType, _userAction);
+            _isHook = false;
+        }
+    }
+
+    /// <inheritdoc />
+    public void NavigateTo()
+    {
+        _hintExecutor.NavigateToFilter(_filterType);
+    }
+
+    void OnUserChangedEffectParameter()
+    {
+        // Ignores parameter changes arriving while unhooked, so StepExecuted fires at most once
+        // per hook.
+        if (_isHook)
+        {
+            UnHookElement();
+            StepExecuted?.Invoke();
+        }
+    }
+
+    void OnDevelopCreated()
+    {
+        // Hooks and immediately unhooks when a develop object is created, leaving the step
+        // unhooked afterwards whatever its state was before.
+        HookElement();
+        UnHookElement();
+    }
+}

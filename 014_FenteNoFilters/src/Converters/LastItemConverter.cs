@@ -1,0 +1,75 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using FenteNo.Filters.ViewModels;
+
+namespace FenteNo.Filters.Converters
+{
+    public class LastItemConverter : IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (values == null)
+            {
+                return DependencyProperty.UnsetValue;
+            }
+
+            // values[2] is read before the Length check, so fewer than three values throw here.
+            int lastIndex = GetCount(values[2]) - 1;
+
+            if (values.Length == 3 && lastIndex >= 0)
+            {
+                object valueContent = (values[1] as ContentPresenter)?.DataContext;
+
+                if (values[0] is ItemsControl items)
+                {
+                    // True when this container shows the last counted item that is not expandable.
+                    return Equals(GetLastItem(items, lastIndex), valueContent);
+                }
+            }
+
+            return DependencyProperty.UnsetValue;
+        }
+
+        private static int GetCount(object value)
+        {
+            int result = 0;
+
+            try
+            {
+                // Путь может равняться не только collection.Count
+                result = System.Convert.ToInt32(value);
+            }
+            catch (InvalidCastException exc)
+            {
+                Common.Infrastructure.Logics.Loggers.Log.Info(exc.Message);
+            }
+
+            return result;
+        }
+
+        private static object GetLastItem(ItemsControl itemsControl, int count)
+        {
+            // expandable and all its derivatives don't participate in LastVisible calculation
+            object exp = itemsControl.Items[count];
+
+            // Walks back past expandable items; returns null if all items up to index 0 are
+            // expandable.
+            if (exp is ExpandableFilterItemViewModel || exp is ConditionalEnabledExpandableItemWrapper)
+            {
+                return count <= 0
+                    ? (object)null
+                    : GetLastItem(itemsControl, --count);
+            }
+
+            return exp;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

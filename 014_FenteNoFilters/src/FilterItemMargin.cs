@@ -1,0 +1,12 @@
+namespace FenteNo.Filters
+{
+    public enum FilterItemMargin
+    {
+        Default,
+        NoMargin,
+        /// <summary>
+        /// Nested items do not have some margin
+        /// </summary>
+        NoMarginPermanent,
+    }
+}

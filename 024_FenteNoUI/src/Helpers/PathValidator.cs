@@ -1,0 +1,12 @@
+namespace FenteNo.UI.Helpers
+{
+    /// <summary>
+    /// Holds no state or members.
+    /// </summary>
+    public class PathValidator
+    {
+        public PathValidator()
+        {
+        }
+    }
+}
