@@ -21,6 +21,8 @@ namespace CyraTo
             _gcPressure = 0;
         }
 
+        public unsafe BrushSettingHandle(std.BrushSettingPointer* pointer) : base(true) => SetHandle((IntPtr)(pPtr = pointer));
+
         [SecurityCritical]
         protected override unsafe bool ReleaseHandle()
         {

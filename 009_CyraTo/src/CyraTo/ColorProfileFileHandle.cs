@@ -51,6 +51,8 @@ public class ColorProfileFileHandle : SafeHandleZeroOrMinusOneIsInvalid
         _gcPressure = 0;
     }
 
+    public unsafe ColorProfileFileHandle(std.NativeProfileFile* pointer) : base(true) => SetHandle((IntPtr)(pPtr = pointer));
+
     /// <summary>
     /// Removes the old pressure before adding the new, so the reported amount is never counted
     /// twice.

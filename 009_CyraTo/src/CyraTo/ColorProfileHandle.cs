@@ -56,6 +56,8 @@ namespace CyraTo
             _gcPressure = 0;
         }
 
+        public unsafe ColorProfileHandle(std.NativeColorProfile* pointer) : base(true) => SetHandle((IntPtr)(pPtr = pointer));
+
         /// <summary>
         /// Replaces any earlier value; for example SetGCPressure(1000) then SetGCPressure(400)
         /// leaves 400 bytes reported, not 1400.

@@ -53,6 +53,8 @@ public class ImageDataHandle : SafeHandleZeroOrMinusOneIsInvalid
         _gcPressure = 0;
     }
 
+    public unsafe ImageDataHandle(std.NativeImageData* pointer) : base(true) => SetHandle((IntPtr)(pPtr = pointer));
+
     /// <summary>
     /// Each call replaces the earlier amount rather than adding to it.
     /// </summary>

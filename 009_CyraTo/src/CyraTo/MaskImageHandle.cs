@@ -21,6 +21,8 @@ namespace CyraTo
             _gcPressure = 0;
         }
 
+        public unsafe MaskImageHandle(std.MaskImagePointer* pointer) : base(true) => SetHandle((IntPtr)(pPtr = pointer));
+
         [SecurityCritical]
         protected override unsafe bool ReleaseHandle()
         {

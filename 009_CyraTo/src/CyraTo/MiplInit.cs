@@ -3,7 +3,7 @@ using System.IO;
 using Common.ImageProcessing.Primitives;
 
 namespace CyraTo {
-    public class MiplInit
+    public partial class MiplInit
     {
         /// <summary>
         /// Returns appData\mipl\CacheDir. Failing to create the folder is ignored, so the path may

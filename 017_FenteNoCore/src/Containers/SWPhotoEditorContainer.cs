@@ -1,28 +1,18 @@
 using Unity;
 using Common.Core;
-using Common.Core.Localization;
-using Common.Core.Managers;
 using System;
 using Common.Core.Interfaces;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Core.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Plugin;
-using Common.Core.BL;
 using Common.Infrastructure.Interfaces;
 using System.Threading.Tasks;
-using Common.Infrastructure.Interfaces.Tutorial;
-using Common.Core.Tutorials;
-using Common.Core.Tutorials.Transitions.TransitionAppearOnMouseClick;
-using Common.Documents;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics.Loggers;
 using CyraTo;
 using Common.Core.DataModels;
-using Common.Infrastructure.ApplicationEnvironment.Camera;
-using Common.Infrastructure.ApplicationEnvironment.Rendering;
 using FenteNo.Core.Documents;
-using FenteNo.Core.Interfaces.Renderer;
 
 namespace FenteNo.Core.Containers
 {

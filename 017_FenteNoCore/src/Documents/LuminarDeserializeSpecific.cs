@@ -4,15 +4,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using Common.Core;
 using Common.Core.DataModels;
-using Common.Core.DevelopmentStorage;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.History;
 using Common.Core.Storages;
 using Common.Infrastructure;
-using Common.Infrastructure.Attributes;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Exceptions;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics.Loggers;
 using Common.ImageProcessing;
@@ -21,8 +18,6 @@ using CyraTo;
 using PListNet;
 using PListNet.Nodes;
 using FenteNo.Core.Models.History;
-using FenteNo.Core.Storages;
-using SWPhotoEditor.ViewModels.Layers;
 
 namespace FenteNo.Core.Documents
 {
@@ -110,7 +105,7 @@ namespace FenteNo.Core.Documents
             string originalImagePath, string originalImageName, long loaderId = -1)
         {
             var result = new SWPhotoEditorLoadDocumentResult(false, DocumentErrorsEnum.LoadImageError, string.Empty, null);
-            return null;
+            return Task.FromResult<ILoadDocumentResult<ILuminarImageDocument>>(result);
         }
 
         /// <inheritdoc cref="_imageLoader" />

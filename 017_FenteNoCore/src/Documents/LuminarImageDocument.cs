@@ -183,7 +183,7 @@ namespace FenteNo.Core.Documents
             // null when that has no FileInfo.
             Name = documentInfo.Name;
 
-            return null;
+            return Task.CompletedTask;
         }
 
         #endregion

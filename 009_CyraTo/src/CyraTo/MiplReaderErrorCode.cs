@@ -1,0 +1,8 @@
+namespace CyraTo
+{
+    public enum MiplReaderErrorCode
+    {
+        IR_OK,
+        IR_Error
+    }
+}

@@ -1,0 +1,6 @@
+namespace FenteNo.Core.Interfaces.Tutorial
+{
+    public interface IHintExecutor
+    {
+    }
+}

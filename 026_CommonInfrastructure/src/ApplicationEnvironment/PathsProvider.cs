@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+
+namespace Common.Infrastructure.ApplicationEnvironment
+{
+    /// <summary>
+    /// Paths derived from the application name: the settings folder under the user's roaming
+    /// application data, and the resources beside the executable.
+    /// </summary>
+    public abstract class PathsProvider : IPathsProvider
+    {
+        private readonly string _applicationName;
+
+        protected PathsProvider(string applicationName)
+        {
+            _applicationName = applicationName;
+        }
+
+        /// <summary>
+        /// Extensions of the image engine's cache files left in the temp folder.
+        /// </summary>
+        public string[] MiplCacheFileExtensions { get; } = { ".mipl", ".miplcache" };
+
+        public string GetApplicationDataFolderName()
+        {
+            return _applicationName;
+        }
+
+        public string GetSystemAppDataFolderPath()
+        {
+            return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+        }
+
+        public string GetAppSettingsFolder()
+        {
+            return Path.Combine(GetSystemAppDataFolderPath(), GetApplicationDataFolderName());
+        }
+
+        public string GetAppResourcePath()
+        {
+            return Path.Combine(AppContext.BaseDirectory, "Resources");
+        }
+
+        public virtual string GetCacheFolderPath()
+        {
+            return Path.Combine(GetAppSettingsFolder(), "Cache");
+        }
+
+        public virtual string[] GetTempDirectories()
+        {
+            string cacheFolder = GetCacheFolderPath();
+            return Directory.Exists(cacheFolder) ? Directory.GetDirectories(cacheFolder) : Array.Empty<string>();
+        }
+
+        public string GetMLModelsFolderPath()
+        {
+            return Path.Combine(GetAppSettingsFolder(), "MLModels");
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.Infrastructure.Enums
+{
+    public enum ApplicationIDEnum
+    {
+        L7,
+        PhotoshopPro
+    }
+}

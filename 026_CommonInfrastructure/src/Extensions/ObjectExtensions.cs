@@ -1,0 +1,25 @@
+using System;
+
+namespace Common.Infrastructure.Extensions
+{
+    public static class ObjectExtensions
+    {
+        /// <summary>
+        /// Returns the value, or throws ArgumentNullException naming the parameter when it is null.
+        /// </summary>
+        public static T OrThrowIfNull<T>(this T value, string parameterName)
+        {
+            if (value == null)
+            {
+                throw new ArgumentNullException(parameterName);
+            }
+
+            return value;
+        }
+
+        public static void VerifyNotNull(this object value, string parameterName)
+        {
+            value.OrThrowIfNull(parameterName);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.Infrastructure.Images
+{
+    public interface IPreviewImage
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Common.Infrastructure.Interfaces
+{
+    public interface IRuntimeInfoProvider
+    {
+        Version GetCurrentVersion();
+        string GetAssemblyName();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.Infrastructure.Interfaces.Plugin
+{
+    public interface IPluginManager
+    {
+        bool IsPluginMode { get; }
+        string OriginalImageName { get; }
+        void CheckPluginsUpdate();
+        void UninstallLightroomExternalEditor();
+    }
+}

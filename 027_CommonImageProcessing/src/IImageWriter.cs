@@ -1,0 +1,9 @@
+namespace Common.ImageProcessing
+{
+    /// <summary>
+    /// Writes images through the image engine.
+    /// </summary>
+    public interface IImageWriter
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.ImageProcessing
+{
+    /// <summary>
+    /// A mask held by the image engine.
+    /// </summary>
+    public interface IMiplMaskImage
+    {
+    }
+}

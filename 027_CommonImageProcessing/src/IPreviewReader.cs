@@ -1,0 +1,9 @@
+namespace Common.ImageProcessing
+{
+    /// <summary>
+    /// Reads image previews through the image engine.
+    /// </summary>
+    public interface IPreviewReader
+    {
+    }
+}

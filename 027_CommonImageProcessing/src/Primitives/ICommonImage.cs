@@ -1,0 +1,9 @@
+namespace Common.ImageProcessing.Primitives
+{
+    /// <summary>
+    /// An image produced by the image engine.
+    /// </summary>
+    public interface ICommonImage
+    {
+    }
+}

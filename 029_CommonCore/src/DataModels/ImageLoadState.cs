@@ -1,0 +1,9 @@
+namespace Common.Core.DataModels
+{
+    public enum ImageLoadState
+    {
+        NotLoaded,
+        Preview,
+        Full,
+    }
+}

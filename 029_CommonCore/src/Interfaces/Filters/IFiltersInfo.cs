@@ -1,0 +1,7 @@
+namespace Common.Core.Interfaces.Filters
+{
+    public interface IFiltersInfo
+    {
+        void Load();
+    }
+}

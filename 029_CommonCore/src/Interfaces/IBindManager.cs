@@ -1,0 +1,7 @@
+namespace Common.Core.Interfaces
+{
+    public interface IBindManager
+    {
+        void DocumentUpdated(string guid = null);
+    }
+}

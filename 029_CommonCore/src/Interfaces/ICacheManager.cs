@@ -1,0 +1,9 @@
+using System;
+
+namespace Common.Core.Interfaces
+{
+    public interface ICacheManager : IDisposable
+    {
+        string GetPathFileByKey(string key);
+    }
+}

@@ -1,0 +1,9 @@
+using Common.Core.DataModels;
+
+namespace Common.Core.Interfaces
+{
+    public interface IImageState
+    {
+        void SetImageLoadState(ImageLoadState state);
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the native image engine "mipl" (not rebuilt here), written from the callers in
+// 009_CyraTo/src/CyraTo.
+namespace std
+{
+    /// <summary>
+    /// Holds an owning pointer to a mask image.
+    /// The first word is the engine object, as in a C++ smart pointer.
+    /// </summary>
+    public unsafe struct MaskImagePointer
+    {
+        public mipl.MaskImage* Pointer;
+    }
+}
