@@ -36,6 +36,8 @@ public class DocumentTests
     {
         public string GetPathFileByKey(string key) => Path.Combine("cache", key + ".jpg");
 
+        public string GetOriginalNameToResourceByCacheName(string cacheName) => cacheName;
+
         public void Dispose()
         {
         }

@@ -12,9 +12,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Common.Core.Containers;
-using Common.Core.Containers.Interfaces;
 using Common.Core.Containers.Models;
-using Common.Core.Models;
 using Common.Files.Helpers;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ApplicationEnvironment;
@@ -24,14 +22,12 @@ using Common.Infrastructure.Common.ProcessHelper;
 using Common.Infrastructure.DataModels.Dialogs;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Enums.Dialogs;
-using Common.Infrastructure.Exceptions;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Loggers;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Infrastructure.Mediators;
-using Common.Infrastructure.Mediators.Interfaces;
 using Common.Localizer;
 using Common.Localizer.Helpers;
 using Common.Localizer.Interfaces;
@@ -42,18 +38,14 @@ using Common.Settings;
 using Common.Settings.Application;
 using Common.Settings.Trace;
 using Common.Settings.Trace.DataModels;
-using Common.UI.ApplicationEnvironment;
 using Common.UI.Helpers;
 using Common.Web.Helpers.Hardware;
-using Common.Web.Settings;
 using Common.WebBrowser.Helpers;
 using Prism.Events;
-using FenteNo.Core.ApplicationEnvironment;
 using FenteNo.DAM.AppBase.Interfaces;
 using FenteNo.DAM.Core.Containers;
 using FenteNo.DAM.Core.Logics;
 using FenteNo.DAM.Core.Settings;
-using FenteNo.DAM.Core.Settings.UserRelated;
 using FenteNo.DAM.Infrastructure.Common;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using Unity;
@@ -241,7 +233,7 @@ public abstract class ApplicationBase : Application
 
             // 4. Events.
             unityContainer.RegisterInstance(_hardwareHelper);
-            var applicationEvents = unityContainer.Resolve<SWPhotoEditorNotification>();
+            var applicationEvents = unityContainer.Resolve<FenteNoNotification>();
 
             // 5. Command Line.
             if (argsProvider.IsShutdownNeeded())

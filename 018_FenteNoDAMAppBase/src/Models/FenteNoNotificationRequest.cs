@@ -52,8 +52,7 @@ namespace FenteNo.DAM.AppBase.Models
                 // Start and End are server timestamps converted to local DateTime by offset from
                 // now, so local clock skew against the server is ignored.
                 var notificationDateTime = DateTime.Now.AddSeconds(notificationStart);
-                // End is offset from now but added to the start time, not to now.
-                var notificationEnd = notificationDateTime.AddSeconds(notification.End - now);
+                var notificationEnd = DateTime.Now.AddSeconds(notification.End - now);
                 // Notices whose end is already past are dropped; ones still in window are
                 // scheduled at their start time.
                 if (notificationEnd > DateTime.Now)

@@ -10,7 +10,6 @@ using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.DataModels;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
-using Common.Infrastructure.Events.MaskEvents;
 using Common.Infrastructure.Events.StudioLightEvents;
 using Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.Extensions;
@@ -324,6 +323,60 @@ namespace FenteNo.DAM.AppBase.ViewModels
 
             // CloseApp is get-only and is set only here, wrapping the file close command.
             CloseApp = _fileCommands.Close.ToDelegateCommand();
+
+            // The commands backed by this class's own Execute/CanExecute methods.
+            FitToScreenCommand = new DelegateCommand(FitToScreenExecute, FitToScreenCanExecute);
+            QuickCompareCommand = new DelegateCommand(QuickCompareCommandExecute, QuickCompareCommandCanExecute);
+            ShowHideFilmstripCommand = new DelegateCommand(ShowHideFilmStripCommandExecute);
+            SwitchZoom = new DelegateCommand(SwitchZoomExecute, SwitchZoomCanExecute);
+            Zoom100Command = new DelegateCommand(Zoom100Execute, Zoom100CanExecute);
+            ZoomIn = new DelegateCommand(ZoomInExecute, ZoomInCanExecute);
+            ZoomOut = new DelegateCommand(ZoomOutExecute, ZoomOutCanExecute);
+            RemoveCommand = new AsyncCommand(RemoveExecuteAsync, RemoveCanExecute);
+            LastKeyDownChangedCommand = new DelegateCommand<KeyEventArgs>(LastKeyDownChangedCommandExecute);
+            LastKeyUpChangedCommand = new DelegateCommand<KeyEventArgs>(LastKeyUpChangedCommandExecute);
+
+            // The commands that the command managers share with the menus and toolbars.
+            Undo = _damHistoryCommands.Undo.ToDelegateCommand();
+            Redo = _damHistoryCommands.Redo.ToDelegateCommand();
+            RotateLeftCommand = _commonImageCommands.RotateLeft.ToDelegateCommand();
+            RotateRightCommand = _commonImageCommands.RotateRight.ToDelegateCommand();
+            ShowInExplorerCommand = _attributeCommands.ShowInExplorer.ToDelegateCommand();
+            CopyAdjustmentCommand = _galleryCommands.CopyAdjustment.ToDelegateCommand();
+            PasteAdjustmentCommand = _galleryCommands.PasteAdjustment.ToDelegateCommand();
+            SyncAdjustmentCommand = _galleryCommands.SyncAdjustment.ToDelegateCommand();
+            ResetAdjustmentCommand = _galleryCommands.ResetAdjustment.ToDelegateCommand();
+            SwitchView = _galleryCommands.SwitchView.ToDelegateCommand();
+            ShowHideGalleryViewCommand = _galleryCommands.NavigateToGalleryModeView.ToDelegateCommand();
+            SplitCompareCommand = _contentCommands.SplitCompare.ToDelegateCommand();
+            ShowClippingCommand = _toolsCommandManager.ShowHideClipping.ToDelegateCommand();
+            ExportCommand = _fileCommands.Export.ToDelegateCommand();
+            PrintImageCommand = _fileCommands.Print.ToDelegateCommand();
+            ShowPreferencesCommand = _damFilesCommandManager.ShowPreferences.ToDelegateCommand();
+            NewProjectCommand = _projectsCommandManager.CreateProject.ToDelegateCommand();
+            SelectProjectCommand = _projectsCommandManager.SelectProject.ToDelegateCommand();
+            DeleteProjectCommand = _projectsCommandManager.DeleteProject.ToDelegateCommand();
+            ShowProjectsViewCommand = _panelsVisibilityCommandManager.ShowProjectsView.ToDelegateCommand();
+            PresetsCommand = _panelsVisibilityCommandManager.ShowPresets.ToDelegateCommand();
+            MaskingCommand = _panelsVisibilityCommandManager.ShowMasking.ToDelegateCommand();
+
+            // Rating, colour label and flag keys pass a fixed value to the attribute commands.
+            DelegateCommand With<T>(MediatorCommand<T> command, T value) => new DelegateCommand(() => command.Execute(value), command.CanExecute);
+            SetUnrated = With(_attributeCommands.SetRating, 0);
+            SetOneStar = With(_attributeCommands.SetRating, 1);
+            SetTwoStar = With(_attributeCommands.SetRating, 2);
+            SetThreeStar = With(_attributeCommands.SetRating, 3);
+            SetFourStar = With(_attributeCommands.SetRating, 4);
+            SetFiveStar = With(_attributeCommands.SetRating, 5);
+            SetRedLabel = With(_attributeCommands.SetColor, FenteNo.DAM.Infrastructure.Enums.ImageColorType.Red);
+            SetYellowLabel = With(_attributeCommands.SetColor, FenteNo.DAM.Infrastructure.Enums.ImageColorType.Yellow);
+            SetGreenLabel = With(_attributeCommands.SetColor, FenteNo.DAM.Infrastructure.Enums.ImageColorType.Green);
+            SetBlueLabel = With(_attributeCommands.SetColor, FenteNo.DAM.Infrastructure.Enums.ImageColorType.Blue);
+            SetFlagged = With(_attributeCommands.SetFlag, FenteNo.DAM.Infrastructure.Enums.ImageFlagType.Flagged);
+            SetUnflagged = With(_attributeCommands.SetFlag, FenteNo.DAM.Infrastructure.Enums.ImageFlagType.Unmarked);
+            RejectOrToggleModeCommand = With(_attributeCommands.SetFlag, FenteNo.DAM.Infrastructure.Enums.ImageFlagType.Rejected);
+
+            InitializeKeyBindings();
         }
 
         #endregion Constructor
@@ -848,7 +901,7 @@ namespace FenteNo.DAM.AppBase.ViewModels
                 return;
             }
 
-            if (SelectAll.CanExecute())
+            if (SelectAll?.CanExecute() ?? false)
             {
                 ExecuteCommand(SelectAll);
             }

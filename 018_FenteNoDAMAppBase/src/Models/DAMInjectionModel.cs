@@ -1,0 +1,50 @@
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Plugin;
+using Common.Settings;
+using Common.Settings.Application;
+using Common.Settings.Trace;
+using Common.UI.Helpers;
+using Common.Web.Helpers;
+using Common.Web.Interfaces;
+using FenteNo.DAM.Core.Settings;
+using FenteNo.DAM.Infrastructure.Common;
+using FenteNo.DAM.Infrastructure.Interfaces;
+using Prism.Events;
+using Unity;
+
+namespace FenteNo.DAM.AppBase.Models
+{
+    /// <summary>
+    /// Registers the objects of the start's context and the photo manager's services that the
+    /// application, its main window and their view models resolve.
+    /// </summary>
+    public class DAMInjectionModel : BaseInjectionModel
+    {
+        public DAMInjectionModel(InjectionModelContext context, IUnityContainer container)
+            : base(context, container)
+        {
+        }
+
+        protected override void InitIOC(IUnityContainer container)
+        {
+            var pathsProvider = (DAMPathsProvider)Context.PathsProvider;
+            container.RegisterInstance(pathsProvider);
+            container.RegisterInstance<IPathsProvider>(pathsProvider);
+            container.RegisterInstance<IDAMPathsProvider>(pathsProvider);
+            container.RegisterInstance(Context.Dispatcher);
+            container.RegisterInstance(Context.EventAggregator);
+            container.RegisterInstance(Context.WindowHelper);
+            container.RegisterInstance<IWindowHelper>(Context.WindowHelper);
+            container.RegisterInstance(Context.DebugSettingsProvider);
+            container.RegisterInstance(Context.ArgumentsProvider);
+            container.RegisterInstance<IArgumentsProvider>(Context.ArgumentsProvider);
+            container.RegisterInstance(Context.PluginHelper);
+
+            container.RegisterInstance(SettingsProvider.DAMSettings);
+            container.RegisterSingleton<IInstallerSettings, InstallerSettings>();
+            container.RegisterSingleton<IPushNotificationApiHelper, PushNotificationApiHelper>();
+            container.RegisterSingleton<FenteNoNotification>();
+        }
+    }
+}

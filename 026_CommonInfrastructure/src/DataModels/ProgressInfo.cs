@@ -1,0 +1,6 @@
+namespace Common.Infrastructure.DataModels
+{
+    public class ProgressInfo
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.Infrastructure.Enums
+{
+    public enum BundleIdEnum
+    {
+        PS5L_Network,
+        PS5L_Blackjack,
+    }
+}

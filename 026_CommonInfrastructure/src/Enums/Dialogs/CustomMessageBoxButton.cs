@@ -1,0 +1,12 @@
+namespace Common.Infrastructure.Enums.Dialogs
+{
+    public enum CustomMessageBoxButton
+    {
+        None,
+        Ok,
+        OkCancel,
+        YesNo,
+        YesNoCancel,
+        DeleteOrCancel,
+    }
+}

@@ -1,0 +1,12 @@
+namespace Common.Infrastructure.Enums.Dialogs
+{
+    public enum DialogResult
+    {
+        None,
+        Ok,
+        Apply,
+        Cancel,
+        Close,
+        CheckboxChecked,
+    }
+}

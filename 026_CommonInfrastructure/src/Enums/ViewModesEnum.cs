@@ -1,0 +1,10 @@
+namespace Common.Infrastructure.Enums
+{
+    public enum ViewModesEnum
+    {
+        Grid,
+        GalleryView,
+        AdjustView,
+        PluginExport,
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using Common.Infrastructure.ImageProcessing.Composer;
+
+namespace Common.Infrastructure.ImageProcessing
+{
+    public interface IImageComposerStorage
+    {
+        event Action<IImageComposer> ComposerChanged;
+
+        event Action ComposerLoading;
+
+        IImageComposer CurrentImageComposer { get; }
+    }
+}

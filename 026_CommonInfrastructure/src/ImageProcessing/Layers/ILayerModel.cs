@@ -1,0 +1,11 @@
+namespace Common.Infrastructure.ImageProcessing.Layers
+{
+    public interface ILayerModel
+    {
+        string Id { get; }
+
+        bool IsBaseLayer { get; }
+
+        string GetLayerFileName();
+    }
+}

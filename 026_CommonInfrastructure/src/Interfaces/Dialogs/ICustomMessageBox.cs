@@ -1,0 +1,10 @@
+using Common.Infrastructure.DataModels.Dialogs;
+using Common.Infrastructure.Enums.Dialogs;
+
+namespace Common.Infrastructure.Interfaces.Dialogs
+{
+    public interface ICustomMessageBox
+    {
+        CustomMessageBoxResult ShowDialog(MessageBoxInfo messageBoxInfo);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Infrastructure.Interfaces.Dialogs
+{
+    public interface IDialogCreator
+    {
+        IMessageBox MessageBox { get; }
+        IUpdateWindowsDialog UpdateWindowsDialog { get; }
+        ICustomMessageBox CustomMessageBox { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.Infrastructure.Interfaces
+{
+    public interface IAppSettings
+    {
+    }
+}

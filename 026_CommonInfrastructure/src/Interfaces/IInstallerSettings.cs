@@ -1,0 +1,7 @@
+namespace Common.Infrastructure.Interfaces
+{
+    public interface IInstallerSettings
+    {
+        bool IsAnalyticsDisabled { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Infrastructure.Interfaces.Models
+{
+    public interface IRightPanelNavigationModel
+    {
+        bool IsRightPanelVisible();
+    }
+}

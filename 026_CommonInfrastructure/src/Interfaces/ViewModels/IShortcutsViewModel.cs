@@ -1,0 +1,6 @@
+namespace Common.Infrastructure.Interfaces.ViewModels
+{
+    public interface IShortcutsViewModel
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Infrastructure.Interfaces.ViewModels
+{
+    public interface IShortcutsViewModelFactory
+    {
+        IShortcutsViewModel GetShortcutsViewModel();
+    }
+}

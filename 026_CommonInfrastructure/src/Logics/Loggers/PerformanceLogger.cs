@@ -1,0 +1,40 @@
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading.Tasks;
+using Common.Infrastructure.Interfaces.Loggers;
+
+namespace Common.Infrastructure.Logics.Loggers
+{
+    /// <summary>
+    /// Logs how long operations take; it writes only while performance profiling is on.
+    /// </summary>
+    public class PerformanceLogger : IPerformanceLogger
+    {
+        private readonly ConcurrentDictionary<string, Stopwatch> _started = new();
+
+        public void WriteLogStart(string operation, bool isMainThread)
+        {
+            _started[operation] = Stopwatch.StartNew();
+            if (LogSettings.IsProfilePerformance)
+            {
+                Log.Info($"[Performance] {operation} started{(isMainThread ? " on the main thread" : string.Empty)}");
+            }
+        }
+
+        public async Task LogExecutionTimeAsync(Task task, string operation)
+        {
+            Stopwatch stopwatch = Stopwatch.StartNew();
+            try
+            {
+                await task.ConfigureAwait(false);
+            }
+            finally
+            {
+                if (LogSettings.IsProfilePerformance)
+                {
+                    Log.Info($"[Performance] {operation} took {stopwatch.ElapsedMilliseconds} ms");
+                }
+            }
+        }
+    }
+}

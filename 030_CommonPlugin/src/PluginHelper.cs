@@ -1,0 +1,42 @@
+using System;
+using System.Linq;
+using Common.Infrastructure.Interfaces.Plugin;
+
+namespace Common.Plugin
+{
+    /// <summary>
+    /// Whether the program was started by a host application as its plugin ("-plugin" on the
+    /// command line), and whether it then runs without a window ("-silent") until its export is
+    /// done.
+    /// </summary>
+    public class PluginHelper : IPluginHelper
+    {
+        public const string PluginSwitch = "-plugin";
+        public const string SilentSwitch = "-silent";
+
+        public event Action ExecutedPluginExport;
+
+        public bool IsPluginMode { get; private set; }
+
+        public bool IsSilentMode { get; private set; }
+
+        public void Init()
+        {
+            Init(Environment.GetCommandLineArgs());
+        }
+
+        public void Init(string[] args)
+        {
+            IsPluginMode = args.Contains(PluginSwitch, StringComparer.OrdinalIgnoreCase);
+            IsSilentMode = IsPluginMode && args.Contains(SilentSwitch, StringComparer.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Called when the plugin's export has finished.
+        /// </summary>
+        public void ExportExecuted()
+        {
+            ExecutedPluginExport?.Invoke();
+        }
+    }
+}

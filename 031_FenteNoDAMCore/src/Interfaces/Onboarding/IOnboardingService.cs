@@ -1,0 +1,9 @@
+using System;
+
+namespace FenteNo.DAM.Core.Interfaces.Onboarding
+{
+    public interface IOnboardingService
+    {
+        event Action<bool> OnboardingVisibilityChanged;
+    }
+}

@@ -1,0 +1,119 @@
+using System;
+using Common.Infrastructure.Enums;
+using Common.Settings;
+using Newtonsoft.Json;
+
+namespace FenteNo.DAM.Core.Settings
+{
+    /// <summary>
+    /// The photo manager's settings file. The first load of a session counts the launch; the
+    /// session that finds no launch counted before is the first launch.
+    /// </summary>
+    public class DAMSettings : JsonSettings, IDAMSettings
+    {
+        private bool _isLaunchCounted;
+        private int _launchNumber;
+        private DateTime _firstLaunchDate;
+        private bool _isPrivacyAllowed;
+        private bool _startupSoundEnabled = true;
+        private bool _useGraphicCard = true;
+        private bool _isUseLowResolution;
+        private bool _showWelcomeNotification;
+        private bool _showSystemNotification;
+        private string _selectedDocumentGuid = string.Empty;
+        private string _selectedNodeId = string.Empty;
+        private ViewModesEnum _selectedViewMode = ViewModesEnum.Grid;
+        private string _lastCatalogPath;
+
+        public DAMSettings(string filePath)
+            : base(filePath)
+        {
+        }
+
+        [JsonIgnore]
+        public bool IsFirstLaunch { get; private set; }
+
+        public int LaunchNumber
+        {
+            get => _launchNumber;
+            set => Set(ref _launchNumber, value);
+        }
+
+        public DateTime FirstLaunchDate
+        {
+            get => _firstLaunchDate;
+            set => Set(ref _firstLaunchDate, value);
+        }
+
+        public bool IsPrivacyAllowed
+        {
+            get => _isPrivacyAllowed;
+            set => Set(ref _isPrivacyAllowed, value);
+        }
+
+        public bool StartupSoundEnabled
+        {
+            get => _startupSoundEnabled;
+            set => Set(ref _startupSoundEnabled, value);
+        }
+
+        public bool UseGraphicCard
+        {
+            get => _useGraphicCard;
+            set => Set(ref _useGraphicCard, value);
+        }
+
+        public bool IsUseLowResolution
+        {
+            get => _isUseLowResolution;
+            set => Set(ref _isUseLowResolution, value);
+        }
+
+        public bool ShowWelcomeNotification
+        {
+            get => _showWelcomeNotification;
+            set => Set(ref _showWelcomeNotification, value);
+        }
+
+        public bool ShowSystemNotification
+        {
+            get => _showSystemNotification;
+            set => Set(ref _showSystemNotification, value);
+        }
+
+        public string SelectedDocumentGuid
+        {
+            get => _selectedDocumentGuid;
+            set => Set(ref _selectedDocumentGuid, value);
+        }
+
+        public string SelectedNodeId
+        {
+            get => _selectedNodeId;
+            set => Set(ref _selectedNodeId, value);
+        }
+
+        public ViewModesEnum SelectedViewMode
+        {
+            get => _selectedViewMode;
+            set => Set(ref _selectedViewMode, value);
+        }
+
+        public string LastCatalogPath
+        {
+            get => _lastCatalogPath;
+            set => Set(ref _lastCatalogPath, value);
+        }
+
+        public override void Load()
+        {
+            base.Load();
+            if (!_isLaunchCounted)
+            {
+                _isLaunchCounted = true;
+                IsFirstLaunch = LaunchNumber == 0;
+                LaunchNumber++;
+            }
+        }
+    }
+}

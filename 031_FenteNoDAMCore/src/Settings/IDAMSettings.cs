@@ -1,0 +1,27 @@
+using System;
+using Common.Infrastructure.Enums;
+
+namespace FenteNo.DAM.Core.Settings
+{
+    /// <summary>
+    /// The user's settings of the photo manager.
+    /// </summary>
+    public interface IDAMSettings
+    {
+        bool IsFirstLaunch { get; }
+        int LaunchNumber { get; }
+        DateTime FirstLaunchDate { get; set; }
+        bool IsPrivacyAllowed { get; set; }
+        bool StartupSoundEnabled { get; set; }
+        bool UseGraphicCard { get; set; }
+        bool IsUseLowResolution { get; set; }
+        bool ShowWelcomeNotification { get; set; }
+        bool ShowSystemNotification { get; set; }
+        string SelectedDocumentGuid { get; set; }
+        string SelectedNodeId { get; set; }
+        ViewModesEnum SelectedViewMode { get; set; }
+        string LastCatalogPath { get; set; }
+
+        void Load();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Windows.Input;
+using Prism.Events;
+
+namespace Common.UI.Events.KeyDownEvents
+{
+    public class AltKeyUpEvent : PubSubEvent<KeyEventArgs>
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows.Input;
+
+namespace Common.MVVM.Commands
+{
+    /// <summary>
+    /// A command whose action returns a task. Bound controls and key bindings run it through
+    /// ICommand; the task is awaited, so its exceptions surface on the caller's context.
+    /// </summary>
+    public class AsyncCommand : ICommand
+    {
+        private readonly Func<Task> _execute;
+        private readonly Func<bool> _canExecute;
+
+        public AsyncCommand(Func<Task> execute, Func<bool> canExecute = null)
+        {
+            _execute = execute ?? throw new ArgumentNullException(nameof(execute));
+            _canExecute = canExecute;
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        /// <summary>
+        /// True when no can-execute function was given.
+        /// </summary>
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute?.Invoke() ?? true;
+        }
+
+        public async void Execute(object parameter)
+        {
+            await _execute();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Linq;
+using Common.Infrastructure.Logics.Loggers;
+
+namespace Common.Files.Helpers
+{
+    public static class FileOperationsHelper
+    {
+        /// <summary>
+        /// Deletes the files directly in the folder whose extension is one of those given; a file
+        /// that cannot be deleted is logged and left.
+        /// </summary>
+        public static void DeleteAllFilesByExtensions(string folderPath, string[] extensions)
+        {
+            if (!Directory.Exists(folderPath))
+            {
+                return;
+            }
+
+            foreach (string file in Directory.EnumerateFiles(folderPath)
+                         .Where(file => extensions.Contains(Path.GetExtension(file), StringComparer.OrdinalIgnoreCase)))
+            {
+                try
+                {
+                    File.Delete(file);
+                }
+                catch (Exception exception) when (exception is IOException or UnauthorizedAccessException)
+                {
+                    Log.Warning(exception);
+                }
+            }
+        }
+    }
+}

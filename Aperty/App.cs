@@ -1,0 +1,59 @@
+using System;
+using System.Threading.Tasks;
+using Common.Infrastructure.Enums;
+using Common.Settings.Application;
+using FenteNo.DAM.AppBase.Models;
+using FenteNo.DAM.Infrastructure.Common;
+using TalleLin.Core.Providers;
+using Unity;
+
+namespace Aperty
+{
+    /// <summary>
+    /// The editor's application: its paths, container and main window.
+    /// </summary>
+    public class App : ApplicationBase
+    {
+        public App()
+        {
+            Startup += OnStartup;
+            Exit += OnExit;
+        }
+
+        [STAThread]
+        public static void Main()
+        {
+            new App().Run();
+        }
+
+        protected override IUnityContainer GetUnityContainer(InjectionModelContext context)
+        {
+            var container = new UnityContainer();
+            new DAMInjectionModel(context, container).InitIOC();
+            return container;
+        }
+
+        protected override DAMPathsProvider GetPathsProvider(string applicationName) => new L5PathsProvider(applicationName);
+
+        protected override MainWindowBase CreateMainWindow() => new MainWindow(new MainWindowViewModel(), WindowHelper);
+
+        protected override string GetMutexName() => "Aperty.SingleInstance";
+
+        protected override ApplicationIDEnum GetApplicationID() => ApplicationIDEnum.L7;
+
+        protected override string GetSentryLink() => AppContext.GetData("Aperty.SentryLink") as string ?? string.Empty;
+
+        /// <summary>
+        /// The program has no splash window yet: starting goes straight on to the main window.
+        /// </summary>
+        protected override Task ShowSplashWindowAsync(bool startupSoundEnabled) => Task.CompletedTask;
+
+        protected override void OnMainWindowShown()
+        {
+        }
+
+        protected override void CloseSplashScreen(bool isMainWindowShowed = false)
+        {
+        }
+    }
+}
