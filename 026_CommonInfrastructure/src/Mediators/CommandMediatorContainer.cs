@@ -33,8 +33,7 @@ namespace Common.Infrastructure.Mediators
         }
 
         /// <summary>
-        /// Returns the most recently registered container of type T. Throws when none is
-        /// registered, since callers read its command managers straight away.
+        /// Returns the most recently registered container of type T, or null when none is.
         /// </summary>
         public T GetMediator<T>() where T : class
         {
@@ -49,7 +48,7 @@ namespace Common.Infrastructure.Mediators
                 }
             }
 
-            throw new InvalidOperationException($"No command mediator container of type {typeof(T).Name} is registered.");
+            return null;
         }
     }
 }
