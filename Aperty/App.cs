@@ -1,9 +1,11 @@
 using System;
 using System.Threading.Tasks;
+using Common.ImageProcessing.Factories;
 using Common.Infrastructure.Enums;
 using Common.Settings.Application;
 using FenteNo.DAM.AppBase.Models;
 using FenteNo.DAM.Infrastructure.Common;
+using ImageProcessing;
 using TalleLin.Core.Providers;
 using Unity;
 
@@ -30,6 +32,7 @@ namespace Aperty
         {
             var container = new UnityContainer();
             new DAMInjectionModel(context, container).InitIOC();
+            container.RegisterSingleton<IComposerFactory, ComposerFactory>();
             return container;
         }
 

@@ -35,7 +35,7 @@ public class MiplColorProfile : IDisposable
             }
             finally
             {
-                ((IDisposable)_miplProfile).Dispose();
+                ((IDisposable)_miplProfile)?.Dispose();
             }
         }
     }
@@ -125,7 +125,7 @@ public class ColorProfileData : IDisposable
     {
         if (A_0)
         {
-            ((IDisposable)FileData).Dispose();
+            ((IDisposable)FileData)?.Dispose();
         }
     }
 }

@@ -3,7 +3,7 @@ namespace CyraTo
     /// <summary>
     /// Holds the core migration members.
     /// </summary>
-    public class MiplCoreMigrator
+    public partial class MiplCoreMigrator
     {
     }
 }

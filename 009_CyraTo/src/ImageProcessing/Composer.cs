@@ -657,7 +657,7 @@ namespace ImageProcessing
         #region Event raising
         private void RaiseMiplObtainAiMaskingRequested()
         {
-            RaiseMiplObtainAiMaskingRequested();
+            base.RaiseObtainAiMaskingRequested();
         }
 
         /// <summary>

@@ -1,0 +1,11 @@
+namespace Common.ImageProcessing.Primitives
+{
+    public enum ProcessingStatusEnum
+    {
+        Start,
+        Processing,
+        Finished,
+        Completed,
+        End
+    }
+}
