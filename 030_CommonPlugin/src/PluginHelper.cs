@@ -7,18 +7,21 @@ namespace Common.Plugin
     /// <summary>
     /// Whether the program was started by a host application as its plugin ("-plugin" on the
     /// command line), and whether it then runs without a window ("-silent") until its export is
-    /// done.
+    /// done. "-photoshop" names Photoshop as the host.
     /// </summary>
     public class PluginHelper : IPluginHelper
     {
         public const string PluginSwitch = "-plugin";
         public const string SilentSwitch = "-silent";
+        public const string PhotoshopSwitch = "-photoshop";
 
         public event Action ExecutedPluginExport;
 
         public bool IsPluginMode { get; private set; }
 
         public bool IsSilentMode { get; private set; }
+
+        private bool _isPhotoshopHost;
 
         public void Init()
         {
@@ -29,7 +32,14 @@ namespace Common.Plugin
         {
             IsPluginMode = args.Contains(PluginSwitch, StringComparer.OrdinalIgnoreCase);
             IsSilentMode = IsPluginMode && args.Contains(SilentSwitch, StringComparer.OrdinalIgnoreCase);
+            _isPhotoshopHost = IsPluginMode && args.Contains(PhotoshopSwitch, StringComparer.OrdinalIgnoreCase);
         }
+
+        /// <summary>
+        /// True when Photoshop started the program as its plugin: "-photoshop" with "-plugin" on
+        /// the program's command line.
+        /// </summary>
+        public bool IsPhotoshopPlugin() => _isPhotoshopHost;
 
         /// <summary>
         /// Called when the plugin's export has finished.

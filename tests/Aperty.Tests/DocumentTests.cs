@@ -1,5 +1,6 @@
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
+using Common.Core.Models.Image;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Plugin;
@@ -48,6 +49,10 @@ public class DocumentTests
         public ImageLoadState LoadState;
 
         public void SetImageLoadState(ImageLoadState state) => LoadState = state;
+
+        public ImageStateInfo ImageStateInfo => null;
+
+        public IntPoint GetFlipRotatePixel(IntPoint pixel) => pixel;
     }
 
     private sealed class Storage : IImageStorage
@@ -66,6 +71,10 @@ public class DocumentTests
         public void ClearRender() => Calls.Add("clear");
 
         public void SetupRender(IImageStorage imageStorage, IFlipRotateImageService flipRotateImageService, CancellationToken cancellationToken) => Calls.Add("setup");
+
+        public IImageState ImageState => null;
+
+        public event Action<ImageStateInfo> ImageStateInfoChanged;
     }
 
     private sealed class Plugins : IPluginManager

@@ -49,8 +49,7 @@ public class FiltersGroupDTO : BaseFiltersGroupDTO
     {
         while (source.HasItems())
         {
-            // A null filter predicate is passed straight to Where, so callers need to supply one.
-            var effect = source.SelectMany(x => x.Effects).Where(filter).Any(y => y.IsEffectChanged());
+            var effect = source.SelectMany(x => x.Effects).Where(filter ?? (_ => true)).Any(y => y.IsEffectChanged());
             if (effect)
             {
                 return true;

@@ -312,7 +312,7 @@ namespace BravoRix.Core.Filters
         private void InitGetHistoryValueFunc(IEffectDTO effect)
         {
             var effectType = effect.EffectType;
-            if (effectType == EffectType.Checkbox ||
+            if (effectType == EffectType.CheckBox ||
                 effectType == EffectType.Switch ||
                 effectType == EffectType.ColorPicker)
             {

@@ -12,6 +12,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using FiltersEvents = Common.Filters.Events.FiltersEvents;
+using TopToolbarEnabledEvents = Common.Infrastructure.Events.TopToolbarEnabledEvents;
 
 namespace Common.TiltShift.Models
 {

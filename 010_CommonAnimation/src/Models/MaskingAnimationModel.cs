@@ -91,7 +91,7 @@ namespace Common.Animation.Models
                             UpdateButtonsEnabled(false);
                         }
                         break;
-                    case MaskingType.Luminocity:
+                    case MaskingType.Luminosity:
                         _composerStorage.CurrentImageComposer.LuminosityMaskInitialized += OnLuminosityMaskInitialized;
                         if (!_luminosityIsReady)
                         {
@@ -113,7 +113,7 @@ namespace Common.Animation.Models
                     MaskingType.AISmart => !_aiSmartMaskingObjectsAreReady,
                     MaskingType.Human => !_hasHumanObject,
                     MaskingType.BackgroundRemoval => !_backgroundRemovalIsReady,
-                    MaskingType.Luminocity => !_luminosityIsReady,
+                    MaskingType.Luminosity => !_luminosityIsReady,
                     _ => false
                 };
             return isAnimationVisible;

@@ -2,33 +2,20 @@ using System;
 using System.Windows.Controls;
 using Prism.Events;
 using Common.Core.Interfaces;
-using Common.Core.Interfaces.AppSettings;
 using Common.Core.Interfaces.Brush;
 using Common.Core.Interfaces.Instruments;
-using Common.Core.Interfaces.IoC;
-using Common.Core.Interfaces.Managers.Brush;
-using Common.Core.Layers;
-using Common.Core.Logics;
 using Common.Core.Managers;
-using Common.Core.Managers.Settings;
-using Common.Core.ComplexSelection;
-using Common.Core.ModelExtentions;
 using Common.Core.Models.Brush;
-using Common.Core.Settings;
 using Common.Infrastructure;
-using Common.Infrastructure.Attributes;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.Interfaces.Cursors;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Utils;
 using Common.ImageProcessing;
-using Common.ImageProcessing.AdjustLuminosity;
 using Common.ImageProcessing.Primitives;
 using Color = System.Windows.Media.Color;
-using Rectangle = Common.ImageProcessing.Primitives.Rectangle;
 
 namespace Common.Luminosity.Models
 {

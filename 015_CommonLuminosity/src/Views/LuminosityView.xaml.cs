@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 using Common.Core.Interfaces.ImageView;
 using Common.Infrastructure;
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 using Common.Luminosity.ViewModels;
 
 namespace Common.Luminosity.Views

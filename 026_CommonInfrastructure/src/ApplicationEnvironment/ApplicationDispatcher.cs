@@ -26,6 +26,9 @@ namespace Common.Infrastructure.ApplicationEnvironment
         public Task InvokeAsync(Action action, DispatcherPriority priority = DispatcherPriority.Normal, CancellationToken cancellationToken = default)
             => _dispatcher.InvokeAsync(action, priority, cancellationToken).Task;
 
+        public Task InvokeAsync(Action action, CancellationToken cancellationToken)
+            => _dispatcher.InvokeAsync(action, DispatcherPriority.Normal, cancellationToken).Task;
+
         public Task InvokeAsync(Func<Task> function, DispatcherPriority priority = DispatcherPriority.Normal)
             => _dispatcher.InvokeAsync(function, priority).Task.Unwrap();
 

@@ -14,6 +14,7 @@ namespace Common.Infrastructure.ApplicationEnvironment
         void Invoke(Action action);
         T Invoke<T>(Func<T> function);
         Task InvokeAsync(Action action, DispatcherPriority priority = DispatcherPriority.Normal, CancellationToken cancellationToken = default);
+        Task InvokeAsync(Action action, CancellationToken cancellationToken);
         Task InvokeAsync(Func<Task> function, DispatcherPriority priority = DispatcherPriority.Normal);
         void BeginInvoke(Action action, DispatcherPriority priority = DispatcherPriority.Normal);
     }

@@ -13,5 +13,14 @@ namespace Common.Infrastructure.ApplicationEnvironment
         {
             Instance = container;
         }
+
+        /// <summary>
+        /// Fills the [Dependency] members of an instance made by hand from the container and
+        /// returns it.
+        /// </summary>
+        public static T WithDependencies<T>(T instance)
+        {
+            return Instance.BuildUp(instance);
+        }
     }
 }

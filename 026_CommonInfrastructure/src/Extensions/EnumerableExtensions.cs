@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,6 +12,38 @@ namespace Common.Infrastructure.Extensions
         public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class
         {
             return source?.Where(item => item != null) ?? Enumerable.Empty<T>();
+        }
+
+        /// <summary>
+        /// True when the sequence is there and holds at least one item.
+        /// </summary>
+        public static bool HasItems<T>(this IEnumerable<T> source)
+        {
+            return source != null && source.Any();
+        }
+
+        /// <summary>
+        /// A new list of the items; an empty list when the sequence itself is null.
+        /// </summary>
+        public static List<T> ToListNullSafe<T>(this IEnumerable<T> source)
+        {
+            return source?.ToList() ?? new List<T>();
+        }
+
+        /// <summary>
+        /// Runs the action on each item in order; nothing when the sequence is null.
+        /// </summary>
+        public static void ForEachNullSafe<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            if (source == null)
+            {
+                return;
+            }
+
+            foreach (T item in source)
+            {
+                action(item);
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Common.Infrastructure.Events.EventArgs;
 using Common.Infrastructure.ImageProcessing.Composer;
 
 namespace Common.Infrastructure.ImageProcessing
@@ -10,5 +11,7 @@ namespace Common.Infrastructure.ImageProcessing
         event Action ComposerLoading;
 
         IImageComposer CurrentImageComposer { get; }
+
+        event Action<CurrentLayerChangedEventArgs> CurrentLayerChanged;
     }
 }

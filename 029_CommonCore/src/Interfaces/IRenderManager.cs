@@ -1,4 +1,6 @@
+using System;
 using System.Threading;
+using Common.Core.Models.Image;
 
 namespace Common.Core.Interfaces
 {
@@ -6,5 +8,7 @@ namespace Common.Core.Interfaces
     {
         void ClearRender();
         void SetupRender(IImageStorage imageStorage, IFlipRotateImageService flipRotateImageService, CancellationToken cancellationToken);
+        IImageState ImageState { get; }
+        event Action<ImageStateInfo> ImageStateInfoChanged;
     }
 }

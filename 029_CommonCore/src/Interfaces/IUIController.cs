@@ -2,5 +2,6 @@ namespace Common.Core.Interfaces
 {
     public interface IUIController
     {
+        void RaiseFilterMaskChanged();
     }
 }

@@ -1,4 +1,6 @@
 using System.Diagnostics;
+using System.Windows;
+using System.Windows.Media;
 
 namespace Common.MVVM.Helper
 {
@@ -15,6 +17,36 @@ namespace Common.MVVM.Helper
                 PresentationTraceSources.DataBindingSource.Listeners.Add(new DefaultTraceListener());
                 PresentationTraceSources.DataBindingSource.Switch.Level = SourceLevels.Warning;
             }
+        }
+
+        /// <summary>
+        /// The first element of type T below the parent in its visual tree, looked for depth
+        /// first; null when there is none.
+        /// </summary>
+        public static T FindChild<T>(this DependencyObject parent) where T : DependencyObject
+        {
+            if (parent == null)
+            {
+                return null;
+            }
+
+            int count = VisualTreeHelper.GetChildrenCount(parent);
+            for (int i = 0; i < count; i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
+                if (child is T found)
+                {
+                    return found;
+                }
+
+                T descendant = child.FindChild<T>();
+                if (descendant != null)
+                {
+                    return descendant;
+                }
+            }
+
+            return null;
         }
     }
 }

@@ -7,9 +7,9 @@ using System.Text.RegularExpressions;
 
 public static class LogicalExpressionsParser
 {
-    private const string ValuePattern = @"(?<=\()(?:\s*)(.*?)(?=\.value)(?=\s*?)";
+    private const string ValuePattern = @"(?<=\()(?:\s*)([^()]*?)(?=\.value)(?=\s*?)";
 
-    private const string HasChangesPattern = @"(?<=\()(?:\s*)(.*?)(?=\.hasChanges)(?=\s*?)";
+    private const string HasChangesPattern = @"(?<=\()(?:\s*)([^()]*?)(?=\.hasChanges)(?=\s*?)";
 
     private const string SingleEqualsSignPattern = @"(?<!\!)=";
 

@@ -2,5 +2,6 @@ namespace FenteNo.Core.Interfaces.Tutorial
 {
     public interface IHintExecutor
     {
+        void ExportFinished();
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ImageProcessing.Layers;
 
 namespace Common.Infrastructure.ImageProcessing.Composer
@@ -7,5 +10,25 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         ILayerModel CurrentLayer { get; }
 
         void RemoveLayer(string layerId, string layerName, bool isDiscardAction = false);
+
+        event Action<IReadOnlyCollection<AIMaskingObject>> AiMaskingObtained;
+
+        event Action<IReadOnlyCollection<AIMaskingObject>> BackgroundRemovalObtained;
+
+        event Action<bool> HasAiObjectObtained;
+
+        event Action<bool> SmartObjectMaskInitialized;
+
+        event Action<bool> LuminosityMaskInitialized;
+
+        void StartStroke();
+
+        void FinishStroke();
+
+        void AppendLuminosity(LuminositySettings settings, bool applyToPreview);
+
+        void ResetLuminosity();
+
+        LuminositySettings CalculateLuminosityBrackets(string layerId, IntPoint point);
     }
 }

@@ -7,5 +7,7 @@ namespace Common.Infrastructure.ImageProcessing.Layers
         bool IsBaseLayer { get; }
 
         string GetLayerFileName();
+
+        void SetHasMask(bool hasMask);
     }
 }

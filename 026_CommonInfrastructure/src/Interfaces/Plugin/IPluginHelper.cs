@@ -3,5 +3,7 @@ namespace Common.Infrastructure.Interfaces.Plugin
     public interface IPluginHelper
     {
         bool IsPluginMode { get; }
+
+        bool IsPhotoshopPlugin();
     }
 }

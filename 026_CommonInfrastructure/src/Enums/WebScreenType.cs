@@ -1,0 +1,13 @@
+namespace Common.Infrastructure.Enums
+{
+    public enum WebScreenType
+    {
+        None,
+        Feedback,
+        Membership,
+        Onboarding,
+        Referral,
+        Shortcuts,
+        SubmitFeedback,
+    }
+}

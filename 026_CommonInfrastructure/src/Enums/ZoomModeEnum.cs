@@ -1,0 +1,10 @@
+namespace Common.Infrastructure.Enums
+{
+    public enum ZoomModeEnum
+    {
+        Fit,
+        Original,
+        PreventRatio,
+        ToScreen,
+    }
+}

@@ -1,0 +1,24 @@
+namespace Common.Infrastructure.Interfaces
+{
+    /// <summary>
+    /// The web addresses the program opens or asks.
+    /// </summary>
+    public interface IOnlineUrls
+    {
+        string OpenShop { get; }
+
+        string ApertyUpdate { get; }
+
+        string EvderiaNews { get; }
+
+        string Survey { get; }
+
+        string AssetsShop { get; }
+
+        string ExtensionsShop { get; }
+
+        string MarketplaceShop { get; }
+
+        string UpgradeShop { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Core.Interfaces.Filters
+{
+    public interface IFiltersGroupDTO
+    {
+        string Name { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using Common.Infrastructure.Enums;
+
+namespace Common.Core.Interfaces
+{
+    public interface INavigateAwareExtended
+    {
+        void OnNavigateTo();
+        void OnNavigateFrom(NavigationToViewEnum destinationMode);
+    }
+}

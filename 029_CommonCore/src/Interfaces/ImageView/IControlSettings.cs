@@ -1,0 +1,6 @@
+namespace Common.Core.Interfaces.ImageView
+{
+    public interface IControlSettings
+    {
+    }
+}

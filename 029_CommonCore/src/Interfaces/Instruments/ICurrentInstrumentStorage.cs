@@ -1,0 +1,7 @@
+namespace Common.Core.Interfaces.Instruments
+{
+    public interface ICurrentInstrumentStorage
+    {
+        IInstrumentModel CurrentMaskingInstrument { get; }
+    }
+}

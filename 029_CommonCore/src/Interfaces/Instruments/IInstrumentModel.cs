@@ -1,0 +1,10 @@
+using Common.Core.Models.Instruments.Settings;
+
+namespace Common.Core.Interfaces.Instruments
+{
+    public interface IInstrumentModel
+    {
+        InstrumentBrushSettings BrushSettings { get; }
+        void PrepareModelForEditMask();
+    }
+}

@@ -1,0 +1,23 @@
+using System.Windows;
+
+namespace Common.Core.Models.Image
+{
+    /// <summary>
+    /// What the image view reports about the image it shows.
+    /// </summary>
+    public class ImageStateInfo
+    {
+        // Kept boxed, so that the type holds no WPF field: code that only passes it along (the
+        // brush models' size notices) then runs without WPF, as in the tests.
+        private object _imagesGridSize;
+
+        /// <summary>
+        /// The size the image takes in the image grid; 0 x 0 until it is set.
+        /// </summary>
+        public Size ImagesGridSize
+        {
+            get => _imagesGridSize is Size size ? size : new Size();
+            set => _imagesGridSize = value;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace FenteNo.DAM.Core.Enums
+{
+    public enum ImagesUpdateModeEnum
+    {
+        Replace,
+        Remove,
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace FenteNo.DAM.Core.Interfaces
+{
+    public interface ICatalogPathCreator
+    {
+        Task<string> CreateAsync();
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using Common.Infrastructure.Interfaces;
+
+namespace Common.Web.Helpers
+{
+    /// <summary>
+    /// Builds the addresses of the account's web pages (survey, shops) for a signed-in user. It
+    /// only makes addresses; it sends nothing.
+    /// </summary>
+    public class EvderiaAPIHelper
+    {
+        private readonly IOnlineUrls _onlineUrls;
+
+        public EvderiaAPIHelper(IOnlineUrls onlineUrls)
+        {
+            _onlineUrls = onlineUrls;
+        }
+
+        public string GetSurveyViewUrl(string token)
+        {
+            return AddQuery(_onlineUrls.Survey, ("token", token));
+        }
+
+        /// <summary>
+        /// The shop page at url for the user's token; withCheckout opens it at the checkout, and an
+        /// asset or category opens it on that item.
+        /// </summary>
+        public string GetExtensionsShopViewUrl(string token, string url, bool withCheckout, string assetGuid = null, string category = null)
+        {
+            return AddQuery(url, ("token", token), ("checkout", withCheckout ? "true" : null), ("asset", assetGuid), ("category", category));
+        }
+
+        /// <summary>
+        /// Appends the parameters that have a value, escaped, after the address's own query if it
+        /// has one.
+        /// </summary>
+        private static string AddQuery(string url, params (string Name, string Value)[] parameters)
+        {
+            string query = string.Join("&", parameters
+                .Where(parameter => !string.IsNullOrEmpty(parameter.Value))
+                .Select(parameter => parameter.Name + "=" + Uri.EscapeDataString(parameter.Value)));
+
+            if (query.Length == 0)
+            {
+                return url;
+            }
+
+            return url + (url?.Contains('?') == true ? "&" : "?") + query;
+        }
+    }
+}

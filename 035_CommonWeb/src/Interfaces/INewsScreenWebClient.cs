@@ -1,0 +1,6 @@
+namespace Common.Web.Interfaces
+{
+    public interface INewsScreenWebClient
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.WebBrowser.Views
+{
+    /// <summary>
+    /// The news screen's window.
+    /// </summary>
+    public class NewsWebWindow : WebWindow
+    {
+    }
+}

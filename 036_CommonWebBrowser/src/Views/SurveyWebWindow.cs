@@ -1,0 +1,9 @@
+namespace Common.WebBrowser.Views
+{
+    /// <summary>
+    /// The survey's window.
+    /// </summary>
+    public class SurveyWebWindow : WebWindow
+    {
+    }
+}
