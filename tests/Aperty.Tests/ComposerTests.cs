@@ -20,16 +20,78 @@ public class ComposerTests
         public float GetDefaultValue() => 0f;
     }
 
+    private sealed class Crop : ICropAdjustment
+    {
+        public double CropAngle { get; set; }
+    }
+
+    /// <summary>
+    /// The editor's composer of an image as the preset previews see it.
+    /// </summary>
+    private sealed class EditorComposer : IBaseImageComposer
+    {
+        private readonly IComposer _composer;
+
+        public EditorComposer(IComposer composer) => _composer = composer;
+
+        public IComposer GetComposer() => _composer;
+    }
+
     /// <summary>
     /// A binary PPM image of the size, every pixel the given grey.
     /// </summary>
     private static string WriteImage(int width, int height, byte grey = 128)
     {
+        return WriteImage(width, height, (x, y) => grey);
+    }
+
+    /// <summary>
+    /// A binary PPM image of the size, each pixel the grey given for it.
+    /// </summary>
+    private static string WriteImage(int width, int height, Func<int, int, byte> greyAt)
+    {
         string path = Path.Combine(Path.GetTempPath(), "aperty-tests", Guid.NewGuid().ToString("N") + ".ppm");
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         byte[] header = Encoding.ASCII.GetBytes($"P6\n{width} {height}\n255\n");
-        File.WriteAllBytes(path, header.Concat(Enumerable.Repeat(grey, width * height * 3)).ToArray());
+        byte[] pixels = Enumerable.Range(0, width * height).SelectMany(i => Enumerable.Repeat(greyAt(i % width, i / width), 3)).ToArray();
+        File.WriteAllBytes(path, header.Concat(pixels).ToArray());
         return path;
+    }
+
+    private static string NewFolder()
+    {
+        return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "aperty-tests", Guid.NewGuid().ToString("N"))).FullName;
+    }
+
+    /// <summary>
+    /// The red of the pixel of a rendered image.
+    /// </summary>
+    private static float RedAt(ICommonImageInfo image, int x, int y)
+    {
+        CreatedImageInfo created = Assert.IsType<CreatedImageInfo>(image);
+        return created.Pixels[(y * created.Width + x) * 4];
+    }
+
+    /// <summary>
+    /// A preset of one edit of a registered effect whose Amount is set to the value, made by a
+    /// composer of another image in a folder of its own.
+    /// </summary>
+    private static (PresetInfo Preset, string Folder, ToolDescription Tool) CreatePreset(float amount)
+    {
+        string effect = "Exposure-" + Guid.NewGuid().ToString("N");
+        NativeMethods.AimerRegisterEffect(new MiplEffect(effect, 0, new[] { new AmountParameter() }, null));
+        var tool = new ToolDescription("Develop", new[] { effect });
+        using IComposer composer = LoadComposer(WriteImage(4, 3));
+        ILayer layer = composer.GetLayersInfo().Single().Layer;
+        IEdit edit = layer.CreateEdit(tool);
+        layer.SetEffectParameter(edit.Id, effect, "Amount", amount, null);
+        var created = new List<PresetInfo>();
+        composer.PresetCreated += created.Add;
+        string folder = NewFolder();
+
+        composer.CreatePreset(new SavePresetSettings(folder, "Warm"));
+
+        return (Assert.Single(created), folder, tool);
     }
 
     /// <summary>
@@ -195,5 +257,190 @@ public class ComposerTests
         composer.ShutDown();
 
         Assert.Throws<InvalidOperationException>(() => composer.StoreState());
+    }
+
+    [Fact]
+    public void ViewIsRenderedWholeAtLowResolutionThenInView()
+    {
+        using IComposer composer = LoadComposer(WriteImage(8, 6));
+        var renders = new List<(string Kind, IntRect Rect, int Width)>();
+        composer.LowImageDataChanged += (image, compare) => renders.Add(("low", image.GetRenderRect(), ((CreatedImageInfo)image).Width));
+        composer.ImageDataChanged += (image, compare) => renders.Add(("view", image.GetRenderRect(), ((CreatedImageInfo)image).Width));
+        var statuses = new List<ProcessingStatusEnum>();
+        composer.SetContextStatusChanged += statuses.Add;
+
+        composer.SetContext(new ImageContext(new IntSize(16, 12), new IntRect(2, 2, 4, 3)));
+
+        Assert.Equal(new[] { ("low", new IntRect(0, 0, 8, 6), 4), ("view", new IntRect(2, 2, 4, 3), 16) }, renders);
+        Assert.Equal(new[] { ProcessingStatusEnum.Processing, ProcessingStatusEnum.Finished }, statuses);
+    }
+
+    [Fact]
+    public void ExportBlendsTheLayersAtTheSizeAsked()
+    {
+        using IComposer composer = LoadComposer(WriteImage(4, 3));
+        composer.CreateLayer(WriteImage(2, 2), 1f, MiplBlendMode.Multiply, ScaleMode.ScaleToFill);
+        var exports = new List<IExportImageInfo>();
+        composer.ExportRequested += exports.Add;
+
+        composer.GenerateDataForExport(new IntSize(8, 6), false);
+
+        ICommonImageInfo image = Assert.Single(exports).GetExportedImage();
+        Assert.Equal(new IntRect(0, 0, 4, 3), image.GetRenderRect());
+        Assert.Equal(8, ((CreatedImageInfo)image).Width);
+        Assert.Equal(128f / 255f * (128f / 255f), RedAt(image, 5, 4), 4);
+    }
+
+    [Fact]
+    public void StoredPresetIsAppliedByItsAmount()
+    {
+        (PresetInfo created, string folder, ToolDescription tool) = CreatePreset(0.6f);
+        using IComposer composer = LoadComposer(WriteImage(4, 3));
+        var statuses = new List<ProcessingStatusEnum>();
+        composer.PresetApplyingStatusChanged += statuses.Add;
+
+        composer.ApplyWhitePreset(new PresetSettings(Path.Combine(folder, created.Folder), created.Folder, 0.5f), Array.Empty<string>());
+
+        ILayer layer = composer.GetLayersInfo().Single().Layer;
+        IEdit edit = Assert.Single(layer.GetEdits());
+        Assert.Equal(0.3f, Assert.Single(layer.GetEditParameters(edit.Id)[tool.Effects[0]]).GetValue(), 5);
+        Assert.Equal(created.Uuid, composer.GetPresetInfo().Uuid);
+        Assert.Equal(0.5f, composer.GetPresetInfo().Amount);
+        Assert.True(composer.HasOnlyPresetChanges());
+        Assert.Equal(ProcessingStatusEnum.Finished, statuses.Last());
+    }
+
+    [Fact]
+    public void PresetPreviewLeavesTheImageAsItIs()
+    {
+        (PresetInfo created, string folder, _) = CreatePreset(0.6f);
+        IComposerFactory factory = new ComposerFactory();
+        using IComposer composer = LoadComposer(WriteImage(4, 3));
+        IPresetPreviewComposer previews = factory.CreatePresetPreviewComposer(new EditorComposer(composer));
+
+        ICommonImageInfo preview = previews.CreatePresetPreview(composer.GetMiplImageId(), new PresetSettings(Path.Combine(folder, created.Folder), created.Folder, 1f),
+            new IntSize(2, 2), new Crop(), "sRGB");
+
+        Assert.Equal(new IntRect(0, 0, 4, 3), preview.GetRenderRect());
+        Assert.Null(composer.GetPresetInfo().Uuid);
+        Assert.Empty(composer.GetLayersInfo().Single().Layer.GetEdits());
+    }
+
+    [Fact]
+    public void CropDescriptionIsSetAndReadBackAsACopy()
+    {
+        using IComposer composer = LoadComposer(WriteImage(4, 3));
+
+        composer.SetCropDescription(new Crop { CropAngle = 12.5 });
+        ICropAdjustment crop = composer.GetCropDescription();
+        crop.CropAngle = 3;
+
+        Assert.Equal(12.5, composer.GetCropDescription().CropAngle);
+    }
+
+    [Fact]
+    public void MarkedPixelIsErasedFromItsSurroundings()
+    {
+        using IComposer composer = LoadComposer(WriteImage(5, 5, (x, y) => x == 2 && y == 2 ? (byte)0 : (byte)128));
+        ILayer layer = composer.GetLayersInfo().Single().Layer;
+        var statuses = new List<ImageInpaintStatuses>();
+        layer.EraseMaskedRequested += statuses.Add;
+        var exports = new List<IExportImageInfo>();
+        composer.ExportRequested += exports.Add;
+
+        layer.BeginEraseModeOnLayer();
+        composer.StartStroke();
+        composer.Stroke(new Offset(2, 2), new RoundBrushSettings(0.5f, 1f, 0f));
+        composer.FinishStroke();
+        layer.EraseMasked();
+        layer.FinishEraseMode();
+        composer.GenerateDataForExport(new IntSize(5, 5), false);
+
+        Assert.Equal(new[] { ImageInpaintStatuses.Success }, statuses);
+        Assert.Equal(128f / 255f, RedAt(Assert.Single(exports).GetExportedImage(), 2, 2), 4);
+    }
+
+    [Fact]
+    public void ImageIsWrittenAsALinearDng()
+    {
+        using IComposer composer = LoadComposer(WriteImage(4, 3));
+        string path = Path.Combine(NewFolder(), "photo.DNG");
+        var statuses = new List<bool>();
+        composer.ExportStatusRequested += statuses.Add;
+
+        composer.ExportCurrentImageToDNG(path);
+
+        byte[] file = File.ReadAllBytes(path);
+        Assert.Equal(new[] { true }, statuses);
+        Assert.Equal(new byte[] { (byte)'I', (byte)'I', 42, 0 }, file.Take(4));
+        ushort firstSample = BitConverter.ToUInt16(file, file.Length - 4 * 3 * 3 * 2);
+        Assert.Equal(Math.Pow((128.0 / 255 + 0.055) / 1.055, 2.4) * ushort.MaxValue, firstSample, 0);
+    }
+
+    [Fact]
+    public void AutoCropKeepsTheAspectInsideTheImage()
+    {
+        using IComposer composer = LoadComposer(WriteImage(8, 6));
+        var rects = new List<IntRect>();
+        composer.AutoCropRectChanged += rects.Add;
+
+        composer.GetAutoCropRect(composer.GetLayersInfo().Single().Layer.Id, 1f, 1f, new IntSize(8, 6));
+
+        Assert.Equal(new[] { new IntRect(1, 0, 6, 6) }, rects);
+    }
+
+    [Fact]
+    public void TiltedHorizonIsLevelledByTheCropAngle()
+    {
+        double slope = Math.Tan(5 * Math.PI / 180);
+        using IComposer composer = LoadComposer(WriteImage(100, 60, (x, y) => y < 20 + slope * x ? (byte)220 : (byte)40));
+        var angles = new List<float>();
+        composer.AutoHorizonAngleChanged += angles.Add;
+
+        composer.GetAutoHorizonAngle(composer.GetLayersInfo().Single().Layer.Id);
+
+        Assert.Equal(new[] { -5f }, angles);
+    }
+
+    [Fact]
+    public void PreviewOfAFileShowsItsSavedState()
+    {
+        string path = WriteImage(4, 3);
+        var states = new List<CreatedImageState>();
+        using (IComposer composer = LoadComposer(path))
+        {
+            composer.StateChanged += states.Add;
+            composer.CreateLayer(WriteImage(4, 3, 0), 1f, MiplBlendMode.Normal, ScaleMode.ScaleToFill);
+            composer.DumpState();
+        }
+
+        ICommonImageInfo preview = new ComposerFactory().CreatePreview(path, false, new StateSettings(Assert.Single(states).State), new IntSize(2, 2), "sRGB");
+
+        Assert.Equal(0f, RedAt(preview, 0, 0));
+    }
+
+    [Fact]
+    public void PresetThatIsNotThereCannotBeApplied()
+    {
+        using IComposer composer = LoadComposer(WriteImage(4, 3));
+
+        Assert.Throws<FileNotFoundException>(() => composer.ApplyWhitePreset(new PresetSettings(Path.Combine(NewFolder(), "missing"), "missing", 1f), null));
+    }
+
+    [Fact]
+    public void PresetPreviewIsOnlyOfItsOwnImage()
+    {
+        using IComposer composer = LoadComposer(WriteImage(4, 3));
+        IPresetPreviewComposer previews = new ComposerFactory().CreatePresetPreviewComposer(new EditorComposer(composer));
+
+        Assert.Throws<ArgumentException>(() => previews.CreatePresetPreview("another image", new PresetSettings("preset", "preset", 1f), new IntSize(2, 2), new Crop(), "sRGB"));
+    }
+
+    [Fact]
+    public void ViewOutsideTheImageIsNotRendered()
+    {
+        using IComposer composer = LoadComposer(WriteImage(4, 3));
+
+        Assert.Throws<ArgumentOutOfRangeException>(() => composer.SetContext(new ImageContext(new IntSize(4, 3), new IntRect(10, 10, 4, 3))));
     }
 }

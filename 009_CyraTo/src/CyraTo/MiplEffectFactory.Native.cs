@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using Common.Core.Interfaces.Filters;
 
 namespace CyraTo
 {
-    public partial class MiplEffectFactory
+    public partial class MiplEffectFactory : IEffectParameterFactory
     {
         /// <summary>
         /// Null when the engine knows no effect of that name.

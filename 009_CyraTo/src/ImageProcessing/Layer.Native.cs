@@ -10,6 +10,8 @@ namespace ImageProcessing;
 
 internal partial class Layer
 {
+    private nint _maskPreviewCallback;
+
     /// <summary>
     /// Wraps the engine's layer. The engine reports back about it through function pointers to
     /// the Raise methods; a later wrapper of the same layer takes them over. The engine itself
@@ -27,6 +29,7 @@ internal partial class Layer
         _eraseWiresCallback = CreateEraseWiresCallback();
         _eraseDustCallback = CreateEraseDustCallback();
         _eraseMaskedCallback = CreateEraseMaskedCallback();
+        _maskPreviewCallback = CreateMaskPreviewCallback();
         _miplApi.SetLayerCallbacks(layerId, new mipl.LayerCallbacks
         {
             ToolRender = _toolCallback,
@@ -36,7 +39,8 @@ internal partial class Layer
             RestoreEditCollection = _restoreEditCollectionCallback,
             EraseWires = _eraseWiresCallback,
             EraseDust = _eraseDustCallback,
-            EraseMasked = _eraseMaskedCallback
+            EraseMasked = _eraseMaskedCallback,
+            MaskPreview = _maskPreviewCallback
         });
     }
 
@@ -100,6 +104,57 @@ internal partial class Layer
         bool result = _miplApi.RestoreEditFully(_layerId, editId, editStateId);
         GC.KeepAlive(this);
         return Task.FromResult(result);
+    }
+
+    /// <summary>
+    /// Erases the dust spots the engine finds on the layer's image; EraseDustRequested tells how
+    /// it went.
+    /// </summary>
+    public override void EraseDust()
+    {
+        _miplApi.EraseDust(_layerId);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Erases the wires the engine finds on the layer's image; EraseWiresRequested tells how it
+    /// went.
+    /// </summary>
+    public override void EraseWires()
+    {
+        _miplApi.EraseWires(_layerId);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Fills what erase mode marked on the layer from its surroundings; EraseMaskedRequested
+    /// tells how it went.
+    /// </summary>
+    public override void EraseMasked()
+    {
+        _miplApi.EraseMasked(_layerId);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// As the other callbacks of the layer, the delegate is rooted for the life of the process.
+    /// </summary>
+    private unsafe nint CreateMaskPreviewCallback()
+    {
+        MaskPreviewDelegate maskPreviewDelegate = RaiseMaskPreviewChanged;
+        GCHandle.Alloc(maskPreviewDelegate);
+        nint functionPointerForDelegate = Marshal.GetFunctionPointerForDelegate(maskPreviewDelegate);
+        GC.KeepAlive(this);
+        return functionPointerForDelegate;
+    }
+
+    /// <summary>
+    /// The preview of the layer's mask (white where masked) shows the whole layer.
+    /// </summary>
+    private unsafe void RaiseMaskPreviewChanged(std.NativeMaskPreview* preview)
+    {
+        IntSize size = _miplApi.GetOriginalSize(_layerId);
+        RaisePreviewChanged(CreatedImageInfo.CopyGrey(preview->Pointer, new IntRect(0, 0, size.Width, size.Height)));
     }
 
     private unsafe void RaiseToolRenderChanged(int status, std.NativeToolRender* render)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Common.ImageProcessing.Base.Edits;
 using Common.ImageProcessing.Base.Parameters;
+using Common.ImageProcessing.Interfaces;
 using Common.ImageProcessing.Primitives;
 
 namespace Common.ImageProcessing.Base
@@ -48,6 +49,28 @@ namespace Common.ImageProcessing.Base
         public event Action CropFinishRequested;
 
         public event Action ObtainAiMaskingRequested;
+
+        public event Action<ICommonImageInfo, ICommonImageInfo> ImageDataChanged;
+
+        public event Action<ICommonImageInfo, ICommonImageInfo> LowImageDataChanged;
+
+        public event Action<IImageHistogram> HistogramChanged;
+
+        public event Action<IExportImageInfo> ExportRequested;
+
+        public event Action<ICommonImageInfo> CropEnterRequested;
+
+        public event Action<ICommonImageInfo> ColorPickerImageDataChanged;
+
+        public event Action<ILayerDetection> ImageDetectionChanged;
+
+        public event Action<float> AutoHorizonAngleChanged;
+
+        public event Action<IntRect> AutoCropRectChanged;
+
+        public event Action<PresetInfo> PresetCreated;
+
+        public event Action<IReadOnlyCollection<Person>> PersonsListUpdated;
 
         protected void RaiseStateChanged(CreatedImageState state)
         {
@@ -137,6 +160,61 @@ namespace Common.ImageProcessing.Base
         protected void RaiseObtainAiMaskingRequested()
         {
             ObtainAiMaskingRequested?.Invoke();
+        }
+
+        protected void RaiseImageDataChanged(ICommonImageInfo imageInfo, ICommonImageInfo compareImage)
+        {
+            ImageDataChanged?.Invoke(imageInfo, compareImage);
+        }
+
+        protected void RaiseLowImageDataChanged(ICommonImageInfo imageInfo, ICommonImageInfo compareImage)
+        {
+            LowImageDataChanged?.Invoke(imageInfo, compareImage);
+        }
+
+        protected void RaiseHistogramChanged(IImageHistogram histogram)
+        {
+            HistogramChanged?.Invoke(histogram);
+        }
+
+        protected void RaiseExportRequested(IExportImageInfo exportImageInfo)
+        {
+            ExportRequested?.Invoke(exportImageInfo);
+        }
+
+        protected void RaiseCropEnterRequested(ICommonImageInfo imageInfo)
+        {
+            CropEnterRequested?.Invoke(imageInfo);
+        }
+
+        protected void RaiseColorPickerImageDataChanged(ICommonImageInfo imageInfo)
+        {
+            ColorPickerImageDataChanged?.Invoke(imageInfo);
+        }
+
+        protected void RaiseImageDetectionChanged(ILayerDetection detection)
+        {
+            ImageDetectionChanged?.Invoke(detection);
+        }
+
+        protected void RaiseAutoHorizonAngleChanged(float angle)
+        {
+            AutoHorizonAngleChanged?.Invoke(angle);
+        }
+
+        protected void RaiseAutoCropRectChanged(IntRect cropRect)
+        {
+            AutoCropRectChanged?.Invoke(cropRect);
+        }
+
+        protected void RaisePresetCreated(PresetInfo presetInfo)
+        {
+            PresetCreated?.Invoke(presetInfo);
+        }
+
+        protected void RaisePersonsListUpdated(IReadOnlyCollection<Person> persons)
+        {
+            PersonsListUpdated?.Invoke(persons);
         }
 
         public abstract IReadOnlyCollection<ExtendedLayerInfo> GetLayersInfo();

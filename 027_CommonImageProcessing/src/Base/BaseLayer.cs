@@ -26,6 +26,8 @@ namespace Common.ImageProcessing.Base
 
         public event Action EditCollectionRestored;
 
+        public event Action<ICommonImageInfo> PreviewChanged;
+
         protected void RaiseToolProcessingStatusChanged(ProcessingType type, ProcessingStatusEnum status, string toolName)
         {
             ToolProcessingStatusChanged?.Invoke(type, status, toolName);
@@ -64,6 +66,11 @@ namespace Common.ImageProcessing.Base
         protected void RaiseRestoreEditCollection()
         {
             EditCollectionRestored?.Invoke();
+        }
+
+        protected void RaisePreviewChanged(ICommonImageInfo preview)
+        {
+            PreviewChanged?.Invoke(preview);
         }
 
         /// <summary>
@@ -147,6 +154,12 @@ namespace Common.ImageProcessing.Base
         public abstract void RestoreMasked();
 
         public abstract void FinishEraseMode();
+
+        public abstract void EraseDust();
+
+        public abstract void EraseWires();
+
+        public abstract void EraseMasked();
 
         public abstract string Id { get; }
 

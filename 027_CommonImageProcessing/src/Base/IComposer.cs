@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Common.ImageProcessing.Base.Edits;
 using Common.ImageProcessing.Base.Parameters;
+using Common.ImageProcessing.Interfaces;
 using Common.ImageProcessing.Primitives;
 
 namespace Common.ImageProcessing.Base
@@ -45,6 +46,28 @@ namespace Common.ImageProcessing.Base
         event Action<bool> ExportStatusRequested;
 
         event Action CropFinishRequested;
+
+        event Action<ICommonImageInfo, ICommonImageInfo> ImageDataChanged;
+
+        event Action<ICommonImageInfo, ICommonImageInfo> LowImageDataChanged;
+
+        event Action<IImageHistogram> HistogramChanged;
+
+        event Action<IExportImageInfo> ExportRequested;
+
+        event Action<ICommonImageInfo> CropEnterRequested;
+
+        event Action<ICommonImageInfo> ColorPickerImageDataChanged;
+
+        event Action<ILayerDetection> ImageDetectionChanged;
+
+        event Action<float> AutoHorizonAngleChanged;
+
+        event Action<IntRect> AutoCropRectChanged;
+
+        event Action<PresetInfo> PresetCreated;
+
+        event Action<IReadOnlyCollection<Person>> PersonsListUpdated;
 
         IReadOnlyCollection<ExtendedLayerInfo> GetLayersInfo();
 
@@ -209,5 +232,33 @@ namespace Common.ImageProcessing.Base
         void StartBackgroundRemovalPreview();
 
         void RemoveBackgroundForMask();
+
+        void SetContext(ImageContext context);
+
+        void ApplyWhitePreset(PresetSettings settings, IEnumerable<string> lockedTools);
+
+        void CreatePreset(SavePresetSettings settings);
+
+        void ExportCurrentImageToDNG(string path);
+
+        void GenerateDataForExport(IntSize size, bool saveTransparency);
+
+        void GenerateDataForPartialImage(string layerId, IntSize size, IntPoint imageCenter);
+
+        void GenerateDataWithoutCrop(IntSize maxImageSize);
+
+        ICropAdjustment GetCropDescription();
+
+        void SetCropDescription(ICropAdjustment cropAdjustment);
+
+        void GetImageDetection(string layerId);
+
+        void GetAutoHorizonAngle(string layerId);
+
+        void GetAutoCropRect(string layerId, float aspectX, float aspectY, IntSize originalSize);
+
+        IReadOnlyCollection<EditGroupWithPersonalLayers> GetPeopleLayers();
+
+        void GetPersonsList(IntSize previewSize);
     }
 }

@@ -23,6 +23,8 @@ namespace Common.ImageProcessing.Base
 
         event Action<ImageInpaintStatuses> EraseMaskedRequested;
 
+        event Action<ICommonImageInfo> PreviewChanged;
+
         bool IsMonochrome { get; }
 
         void Disable();
@@ -84,6 +86,12 @@ namespace Common.ImageProcessing.Base
         void RestoreMasked();
 
         void FinishEraseMode();
+
+        void EraseDust();
+
+        void EraseWires();
+
+        void EraseMasked();
 
         string Id { get; }
 

@@ -10,7 +10,8 @@ namespace ImageProcessing
 {
     /// <summary>
     /// Everything the engine keeps of one image that a saved state restores: the layer stack
-    /// (the base layer first), the layers removed from it that may come back, and the preset.
+    /// (the base layer first), the layers removed from it that may come back, the preset and the
+    /// crop angle.
     /// </summary>
     internal sealed class EngineState
     {
@@ -22,6 +23,8 @@ namespace ImageProcessing
 
         public float PresetAmount { get; set; }
 
+        public double CropAngle { get; set; }
+
         public EngineState Clone()
         {
             return new EngineState
@@ -29,7 +32,8 @@ namespace ImageProcessing
                 Layers = Layers.Select(layer => layer.Clone()).ToList(),
                 RemovedLayers = RemovedLayers.Select(layer => layer.Clone()).ToList(),
                 PresetUuid = PresetUuid,
-                PresetAmount = PresetAmount
+                PresetAmount = PresetAmount,
+                CropAngle = CropAngle
             };
         }
     }

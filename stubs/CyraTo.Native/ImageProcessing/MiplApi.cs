@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Threading;
 using Common.ImageProcessing.Base.Edits;
 using Common.ImageProcessing.Primitives;
 using CyraTo;
@@ -351,6 +352,28 @@ namespace ImageProcessing
 
         #endregion
 
+        #region Crop
+
+        /// <summary>
+        /// The crop the engine keeps is its angle (degrees clockwise), part of the image's state.
+        /// </summary>
+        public double GetCropAngle()
+        {
+            EnsureRunning();
+            return _state.CropAngle;
+        }
+
+        public void SetCropAngle(double angle)
+        {
+            EnsureRunning();
+            if (!double.IsFinite(angle))
+                throw new ArgumentOutOfRangeException(nameof(angle), angle, "The crop angle is not a number of degrees.");
+
+            _state.CropAngle = angle;
+        }
+
+        #endregion
+
         #region Settings
 
         public bool IsShowMask { get; private set; }
@@ -382,8 +405,6 @@ namespace ImageProcessing
         public void BeginCompareBlindMode() => IsCompareBlindMode = true;
 
         public void FinishCompareBlindMode() => IsCompareBlindMode = false;
-
-        public void FinishGenerateDataWithoutCrop() => IsGeneratingDataWithoutCrop = false;
 
         public void SetMaskPreviewSize(IntSize size) => MaskPreviewSize = size;
 
@@ -455,9 +476,12 @@ namespace ImageProcessing
 
         #region Helpers
 
+        /// <summary>
+        /// Preset previews are rendered off the editor's thread, so ids are counted atomically.
+        /// </summary>
         private string NewId(string kind)
         {
-            return $"{kind}-{++_nextId}";
+            return $"{kind}-{Interlocked.Increment(ref _nextId)}";
         }
 
         private void UpdateNativeComposer()
@@ -503,6 +527,12 @@ namespace ImageProcessing
         {
             if (function != IntPtr.Zero)
                 ((delegate* unmanaged<int, void*, void>)function)(status, data);
+        }
+
+        private static void Call(IntPtr function, void* data, float x, float y)
+        {
+            if (function != IntPtr.Zero)
+                ((delegate* unmanaged<void*, float, float, void>)function)(data, x, y);
         }
 
         /// <summary>

@@ -3,11 +3,14 @@
 namespace ImageProcessing
 {
     /// <summary>
-    /// What a detection found: how many regions. The stand-in engine detects nothing, as it
-    /// carries no detection model.
+    /// What a detection found: Count kinds of object (values of AIMaskingObject), and for a
+    /// horizon detection the angle in degrees that levels the horizon. It is valid only during
+    /// the callback.
     /// </summary>
-    public struct NativeDetectionResult
+    public unsafe struct NativeDetectionResult
     {
         public int Count;
+        public int* Objects;
+        public float Angle;
     }
 }

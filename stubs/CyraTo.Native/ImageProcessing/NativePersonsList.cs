@@ -3,11 +3,13 @@
 namespace ImageProcessing
 {
     /// <summary>
-    /// The persons the engine found in an image: how many. The stand-in engine finds none, as it
-    /// carries no detection model.
+    /// The persons the engine found in an image: Count previews and, for each, the kind of group
+    /// (a value of PersonGroupType). It is valid only during the callback.
     /// </summary>
-    public struct NativePersonsList
+    public unsafe struct NativePersonsList
     {
         public int Count;
+        public mipl.RenderedData* Previews;
+        public int* Groups;
     }
 }

@@ -30,5 +30,14 @@ namespace mipl
         public IntPtr PersonsList;
         public IntPtr ExportStatus;
         public IntPtr CropFinished;
+        public IntPtr ImageData;
+        public IntPtr LowImageData;
+        public IntPtr Histogram;
+        public IntPtr Export;
+        public IntPtr CropEnter;
+        public IntPtr ImageDetection;
+        public IntPtr HorizonDetection;
+        public IntPtr AutoCrop;
+        public IntPtr PresetCreated;
     }
 }

@@ -18,5 +18,6 @@ namespace mipl
         public IntPtr EraseWires;
         public IntPtr EraseDust;
         public IntPtr EraseMasked;
+        public IntPtr MaskPreview;
     }
 }

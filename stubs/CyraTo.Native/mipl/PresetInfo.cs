@@ -3,11 +3,13 @@
 namespace mipl
 {
     /// <summary>
-    /// A preset handed to a callback: its uuid (UTF-8, null-terminated) and amount.
+    /// A preset handed to a callback: its uuid and folder (UTF-8, null-terminated; the folder
+    /// relative to the one it was made in) and amount.
     /// </summary>
     public unsafe struct PresetInfo
     {
         public sbyte* Uuid;
         public float Amount;
+        public sbyte* Folder;
     }
 }
