@@ -2,10 +2,13 @@ using System;
 using System.Threading.Tasks;
 using Common.ImageProcessing.Factories;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Interfaces;
 using Common.Settings.Application;
 using FenteNo.DAM.AppBase.Models;
 using FenteNo.DAM.Infrastructure.Common;
 using ImageProcessing;
+using TalleLin.Core.CustDev;
+using TalleLin.Core.Models;
 using TalleLin.Core.Providers;
 using Unity;
 
@@ -33,6 +36,18 @@ namespace Aperty
             var container = new UnityContainer();
             new DAMInjectionModel(context, container).InitIOC();
             container.RegisterSingleton<IComposerFactory, ComposerFactory>();
+
+            // As part 007's core injection model registers them, until it joins the start.
+            container.RegisterSingleton<IApplicationInfo, L5ApplicationInfo>();
+            if (context.IsCustDev)
+            {
+                container.RegisterSingleton<ICustDev, CustDevBuild>();
+            }
+            else
+            {
+                container.RegisterSingleton<ICustDev, NonCustDevBuild>();
+            }
+
             return container;
         }
 
