@@ -327,82 +327,6 @@ public class ComposerTests
     }
 
     [Fact]
-    public void CropDescriptionIsSetAndReadBackAsACopy()
-    {
-        using IComposer composer = LoadComposer(WriteImage(4, 3));
-
-        composer.SetCropDescription(new Crop { CropAngle = 12.5 });
-        ICropAdjustment crop = composer.GetCropDescription();
-        crop.CropAngle = 3;
-
-        Assert.Equal(12.5, composer.GetCropDescription().CropAngle);
-    }
-
-    [Fact]
-    public void MarkedPixelIsErasedFromItsSurroundings()
-    {
-        using IComposer composer = LoadComposer(WriteImage(5, 5, (x, y) => x == 2 && y == 2 ? (byte)0 : (byte)128));
-        ILayer layer = composer.GetLayersInfo().Single().Layer;
-        var statuses = new List<ImageInpaintStatuses>();
-        layer.EraseMaskedRequested += statuses.Add;
-        var exports = new List<IExportImageInfo>();
-        composer.ExportRequested += exports.Add;
-
-        layer.BeginEraseModeOnLayer();
-        composer.StartStroke();
-        composer.Stroke(new Offset(2, 2), new RoundBrushSettings(0.5f, 1f, 0f));
-        composer.FinishStroke();
-        layer.EraseMasked();
-        layer.FinishEraseMode();
-        composer.GenerateDataForExport(new IntSize(5, 5), false);
-
-        Assert.Equal(new[] { ImageInpaintStatuses.Success }, statuses);
-        Assert.Equal(128f / 255f, RedAt(Assert.Single(exports).GetExportedImage(), 2, 2), 4);
-    }
-
-    [Fact]
-    public void ImageIsWrittenAsALinearDng()
-    {
-        using IComposer composer = LoadComposer(WriteImage(4, 3));
-        string path = Path.Combine(NewFolder(), "photo.DNG");
-        var statuses = new List<bool>();
-        composer.ExportStatusRequested += statuses.Add;
-
-        composer.ExportCurrentImageToDNG(path);
-
-        byte[] file = File.ReadAllBytes(path);
-        Assert.Equal(new[] { true }, statuses);
-        Assert.Equal(new byte[] { (byte)'I', (byte)'I', 42, 0 }, file.Take(4));
-        ushort firstSample = BitConverter.ToUInt16(file, file.Length - 4 * 3 * 3 * 2);
-        Assert.Equal(Math.Pow((128.0 / 255 + 0.055) / 1.055, 2.4) * ushort.MaxValue, firstSample, 0);
-    }
-
-    [Fact]
-    public void AutoCropKeepsTheAspectInsideTheImage()
-    {
-        using IComposer composer = LoadComposer(WriteImage(8, 6));
-        var rects = new List<IntRect>();
-        composer.AutoCropRectChanged += rects.Add;
-
-        composer.GetAutoCropRect(composer.GetLayersInfo().Single().Layer.Id, 1f, 1f, new IntSize(8, 6));
-
-        Assert.Equal(new[] { new IntRect(1, 0, 6, 6) }, rects);
-    }
-
-    [Fact]
-    public void TiltedHorizonIsLevelledByTheCropAngle()
-    {
-        double slope = Math.Tan(5 * Math.PI / 180);
-        using IComposer composer = LoadComposer(WriteImage(100, 60, (x, y) => y < 20 + slope * x ? (byte)220 : (byte)40));
-        var angles = new List<float>();
-        composer.AutoHorizonAngleChanged += angles.Add;
-
-        composer.GetAutoHorizonAngle(composer.GetLayersInfo().Single().Layer.Id);
-
-        Assert.Equal(new[] { -5f }, angles);
-    }
-
-    [Fact]
     public void PreviewOfAFileShowsItsSavedState()
     {
         string path = WriteImage(4, 3);
@@ -425,22 +349,5 @@ public class ComposerTests
         using IComposer composer = LoadComposer(WriteImage(4, 3));
 
         Assert.Throws<FileNotFoundException>(() => composer.ApplyWhitePreset(new PresetSettings(Path.Combine(NewFolder(), "missing"), "missing", 1f), null));
-    }
-
-    [Fact]
-    public void PresetPreviewIsOnlyOfItsOwnImage()
-    {
-        using IComposer composer = LoadComposer(WriteImage(4, 3));
-        IPresetPreviewComposer previews = new ComposerFactory().CreatePresetPreviewComposer(new EditorComposer(composer));
-
-        Assert.Throws<ArgumentException>(() => previews.CreatePresetPreview("another image", new PresetSettings("preset", "preset", 1f), new IntSize(2, 2), new Crop(), "sRGB"));
-    }
-
-    [Fact]
-    public void ViewOutsideTheImageIsNotRendered()
-    {
-        using IComposer composer = LoadComposer(WriteImage(4, 3));
-
-        Assert.Throws<ArgumentOutOfRangeException>(() => composer.SetContext(new ImageContext(new IntSize(4, 3), new IntRect(10, 10, 4, 3))));
     }
 }

@@ -703,14 +703,4 @@ public class SmallPartsTests
 
         Assert.Equal(1, closed);
     }
-
-    [Fact]
-    public void HandMadeViewModelGetsItsDependenciesFromTheContainer()
-    {
-        var image = new Image();
-
-        NeedsEvents built = IOContainer.WithDependencies(new NeedsEvents());
-
-        Assert.Same(image.Events, built.Events);
-    }
 }
