@@ -48,6 +48,7 @@ public class AppBaseTests
         public string SelectedNodeId { get; set; }
         public ViewModesEnum SelectedViewMode { get; set; }
         public string LastCatalogPath { get; set; }
+        public bool IsNeverCheckDrivers { get; set; }
 
         public void Load()
         {

@@ -56,6 +56,10 @@ public class WebViewTests
         public string MarketplaceShop => "https://shop.example/marketplace";
 
         public string UpgradeShop => "https://shop.example/upgrade";
+
+        public string TermsOfUse => "https://shop.example/terms";
+
+        public string PrivacyPolicy => "https://shop.example/privacy";
     }
 
     private static WebHelper CreateHelper(Accounts accounts, Action<string> onClosePopup)

@@ -623,7 +623,7 @@ public abstract class ApplicationBase : Application
                 "Please change to ‘default’ profile in 'Control Panel → Color Management → Advanced → Windows Color System Defaults → Device profile'".Translate(), CustomMessageBoxButton.Ok);
             // The result is a flags value, so Ok is tested with a mask rather than equality.
             // Pressing Ok aborts startup.
-            if ((_dialogCreator.CustomMessageBox.ShowDialog(messageBoxInfo) & CustomMessageBoxResult.Ok) != 0)
+            if ((_dialogCreator.CustomMessageBox.ShowDialog(messageBoxInfo) & DialogResult.Ok) != 0)
             {
                 return false;
             }

@@ -1,5 +1,6 @@
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Settings;
 using Common.Settings.Application;
@@ -10,6 +11,7 @@ using Common.Web.Interfaces;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Infrastructure.Common;
 using FenteNo.DAM.Infrastructure.Interfaces;
+using FenteNo.UI.Dialogs;
 using Prism.Events;
 using Unity;
 
@@ -45,6 +47,10 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IInstallerSettings, InstallerSettings>();
             container.RegisterSingleton<IPushNotificationApiHelper, PushNotificationApiHelper>();
             container.RegisterSingleton<FenteNoNotification>();
+
+            container.RegisterSingleton<IDialogCreator, DialogCreator>();
+            container.RegisterSingleton<IPrivacyDialog, PrivacyDialog>();
+            container.RegisterSingleton<IUpdateDialog, UpdateDialog>();
         }
     }
 }

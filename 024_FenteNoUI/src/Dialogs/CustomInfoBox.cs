@@ -86,7 +86,7 @@ namespace FenteNo.UI.Dialogs
                     _dialogResult = DialogResult.Cancel;
                     break;
                 case MessageBoxResult.OK:
-                    _dialogResult = DialogResult.OK;
+                    _dialogResult = DialogResult.Ok;
                     break;
             }
             // The checkbox is added as a flag on top of the button result, for example Yes plus

@@ -87,7 +87,7 @@ namespace FenteNo.UI.Dialogs
                     _dialogResult = DialogResult.Cancel;
                     break;
                 case MessageBoxResult.OK:
-                    _dialogResult = DialogResult.OK;
+                    _dialogResult = DialogResult.Ok;
                     break;
             }
             if (e.IsCheckboxChecked)

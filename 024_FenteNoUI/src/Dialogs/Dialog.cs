@@ -30,9 +30,8 @@ namespace FenteNo.UI.Dialogs
         }
         public DialogResult ShowDialog()
         {
-            // The cast assumes the shared DialogResult enum has the same numeric values as the
-            // Windows Forms one.
-            return (DialogResult)_dialog.ShowDialog();
+            // The shared DialogResult numbers differ from the Windows Forms ones, so it is mapped.
+            return FileDialogHelper.ToDialogResult(_dialog.ShowDialog());
         }
     }
 }

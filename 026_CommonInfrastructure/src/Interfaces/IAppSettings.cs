@@ -1,6 +1,9 @@
+using System;
+
 namespace Common.Infrastructure.Interfaces
 {
     public interface IAppSettings
     {
+        Uri AppIconUri { get; }
     }
 }

@@ -3,7 +3,7 @@ namespace Common.Infrastructure.Interfaces
     /// <summary>
     /// The web addresses the program opens or asks.
     /// </summary>
-    public interface IOnlineUrls
+    public interface IOnlineUrls : IOnlineUrlsBase
     {
         string OpenShop { get; }
 

@@ -24,6 +24,7 @@ namespace FenteNo.DAM.Core.Settings
         private string _selectedNodeId = string.Empty;
         private ViewModesEnum _selectedViewMode = ViewModesEnum.Grid;
         private string _lastCatalogPath;
+        private bool _isNeverCheckDrivers;
 
         public DAMSettings(string filePath)
             : base(filePath)
@@ -103,6 +104,12 @@ namespace FenteNo.DAM.Core.Settings
         {
             get => _lastCatalogPath;
             set => Set(ref _lastCatalogPath, value);
+        }
+
+        public bool IsNeverCheckDrivers
+        {
+            get => _isNeverCheckDrivers;
+            set => Set(ref _isNeverCheckDrivers, value);
         }
 
         public override void Load()

@@ -21,6 +21,7 @@ namespace FenteNo.DAM.Core.Settings
         string SelectedNodeId { get; set; }
         ViewModesEnum SelectedViewMode { get; set; }
         string LastCatalogPath { get; set; }
+        bool IsNeverCheckDrivers { get; set; }
 
         void Load();
     }

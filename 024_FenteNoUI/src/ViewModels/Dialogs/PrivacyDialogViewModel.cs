@@ -2,9 +2,8 @@ using Common.Infrastructure.Enums.Dialogs;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Logics.AppSettingsProviders;
 using Common.Infrastructure.Logics.Loggers;
-using Common.Infrastructure.Structures.Dialog;
+using Common.Infrastructure.DataModels.Dialogs;
 using Common.Localizer.Helpers;
 using Common.MVVM;
 using Prism.Commands;
@@ -116,7 +115,7 @@ namespace FenteNo.UI.ViewModels.Dialogs
         {
             // Snapshots both checkboxes at the moment Next is pressed; later changes to the
             // properties do not update the result.
-            PrivacyDialogResult = new PrivacyDialogResult(IsAnalyticsAllowed, IsPrivacyAllowed, DialogResult.Ok);
+            PrivacyDialogResult = new PrivacyDialogResult(IsAnalyticsAllowed, IsPrivacyAllowed, DialogResult.Apply);
 
             Close?.Invoke();
         }

@@ -3,7 +3,6 @@ namespace FenteNo.UI.Views.Dialogs;
 using System.Windows;
 using System.Windows.Input;
 using ViewModels.Dialogs;
-using FenteNo.UI.CustomControls;
 
 /// <summary>
 /// Interaction logic for PrivacyDialogView.xaml.

@@ -14,6 +14,11 @@ namespace Common.Infrastructure.DataModels.Dialogs
             IsAnalyticsAllowed = isAnalyticsAllowed;
         }
 
+        public PrivacyDialogResult(bool isAnalyticsAllowed, bool isPrivacyAllowed, DialogResult result)
+            : this(result, isPrivacyAllowed, isAnalyticsAllowed)
+        {
+        }
+
         public DialogResult Result { get; }
 
         public bool IsPrivacyAllowed { get; }

@@ -5,6 +5,6 @@ namespace Common.Infrastructure.Interfaces.Dialogs
 {
     public interface ICustomMessageBox
     {
-        CustomMessageBoxResult ShowDialog(MessageBoxInfo messageBoxInfo);
+        DialogResult ShowDialog(MessageBoxInfo messageBoxInfo);
     }
 }

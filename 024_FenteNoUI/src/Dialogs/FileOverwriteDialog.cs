@@ -1,0 +1,11 @@
+using Common.Infrastructure.Interfaces.Dialogs;
+
+namespace FenteNo.UI.Dialogs
+{
+    /// <summary>
+    /// The dialog that asks before a file is overwritten. No line of the program calls it yet.
+    /// </summary>
+    public class FileOverwriteDialog : IFileOverwriteDialog
+    {
+    }
+}

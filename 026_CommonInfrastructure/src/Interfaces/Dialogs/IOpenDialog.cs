@@ -1,0 +1,7 @@
+namespace Common.Infrastructure.Interfaces.Dialogs
+{
+    public interface IOpenDialog : IDialog
+    {
+        string[] FileNames { get; }
+    }
+}

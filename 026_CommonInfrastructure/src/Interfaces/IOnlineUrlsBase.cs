@@ -1,0 +1,8 @@
+namespace Common.Infrastructure.Interfaces
+{
+    public interface IOnlineUrlsBase
+    {
+        string TermsOfUse { get; }
+        string PrivacyPolicy { get; }
+    }
+}

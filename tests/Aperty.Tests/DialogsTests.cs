@@ -1,0 +1,65 @@
+using Common.Infrastructure.Enums.Dialogs;
+using Common.Infrastructure.Interfaces;
+using FenteNo.UI.Dialogs;
+using FenteNo.UI.ViewModels.Dialogs;
+using Xunit;
+
+namespace Aperty.Tests;
+
+public class DialogsTests
+{
+    private sealed class Urls : IOnlineUrls
+    {
+        public string OpenShop => "https://shop.example/open";
+
+        public string ApertyUpdate => "https://shop.example/update";
+
+        public string EvderiaNews => "https://news.example/news";
+
+        public string Survey => "https://survey.example/s";
+
+        public string AssetsShop => "https://shop.example/assets";
+
+        public string ExtensionsShop => "https://shop.example/extensions";
+
+        public string MarketplaceShop => "https://shop.example/marketplace";
+
+        public string UpgradeShop => "https://shop.example/upgrade";
+
+        public string TermsOfUse => "https://shop.example/terms";
+
+        public string PrivacyPolicy => "https://shop.example/privacy";
+    }
+
+    [Fact]
+    public void PrivacyChoiceIsAnsweredWithApplyOnlyThroughNext()
+    {
+        var viewModel = new PrivacyDialogViewModel(new Urls());
+        int closed = 0;
+        viewModel.Close = () => closed++;
+
+        // Closing the window without Next: the start's gate stays shut.
+        Assert.Equal(DialogResult.Close, viewModel.PrivacyDialogResult.Result);
+        Assert.False(viewModel.PrivacyDialogResult.IsPrivacyAllowed);
+        Assert.False(viewModel.PrivacyDialogResult.IsAnalyticsAllowed);
+
+        viewModel.IsPrivacyAllowed = true;
+        viewModel.IsAnalyticsAllowed = false;
+        viewModel.NextCommand.Execute();
+        viewModel.IsAnalyticsAllowed = true;
+
+        Assert.Equal(1, closed);
+        Assert.Equal(DialogResult.Apply, viewModel.PrivacyDialogResult.Result);
+        Assert.True(viewModel.PrivacyDialogResult.IsPrivacyAllowed);
+        Assert.False(viewModel.PrivacyDialogResult.IsAnalyticsAllowed);
+    }
+
+    [Fact]
+    public void FileDialogFiltersComeFromExtensionListsOrStayWhole()
+    {
+        Assert.Equal("*.jpg;*.png|*.jpg;*.png", FileDialogHelper.ToFilter(".jpg; png"));
+        Assert.Equal("*.cube|*.cube", FileDialogHelper.ToFilter("*.cube"));
+        Assert.Equal("Catalogs|*.cat", FileDialogHelper.ToFilter("Catalogs|*.cat"));
+        Assert.Equal("All files|*.*", FileDialogHelper.ToFilter(null));
+    }
+}
