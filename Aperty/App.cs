@@ -36,6 +36,7 @@ namespace Aperty
             var container = new UnityContainer();
             new DAMInjectionModel(context, container).InitIOC();
             container.RegisterSingleton<IComposerFactory, ComposerFactory>();
+            container.RegisterInstance<IAppSettings>(new AppSettings(new Uri("pack://application:,,,/Aperty;component/Resources/Aperty.png")));
 
             // As part 007's core injection model registers them, until it joins the start.
             container.RegisterSingleton<IApplicationInfo, L5ApplicationInfo>();

@@ -2,6 +2,7 @@ using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Plugin;
+using Common.Plugin;
 using Common.Settings;
 using Common.Settings.Application;
 using Common.Settings.Trace;
@@ -51,6 +52,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IDialogCreator, DialogCreator>();
             container.RegisterSingleton<IPrivacyDialog, PrivacyDialog>();
             container.RegisterSingleton<IUpdateDialog, UpdateDialog>();
+            container.RegisterSingleton<IPluginManager, PluginManager>();
         }
     }
 }

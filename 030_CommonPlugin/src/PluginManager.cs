@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Linq;
+using Common.Infrastructure.Interfaces.Plugin;
+using Common.Infrastructure.Logics.Loggers;
+
+namespace Common.Plugin
+{
+    /// <summary>
+    /// The program as a plugin of a host application: whether a host started it and the image the
+    /// host handed over (the first file named on the command line). Installing the program's
+    /// plugins into the hosts is the installer's work, and this build installs none, so there is
+    /// nothing to update or uninstall in the hosts.
+    /// </summary>
+    public class PluginManager : IPluginManager
+    {
+        private readonly IPluginHelper _pluginHelper;
+        private readonly string[] _args;
+
+        public PluginManager(IPluginHelper pluginHelper)
+        {
+            _pluginHelper = pluginHelper;
+            _args = Environment.GetCommandLineArgs().Skip(1).ToArray();
+        }
+
+        public bool IsPluginMode => _pluginHelper.IsPluginMode;
+
+        public string OriginalImageName => IsPluginMode
+            ? Path.GetFileName(_args.FirstOrDefault(arg => !arg.StartsWith("-", StringComparison.Ordinal)))
+            : null;
+
+        public void CheckPluginsUpdate()
+        {
+            Log.Info("No host plugin of this build is installed; there is none to update.");
+        }
+
+        public void UninstallLightroomExternalEditor()
+        {
+            Log.Info("This build registers no external editor in Lightroom; there is none to remove.");
+        }
+    }
+}
