@@ -1,0 +1,42 @@
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Dialogs;
+using Common.Infrastructure.Interfaces.Plugin;
+using Common.Plugin;
+using Common.Settings.Application;
+using Common.Settings.Trace;
+using FenteNo.DAM.AppBase.Models;
+using FenteNo.DAM.Core.Settings;
+using FenteNo.DAM.Infrastructure.Interfaces;
+using Prism.Events;
+using TalleLin.Core.Providers;
+using Unity;
+using Xunit;
+
+namespace Aperty.Tests;
+
+public class StartTests
+{
+    [Fact]
+    public void DamInjectionModelRegistersWhatTheStartResolves()
+    {
+        var paths = new L5PathsProvider("ApertyTests");
+        var context = new InjectionModelContext(null, new EventAggregator(), null, paths, new DebugSettingsProvider(paths),
+            new ArgumentsProvider(Array.Empty<string>()), new PluginHelper(), false, false);
+        var container = new UnityContainer();
+
+        new DAMInjectionModel(context, container).InitIOC();
+
+        Assert.True(container.IsRegistered<IDAMSettings>());
+        Assert.True(container.IsRegistered<IInstallerSettings>());
+        Assert.True(container.IsRegistered<IDialogCreator>());
+        Assert.True(container.IsRegistered<IPrivacyDialog>());
+        Assert.True(container.IsRegistered<IUpdateDialog>());
+        Assert.True(container.IsRegistered<IPluginManager>());
+        Assert.True(container.IsRegistered<FenteNoNotification>());
+        Assert.Same(paths, container.Resolve<IDAMPathsProvider>());
+        Assert.Same(context.EventAggregator, container.Resolve<IEventAggregator>());
+        Assert.IsType<FenteNoNotification>(container.Resolve<FenteNoNotification>());
+        Assert.False(container.Resolve<IPluginManager>().IsPluginMode);
+    }
+}
