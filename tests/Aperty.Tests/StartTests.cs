@@ -1,3 +1,4 @@
+using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
@@ -38,5 +39,6 @@ public class StartTests
         Assert.Same(context.EventAggregator, container.Resolve<IEventAggregator>());
         Assert.IsType<FenteNoNotification>(container.Resolve<FenteNoNotification>());
         Assert.False(container.Resolve<IPluginManager>().IsPluginMode);
+        Assert.Same(container.Resolve<IInstrumentCollapser>(), container.Resolve<ICurrentInstrumentStorage>());
     }
 }

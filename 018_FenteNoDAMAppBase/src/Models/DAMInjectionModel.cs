@@ -1,4 +1,6 @@
+using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Plugin;
@@ -12,6 +14,7 @@ using Common.Web.Interfaces;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Infrastructure.Common;
 using FenteNo.DAM.Infrastructure.Interfaces;
+using FenteNo.Filters.Models;
 using FenteNo.UI.Dialogs;
 using Prism.Events;
 using Unity;
@@ -53,6 +56,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IPrivacyDialog, PrivacyDialog>();
             container.RegisterSingleton<IUpdateDialog, UpdateDialog>();
             container.RegisterSingleton<IPluginManager, PluginManager>();
+            container.RegisterSingletons<IInstrumentCollapser, ICurrentInstrumentStorage, InstrumentCollapser>();
         }
     }
 }
