@@ -1,9 +1,16 @@
+using BravoRix.Core.Filters;
+using Common.Core.Interfaces;
+using Common.Core.Interfaces.Filters;
 using Common.Core.Interfaces.Instruments;
+using Common.Core.Storages;
+using Common.Core.Tasks;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
+using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Plugin;
+using Common.Infrastructure.Logics;
 using Common.Plugin;
 using Common.Settings;
 using Common.Settings.Application;
@@ -11,6 +18,9 @@ using Common.Settings.Trace;
 using Common.UI.Helpers;
 using Common.Web.Helpers;
 using Common.Web.Interfaces;
+using CyraTo;
+using FenteNo.DAM.Core.Interfaces.Onboarding;
+using FenteNo.DAM.Core.Onboarding;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Infrastructure.Common;
 using FenteNo.DAM.Infrastructure.Interfaces;
@@ -57,6 +67,19 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IUpdateDialog, UpdateDialog>();
             container.RegisterSingleton<IPluginManager, PluginManager>();
             container.RegisterSingletons<IInstrumentCollapser, ICurrentInstrumentStorage, InstrumentCollapser>();
+
+            // One navigation manager serves the whole program: static callers reach it through
+            // NavigationManager.Instance, and its synchronizer's subscribers switch the view.
+            container.RegisterInstance(NavigationManager.Instance);
+            container.RegisterInstance<INavigationManager>(NavigationManager.Instance);
+            container.RegisterInstance<INavigationSynchronizer>(NavigationManager.Instance);
+            container.RegisterSingleton<IOnboardingService, OnboardingService>();
+            // The editor's container (DAMContainer) loads the filters' effects description and runs
+            // its work through the task manager.
+            container.RegisterSingleton<IEffectParameterFactory, MiplEffectFactory>();
+            container.RegisterSingleton<IEffectsInfoParser, EffectsInfoParser>();
+            container.RegisterSingleton<IFiltersInfo, FiltersInfo>();
+            container.RegisterSingleton<ITaskManager, TaskManager>();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Common.Infrastructure.Enums;
 
 namespace Common.Infrastructure.Interfaces.Managers
@@ -7,5 +8,19 @@ namespace Common.Infrastructure.Interfaces.Managers
         NavigationToViewEnum GetCurrentModule();
 
         bool IsCurrentModule(NavigationToViewEnum module);
+
+        Task NavigateToModuleAsync(NavigationToViewEnum module);
+
+        Task NavigateToPreviousModuleAsync();
+
+        Task ExitBrushModeAsync();
+
+        void InitManager();
+
+        bool IsNotCropMode();
+
+        bool IsBrushMode();
+
+        bool IsInMaskMode();
     }
 }
