@@ -1,5 +1,6 @@
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
+using Common.Core.Managers;
 using Common.Core.Models.Image;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Enums;
@@ -19,23 +20,11 @@ public class DocumentTests
         public int GetLoadState() => (int)ImageLoadState.Full;
     }
 
-    private sealed class Loader : IImageLoader
-    {
-        public IMiplImage Result = new Image();
-        public List<string> Opened = new();
-
-        public IMiplImage LoadImage(string path, string imageGuid, IntSize size, CancellationToken cancellationToken, bool isRawDevelopApply, bool isPreview = false, bool isFastRawPreview = false, long loaderId = -1)
-        {
-            Opened.Add(path);
-            return Result;
-        }
-
-        public ImageInfo CreateImageInfo(IMiplImage image, string path, CancellationToken token) => new(new FileInfo(path));
-    }
-
     private sealed class Cache : ICacheManager
     {
-        public string GetPathFileByKey(string key) => Path.Combine("cache", key + ".jpg");
+        public string Folder = Directory.CreateTempSubdirectory().FullName;
+
+        public string GetPathFileByKey(string key) => Path.Combine(Folder, key + ".ppm");
 
         public string GetOriginalNameToResourceByCacheName(string cacheName) => cacheName;
 
@@ -64,19 +53,6 @@ public class DocumentTests
         public void SetImageInfo(ImageInfo imageInfo) => ImageInfo = imageInfo;
     }
 
-    private sealed class Render : IRenderManager
-    {
-        public List<string> Calls = new();
-
-        public void ClearRender() => Calls.Add("clear");
-
-        public void SetupRender(IImageStorage imageStorage, IFlipRotateImageService flipRotateImageService, CancellationToken cancellationToken) => Calls.Add("setup");
-
-        public IImageState ImageState => null;
-
-        public event Action<ImageStateInfo> ImageStateInfoChanged;
-    }
-
     private sealed class Plugins : IPluginManager
     {
         public bool IsPluginMode => false;
@@ -98,29 +74,31 @@ public class DocumentTests
     [Fact]
     public async Task ProjectOpensItsCachedOriginalImage()
     {
-        var loader = new Loader();
         var node = new DictionaryNode { ["MPOriginalImagePath"] = new StringNode("original") };
         LuminarImageDocument document = CreateDocument();
-        var render = new Render();
+        var cache = (Cache)document.CacheManager;
+        File.WriteAllBytes(cache.GetPathFileByKey("original"), [.. "P6\n2 1\n255\n"u8, 255, 0, 0, 0, 0, 255]);
+        var render = new RenderManager();
+        var shownStates = new List<ImageStateInfo>();
+        render.ImageStateInfoChanged += shownStates.Add;
 
-        var result = await new LuminarDeserializeSpecific(loader).LoadInitialAsync(node, document, "Trip.project", render, CancellationToken.None);
+        var result = await new LuminarDeserializeSpecific(new MiplImageLoader()).LoadInitialAsync(node, document, "Trip.project", render, CancellationToken.None);
 
         Assert.True(result.IsSuccess);
         Assert.Same(document, result.Document);
-        Assert.Equal(new[] { Path.Combine("cache", "original.jpg") }, loader.Opened);
-        Assert.Same(loader.Result, document.Original);
+        Assert.NotNull(document.Original);
         Assert.Equal("Trip.project", document.Name);
         Assert.Equal(ImageLoadState.Full, ((State)document.ImageStorage.ImageState).LoadState);
-        Assert.Equal(new[] { "clear", "setup" }, render.Calls);
+        Assert.Same(document.ImageStorage.ImageState, render.ImageState);
+        Assert.Single(shownStates);
     }
 
     [Fact]
     public async Task UnreadableImageGivesALoadImageError()
     {
-        var loader = new Loader { Result = null };
         var node = new DictionaryNode { ["MPOriginalImagePath"] = new StringNode("original") };
 
-        var result = await new LuminarDeserializeSpecific(loader).LoadInitialAsync(node, CreateDocument(), "Trip.project", new Render(), CancellationToken.None);
+        var result = await new LuminarDeserializeSpecific(new MiplImageLoader()).LoadInitialAsync(node, CreateDocument(), "Trip.project", new RenderManager(), CancellationToken.None);
 
         Assert.False(result.IsSuccess);
         Assert.Equal(DocumentErrorsEnum.LoadImageError, result.ErrorCode);
@@ -133,7 +111,7 @@ public class DocumentTests
         LuminarImageDocument document = CreateDocument();
         var imageInfo = new ImageInfo(new FileInfo(Path.Combine("photos", "beach.jpg")));
 
-        await new SWPhotoEditorLoadManager().InitDocumentWithImageAsync(document, new Render(), new Image(), imageInfo, true, CancellationToken.None);
+        await new SWPhotoEditorLoadManager().InitDocumentWithImageAsync(document, new RenderManager(), new Image(), imageInfo, true, CancellationToken.None);
 
         Assert.Equal("beach.jpg", document.Name);
         Assert.Equal(imageInfo.FileInfo.FullName, document.ImagePath);

@@ -1,3 +1,4 @@
+using Common.Core.Interfaces;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Interfaces;
@@ -6,6 +7,7 @@ using Common.Infrastructure.Interfaces.Plugin;
 using Common.Plugin;
 using Common.Settings.Application;
 using Common.Settings.Trace;
+using FenteNo.Core.Documents;
 using FenteNo.DAM.AppBase.Models;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Infrastructure.Interfaces;
@@ -35,6 +37,11 @@ public class StartTests
         Assert.True(container.IsRegistered<IUpdateDialog>());
         Assert.True(container.IsRegistered<IPluginManager>());
         Assert.True(container.IsRegistered<FenteNoNotification>());
+        Assert.True(container.IsRegistered<IUIController>());
+        Assert.True(container.IsRegistered<IImageWriterWrapper>());
+        Assert.True(container.IsRegistered<IPluginSaver>());
+        Assert.True(container.IsRegistered<IRenderManager>());
+        Assert.NotNull(container.Resolve<LuminarDeserializeSpecific>());
         Assert.Same(paths, container.Resolve<IDAMPathsProvider>());
         Assert.Same(context.EventAggregator, container.Resolve<IEventAggregator>());
         Assert.IsType<FenteNoNotification>(container.Resolve<FenteNoNotification>());

@@ -1,7 +1,9 @@
 using BravoRix.Core.Filters;
+using Common.Core;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Interfaces.Instruments;
+using Common.Core.Managers;
 using Common.Core.Storages;
 using Common.Core.Tasks;
 using Common.Infrastructure.ApplicationEnvironment;
@@ -80,6 +82,12 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IEffectsInfoParser, EffectsInfoParser>();
             container.RegisterSingleton<IFiltersInfo, FiltersInfo>();
             container.RegisterSingleton<ITaskManager, TaskManager>();
+            container.RegisterSingleton<IUIController, UIController>();
+            container.RegisterSingleton<IImageWriterWrapper, ImageWriterWrapper>();
+            // The managers that DAMContainer.InitManagers resolves.
+            container.RegisterSingleton<IImageLoader, MiplImageLoader>();
+            container.RegisterSingleton<IRenderManager, RenderManager>();
+            container.RegisterSingleton<IPluginSaver, PluginSaver>();
         }
     }
 }

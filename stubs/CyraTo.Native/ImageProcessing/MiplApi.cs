@@ -136,7 +136,7 @@ namespace ImageProcessing
         /// Decodes a binary Netpbm image (P5 grey or P6 colour, 8 or 16 bits a sample), the one
         /// format the stand-in engine reads. Null for a missing or unreadable file.
         /// </summary>
-        private static EngineImage ReadImage(string path)
+        internal static EngineImage ReadImage(string path)
         {
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
                 return null;

@@ -1,0 +1,12 @@
+using Common.Core.Interfaces;
+
+namespace Common.Core
+{
+    /// <summary>
+    /// Saves the edited image back to the host application in plugin mode. Nothing in the build
+    /// saves through it yet, so it has no members.
+    /// </summary>
+    public class PluginSaver : IPluginSaver
+    {
+    }
+}
