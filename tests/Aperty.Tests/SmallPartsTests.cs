@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Reflection;
 using Common.Animation.Models;
 using Common.Animation.ViewModels;
+using Common.Core;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Brush;
@@ -129,21 +130,6 @@ public class SmallPartsTests
         }
     }
 
-    private sealed class Render : IRenderManager
-    {
-        public void ClearRender()
-        {
-        }
-
-        public void SetupRender(IImageStorage imageStorage, IFlipRotateImageService flipRotateImageService, CancellationToken cancellationToken)
-        {
-        }
-
-        public IImageState ImageState => null;
-
-        public event Action<ImageStateInfo> ImageStateInfoChanged;
-    }
-
     private sealed class NeedsEvents
     {
         [Dependency]
@@ -159,7 +145,8 @@ public class SmallPartsTests
         public readonly Fake<ILayerModel> Layer = Fake<ILayerModel>.Create().Returns("Id", "layer-1");
         public readonly Fake<IImageComposer> Composer = Fake<IImageComposer>.Create();
         public readonly Fake<IImageComposerStorage> Storage = Fake<IImageComposerStorage>.Create();
-        public readonly Fake<IUIController> UI = Fake<IUIController>.Create();
+        public readonly UIController UI = new();
+        public int MaskChanges;
         public readonly Fake<IBrushManager> Brush = Fake<IBrushManager>.Create();
         public readonly Fake<IBrushHistoryManager> BrushHistory = Fake<IBrushHistoryManager>.Create();
         public readonly Fake<ICurrentInstrumentStorage> Instruments = Fake<ICurrentInstrumentStorage>.Create();
@@ -173,10 +160,11 @@ public class SmallPartsTests
             Storage.Returns("CurrentImageComposer", Composer.Object);
             Instrument.Returns("BrushSettings", Settings);
             Instruments.Returns("CurrentMaskingInstrument", Instrument.Object);
+            UI.FilterMaskChanged += () => MaskChanges++;
 
             var container = new UnityContainer();
             container.RegisterInstance<IEventAggregator>(Events);
-            container.RegisterInstance<IRenderManager>(new Render());
+            container.RegisterInstance<IRenderManager>(new RenderManager());
             container.RegisterInstance(Storage.Object);
             container.RegisterInstance(Instruments.Object);
             container.RegisterInstance(Brush.Object);
@@ -206,7 +194,7 @@ public class SmallPartsTests
 
         public Luminosity()
         {
-            Model = new LuminosityModel(new Render(), Image.Brush.Object, Image.Instruments.Object, Image.UI.Object,
+            Model = new LuminosityModel(new RenderManager(), Image.Brush.Object, Image.Instruments.Object, Image.UI,
                 Image.Storage.Object, Image.BrushHistory.Object, Image.History);
             Model.OnNavigateTo();
             Model.Changed += Changed.Add;
@@ -220,7 +208,7 @@ public class SmallPartsTests
     private static MaskingAnimationModel CreateMaskingAnimation(Image image, MaskingType type)
     {
         image.Settings.MaskingButtonType = type;
-        return new MaskingAnimationModel(new Render(), image.Storage.Object, image.Instruments.Object, image.Brush.Object, image.Events);
+        return new MaskingAnimationModel(new RenderManager(), image.Storage.Object, image.Instruments.Object, image.Brush.Object, image.Events);
     }
 
     /// <summary>
@@ -291,7 +279,7 @@ public class SmallPartsTests
 
         Assert.Equal((Shadows, true), luminosity.Image.LastAppended());
         Assert.Equal(new object[] { true }, luminosity.Image.Layer.Last("SetHasMask"));
-        Assert.Equal(1, luminosity.Image.UI.Count("RaiseFilterMaskChanged"));
+        Assert.Equal(1, luminosity.Image.MaskChanges);
         Assert.False(luminosity.Image.History.Undo());
     }
 
