@@ -80,7 +80,7 @@ internal class SystemInfoModel
 		string ram = _hardwareHelper.GetRam();
 		string videos = _hardwareHelper.GetVideos();
 		string drives = DriveInfoHelper.GetDrivesInfo();
-		string resolutions = _hardwareHelper.GeAllResolutions();
+		string resolutions = _hardwareHelper.GetAllResolutions();
 		string monitorScale = GetMonitorScale();
 		string locale = Thread.CurrentThread.CurrentUICulture.Name;
 		string executingFolder = _pathProvider.GetExecutingFolderPath();

@@ -12,5 +12,9 @@ public partial class SystemInfoView : Window
 	{
 		// Loads the XAML markup; it must run before any element is accessed.
 		InitializeComponent();
+		var viewModel = new SystemInfoViewModel();
+		DataContext = viewModel;
+		// The report is collected once the window is shown.
+		Loaded += (_, _) => viewModel.LoadedCommand.Execute();
 	}
 }

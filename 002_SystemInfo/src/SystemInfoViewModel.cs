@@ -54,11 +54,11 @@ internal class SystemInfoViewModel : ObservableItem
 
 	private async Task SaveAsCommandExecuteAsync()
 	{
-		var dialog = _dialogCreator.CreateSaveFileDialog(ZipFileFilter, "SystemInformation");
+		var dialog = _dialogCreator.CreateSaveFileDialog(ZipFileFilter, "SystemInformation", null);
 
 		// IsBusy changes only after the user confirms, so cancelling the dialog leaves the state
 		// untouched.
-		if (dialog.ShowDialog() == DialogResult.OK)
+		if (dialog.ShowDialog() == DialogResult.Ok)
 		{
 			IsBusy = true;
 			await _model.SaveAllInfoToZipAsync(Info, dialog.FileName);

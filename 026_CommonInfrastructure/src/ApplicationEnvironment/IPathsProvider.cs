@@ -14,5 +14,6 @@ namespace Common.Infrastructure.ApplicationEnvironment
         string GetCacheFolderPath();
         string[] GetTempDirectories();
         string GetMLModelsFolderPath();
+        string GetExecutingFolderPath();
     }
 }

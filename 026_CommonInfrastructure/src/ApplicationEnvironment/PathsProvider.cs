@@ -56,5 +56,13 @@ namespace Common.Infrastructure.ApplicationEnvironment
         {
             return Path.Combine(GetAppSettingsFolder(), "MLModels");
         }
+
+        /// <summary>
+        /// The folder of the running program, ending with a separator.
+        /// </summary>
+        public string GetExecutingFolderPath()
+        {
+            return AppContext.BaseDirectory;
+        }
     }
 }

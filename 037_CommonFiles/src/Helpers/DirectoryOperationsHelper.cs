@@ -23,5 +23,38 @@ namespace Common.Files.Helpers
                 return false;
             }
         }
+
+        /// <summary>
+        /// The folder's files that match the pattern, without its subfolders'; none when the
+        /// folder is missing or cannot be read, which is logged.
+        /// </summary>
+        public static string[] GetDirectoryFiles(string path, string searchPattern)
+        {
+            try
+            {
+                return Directory.GetFiles(path, searchPattern);
+            }
+            catch (Exception exception) when (exception is IOException or UnauthorizedAccessException or ArgumentException)
+            {
+                Log.Warning(exception);
+                return Array.Empty<string>();
+            }
+        }
+
+        /// <summary>
+        /// Deletes the folder with all it holds; a folder that cannot be deleted is logged and
+        /// left.
+        /// </summary>
+        public static void SafeDeleteDirectory(string path)
+        {
+            try
+            {
+                Directory.Delete(path, true);
+            }
+            catch (Exception exception) when (exception is IOException or UnauthorizedAccessException or ArgumentException)
+            {
+                Log.Warning(exception);
+            }
+        }
     }
 }
