@@ -39,7 +39,7 @@ public class DocumentTests
 
         public void SetImageLoadState(ImageLoadState state) => LoadState = state;
 
-        public ImageStateInfo ImageStateInfo => null;
+        public ImageStateInfo ImageStateInfo { get; } = new();
 
         public IntPoint GetFlipRotatePixel(IntPoint pixel) => pixel;
     }

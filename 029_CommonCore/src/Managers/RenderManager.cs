@@ -8,7 +8,8 @@ using Common.Core.Models.Image;
 namespace Common.Core.Managers
 {
     /// <summary>
-    /// Keeps the image that is set up for showing, and tells of its state when it is set up.
+    /// Keeps the image that is set up for showing, and tells of its state, where it has one, when it
+    /// is set up.
     /// </summary>
     public class RenderManager : IRenderManager
     {
@@ -27,7 +28,10 @@ namespace Common.Core.Managers
         {
             cancellationToken.ThrowIfCancellationRequested();
             _imageStorage = imageStorage;
-            ImageStateInfoChanged?.Invoke(ImageState?.ImageStateInfo);
+            if (ImageState?.ImageStateInfo is { } imageStateInfo)
+            {
+                ImageStateInfoChanged?.Invoke(imageStateInfo);
+            }
         }
     }
 }
