@@ -5,7 +5,11 @@ using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
 using Common.Settings.Application;
 using FenteNo.DAM.AppBase.Models;
+using FenteNo.DAM.Gallery.Collections;
+using FenteNo.DAM.Gallery.Models;
+using FenteNo.DAM.Gallery.Storages;
 using FenteNo.DAM.Infrastructure.Common;
+using FenteNo.DAM.Infrastructure.Interfaces.Gallery;
 using ImageProcessing;
 using TalleLin.Core.CustDev;
 using TalleLin.Core.Models;
@@ -37,6 +41,12 @@ namespace Aperty
             new DAMInjectionModel(context, container).InitIOC();
             container.RegisterSingleton<IComposerFactory, ComposerFactory>();
             container.RegisterInstance<IAppSettings>(new AppSettings(new Uri("pack://application:,,,/Aperty;component/Resources/Aperty.png")));
+
+            // The gallery's shared collections of tiles: its tiles are WPF view models, so they are
+            // registered here, on the program's WPF side, not in the DAM injection model.
+            container.RegisterSingleton<MultiselectedImagesCollection>();
+            container.RegisterSingleton<GalleryImagesCollection>();
+            container.RegisterSingleton<ISelectedGalleryImageModelGetter, SelectedGalleryImageModelStorage>();
 
             // As part 007's core injection model registers them, until it joins the start.
             container.RegisterSingleton<IApplicationInfo, L5ApplicationInfo>();

@@ -7,19 +7,22 @@ namespace Common.Plugin
     /// <summary>
     /// Whether the program was started by a host application as its plugin ("-plugin" on the
     /// command line), and whether it then runs without a window ("-silent") until its export is
-    /// done. "-photoshop" names Photoshop as the host.
+    /// done. "-photoshop" names Photoshop as the host, "-lightroom" Lightroom.
     /// </summary>
     public class PluginHelper : IPluginHelper
     {
         public const string PluginSwitch = "-plugin";
         public const string SilentSwitch = "-silent";
         public const string PhotoshopSwitch = "-photoshop";
+        public const string LightroomSwitch = "-lightroom";
 
         public event Action ExecutedPluginExport;
 
         public bool IsPluginMode { get; private set; }
 
         public bool IsSilentMode { get; private set; }
+
+        public bool IsLightroomPlugin { get; private set; }
 
         private bool _isPhotoshopHost;
 
@@ -33,6 +36,7 @@ namespace Common.Plugin
             IsPluginMode = args.Contains(PluginSwitch, StringComparer.OrdinalIgnoreCase);
             IsSilentMode = IsPluginMode && args.Contains(SilentSwitch, StringComparer.OrdinalIgnoreCase);
             _isPhotoshopHost = IsPluginMode && args.Contains(PhotoshopSwitch, StringComparer.OrdinalIgnoreCase);
+            IsLightroomPlugin = IsPluginMode && args.Contains(LightroomSwitch, StringComparer.OrdinalIgnoreCase);
         }
 
         /// <summary>

@@ -25,6 +25,8 @@ namespace Common.Plugin
 
         public bool IsPluginMode => _pluginHelper.IsPluginMode;
 
+        public bool IsLightroomPlugin => _pluginHelper.IsLightroomPlugin;
+
         public string OriginalImageName => IsPluginMode
             ? Path.GetFileName(_args.FirstOrDefault(arg => !arg.StartsWith("-", StringComparison.Ordinal)))
             : null;

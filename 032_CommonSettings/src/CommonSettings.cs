@@ -7,12 +7,13 @@ namespace Common.Settings
     /// <summary>
     /// Settings shared by the whole program across sessions.
     /// </summary>
-    public class CommonSettings : JsonSettings
+    public class CommonSettings : JsonSettings, ICommonSettings
     {
         private static CommonSettings _instance;
         private int _lastSessionExitCode;
         private string _lastLaunchAppVersion;
         private string _mainWindowPlacement;
+        private bool _isRawExifDataUpdated;
 
         public CommonSettings(string filePath)
             : base(filePath)
@@ -53,6 +54,16 @@ namespace Common.Settings
         {
             get => _mainWindowPlacement;
             set => Set(ref _mainWindowPlacement, value);
+        }
+
+        /// <summary>
+        /// True once the catalog's raw images have had their EXIF data read, which sorting by it
+        /// needs.
+        /// </summary>
+        public bool IsRawExifDataUpdated
+        {
+            get => _isRawExifDataUpdated;
+            set => Set(ref _isRawExifDataUpdated, value);
         }
 
         /// <summary>

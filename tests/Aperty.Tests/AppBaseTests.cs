@@ -5,7 +5,9 @@ using Common.Web.DataModels.PushNotifications;
 using Common.Web.Interfaces;
 using CyraTo;
 using FenteNo.DAM.AppBase.Models;
+using FenteNo.DAM.Core.Enums;
 using FenteNo.DAM.Core.Settings;
+using FenteNo.DAM.Infrastructure.Enums;
 using TalleLin.Core.Providers;
 using Xunit;
 
@@ -49,6 +51,10 @@ public class AppBaseTests
         public ViewModesEnum SelectedViewMode { get; set; }
         public string LastCatalogPath { get; set; }
         public bool IsNeverCheckDrivers { get; set; }
+        public PreferredItemHeightEnum SelectedGalleryItemHeight { get; set; }
+        public int PreviewQueueThreadsCount { get; set; }
+        public bool GalleryPreviewAnimationEnabled { get; set; }
+        public RawJpgPairDisplayOptions RawJpgPairDisplayOption { get; set; }
 
         public void Load()
         {

@@ -28,6 +28,10 @@ public class DocumentTests
 
         public string GetOriginalNameToResourceByCacheName(string cacheName) => cacheName;
 
+        public void Reset()
+        {
+        }
+
         public void Dispose()
         {
         }
@@ -56,6 +60,8 @@ public class DocumentTests
     private sealed class Plugins : IPluginManager
     {
         public bool IsPluginMode => false;
+
+        public bool IsLightroomPlugin => false;
 
         public string OriginalImageName => null;
 

@@ -1,5 +1,4 @@
 using Common.Infrastructure.Extensions;
-using Common.UI.Interfaces.LeftPanel;
 using Common.UI.Interfaces.MenuItems;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Managers;

@@ -10,7 +10,6 @@ using FenteNo.DAM.Core.Models.Nodes;
 using FenteNo.DAM.Core.Models.Nodes.SmartFilters;
 using FenteNo.DAM.Gallery.Collections;
 using FenteNo.DAM.Gallery.Helpers;
-using FenteNo.DAM.Gallery.HotkeysKeyIdentifiers;
 using FenteNo.DAM.Infrastructure.DataModels;
 using FenteNo.DAM.Infrastructure.Enums;
 using FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering;
@@ -27,8 +26,6 @@ using Common.Settings;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Input;
-using Common.Hotkeys;
-using Common.Infrastructure.Enums.Hotkeys;
 using Common.Infrastructure.Helpers;
 
 namespace FenteNo.DAM.Gallery.ViewModels;

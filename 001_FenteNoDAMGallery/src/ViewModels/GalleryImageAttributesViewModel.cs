@@ -297,14 +297,14 @@ public class GalleryImageAttributesViewModel : ObservableItem, IDisposable
     private void PickExecute()
     {
         // Pick toggles: Picked becomes NotPicked, and NotPicked or Rejected becomes Picked.
-        var imageFlag = ImageFlag == ImageFlagType.Picked ? ImageFlagType.NotPicked : ImageFlagType.Picked;
+        var imageFlag = ImageFlag == ImageFlagType.Flagged ? ImageFlagType.Unmarked : ImageFlagType.Flagged;
         SetFlag(imageFlag);
     }
 
     private void RejectExecute()
     {
         // Reject toggles the same way: Rejected becomes NotPicked, anything else becomes Rejected.
-        var imageFlag = ImageFlag == ImageFlagType.Rejected ? ImageFlagType.NotPicked : ImageFlagType.Rejected;
+        var imageFlag = ImageFlag == ImageFlagType.Rejected ? ImageFlagType.Unmarked : ImageFlagType.Rejected;
         SetFlag(imageFlag);
     }
 
@@ -337,16 +337,16 @@ public class GalleryImageAttributesViewModel : ObservableItem, IDisposable
 
     private void SetFlagCommandExecute()
     {
-        if (ImageFlag == ImageFlagType.Picked)
-            SetFlag(ImageFlagType.NotPicked);
+        if (ImageFlag == ImageFlagType.Flagged)
+            SetFlag(ImageFlagType.Unmarked);
         else
-            SetFlag(ImageFlagType.Picked);
+            SetFlag(ImageFlagType.Flagged);
     }
 
     private void SetRejectCommandExecute()
     {
         if (ImageFlag == ImageFlagType.Rejected)
-            SetFlag(ImageFlagType.NotPicked);
+            SetFlag(ImageFlagType.Unmarked);
         else
             SetFlag(ImageFlagType.Rejected);
     }
@@ -355,7 +355,7 @@ public class GalleryImageAttributesViewModel : ObservableItem, IDisposable
 
     private ObservableCollection<ICommonMenuItem> GetColorsContextMenu()
     {
-        var menuItemNoColor = CreateColorsMenuItem(ImageColorType.NoColor);
+        var menuItemNoColor = CreateColorsMenuItem(ImageColorType.Uncolored);
         var menuItemRed = CreateColorsMenuItem(ImageColorType.Red, inputGestureText: "6");
         // Gesture texts 6 to 9 are shown beside red, green, blue and yellow only; no color and
         // purple get none.

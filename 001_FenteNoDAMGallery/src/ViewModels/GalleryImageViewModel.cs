@@ -7,11 +7,9 @@ using Common.Infrastructure;
 using Common.Infrastructure.Images;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Plugin;
-using Common.Infrastructure.Plugins.PluginsModel;
 using Common.Localizer.Helpers;
 using Common.MVVM;
 using Common.UI.Interfaces.MenuItems;
-using Common.Web.Extensions;
 using Prism.Commands;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Interfaces.Managers;
@@ -33,7 +31,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
     /// <summary>
     /// View Model for single image in image gallery
     /// </summary>
-    public class GalleryImageViewModel : ObservableItem, IVirtualChild, IGalleryImageModelBehavior, IDisposable
+    public class GalleryImageViewModel : ObservableItem, IVirtualChild, IGalleryImageModelBehavior, IGalleryImageViewModel, IDisposable
     {
         #region Private Fields
 
@@ -286,8 +284,8 @@ namespace FenteNo.DAM.Gallery.ViewModels
             INodeManager nodeManager,
             IImageImportingManager imageAttributesManager,
             IPreviewManager previewManager,
-            PriorityQueuedTaskProvider<string, BitmapImage> commonPreviewTaskProvider,
-            PriorityQueuedTaskProvider<string, (BitmapImage Image, string ModifiedFileId)> generatingPreviewTaskProvider,
+            PriorityQueuedTaskProvider commonPreviewTaskProvider,
+            PriorityQueuedTaskProvider generatingPreviewTaskProvider,
             IContextMenuItemsFactory menuItemsFactory,
             IGalleryImageViewModelUIBehavior uiBehavior,
             IDAMCommandMediatorContainer commandMediator,

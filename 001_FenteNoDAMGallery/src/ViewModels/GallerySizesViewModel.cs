@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Windows.Threading;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.MVVM;
 using FenteNo.DAM.Gallery.Helpers;

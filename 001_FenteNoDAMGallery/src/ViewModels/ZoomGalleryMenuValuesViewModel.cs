@@ -60,7 +60,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
             InitZoomMenuItemsList();
             // The selected size comes from the saved settings; if none of the three items matches,
             // the selection and label stay null and ZoomCommandExecute does nothing.
-            ZoomGalleryMenuItem item = ZoomMenuItemsList?.FirstOrDefault(x => x.PreferredItemHeight == settings.SelectedGalleryItemHeight);
+            ZoomGalleryMenuItem item = ZoomMenuItemsList?.FirstOrDefault(x => x.PreferredItemHeight == SettingsProvider.DAMSettings.SelectedGalleryItemHeight);
             ZoomMenuItemSelected = item;
             ZoomValueStr = ZoomMenuItemSelected?.Name;
 

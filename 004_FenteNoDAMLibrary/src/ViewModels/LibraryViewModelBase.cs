@@ -92,6 +92,20 @@ public abstract class LibraryViewModelBase : ObservableItem
         _model = new LibraryModel(_nodeManager, eventAggregator);
         _model.SelectedNodeChanged += OnSelectedNodeChanged;
         CheckIsOnlySampleImagesInCatalog();
+        _nodeManager.AllNodesInitialized += OnAllNodesInitialized;
+    }
+
+    /// <summary>
+    /// Builds the tree anew, on the UI thread, each time a catalog's nodes are made.
+    /// </summary>
+    private void OnAllNodesInitialized()
+    {
+        _dispatcher.Invoke(() =>
+        {
+            RootItemsCollection.Clear();
+            RootItemsCollection.Add(CreateFavoritesRootNode());
+            CheckIsOnlySampleImagesInCatalog();
+        });
     }
 
     protected RootFavoritesNodeViewModel CreateFavoritesRootNode()
@@ -109,6 +123,16 @@ public abstract class LibraryViewModelBase : ObservableItem
         // recalculated while the shortcuts are built.
         CreateNodeViewModel<AllPhotosNodeViewModel>(rootFavoritesNodeViewModel,DefaultSmartFiltersEnum.AllPhotos);
         CreateNodeViewModel<OpenedImagesViewModel>(rootFavoritesNodeViewModel,DefaultSmartFiltersEnum.OpenedFiles);
+        CreateNodeViewModel<RecentEditsFolderViewModel>(rootFavoritesNodeViewModel, DefaultSmartFiltersEnum.RecentEdits);
+        CreateNodeViewModel<RecentAddedFolderViewModel>(rootFavoritesNodeViewModel, DefaultSmartFiltersEnum.RecentAdded);
+        CreateNodeViewModel<OnThisDayViewModel>(rootFavoritesNodeViewModel, DefaultSmartFiltersEnum.OnThisDay);
+        CreateNodeViewModel<PickedFolderViewModel>(rootFavoritesNodeViewModel, DefaultSmartFiltersEnum.Picked);
+        CreateNodeViewModel<RatedFolderViewModel>(rootFavoritesNodeViewModel, DefaultSmartFiltersEnum.Rated);
+        CreateNodeViewModel<UnflaggedFolderViewModel>(rootFavoritesNodeViewModel, DefaultSmartFiltersEnum.Unflagged);
+        CreateNodeViewModel<TutorialFolderViewModel>(rootFavoritesNodeViewModel, DefaultSmartFiltersEnum.Tutorial);
+        CreateNodeViewModel<LostEditsViewModel>(rootFavoritesNodeViewModel, DefaultSmartFiltersEnum.LostEdits);
+        CreateNodeViewModel<TrashFolderViewModel>(rootFavoritesNodeViewModel, DefaultSmartFiltersEnum.Trash);
+        CreateNodeViewModel<SearchNodeViewModel>(rootFavoritesNodeViewModel, DefaultSmartFiltersEnum.Search);
         return rootFavoritesNodeViewModel;
     }
         

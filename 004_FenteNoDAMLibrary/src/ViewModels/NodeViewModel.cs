@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
 using Common.Infrastructure.Common.Collections;
-using Common.Infrastructure.Common.Errors;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
@@ -12,7 +11,6 @@ using Common.MVVM;
 using Common.UI;
 using Common.UI.Interfaces;
 using Common.UI.Interfaces.MenuItems;
-using DBCoreWinWrapper;
 using Prism.Commands;
 using FenteNo.DAM.Core.DAMEvents;
 using FenteNo.DAM.Core.Enums;
@@ -507,7 +505,7 @@ public abstract class NodeViewModel : ObservableItem, ILibraryTreeViewItem, ITre
     }
 
 
-    public virtual void AddChild(NodeViewModel viewModel, bool refreshImagesCount)
+    public virtual void AddChild(NodeViewModel viewModel, bool refreshImagesCount = true)
     {
         _children.Add(viewModel);
 

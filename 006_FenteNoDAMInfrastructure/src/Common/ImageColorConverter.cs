@@ -38,7 +38,7 @@ public static class ImageColorConverter
     /// Uncolored and any unrecognized value map to the transparent circle. The same instance is
     /// returned to every caller.
     /// </summary>
-    public static BitmapImage ConvertColorTypeToImageSource(ImageColorType imageColorType)
+    public static BitmapImage ConvertColorTypeToImageSource(this ImageColorType imageColorType)
     {
         switch (imageColorType)
         {
@@ -97,13 +97,12 @@ public static class ImageColorConverter
         _blueColor = new SolidColorBrush(blueColor);
         _purpleColor = new SolidColorBrush(purpleColor);
 
-        // Pack URIs resolve against the FenteNo.DAM.Gallery assembly, which must be loaded and
-        // must contain these resources.
-        _transparentCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/FenteNo.DAM.Gallery;component/Resources/TransparentCircle.png", UriKind.Absolute));
-        _redCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/FenteNo.DAM.Gallery;component/Resources/RedCircle.png", UriKind.Absolute));
-        _yellowCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/FenteNo.DAM.Gallery;component/Resources/YellowCircle.png", UriKind.Absolute));
-        _greenCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/FenteNo.DAM.Gallery;component/Resources/GreenCircle.png", UriKind.Absolute));
-        _blueCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/FenteNo.DAM.Gallery;component/Resources/BlueCircle.png", UriKind.Absolute));
-        _purpleCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/FenteNo.DAM.Gallery;component/Resources/PurpleCircle.png", UriKind.Absolute));
+        // Pack URIs resolve against the Aperty.Parts assembly, which holds the gallery's images.
+        _transparentCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/Aperty.Parts;component/001_FenteNoDAMGallery/src/Resources/TransparentCircle.png", UriKind.Absolute));
+        _redCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/Aperty.Parts;component/001_FenteNoDAMGallery/src/Resources/RedCircle.png", UriKind.Absolute));
+        _yellowCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/Aperty.Parts;component/001_FenteNoDAMGallery/src/Resources/YellowCircle.png", UriKind.Absolute));
+        _greenCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/Aperty.Parts;component/001_FenteNoDAMGallery/src/Resources/GreenCircle.png", UriKind.Absolute));
+        _blueCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/Aperty.Parts;component/001_FenteNoDAMGallery/src/Resources/BlueCircle.png", UriKind.Absolute));
+        _purpleCircleImage = new BitmapImage(new Uri(@"pack://application:,,,/Aperty.Parts;component/001_FenteNoDAMGallery/src/Resources/PurpleCircle.png", UriKind.Absolute));
     }
 }

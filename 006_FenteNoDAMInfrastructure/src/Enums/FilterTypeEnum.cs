@@ -54,6 +54,9 @@ namespace FenteNo.DAM.Infrastructure.Enums
         Unedited = 0b_0100_0000_0000_0000_0000,
 
         [Description("Raw")]
-        Raw = 0b_1000_0000_0000_0000_0000
+        Raw = 0b_1000_0000_0000_0000_0000,
+
+        [Description("Video")]
+        Video = 0b_1_0000_0000_0000_0000_0000
     }
 }

@@ -25,6 +25,8 @@ namespace FenteNo.DAM.Infrastructure.Enums
         [Description("By Date Added")]
         ByDateAdded,
         [Description("Rating")]
-        Rating
+        Rating,
+        Undefined,
+        Distance
     }
 }

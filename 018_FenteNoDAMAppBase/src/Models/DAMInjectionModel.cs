@@ -21,9 +21,21 @@ using Common.UI.Helpers;
 using Common.Web.Helpers;
 using Common.Web.Interfaces;
 using CyraTo;
+using Common.Core.Images.Base;
+using FenteNo.DAM.Core.Interfaces;
+using FenteNo.DAM.Core.Interfaces.Managers;
 using FenteNo.DAM.Core.Interfaces.Onboarding;
+using FenteNo.DAM.Core.Managers;
+using FenteNo.DAM.Core.Models.Projects;
 using FenteNo.DAM.Core.Onboarding;
 using FenteNo.DAM.Core.Settings;
+using FenteNo.DAM.Core.Storages;
+using FenteNo.DAM.Gallery.Helpers;
+using FenteNo.DAM.Gallery.Interfaces;
+using FenteNo.DAM.Gallery.MenuItems;
+using FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering;
+using FenteNo.DAM.Gallery.MenuItems.Image;
+using FenteNo.DAM.Gallery.MenuItems.Providers;
 using FenteNo.DAM.Infrastructure.Common;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using FenteNo.Filters.Models;
@@ -88,6 +100,36 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IImageLoader, MiplImageLoader>();
             container.RegisterSingleton<IRenderManager, RenderManager>();
             container.RegisterSingleton<IPluginSaver, PluginSaver>();
+
+            // The photo manager: its catalog, nodes, selection, previews and projects.
+            container.RegisterInstance<ICommonSettings>(CommonSettings.Instance);
+            container.RegisterSingleton<IEventMediatorContainer, EventMediatorContainer>();
+            container.RegisterSingleton<DBManager>();
+            container.RegisterSingleton<DAMStorage>();
+            container.RegisterSingleton<NodeManager>();
+            container.RegisterFactory<INodeManager>(c => c.Resolve<NodeManager>());
+            container.RegisterSingleton<IPreviewImageFactory, PreviewImageFactory>();
+            container.RegisterSingleton<IPreviewManager, PreviewManager>();
+            container.RegisterSingleton<GalleryManager>();
+            container.RegisterSingleton<AttributesManager>();
+            container.RegisterSingleton<IImageImportingManager, ImageImportingManager>();
+            container.RegisterSingleton<IVideoAttributesManager, VideoAttributesManager>();
+            container.RegisterSingleton<IRawJpgPairManager, RawJpgPairManager>();
+            container.RegisterSingleton<PreferredItemHeightManager>();
+            container.RegisterSingleton<ProjectsStorage>();
+            container.RegisterSingleton<NavigationProjectsManager>();
+            container.RegisterSingleton<CatalogOperationsManager>();
+
+            // The gallery's menus, collections and helpers.
+            container.RegisterSingleton<IContextMenuItemsFactory, ContextMenuItemsFactory>();
+            container.RegisterSingleton<IImageMenuItemsProvider, ImageMenuItemsProvider>();
+            // Part 005 puts its own accessible image menu (L5AccessibleImageMenuItems) in its place when it joins.
+            container.RegisterSingleton<IAccessibleImageMenuItems, AccessibleImageMenuItems>();
+            container.RegisterSingleton<INonAccessibleImageMenuItems, NonAccessibleImageMenuItems>();
+            container.RegisterSingleton<FilterMenuItemsCreator, SingleFilterMenuItemsCreator>();
+            container.RegisterSingleton<IFilterMenuItemsCollection, SingleFilterSettingsMenuItemsCollection>();
+            container.RegisterSingleton<IImageResourcesProvider, ImageResourcesProvider>();
+            container.RegisterSingleton<IDateIntervalFormatter, DateIntervalFormatter>();
         }
     }
 }

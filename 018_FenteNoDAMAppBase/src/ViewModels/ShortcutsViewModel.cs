@@ -30,6 +30,7 @@ using Prism.Commands;
 using Prism.Events;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Interfaces.Onboarding;
+using FenteNo.DAM.Core.Managers;
 using FenteNo.DAM.Core.Mediators;
 using Unity;
 
@@ -375,6 +376,21 @@ namespace FenteNo.DAM.AppBase.ViewModels
             SetFlagged = With(_attributeCommands.SetFlag, FenteNo.DAM.Infrastructure.Enums.ImageFlagType.Flagged);
             SetUnflagged = With(_attributeCommands.SetFlag, FenteNo.DAM.Infrastructure.Enums.ImageFlagType.Unmarked);
             RejectOrToggleModeCommand = With(_attributeCommands.SetFlag, FenteNo.DAM.Infrastructure.Enums.ImageFlagType.Rejected);
+
+            // The gallery's keyboard moves, select all and deselect all go through its manager.
+            GalleryManager galleryManager = IOContainer.Instance.Resolve<GalleryManager>();
+            NavigateToNextImage = new DelegateCommand(() => galleryManager.SelectNextImage());
+            NavigateToPrevImage = new DelegateCommand(galleryManager.SelectPreviousImage);
+            NavigateToUpperImage = new DelegateCommand(galleryManager.SelectUpperImage);
+            NavigateToLowerImage = new DelegateCommand(galleryManager.SelectLowerImage);
+            NavigateToFirstInRowImage = new DelegateCommand(galleryManager.SelectFirstInRowImage);
+            NavigateToLastInRowImage = new DelegateCommand(galleryManager.SelectLastInRowImage);
+            NavigateToFirstImage = new DelegateCommand(galleryManager.SelectFirstImage);
+            NavigateToLastImage = new DelegateCommand(galleryManager.SelectLastImage);
+            NavigateToPageUpImage = new DelegateCommand(galleryManager.SelectPageUpImage);
+            NavigateToPageDownImage = new DelegateCommand(galleryManager.SelectPageDownImage);
+            SelectAll = new DelegateCommand(galleryManager.SelectAllImages);
+            DeselectAll = new DelegateCommand(galleryManager.DeselectAllImages);
 
             InitializeKeyBindings();
         }

@@ -33,5 +33,7 @@ namespace Common.Infrastructure.ApplicationEnvironment
             => _dispatcher.InvokeAsync(function, priority).Task.Unwrap();
 
         public void BeginInvoke(Action action, DispatcherPriority priority = DispatcherPriority.Normal) => _dispatcher.BeginInvoke(action, priority);
+
+        public IDispatcherTimer CreateDispatcherTimer(DispatcherPriority priority) => new DispatcherTimerWrapper(priority, _dispatcher);
     }
 }

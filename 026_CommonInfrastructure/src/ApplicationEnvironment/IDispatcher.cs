@@ -17,5 +17,6 @@ namespace Common.Infrastructure.ApplicationEnvironment
         Task InvokeAsync(Action action, CancellationToken cancellationToken);
         Task InvokeAsync(Func<Task> function, DispatcherPriority priority = DispatcherPriority.Normal);
         void BeginInvoke(Action action, DispatcherPriority priority = DispatcherPriority.Normal);
+        IDispatcherTimer CreateDispatcherTimer(DispatcherPriority priority);
     }
 }

@@ -31,6 +31,23 @@ namespace Common.Infrastructure.Extensions
         }
 
         /// <summary>
+        /// A copy of the items taken while holding the collection's lock, for walking a collection
+        /// that another thread may change; an empty list when the collection is null.
+        /// </summary>
+        public static List<T> GetSafeCopy<T>(this IEnumerable<T> source)
+        {
+            if (source == null)
+            {
+                return new List<T>();
+            }
+
+            lock (source)
+            {
+                return source.ToList();
+            }
+        }
+
+        /// <summary>
         /// Runs the action on each item in order; nothing when the sequence is null.
         /// </summary>
         public static void ForEachNullSafe<T>(this IEnumerable<T> source, Action<T> action)

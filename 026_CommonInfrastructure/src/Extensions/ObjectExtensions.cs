@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Common.Infrastructure.Extensions
 {
@@ -15,6 +16,14 @@ namespace Common.Infrastructure.Extensions
             }
 
             return value;
+        }
+
+        /// <summary>
+        /// A new list that holds just this item.
+        /// </summary>
+        public static List<T> ToSingleItemList<T>(this T item)
+        {
+            return new List<T> { item };
         }
 
         public static void VerifyNotNull(this object value, string parameterName)

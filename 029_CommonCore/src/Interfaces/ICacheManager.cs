@@ -7,5 +7,10 @@ namespace Common.Core.Interfaces
         string GetPathFileByKey(string key);
 
         string GetOriginalNameToResourceByCacheName(string cacheName);
+
+        /// <summary>
+        /// Forgets what it holds of the catalog that is being closed.
+        /// </summary>
+        void Reset();
     }
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Threading.Tasks;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
@@ -8,6 +7,7 @@ using Common.Infrastructure.Interfaces.Plugin;
 using FenteNo.Core.Containers;
 using FenteNo.Core.Interfaces.Tutorial;
 using FenteNo.DAM.Core.Managers;
+using FenteNo.DAM.Core.Models.Projects;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using Unity;
@@ -15,45 +15,58 @@ using Unity;
 namespace FenteNo.DAM.Core.Containers
 {
     /// <summary>
-    /// The editor's managers plus those of the photo manager: the black list and the open
-    /// catalog.
+    /// The editor's managers plus those of the photo manager: the black list, the catalog, the
+    /// gallery's selection and the attribute commands.
     /// </summary>
     public class DAMContainer : SWPhotoEditorContainer
     {
         private readonly IDAMPathsProvider _pathsProvider;
         private readonly IDAMSettings _settings;
+        private readonly ProjectsStorage _projectsStorage;
 
         [InjectionConstructor]
         public DAMContainer(IUIController uiController, IDispatcher dispatcher, ITaskManager taskManager, IFiltersInfo filtersInfo,
             IPluginManager pluginManager, IPluginHelper pluginHelper, IHintExecutor hintExecutor, IImageWriterWrapper imageWriter,
-            IDAMPathsProvider pathsProvider, IDAMSettings settings)
+            IDAMPathsProvider pathsProvider, IDAMSettings settings, DBManager dbManager, ProjectsStorage projectsStorage)
             : base(uiController, dispatcher, taskManager, filtersInfo, pluginManager, pluginHelper, hintExecutor, imageWriter)
         {
             _pathsProvider = pathsProvider;
             _settings = settings;
+            DBManager = dbManager;
+            _projectsStorage = projectsStorage;
         }
 
         public BlackListManager BlackListManager { get; private set; }
+
+        public DBManager DBManager { get; }
+
+        public GalleryManager GalleryManager { get; private set; }
+
+        public AttributesManager AttributesManager { get; private set; }
 
         public override void InitManagers()
         {
             base.InitManagers();
             BlackListManager = new BlackListManager(_pathsProvider.GetBlackListFilePath());
+            GalleryManager = IOContainer.Instance.Resolve<GalleryManager>();
+            AttributesManager = IOContainer.Instance.Resolve<AttributesManager>();
         }
 
         /// <summary>
-        /// Opens the catalog last used; false when there is none or its folder is gone.
+        /// Opens the catalog used last; at the first start a new catalog is made and kept as the
+        /// first project.
         /// </summary>
-        public Task<bool> InitDBManagerAsync()
+        public async Task<bool> InitDBManagerAsync()
         {
             string catalogPath = _settings.LastCatalogPath;
-            if (string.IsNullOrEmpty(catalogPath) || !Directory.Exists(Path.GetDirectoryName(catalogPath)))
+            if (string.IsNullOrEmpty(catalogPath))
             {
-                return Task.FromResult(false);
+                catalogPath = DBManager.GetNextCatalogPath();
+                _projectsStorage.AddProject(catalogPath, _projectsStorage.GetNextAvailableName());
             }
 
-            _pathsProvider.CatalogPathsProvider.SetCatalogFilePath(catalogPath);
-            return Task.FromResult(true);
+            await DBManager.OpenCatalogAsync(catalogPath);
+            return true;
         }
     }
 }

@@ -1,3 +1,4 @@
+using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Infrastructure.Enums;
 using Common.Infrastructure.Mediators;
 
@@ -27,7 +28,17 @@ namespace FenteNo.DAM.Core.Mediators
 
         public MediatorCommand<ImageFlagType?> SetFlag { get; } = new MediatorCommand<ImageFlagType?>();
 
+        /// <summary>
+        /// Sets the flag of the given image alone, whatever is selected.
+        /// </summary>
+        public MediatorCommand<(IDAMImageModel, ImageFlagType)> SetFlagWithoutSelection { get; } = new MediatorCommand<(IDAMImageModel, ImageFlagType)>();
+
         public MediatorCommand<int?> SetRating { get; } = new MediatorCommand<int?>();
+
+        /// <summary>
+        /// Sets the rating of the given image alone, whatever is selected.
+        /// </summary>
+        public MediatorCommand<(IDAMImageModel, int)> SetRatingWithoutSelection { get; } = new MediatorCommand<(IDAMImageModel, int)>();
 
         public MediatorCommand ShowInExplorer { get; } = new MediatorCommand();
     }

@@ -1,8 +1,67 @@
+using System;
+using System.Threading;
+using FenteNo.DAM.Core.DataModels;
+using FenteNo.DAM.Core.Interfaces;
+using FenteNo.DAM.Infrastructure.Enums;
+
 namespace FenteNo.DAM.Core.Models
 {
     public interface IDAMImageModel
     {
+        string Guid { get; }
+
+        DateTime CaptureTime { get; }
+
+        /// <summary>
+        /// When the image was last edited, in Unix seconds; 0 when never.
+        /// </summary>
+        long LastEditTimestamp { get; }
+
         bool IsVideo { get; }
+
+        TimeSpan VideoDuration { get; }
+
+        bool IsRaw { get; }
+
+        RawJpgType RawJpgType { get; }
+
+        int Rating { get; }
+
+        ImageFlagType ImageFlag { get; }
+
+        ImageColorType ColorType { get; }
+
+        /// <summary>
+        /// Above 0 for the program's sample images.
+        /// </summary>
+        int TutorialId { get; }
+
+        IDBImageStateWrapper CurrentState { get; }
+
+        bool IsOriginalState { get; }
+
+        event Action StartNavigateToImage;
+
+        event Action StartNavigateToGallery;
+
+        string GetFileName();
+
+        string GetImagePath();
+
         bool GetIsPathAccessible();
+
+        bool GetImageWasEdited();
+
+        void SetRating(int rating);
+
+        void SetBehavior(IDAMImageModelBehavior behavior);
+
+        void SetBehaviorPreviewUpdated(IDAMImageModelBehavior behavior);
+
+        void SetImagePreview(IImagePreviewDataModel preview);
+
+        void RaiseImageSelected();
+
+        void EnqueueUpdatePreview(CancellationToken cancellationToken);
     }
 }

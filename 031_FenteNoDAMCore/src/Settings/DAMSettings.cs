@@ -1,6 +1,8 @@
 using System;
 using Common.Infrastructure.Enums;
 using Common.Settings;
+using FenteNo.DAM.Core.Enums;
+using FenteNo.DAM.Infrastructure.Enums;
 using Newtonsoft.Json;
 
 namespace FenteNo.DAM.Core.Settings
@@ -25,6 +27,10 @@ namespace FenteNo.DAM.Core.Settings
         private ViewModesEnum _selectedViewMode = ViewModesEnum.Grid;
         private string _lastCatalogPath;
         private bool _isNeverCheckDrivers;
+        private PreferredItemHeightEnum _selectedGalleryItemHeight = PreferredItemHeightEnum.Medium;
+        private int _previewQueueThreadsCount = Math.Max(2, Environment.ProcessorCount / 2);
+        private bool _galleryPreviewAnimationEnabled = true;
+        private RawJpgPairDisplayOptions _rawJpgPairDisplayOption;
 
         public DAMSettings(string filePath)
             : base(filePath)
@@ -110,6 +116,33 @@ namespace FenteNo.DAM.Core.Settings
         {
             get => _isNeverCheckDrivers;
             set => Set(ref _isNeverCheckDrivers, value);
+        }
+
+        public PreferredItemHeightEnum SelectedGalleryItemHeight
+        {
+            get => _selectedGalleryItemHeight;
+            set => Set(ref _selectedGalleryItemHeight, value);
+        }
+
+        /// <summary>
+        /// How many threads make the gallery's previews; half the processors, at least two.
+        /// </summary>
+        public int PreviewQueueThreadsCount
+        {
+            get => _previewQueueThreadsCount;
+            set => Set(ref _previewQueueThreadsCount, value);
+        }
+
+        public bool GalleryPreviewAnimationEnabled
+        {
+            get => _galleryPreviewAnimationEnabled;
+            set => Set(ref _galleryPreviewAnimationEnabled, value);
+        }
+
+        public RawJpgPairDisplayOptions RawJpgPairDisplayOption
+        {
+            get => _rawJpgPairDisplayOption;
+            set => Set(ref _rawJpgPairDisplayOption, value);
         }
 
         public override void Load()

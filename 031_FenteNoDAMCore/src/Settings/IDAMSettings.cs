@@ -1,5 +1,7 @@
 using System;
 using Common.Infrastructure.Enums;
+using FenteNo.DAM.Core.Enums;
+using FenteNo.DAM.Infrastructure.Enums;
 
 namespace FenteNo.DAM.Core.Settings
 {
@@ -22,6 +24,10 @@ namespace FenteNo.DAM.Core.Settings
         ViewModesEnum SelectedViewMode { get; set; }
         string LastCatalogPath { get; set; }
         bool IsNeverCheckDrivers { get; set; }
+        PreferredItemHeightEnum SelectedGalleryItemHeight { get; set; }
+        int PreviewQueueThreadsCount { get; }
+        bool GalleryPreviewAnimationEnabled { get; set; }
+        RawJpgPairDisplayOptions RawJpgPairDisplayOption { get; set; }
 
         void Load();
     }

@@ -48,5 +48,24 @@ namespace Common.MVVM.Helper
 
             return null;
         }
+
+        /// <summary>
+        /// The nearest element of type T above the child in its visual tree (or, for elements
+        /// outside it, its logical tree); null when there is none.
+        /// </summary>
+        public static T FindParent<T>(this DependencyObject child) where T : DependencyObject
+        {
+            DependencyObject current = child;
+            while (current != null)
+            {
+                current = current is Visual ? VisualTreeHelper.GetParent(current) : LogicalTreeHelper.GetParent(current);
+                if (current is T found)
+                {
+                    return found;
+                }
+            }
+
+            return null;
+        }
     }
 }

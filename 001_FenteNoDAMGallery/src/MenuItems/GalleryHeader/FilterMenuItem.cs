@@ -2,8 +2,6 @@ using System.Windows;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Common.Extensions;
 using Common.UI.DataModels;
-using Common.UI.DataModels.MenuItems;
-using Common.UI.Resources;
 using FenteNo.DAM.Infrastructure.Enums;
 using Prism.Commands;
 

@@ -119,9 +119,9 @@ public abstract class ImageMenuItemsBase : MenuItemsCollection, IDisposable
         ObservableCollection<ICommonMenuItem> items =
             new()
             {
-                CreateSetFlagMenuItem(ImageFlagType.Pick, "P"),
-                CreateSetFlagMenuItem(ImageFlagType.Reject, "X"),
-                CreateSetFlagMenuItem(ImageFlagType.NONE, "U")
+                CreateSetFlagMenuItem(ImageFlagType.Flagged, "P"),
+                CreateSetFlagMenuItem(ImageFlagType.Rejected, "X"),
+                CreateSetFlagMenuItem(ImageFlagType.Unmarked, "U")
             };
 
         _setFlagMenuItem.Children = items;

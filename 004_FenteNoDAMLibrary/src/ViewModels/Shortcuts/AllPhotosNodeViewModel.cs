@@ -5,7 +5,6 @@ using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
 using Common.Localizer.Helpers;
 using Common.UI.Interfaces.MenuItems;
-using Common.UI.MenuItems;
 using FenteNo.DAM.Core.EventArgs;
 using FenteNo.DAM.Core.Models.Nodes;
 using FenteNo.DAM.Library.NodeComparators;

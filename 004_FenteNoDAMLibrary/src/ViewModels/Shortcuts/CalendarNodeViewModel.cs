@@ -3,12 +3,9 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Extensions;
-using Common.Infrastructure.Extensions.Common;
 using Common.UI.Interfaces.MenuItems;
-using DBCoreWinWrapper;
 using FenteNo.DAM.Core.EventArgs;
 using FenteNo.DAM.Core.Models;
-using FenteNo.DAM.Core.Models.Comparers;
 using FenteNo.DAM.Core.Models.Nodes;
 using FenteNo.DAM.Library.NodeComparators;
 

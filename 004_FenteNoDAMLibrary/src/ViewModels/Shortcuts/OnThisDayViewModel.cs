@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Extensions;
-using Common.Infrastructure.Extensions.Common;
 using FenteNo.DAM.Core.EventArgs;
 using FenteNo.DAM.Core.Models.Nodes;
 using FenteNo.DAM.Library.NodeComparators;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Extensions;
-using Common.Infrastructure.Extensions.Common;
 using FenteNo.DAM.Core.Models.Nodes;
 using FenteNo.DAM.Library.NodeComparators;
 

@@ -1,6 +1,5 @@
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Extensions;
-using Common.Infrastructure.Extensions.Common;
 using FenteNo.DAM.Core.Models.Nodes;
 
 namespace FenteNo.DAM.Library.ViewModels.Shortcuts

@@ -1,14 +1,11 @@
 using System.Collections.ObjectModel;
 using System.Windows;
 using Common.Infrastructure.ApplicationEnvironment;
-using Common.Localizer.Helpers.Shortcuts;
 using Common.UI.Interfaces.MenuItems;
-using DBCoreWinWrapper;
 using Prism.Commands;
 using Common.Localizer.Helpers;
 using Common.UI.DataModels;
 using FenteNo.DAM.Core.Models.Nodes;
-using FenteNo.DAM.Library.DragAndDrop;
 
 namespace FenteNo.DAM.Library.ViewModels.Shortcuts
 {

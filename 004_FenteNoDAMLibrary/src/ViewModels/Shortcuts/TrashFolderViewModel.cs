@@ -3,10 +3,8 @@ using System.Linq;
 using System.Windows;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
-using Common.Infrastructure.Extensions.Common;
 using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Core.Models.Nodes;
-using FenteNo.DAM.Library.DragAndDrop;
 
 namespace FenteNo.DAM.Library.ViewModels.Shortcuts
 {

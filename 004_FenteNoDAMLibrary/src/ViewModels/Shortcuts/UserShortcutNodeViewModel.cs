@@ -1,11 +1,9 @@
 using System.Collections.ObjectModel;
 using Common.Infrastructure.ApplicationEnvironment;
-using Common.Localizer.Helpers.Shortcuts;
 using Common.UI.DataModels;
 using Common.UI.Interfaces.MenuItems;
 using Prism.Commands;
 using FenteNo.DAM.Core.Models.Nodes;
-using FenteNo.DAM.Library.DragAndDrop;
 using static Common.Localizer.Helpers.TranslatorExtension;
 
 namespace FenteNo.DAM.Library.ViewModels.Shortcuts

@@ -1,5 +1,7 @@
+using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using Common.Infrastructure.Logics.Loggers;
 
 namespace Common.Infrastructure.Common.Extensions
 {
@@ -16,5 +18,21 @@ namespace Common.Infrastructure.Common.Extensions
         public static ConfiguredTaskAwaitable FreeContext(this Task task) => task.ConfigureAwait(false);
 
         public static ConfiguredTaskAwaitable<T> FreeContext<T>(this Task<T> task) => task.ConfigureAwait(false);
+
+        /// <summary>
+        /// Lets the task run on without waiting for it; a failure is observed and dropped.
+        /// </summary>
+        public static void DontAwait(this Task task)
+        {
+            task?.ContinueWith(finished => _ = finished.Exception, TaskContinuationOptions.OnlyOnFaulted);
+        }
+
+        /// <summary>
+        /// Lets the task run on without waiting for it; a failure is written to the log.
+        /// </summary>
+        public static void DontAwaitLogError(this Task task)
+        {
+            task?.ContinueWith(finished => Log.Error(finished.Exception), TaskContinuationOptions.OnlyOnFaulted);
+        }
     }
 }

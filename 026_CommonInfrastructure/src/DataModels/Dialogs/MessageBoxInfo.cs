@@ -19,5 +19,20 @@ namespace Common.Infrastructure.DataModels.Dialogs
         public string Message { get; }
 
         public CustomMessageBoxButton Buttons { get; }
+
+        /// <summary>
+        /// The caption of the confirming button, in place of the buttons' own.
+        /// </summary>
+        public string YesButtonText { get; set; }
+
+        /// <summary>
+        /// The caption of the declining button, in place of the buttons' own.
+        /// </summary>
+        public string NoButtonText { get; set; }
+
+        /// <summary>
+        /// Shows the confirming button in red, for an answer that destroys something.
+        /// </summary>
+        public bool IsYesButtonRed { get; set; }
     }
 }

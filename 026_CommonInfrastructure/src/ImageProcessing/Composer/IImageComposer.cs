@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ImageProcessing.Layers;
 
@@ -20,6 +21,11 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         event Action<bool> SmartObjectMaskInitialized;
 
         event Action<bool> LuminosityMaskInitialized;
+
+        /// <summary>
+        /// Keeps the image's current edit state as its last one.
+        /// </summary>
+        Task SaveLastStateAsync();
 
         void StartStroke();
 

@@ -3,5 +3,7 @@ namespace Common.Infrastructure.Interfaces.Models
     public interface IRightPanelNavigationModel
     {
         bool IsRightPanelVisible();
+
+        void ExitToolsTab();
     }
 }

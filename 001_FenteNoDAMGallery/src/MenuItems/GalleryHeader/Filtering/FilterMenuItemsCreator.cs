@@ -70,12 +70,12 @@ namespace FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering
             {
                 Children = new()
                 {
-                    CreateItem(FilterTypeEnum.Rating5Stars, Stars5ImageKey, command),
-                    CreateItem(FilterTypeEnum.Rating4StarsOrMore, Stars4ImageKey, command),
-                    CreateItem(FilterTypeEnum.Rating3StarsOrMore, Stars3ImageKey, command),
-                    CreateItem(FilterTypeEnum.Rating2StarsOrMore, Stars2ImageKey, command),
-                    CreateItem(FilterTypeEnum.Rating1StarsOrMore, Stars1ImageKey, command),
-                    CreateItem(FilterTypeEnum.RatingUnleveled, Stars0ImageKey, command)
+                    CreateItem(FilterTypeEnum.Stars5, Stars5ImageKey, command),
+                    CreateItem(FilterTypeEnum.Stars4, Stars4ImageKey, command),
+                    CreateItem(FilterTypeEnum.Stars3, Stars3ImageKey, command),
+                    CreateItem(FilterTypeEnum.Stars2, Stars2ImageKey, command),
+                    CreateItem(FilterTypeEnum.Stars1, Stars1ImageKey, command),
+                    CreateItem(FilterTypeEnum.Unrated, Stars0ImageKey, command)
                 }
             };
             return ratingMenuItem;
@@ -91,12 +91,12 @@ namespace FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering
             {
                 Children = new()
                 {
-                    CreateItemWithCaption(FilterTypeEnum.ColorLabelRed, RedImageKey, command),
-                    CreateItemWithCaption(FilterTypeEnum.ColorLabelYellow, YellowImageKey, command),
-                    CreateItemWithCaption(FilterTypeEnum.ColorLabelGreen, GreenImageKey, command),
-                    CreateItemWithCaption(FilterTypeEnum.ColorLabelBlue, BlueImageKey, command),
-                    CreateItemWithCaption(FilterTypeEnum.ColorLabelPurple, PurpleImageKey, command),
-                    CreateItemWithCaption(FilterTypeEnum.ColorLabelUnlabeled, UnlabeledImageKey, command)
+                    CreateItemWithCaption(FilterTypeEnum.Red, RedImageKey, command),
+                    CreateItemWithCaption(FilterTypeEnum.Yellow, YellowImageKey, command),
+                    CreateItemWithCaption(FilterTypeEnum.Green, GreenImageKey, command),
+                    CreateItemWithCaption(FilterTypeEnum.Blue, BlueImageKey, command),
+                    CreateItemWithCaption(FilterTypeEnum.Purple, PurpleImageKey, command),
+                    CreateItemWithCaption(FilterTypeEnum.UnColored, UnlabeledImageKey, command)
                 }
             };
             return ratingMenuItem;
@@ -112,8 +112,8 @@ namespace FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering
             {
                 Children = new()
                 {
-                    CreateItem(FilterTypeEnum.EditedOnly, command),
-                    CreateItem(FilterTypeEnum.NotEdited, command)
+                    CreateItem(FilterTypeEnum.Edited, command),
+                    CreateItem(FilterTypeEnum.Unedited, command)
                 }
             };
 

@@ -53,19 +53,19 @@ namespace FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering
             string caption;
             switch (filterType)
             {
-                case FilterTypeEnum.Rating5Stars:
+                case FilterTypeEnum.Stars5:
                     caption = "5 Stars".Translate(); 
                     break;
-                case FilterTypeEnum.Rating4StarsOrMore:
+                case FilterTypeEnum.Stars4:
                     caption = "4 Stars".Translate();
                     break;
-                case FilterTypeEnum.Rating3StarsOrMore:
+                case FilterTypeEnum.Stars3:
                     caption = "3 Stars".Translate();
                     break;
-                case FilterTypeEnum.Rating2StarsOrMore:
+                case FilterTypeEnum.Stars2:
                     caption = "2 Stars".Translate();
                     break;
-                case FilterTypeEnum.Rating1StarsOrMore:
+                case FilterTypeEnum.Stars1:
                     caption = "1 Star".Translate();
                     break;
                 default: 

@@ -30,19 +30,19 @@ namespace FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering
             string caption;
             switch (filterType)
             {
-                case FilterTypeEnum.Rating5Stars:
+                case FilterTypeEnum.Stars5:
                     caption = "5 Stars".Translate(); 
                     break;
-                case FilterTypeEnum.Rating4StarsOrMore:
+                case FilterTypeEnum.Stars4:
                     caption = "4 Stars or More".Translate();
                     break;
-                case FilterTypeEnum.Rating3StarsOrMore:
+                case FilterTypeEnum.Stars3:
                     caption = "3 Stars or More".Translate();
                     break;
-                case FilterTypeEnum.Rating2StarsOrMore:
+                case FilterTypeEnum.Stars2:
                     caption = "2 Stars or More".Translate();
                     break;
-                case FilterTypeEnum.Rating1StarsOrMore:
+                case FilterTypeEnum.Stars1:
                     caption = "1 Stars or More".Translate();
                     break;
                 default: 
@@ -74,7 +74,7 @@ namespace FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering
                 CreateItem(FilterTypeEnum.Rejected, command),
                 CreateItem(FilterTypeEnum.Unmarked, command),
                 MenuItemsSeparator,
-                CreateItem(FilterTypeEnum.EditedOnly, command)
+                CreateItem(FilterTypeEnum.Edited, command)
             };
         }
     }

@@ -12,7 +12,6 @@ using Common.Localizer.Helpers;
 using FenteNo.DAM.Infrastructure.Enums;
 using FenteNo.DAM.Infrastructure.DataModels;
 using Common.UI.DataModels.Abstract;
-using Common.UI.Resources;
 
 namespace FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Sorting
 {

@@ -8,9 +8,6 @@ using Common.Infrastructure.Helpers;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Mediators.CommandManagers;
-using Common.Infrastructure.Mediators.CommandManagers.Abstract;
-using Common.Infrastructure.Wrappers;
-using Common.UI.DataModels.MenuItems;
 using Common.UI.Interfaces.MenuItems;
 using Common.Web.Helpers;
 using FenteNo.DAM.Core;
@@ -18,10 +15,6 @@ using FenteNo.DAM.Core.Mediators;
 using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Infrastructure.Enums;
 using Prism.Commands;
-using FenteNo.DAM.Gallery.Constants;
-using FenteNo.DAM.Gallery.MenuItems.Common;
-using FenteNo.DAM.Gallery.MenuItems.Image.Colors;
-using FenteNo.DAM.Gallery.MenuItems.Image.Rating;
 
 namespace FenteNo.DAM.Gallery.MenuItems.Image.Providers
 {	

@@ -1,0 +1,11 @@
+using FenteNo.DAM.Library.ViewModels;
+using Prism.Events;
+
+namespace FenteNo.DAM.Library.Events;
+
+/// <summary>
+/// Published with the library tree's node selected now.
+/// </summary>
+public class SelectedFolderViewModelChanged : PubSubEvent<NodeViewModel>
+{
+}

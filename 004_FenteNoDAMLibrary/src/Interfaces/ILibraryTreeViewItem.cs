@@ -1,0 +1,5 @@
+namespace FenteNo.DAM.Library.Interfaces;
+
+public interface ILibraryTreeViewItem
+{
+}

@@ -1,0 +1,7 @@
+namespace Common.Infrastructure.Interfaces
+{
+    public interface IEventMediatorContainer
+    {
+        T GetEvents<T>() where T : class, new();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Infrastructure.Interfaces.Instruments
+{
+    public interface IMaskNavigator
+    {
+        void NavigateToAllMasksTab();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Common.Infrastructure.Logics.Special
+{
+    /// <summary>
+    /// The kinds of usage events the program reports.
+    /// </summary>
+    public enum AnalyticsEventsEnum
+    {
+        DAM_SetRating,
+        SetSortings,
+    }
+}

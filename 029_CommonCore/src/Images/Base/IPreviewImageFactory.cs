@@ -1,0 +1,13 @@
+using Common.Infrastructure.Images;
+
+namespace Common.Core.Images.Base
+{
+    public interface IPreviewImageFactory
+    {
+        /// <summary>
+        /// The preview of an image file, decoded to the given width; null when the file gives no
+        /// image.
+        /// </summary>
+        IPreviewImage CreatePreviewFromFile(string filePath, int width);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Core.Interfaces
+{
+    public interface INavigateAware
+    {
+        void OnNavigateTo();
+
+        void OnNavigateFrom();
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MetadataExtractor;
+using MetadataExtractor.Formats.Exif;
+
+namespace FenteNo.DAM.Core.Helpers
+{
+    /// <summary>
+    /// Reads what the catalog keeps of an image or video file: its size in pixels, when it was
+    /// taken (else when the file was last written) and, for a video, how long it runs.
+    /// </summary>
+    public static class ImageFileMetadataReader
+    {
+        private static readonly string[] WidthTagNames = { "Image Width", "Exif Image Width", "Width" };
+        private static readonly string[] HeightTagNames = { "Image Height", "Exif Image Height", "Height" };
+
+        public static (int Width, int Height, DateTime CaptureTime) ReadImageInfo(string path)
+        {
+            DateTime captureTime = File.GetLastWriteTime(path);
+            IReadOnlyList<MetadataExtractor.Directory> directories = ReadDirectories(path);
+            ExifSubIfdDirectory exif = directories.OfType<ExifSubIfdDirectory>().FirstOrDefault();
+            if (exif != null && exif.TryGetDateTime(ExifDirectoryBase.TagDateTimeOriginal, out DateTime taken))
+            {
+                captureTime = taken;
+            }
+
+            return (GetLargest(directories, WidthTagNames), GetLargest(directories, HeightTagNames), captureTime);
+        }
+
+        /// <summary>
+        /// The video's running time from its movie header; zero when the file tells none.
+        /// </summary>
+        public static TimeSpan ReadVideoDuration(string path)
+        {
+            foreach (MetadataExtractor.Directory directory in ReadDirectories(path))
+            {
+                Tag durationTag = directory.Tags.FirstOrDefault(tag => tag.Name == "Duration");
+                object duration = durationTag == null ? null : directory.GetObject(durationTag.Type);
+                if (duration is TimeSpan timeSpan)
+                {
+                    return timeSpan;
+                }
+
+                Tag scaleTag = directory.Tags.FirstOrDefault(tag => tag.Name.EndsWith("Time Scale", StringComparison.Ordinal));
+                if (duration != null && scaleTag != null && TryGetNumber(directory.GetObject(scaleTag.Type), out double scale) && scale > 0
+                    && TryGetNumber(duration, out double units))
+                {
+                    return TimeSpan.FromSeconds(units / scale);
+                }
+            }
+
+            return TimeSpan.Zero;
+        }
+
+        private static IReadOnlyList<MetadataExtractor.Directory> ReadDirectories(string path)
+        {
+            try
+            {
+                return ImageMetadataReader.ReadMetadata(path);
+            }
+            catch (Exception exception) when (exception is ImageProcessingException or IOException or UnauthorizedAccessException)
+            {
+                return Array.Empty<MetadataExtractor.Directory>();
+            }
+        }
+
+        private static int GetLargest(IEnumerable<MetadataExtractor.Directory> directories, string[] tagNames)
+        {
+            double largest = 0;
+            foreach (MetadataExtractor.Directory directory in directories)
+            {
+                foreach (Tag tag in directory.Tags.Where(tag => tagNames.Contains(tag.Name)))
+                {
+                    if (TryGetNumber(directory.GetObject(tag.Type), out double value))
+                    {
+                        largest = Math.Max(largest, value);
+                    }
+                }
+            }
+
+            return (int)largest;
+        }
+
+        private static bool TryGetNumber(object value, out double number)
+        {
+            switch (value)
+            {
+                case IConvertible convertible when value is not string:
+                    number = convertible.ToDouble(null);
+                    return true;
+                case Rational rational:
+                    number = rational.ToDouble();
+                    return true;
+                default:
+                    number = 0;
+                    return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace FenteNo.DAM.Core.Interfaces
+{
+    public interface IDAMStateSettings
+    {
+    }
+}

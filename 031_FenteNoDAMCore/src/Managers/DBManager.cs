@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using FenteNo.DAM.Core.Models;
+using FenteNo.DAM.Core.Settings;
+using FenteNo.DAM.Infrastructure.Interfaces;
+
+namespace FenteNo.DAM.Core.Managers
+{
+    /// <summary>
+    /// Opens and closes the photo manager's catalog; one catalog is open at a time, and the one
+    /// opened last is opened again at the next start.
+    /// </summary>
+    public class DBManager
+    {
+        private const string CatalogFileName = "Catalog.json";
+        private readonly IDAMPathsProvider _pathsProvider;
+        private readonly IDAMSettings _settings;
+
+        public DBManager(IDAMPathsProvider pathsProvider, IDAMSettings settings)
+        {
+            _pathsProvider = pathsProvider;
+            _settings = settings;
+        }
+
+        public event Action<DAMCatalog> CatalogOpened;
+
+        public event Action<DAMCatalog> CatalogClosed;
+
+        public DAMCatalog Catalog { get; private set; }
+
+        /// <summary>
+        /// Opens the catalog at the path, making it where there is none, after closing the one
+        /// open.
+        /// </summary>
+        public async Task<DAMCatalog> OpenCatalogAsync(string catalogPath)
+        {
+            await CloseCatalogAsync();
+            DAMCatalog catalog = await Task.Run(() => DAMCatalog.Open(catalogPath));
+            Catalog = catalog;
+            _pathsProvider.CatalogPathsProvider.SetCatalogFilePath(catalog.FilePath);
+            _settings.LastCatalogPath = catalog.FilePath;
+            CatalogOpened?.Invoke(catalog);
+            return catalog;
+        }
+
+        public Task CloseCatalogAsync()
+        {
+            DAMCatalog catalog = Catalog;
+            if (catalog == null)
+            {
+                return Task.CompletedTask;
+            }
+
+            Catalog = null;
+            _pathsProvider.CatalogPathsProvider.SetCatalogFilePath(null);
+            CatalogClosed?.Invoke(catalog);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// The path of a new catalog: the catalog file in a folder of its own, the first free
+        /// "Catalog N" in the program's catalogs folder.
+        /// </summary>
+        public string GetNextCatalogPath()
+        {
+            string catalogsFolder = Path.Combine(_pathsProvider.GetStateSettingsDirectoryPath(), "Catalogs");
+            int number = 1;
+            while (Directory.Exists(Path.Combine(catalogsFolder, $"Catalog {number}")))
+            {
+                number++;
+            }
+
+            return Path.Combine(catalogsFolder, $"Catalog {number}", CatalogFileName);
+        }
+    }
+}

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Common.Settings;
+using FenteNo.DAM.Core.Events;
+using FenteNo.DAM.Core.Helpers;
+using FenteNo.DAM.Core.Interfaces.Managers;
+using FenteNo.DAM.Core.Models;
+using FenteNo.DAM.Core.Models.Nodes;
+using Prism.Events;
+
+namespace FenteNo.DAM.Core.Managers
+{
+    /// <summary>
+    /// Adds folders of images to the open catalog and reads what the catalog keeps of each file:
+    /// its size, when it was taken and how large it is.
+    /// </summary>
+    public class ImageImportingManager : IImageImportingManager
+    {
+        private readonly DBManager _dbManager;
+        private readonly ICommonSettings _commonSettings;
+        private readonly IEventAggregator _eventAggregator;
+        private CancellationTokenSource _updateCancellation = new();
+        private int _importingCount;
+
+        public ImageImportingManager(DBManager dbManager, ICommonSettings commonSettings, IEventAggregator eventAggregator)
+        {
+            _dbManager = dbManager;
+            _commonSettings = commonSettings;
+            _eventAggregator = eventAggregator;
+        }
+
+        public bool IsFoldersImporting => Volatile.Read(ref _importingCount) > 0;
+
+        /// <summary>
+        /// Adds the folder's image and video files (and those of its subfolders) to the open
+        /// catalog as one import and reads their metadata; returns the images added.
+        /// </summary>
+        public async Task<IReadOnlyCollection<IDAMImageModel>> ImportFolderAsync(string folderPath, bool includeSubfolders = true)
+        {
+            DAMCatalog catalog = _dbManager.Catalog ?? throw new InvalidOperationException("No catalog is open.");
+            Interlocked.Increment(ref _importingCount);
+            try
+            {
+                IReadOnlyCollection<DAMImageModel> added = await Task.Run(() =>
+                {
+                    SearchOption option = includeSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
+                    IEnumerable<string> files = System.IO.Directory.EnumerateFiles(folderPath, "*", option).Where(DAMCatalog.IsSupportedFile);
+                    return catalog.AddFolder(folderPath, files);
+                }).ConfigureAwait(false);
+                await UpdateMetadataAsync(added, CancellationToken.None).ConfigureAwait(false);
+                return added;
+            }
+            finally
+            {
+                Interlocked.Decrement(ref _importingCount);
+            }
+        }
+
+        public void ForceUpdateShortImagesMetadata(IDAMImageModel imageModel, CancellationToken cancellationToken, Action<CancellationToken> onUpdated)
+        {
+            if (imageModel is not DAMImageModel image || image.IsMetadataRead)
+            {
+                if (!cancellationToken.IsCancellationRequested)
+                {
+                    onUpdated?.Invoke(cancellationToken);
+                }
+
+                return;
+            }
+
+            UpdateMetadataAsync(new[] { image }, cancellationToken).ContinueWith(_ =>
+            {
+                if (!cancellationToken.IsCancellationRequested)
+                {
+                    onUpdated?.Invoke(cancellationToken);
+                }
+            }, TaskScheduler.Default);
+        }
+
+        public Task UpdateShortImagesMetadataIfNeededAsync(IEnumerable<IDAMImageModel> imageModels, CatalogNodeModel catalogNode)
+        {
+            List<DAMImageModel> images = imageModels.OfType<DAMImageModel>().Where(image => !image.IsMetadataRead).ToList();
+            return images.Count == 0 ? Task.CompletedTask : UpdateMetadataAsync(images, _updateCancellation.Token);
+        }
+
+        public void StopUpdate()
+        {
+            CancellationTokenSource cancellation = Interlocked.Exchange(ref _updateCancellation, new CancellationTokenSource());
+            cancellation.Cancel();
+        }
+
+        /// <summary>
+        /// Reads the images' metadata in the background and saves the catalog once; when raw
+        /// images were among them, tells the program that their EXIF data is there for sorting.
+        /// </summary>
+        private Task UpdateMetadataAsync(IReadOnlyCollection<DAMImageModel> images, CancellationToken cancellationToken)
+        {
+            return Task.Run(() =>
+            {
+                DAMCatalog catalog = _dbManager.Catalog;
+                bool isAnyRead = false;
+                bool isAnyRaw = false;
+                foreach (DAMImageModel image in images)
+                {
+                    if (cancellationToken.IsCancellationRequested)
+                    {
+                        break;
+                    }
+
+                    if (!File.Exists(image.FilePath))
+                    {
+                        continue;
+                    }
+
+                    (int width, int height, DateTime captureTime) = ImageFileMetadataReader.ReadImageInfo(image.FilePath);
+                    image.SetMetadata(width, height, captureTime, new FileInfo(image.FilePath).Length);
+                    isAnyRead = true;
+                    isAnyRaw |= image.IsRaw;
+                }
+
+                if (isAnyRead)
+                {
+                    catalog?.Save();
+                }
+
+                if (isAnyRaw && !_commonSettings.IsRawExifDataUpdated)
+                {
+                    _commonSettings.IsRawExifDataUpdated = true;
+                    _eventAggregator.GetEvent<RawExifUpdated>().Publish();
+                }
+            }, CancellationToken.None);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace FenteNo.DAM.Core.Models
+{
+    public interface IDBImageStateWrapper
+    {
+        string Hash { get; }
+
+        bool IsOriginal { get; }
+    }
+}

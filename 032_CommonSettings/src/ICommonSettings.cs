@@ -1,0 +1,7 @@
+namespace Common.Settings
+{
+    public interface ICommonSettings
+    {
+        bool IsRawExifDataUpdated { get; set; }
+    }
+}

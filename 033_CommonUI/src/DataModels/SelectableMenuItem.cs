@@ -1,0 +1,110 @@
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using Common.MVVM;
+using Common.UI.Interfaces.MenuItems;
+using Prism.Commands;
+
+namespace Common.UI.DataModels
+{
+    /// <summary>
+    /// A menu entry: its caption, the command it runs (with the item itself as the parameter), the
+    /// value it stands for, an optional icon with its size, a shortcut text and its sub-items.
+    /// </summary>
+    public class SelectableMenuItem : ObservableItem, ICommonMenuItem
+    {
+        private string _name;
+        private bool _isChecked;
+        private ObservableCollection<ICommonMenuItem> _children;
+
+        public SelectableMenuItem()
+        {
+        }
+
+        public SelectableMenuItem(string name)
+        {
+            _name = name;
+        }
+
+        public SelectableMenuItem(string name, ICommand command)
+            : this(name)
+        {
+            Command = command;
+        }
+
+        public SelectableMenuItem(string name, object image)
+            : this(name)
+        {
+            Image = image;
+        }
+
+        public SelectableMenuItem(string name, ICommand command, string inputGestureText)
+            : this(name, command)
+        {
+            InputGestureText = inputGestureText;
+        }
+
+        public SelectableMenuItem(object itemData, string name, ICommand command, object image = null, double imageWidth = double.NaN, double imageHeight = double.NaN)
+            : this(name, command)
+        {
+            ItemData = itemData;
+            Image = image;
+            ImageWidth = imageWidth;
+            ImageHeight = imageHeight;
+        }
+
+        public string Name
+        {
+            get => _name;
+            set => SetProperty(ref _name, value);
+        }
+
+        public ICommand Command { get; set; }
+
+        public object ItemData { get; }
+
+        /// <summary>
+        /// The icon shown beside the caption: an image source or an element.
+        /// </summary>
+        public object Image { get; }
+
+        public double ImageWidth { get; } = double.NaN;
+
+        public double ImageHeight { get; } = double.NaN;
+
+        public string InputGestureText { get; set; }
+
+        public bool IsChecked
+        {
+            get => _isChecked;
+            set => SetProperty(ref _isChecked, value);
+        }
+
+        public ObservableCollection<ICommonMenuItem> Children
+        {
+            get => _children;
+            set => SetProperty(ref _children, value);
+        }
+
+        public void Uncheck()
+        {
+            IsChecked = false;
+        }
+
+        /// <summary>
+        /// Asks the item's command, and those of its sub-items, whether they can run now.
+        /// </summary>
+        public void RaiseCanExecuteChanged()
+        {
+            (Command as DelegateCommandBase)?.RaiseCanExecuteChanged();
+            if (_children == null)
+            {
+                return;
+            }
+
+            foreach (ICommonMenuItem child in _children)
+            {
+                child.RaiseCanExecuteChanged();
+            }
+        }
+    }
+}
