@@ -9,7 +9,14 @@ using Common.Settings.Application;
 using Common.Settings.Trace;
 using FenteNo.Core.Documents;
 using FenteNo.DAM.AppBase.Models;
+using FenteNo.DAM.Core.Interfaces;
+using FenteNo.DAM.Core.Interfaces.Managers;
+using FenteNo.DAM.Core.Managers;
+using FenteNo.DAM.Core.Models.Projects;
 using FenteNo.DAM.Core.Settings;
+using FenteNo.DAM.Gallery.Helpers;
+using FenteNo.DAM.Gallery.Interfaces;
+using FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using Prism.Events;
 using TalleLin.Core.Providers;
@@ -47,5 +54,19 @@ public class StartTests
         Assert.IsType<FenteNoNotification>(container.Resolve<FenteNoNotification>());
         Assert.False(container.Resolve<IPluginManager>().IsPluginMode);
         Assert.Same(container.Resolve<IInstrumentCollapser>(), container.Resolve<ICurrentInstrumentStorage>());
+
+        // The photo manager's services that the gallery and the library resolve.
+        Assert.True(container.IsRegistered<IContextMenuItemsFactory>());
+        Assert.True(container.IsRegistered<IImageMenuItemsProvider>());
+        Assert.True(container.IsRegistered<INonAccessibleImageMenuItems>());
+        Assert.True(container.IsRegistered<IFilterMenuItemsCollection>());
+        Assert.True(container.IsRegistered<FilterMenuItemsCreator>());
+        Assert.True(container.IsRegistered<IImageResourcesProvider>());
+        Assert.True(container.IsRegistered<IDateIntervalFormatter>());
+        Assert.True(container.IsRegistered<GalleryManager>());
+        Assert.True(container.IsRegistered<IPreviewManager>());
+        Assert.True(container.IsRegistered<ProjectsStorage>());
+        Assert.Same(container.Resolve<NodeManager>(), container.Resolve<INodeManager>());
+        Assert.Same(container.Resolve<GalleryManager>(), container.Resolve<GalleryManager>());
     }
 }

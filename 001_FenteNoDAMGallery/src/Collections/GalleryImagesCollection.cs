@@ -70,9 +70,8 @@ public class GalleryImagesCollection
     {
         if (Count > 0)
         {
-            // Count is one past the last index. MultiselectRange takes an inclusive end, so the
-            // range handed on reaches past the final item.
-            MultiselectRange(0, Count);
+            // MultiselectRange takes an inclusive end, so the range ends at the last index.
+            MultiselectRange(0, Count - 1);
         }
     }
 

@@ -289,7 +289,7 @@ namespace FenteNo.DAM.Core.Managers
                 return;
             }
 
-            SelectInitialNode();
+            CatalogNodeModel initialNode = SelectInitialNode();
             Action handlers;
             lock (_sync)
             {
@@ -298,6 +298,7 @@ namespace FenteNo.DAM.Core.Managers
             }
 
             handlers?.Invoke();
+            SetCurrentNode(initialNode);
         }
 
         private void OnCatalogClosed(DAMCatalog catalog)
@@ -515,10 +516,10 @@ namespace FenteNo.DAM.Core.Managers
         }
 
         /// <summary>
-        /// Marks the node selected last time, or All Photos, as selected; its view selects it
-        /// when it is made.
+        /// Marks the node selected last time, or All Photos, as selected, so that its view selects
+        /// it when it is made; returns it.
         /// </summary>
-        private void SelectInitialNode()
+        private CatalogNodeModel SelectInitialNode()
         {
             List<CatalogNodeModel> allNodes = GetAllNodes();
             CatalogNodeModel node = allNodes.FirstOrDefault(x => x.Id.ToString(CultureInfo.InvariantCulture) == _settings.SelectedNodeId && x.IsVisible)
@@ -527,6 +528,8 @@ namespace FenteNo.DAM.Core.Managers
             {
                 other.IsSelected = other == node;
             }
+
+            return node;
         }
 
         private void SetCurrentNode(CatalogNodeModel node)

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using Common.Infrastructure;
+using System.Linq;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Common.Extensions;
@@ -13,6 +14,8 @@ using Common.Web.Helpers;
 using FenteNo.DAM.Core;
 using FenteNo.DAM.Core.Mediators;
 using FenteNo.DAM.Core.Models;
+using FenteNo.DAM.Core.Storages;
+using Unity;
 using FenteNo.DAM.Infrastructure.Enums;
 using Prism.Commands;
 
@@ -394,8 +397,8 @@ namespace FenteNo.DAM.Gallery.MenuItems.Image.Providers
 
     private void DeleteFromAlbumExecute(ICommonMenuItem obj)
     {
-      // The menu item argument is not used, and the command always receives a new empty list.
-      _nodeCommands.RemoveFromCollection.Execute(new System.Collections.Generic.List<IDAMImageModel>());
+      // The menu item argument is not used; the command receives the selected images.
+      _nodeCommands.RemoveFromCollection.Execute(IOContainer.Instance.Resolve<DAMStorage>().MultiselectedModels.ToList());
     }
 
     private void RemoveFromOpenedImagesCommandExecute(ICommonMenuItem obj)

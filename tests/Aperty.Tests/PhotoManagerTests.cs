@@ -1,0 +1,338 @@
+using System.ComponentModel;
+using Common.Core.Images.Base;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Images;
+using Common.Infrastructure.Mediators;
+using Common.Plugin;
+using Common.Settings;
+using Common.Settings.Application;
+using Common.Settings.Trace;
+using FenteNo.DAM.AppBase.Models;
+using FenteNo.DAM.Core.DAMEvents;
+using FenteNo.DAM.Core.Enums;
+using FenteNo.DAM.Core.EventArgs;
+using FenteNo.DAM.Core.Interfaces;
+using FenteNo.DAM.Core.Interfaces.Managers;
+using FenteNo.DAM.Core.Logics;
+using FenteNo.DAM.Core.Managers;
+using FenteNo.DAM.Core.Mediators;
+using FenteNo.DAM.Core.Models;
+using FenteNo.DAM.Core.Models.Nodes;
+using FenteNo.DAM.Core.Models.Projects;
+using FenteNo.DAM.Core.DataModels;
+using FenteNo.DAM.Core.Settings;
+using FenteNo.DAM.Core.Storages;
+using FenteNo.DAM.Infrastructure.DataModels;
+using FenteNo.DAM.Infrastructure.Enums;
+using FenteNo.DAM.Library.ViewModels;
+using FenteNo.DAM.Library.ViewModels.Shortcuts;
+using Prism.Events;
+using TalleLin.Core.Providers;
+using Unity;
+using Xunit;
+
+namespace Aperty.Tests;
+
+/// <summary>
+/// The photo manager's core as the start joins it: a catalog in a temporary folder, filled by
+/// importing a folder of images, with its nodes, the gallery's selection and the attribute
+/// commands. The commands are shared program-wide, so these tests run in the container's
+/// collection.
+/// </summary>
+[Collection("IOContainer")]
+public class PhotoManagerTests : IDisposable
+{
+    private readonly string _folder = Directory.CreateTempSubdirectory("aperty-dam-").FullName;
+    private readonly string _appName = "ApertyTests-" + Guid.NewGuid().ToString("N");
+    private readonly List<ImagesUpdatedArgs> _shown = new();
+    private readonly List<IReadOnlyCollection<IDAMImageModel>> _removed = new();
+    private readonly IUnityContainer _container;
+
+    public PhotoManagerTests()
+    {
+        var paths = new L5PathsProvider(_appName);
+        var context = new InjectionModelContext(null, new EventAggregator(), null, paths, new DebugSettingsProvider(paths),
+            new ArgumentsProvider(Array.Empty<string>()), new PluginHelper(), false, false);
+        _container = new UnityContainer();
+        new DAMInjectionModel(context, _container).InitIOC();
+        _container.RegisterInstance<IDAMSettings>(new DAMSettings(Path.Combine(_folder, "settings.json")));
+        _container.RegisterInstance<ICommonSettings>(new CommonSettings(Path.Combine(_folder, "common.json")));
+        CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
+        IOContainer.Init(_container);
+        context.EventAggregator.GetEvent<GalleryImagesAdded>().Subscribe(_shown.Add);
+        context.EventAggregator.GetEvent<GalleryImagesRemoved>().Subscribe(_removed.Add);
+    }
+
+    private DBManager Db => _container.Resolve<DBManager>();
+
+    private NodeManager Nodes => _container.Resolve<NodeManager>();
+
+    private GalleryManager Gallery => _container.Resolve<GalleryManager>();
+
+    private string CatalogPath => Path.Combine(_folder, "catalog", "Catalog.json");
+
+    public void Dispose()
+    {
+        Directory.Delete(_folder, true);
+        string appData = new L5PathsProvider(_appName).GetStateSettingsDirectoryPath();
+        if (Directory.Exists(appData))
+        {
+            Directory.Delete(appData, true);
+        }
+    }
+
+    /// <summary>
+    /// A binary Netpbm colour image of the given size.
+    /// </summary>
+    private static void WriteImage(string path, int width, int height)
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(path)!);
+        byte[] header = System.Text.Encoding.ASCII.GetBytes($"P6\n{width} {height}\n255\n");
+        File.WriteAllBytes(path, header.Concat(new byte[width * height * 3]).ToArray());
+    }
+
+    /// <summary>
+    /// Opens the catalog, joins the services the start makes, and imports a folder of images.
+    /// </summary>
+    private async Task<List<DAMImageModel>> ImportAsync(params string[] names)
+    {
+        Directory.CreateDirectory(Path.Combine(_folder, "photos"));
+        foreach (string name in names)
+        {
+            WriteImage(Path.Combine(_folder, "photos", name), 4, 3);
+        }
+
+        _ = Nodes;
+        _ = _container.Resolve<AttributesManager>();
+        await Db.OpenCatalogAsync(CatalogPath);
+        var imported = await ((ImageImportingManager)_container.Resolve<IImageImportingManager>()).ImportFolderAsync(Path.Combine(_folder, "photos"));
+        return imported.Cast<DAMImageModel>().OrderBy(image => image.GetFileName()).ToList();
+    }
+
+    private void Select(params IDAMImageModel[] images)
+    {
+        Gallery.SelectImage(images[0], null);
+        Gallery.ClearMultiselectedModels();
+        Gallery.AddImagesToMultiselectedCollection(images);
+    }
+
+    private List<string> ShownNames() => _shown.Last().ChildImages.Select(image => image.GetFileName()).ToList();
+
+    [Fact]
+    public async Task AnImportedFolderKeepsItsRatingsAndFlagsWhenTheCatalogIsOpenedAgain()
+    {
+        List<DAMImageModel> images = await ImportAsync("a.ppm", "b.ppm", "notes.txt");
+        AttributesCommandManager commands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().AttributesCommands;
+
+        Select(images[0]);
+        commands.SetRating.Execute(4);
+        commands.SetFlag.Execute(ImageFlagType.Flagged);
+        commands.SetRatingWithoutSelection.Execute((images[1], 2));
+        await Db.CloseCatalogAsync();
+        DAMCatalog reopened = await Db.OpenCatalogAsync(CatalogPath);
+
+        Assert.Equal(new[] { "a.ppm", "b.ppm" }, reopened.Images.Select(image => image.GetFileName()).OrderBy(name => name));
+        DAMImageModel a = reopened.Images.Single(image => image.GetFileName() == "a.ppm");
+        Assert.Equal((4, ImageFlagType.Flagged, 4, 3), (a.Rating, a.ImageFlag, a.Width, a.Height));
+        Assert.Equal(2, reopened.Images.Single(image => image.GetFileName() == "b.ppm").Rating);
+        Assert.Empty(await ((ImageImportingManager)_container.Resolve<IImageImportingManager>()).ImportFolderAsync(Path.Combine(_folder, "photos")));
+    }
+
+    [Fact]
+    public async Task TheShortcutsFollowTheImagesAttributesAndTheTrash()
+    {
+        List<DAMImageModel> images = await ImportAsync("a.ppm", "b.ppm", "c.ppm");
+        images[0].SetFlag(ImageFlagType.Flagged);
+        images[1].SetRating(3);
+        Select(images[2]);
+
+        CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().AttributesCommands.MoveToTrash.Execute();
+
+        Assert.Equal(new[] { images[0] }, Nodes.GetSmartFilter(DefaultSmartFiltersEnum.Picked).Images);
+        Assert.Equal(new[] { images[1] }, Nodes.GetSmartFilter(DefaultSmartFiltersEnum.Rated).Images);
+        Assert.Equal(new[] { images[2] }, Nodes.GetSmartFilter(DefaultSmartFiltersEnum.Trash).Images);
+        Assert.Equal(2, Nodes.GetSmartFilter(DefaultSmartFiltersEnum.AllPhotos).GetImagesCount());
+        CatalogNodeModel year = Assert.Single(Nodes.GetSmartFilter(DefaultSmartFiltersEnum.AllPhotos).Children);
+        CatalogNodeModel day = Assert.Single(Assert.Single(year.Children).Children);
+        Assert.Equal(2, day.GetImagesCount());
+        Assert.Single(Nodes.GetSmartFilter(DefaultSmartFiltersEnum.RecentAdded).Children.OfType<RecentImportNodeModel>());
+
+        Nodes.EmptyTrash();
+
+        Assert.Equal(2, Db.Catalog.Images.Count);
+        Assert.Empty(Nodes.GetSmartFilter(DefaultSmartFiltersEnum.Trash).Images);
+    }
+
+    [Fact]
+    public async Task TheShownNodesImagesAreSortedAndFilteredAsItsSettingsSay()
+    {
+        List<DAMImageModel> images = await ImportAsync("b.ppm", "a.ppm", "c.ppm", "c.nef", "c.jpg");
+        SmartFilterNodeModel allPhotos = Nodes.GetSmartFilter(DefaultSmartFiltersEnum.AllPhotos);
+        Nodes.SelectNode(allPhotos);
+        images.Single(image => image.GetFileName() == "b.ppm").SetRating(5);
+        images.Single(image => image.GetFileName() == "c.ppm").SetRating(4);
+
+        allPhotos.SetSortSettings(new SortSettingsDataModel(SortTypeEnum.FileName, ListSortDirection.Ascending));
+        Assert.Equal(new[] { "a.ppm", "b.ppm", "c.jpg", "c.nef", "c.ppm" }, ShownNames());
+
+        allPhotos.SetFilterSettings(FilterTypeEnum.Stars4);
+        Assert.Equal(new[] { "b.ppm", "c.ppm" }, ShownNames());
+
+        allPhotos.SetFilterSettings(FilterTypeEnum.Stars5);
+        Assert.Equal(new[] { "b.ppm" }, ShownNames());
+        images.Single(image => image.GetFileName() == "b.ppm").SetRating(1);
+        Assert.Equal("b.ppm", Assert.Single(_removed.Last()).GetFileName());
+
+        allPhotos.SetFilterSettings(FilterTypeEnum.AllPhotos);
+        allPhotos.SetRawJpgFilterSettings(RawJpgPairDisplayOptions.RawOnly);
+        Assert.Equal(new[] { "a.ppm", "b.ppm", "c.nef", "c.ppm" }, ShownNames());
+        Assert.Equal(RawJpgType.Jpg, images.Single(image => image.GetFileName() == "c.jpg").RawJpgType);
+    }
+
+    [Fact]
+    public async Task RemovingTheCurrentImageMakesTheNextOneCurrentAndLeavesTheSelection()
+    {
+        List<DAMImageModel> images = await ImportAsync("a.ppm", "b.ppm", "c.ppm");
+        var inGallery = new List<DAMImageModel>(images);
+        var shown = SmallPartsTests.Fake<IRelativeImageModelProvider>.Create();
+        shown.Replies["GetImageModelRelativeTo"] = args => inGallery.ElementAtOrDefault(inGallery.FindIndex(image => image.Guid == (string)args[0]) + (int)args[1]);
+        Gallery.ImageSelector = shown.Object;
+        Select(images[1], images[2]);
+
+        Gallery.GalleryImagesUpdated(new ImagesUpdatedArgs(new[] { images[1] }, ImagesUpdateModeEnum.Remove));
+        inGallery.Remove(images[1]);
+
+        Assert.Same(images[2], Gallery.CurrentSelectedModel);
+        Assert.Equal(new IDAMImageModel[] { images[2] }, _container.Resolve<DAMStorage>().MultiselectedModels);
+        Assert.Same(images[2], _container.Resolve<DAMStorage>().SelectedModel);
+
+        Gallery.GalleryImagesUpdated(new ImagesUpdatedArgs(new[] { images[2] }, ImagesUpdateModeEnum.Remove));
+
+        Assert.Same(images[0], Gallery.CurrentSelectedModel);
+    }
+
+    [Fact]
+    public async Task PinnedShortcutsAndHiddenShortcutsStayWithTheCatalog()
+    {
+        await ImportAsync("a.ppm");
+        SmartFilterNodeModel picked = Nodes.GetSmartFilter(DefaultSmartFiltersEnum.Picked);
+        picked.AddToShortcuts();
+        Nodes.GetSmartFilter(DefaultSmartFiltersEnum.Rated).ChangeVisibility(false);
+        Nodes.GetSmartFilter(DefaultSmartFiltersEnum.AllPhotos).ChangeVisibility(false);
+
+        await Db.CloseCatalogAsync();
+        await Db.OpenCatalogAsync(CatalogPath);
+
+        UserShortcutNodeModel shortcut = Assert.Single(Nodes.RootNode.Children.OfType<UserShortcutNodeModel>());
+        Assert.Same(Nodes.GetSmartFilter(DefaultSmartFiltersEnum.Picked), shortcut.OriginalModel);
+        Assert.False(Nodes.GetSmartFilter(DefaultSmartFiltersEnum.Rated).IsVisible);
+        Assert.True(Nodes.GetSmartFilter(DefaultSmartFiltersEnum.AllPhotos).IsVisible);
+
+        shortcut.RemoveFromShortcuts();
+
+        Assert.Empty(Nodes.RootNode.Children.OfType<UserShortcutNodeModel>());
+        Assert.Empty(Db.Catalog.Shortcuts);
+    }
+
+    [Fact]
+    public void ProjectsAreNamedInTurnAndKeepTheirNamesApart()
+    {
+        var projects = new ProjectsStorage(new L5PathsProvider(_appName));
+        string catalogsFolder = Path.Combine(new L5PathsProvider(_appName).GetStateSettingsDirectoryPath(), "Catalogs");
+        string first = Path.Combine(catalogsFolder, "Catalog 1", "Catalog.json");
+        WriteImage(first, 1, 1);
+        projects.AddProject(first, projects.GetNextAvailableName());
+        projects.AddProject(Path.Combine(catalogsFolder, "Catalog 2", "Catalog.json"), projects.GetNextAvailableName());
+
+        Assert.False(projects.RenameProject(first, "Project 2"));
+        Assert.False(projects.RenameProject(first, " "));
+        Assert.True(projects.RenameProject(first, "Holidays"));
+        Assert.Equal("Project 1", projects.GetNextAvailableName());
+        Assert.Equal(new[] { "Holidays", "Project 2" }, new ProjectsStorage(new L5PathsProvider(_appName)).Projects.Select(project => project.Name));
+
+        projects.DeleteProject(first);
+
+        Assert.False(Directory.Exists(Path.GetDirectoryName(first)));
+        Assert.Equal("Project 2", Assert.Single(projects.Projects).Name);
+    }
+
+    /// <summary>
+    /// The program's dispatcher with no WPF dispatcher behind it: enough for view models that keep
+    /// it and do not call it here.
+    /// </summary>
+    private static readonly IDispatcher NoDispatcher = (IDispatcher)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(ApplicationDispatcher));
+
+    private sealed class Library : LibraryViewModelBase
+    {
+        public Library(INodeManager nodeManager)
+            : base(nodeManager, NoDispatcher, new EventAggregator(), null)
+        {
+        }
+
+        public NodeViewModel CreateTree() => CreateFavoritesRootNode();
+    }
+
+    [Fact]
+    public async Task TheLibraryTreeHoldsEveryShortcutAndThePinnedOnesInTheirOrder()
+    {
+        await ImportAsync("a.ppm");
+        Nodes.GetSmartFilter(DefaultSmartFiltersEnum.Trash).AddToShortcuts();
+        var nodes = SmallPartsTests.Fake<INodeManager>.Create();
+        nodes.Replies["GetSmartFilter"] = args => Nodes.GetSmartFilter((DefaultSmartFiltersEnum)args[0]);
+
+        NodeViewModel root = new Library(nodes.Object).CreateTree();
+
+        Assert.Equal(new[]
+        {
+            typeof(AllPhotosNodeViewModel), typeof(OpenedImagesViewModel), typeof(RecentEditsFolderViewModel), typeof(RecentAddedFolderViewModel),
+            typeof(OnThisDayViewModel), typeof(PickedFolderViewModel), typeof(RatedFolderViewModel), typeof(UnflaggedFolderViewModel),
+            typeof(TutorialFolderViewModel), typeof(LostEditsViewModel), typeof(TrashFolderViewModel), typeof(SearchNodeViewModel),
+            typeof(UserShortcutNodeViewModel),
+        }, root.Children.Select(child => child.GetType()));
+        Assert.Equal("Trash", root.Children.Last().Caption);
+        Assert.Equal(1, root.Children[0].ImagesCount);
+        Assert.Single(root.Children[0].Children);
+        Assert.Single(root.Children[3].Children);
+    }
+
+    [Fact]
+    public async Task RecentEditsAreSplitIntoTodayYesterdayTheWeekAndTheMonth()
+    {
+        await ImportAsync();
+        DateTime now = DateTime.Now;
+        DAMImageModel Edited(DateTime time) => new(new CatalogImageData { Guid = Guid.NewGuid().ToString("N"), EditTime = new DateTimeOffset(time).ToUnixTimeSeconds() }, null);
+        DAMImageModel justNow = Edited(now.AddSeconds(-1));
+        DAMImageModel yesterday = Edited(now.Date.AddDays(-1).AddHours(12));
+        DAMImageModel daysAgo = Edited(now.AddDays(-3));
+        DAMImageModel longAgo = Edited(now.AddDays(-40));
+        SmartFilterNodeModel recentEdits = Nodes.GetSmartFilter(DefaultSmartFiltersEnum.RecentEdits);
+        recentEdits.AddChildImageModels(new[] { justNow, yesterday, daysAgo, longAgo });
+
+        var folder = new RecentEditsFolderViewModel(recentEdits, null, null);
+
+        Dictionary<string, IReadOnlyCollection<IDAMImageModel>> periods = folder.Children.ToDictionary(child => ((SmartFilterNodeModel)child.Model).Identifier, child => child.Model.Images);
+        Assert.Contains(justNow, periods["recent_edits_today"]);
+        Assert.DoesNotContain(daysAgo, periods["recent_edits_today"]);
+        Assert.Equal(new[] { yesterday }, periods["recent_edits_yesterday"]);
+        Assert.Equal(new[] { justNow, yesterday, daysAgo }, periods["recent_edits_week"]);
+        Assert.Equal(new[] { justNow, yesterday, daysAgo }, periods["recent_edits_month"]);
+    }
+
+    [Fact]
+    public async Task PreviewsAreMadeFromTheFileAtTheAskedWidthOncePerEditState()
+    {
+        List<DAMImageModel> images = await ImportAsync("a.ppm");
+        var factory = SmallPartsTests.Fake<IPreviewImageFactory>.Create();
+        factory.Replies["CreatePreviewFromFile"] = _ => SmallPartsTests.Fake<IPreviewImage>.Create().Object;
+        var previews = new PreviewManager(factory.Object);
+
+        IImagePreviewDataModel first = await previews.GetPreviewAsync(images[0], PreviewSizeEnum.Width300Px, CancellationToken.None);
+        IImagePreviewDataModel again = await previews.GetPreviewAsync(images[0], PreviewSizeEnum.Width300Px, CancellationToken.None);
+
+        Assert.Equal(new object[] { images[0].GetImagePath(), 300 }, factory.Last("CreatePreviewFromFile"));
+        Assert.Equal(1, factory.Count("CreatePreviewFromFile"));
+        Assert.Same(first.Preview, again.Preview);
+        Assert.True(previews.IsPreviewInMemoryCache(images[0], PreviewSizeEnum.Width300Px));
+        Assert.False(previews.IsPreviewInMemoryCache(images[0], PreviewSizeEnum.Width600Px));
+    }
+}
