@@ -29,16 +29,15 @@ namespace FenteNo.DAM.Core.Managers
         private readonly IPreviewManager _previewManager;
         private readonly IEventAggregator _eventAggregator;
         private readonly List<IDAMImageModel> _multiselected = new();
-        private Action _readyForImagesLoading;
-        private bool _isReadyForImagesLoading;
+        private readonly INodeManager _nodeManager;
 
         public GalleryManager(DAMStorage storage, INodeManager nodeManager, IPreviewManager previewManager, IDAMSettings settings, IEventAggregator eventAggregator)
         {
             _storage = storage;
             _previewManager = previewManager;
             _eventAggregator = eventAggregator;
+            _nodeManager = nodeManager;
             PreferredPreviewSize = PreferredItemHeightHelper.ToPreviewSize(settings.SelectedGalleryItemHeight);
-            nodeManager.AllNodesInitialized += OnAllNodesInitialized;
         }
 
         public event Action<bool> NextImageSelected;
@@ -75,27 +74,8 @@ namespace FenteNo.DAM.Core.Managers
         /// </summary>
         public event Action ReadyForImagesLoading
         {
-            add
-            {
-                bool isReady;
-                lock (_sync)
-                {
-                    _readyForImagesLoading += value;
-                    isReady = _isReadyForImagesLoading;
-                }
-
-                if (isReady)
-                {
-                    value?.Invoke();
-                }
-            }
-            remove
-            {
-                lock (_sync)
-                {
-                    _readyForImagesLoading -= value;
-                }
-            }
+            add => _nodeManager.AllNodesInitialized += value;
+            remove => _nodeManager.AllNodesInitialized -= value;
         }
 
         public IDAMImageModel CurrentSelectedModel { get; private set; }
@@ -282,18 +262,6 @@ namespace FenteNo.DAM.Core.Managers
         private void UpdateStorage()
         {
             _storage.MultiselectedModels = _multiselected.ToList();
-        }
-
-        private void OnAllNodesInitialized()
-        {
-            Action handlers;
-            lock (_sync)
-            {
-                _isReadyForImagesLoading = true;
-                handlers = _readyForImagesLoading;
-            }
-
-            handlers?.Invoke();
         }
     }
 }

@@ -94,8 +94,9 @@ namespace FenteNo.DAM.Core.Managers
         }
 
         /// <summary>
-        /// Reads the images' metadata in the background and saves the catalog once; when raw
-        /// images were among them, tells the program that their EXIF data is there for sorting.
+        /// Reads the images' metadata in the background and saves the catalog once; when no raw
+        /// image of the catalog is left unread, tells the program that their EXIF data is there
+        /// for sorting.
         /// </summary>
         private Task UpdateMetadataAsync(IReadOnlyCollection<DAMImageModel> images, CancellationToken cancellationToken)
         {
@@ -103,7 +104,6 @@ namespace FenteNo.DAM.Core.Managers
             {
                 DAMCatalog catalog = _dbManager.Catalog;
                 bool isAnyRead = false;
-                bool isAnyRaw = false;
                 foreach (DAMImageModel image in images)
                 {
                     if (cancellationToken.IsCancellationRequested)
@@ -119,7 +119,6 @@ namespace FenteNo.DAM.Core.Managers
                     (int width, int height, DateTime captureTime) = ImageFileMetadataReader.ReadImageInfo(image.FilePath);
                     image.SetMetadata(width, height, captureTime, new FileInfo(image.FilePath).Length);
                     isAnyRead = true;
-                    isAnyRaw |= image.IsRaw;
                 }
 
                 if (isAnyRead)
@@ -127,7 +126,7 @@ namespace FenteNo.DAM.Core.Managers
                     catalog?.Save();
                 }
 
-                if (isAnyRaw && !_commonSettings.IsRawExifDataUpdated)
+                if (catalog != null && !_commonSettings.IsRawExifDataUpdated && !catalog.Images.Any(image => image.IsRaw && !image.IsMetadataRead))
                 {
                     _commonSettings.IsRawExifDataUpdated = true;
                     _eventAggregator.GetEvent<RawExifUpdated>().Publish();

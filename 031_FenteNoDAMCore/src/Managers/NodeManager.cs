@@ -43,6 +43,7 @@ namespace FenteNo.DAM.Core.Managers
         private static readonly TimeSpan RecentPeriod = TimeSpan.FromDays(30);
 
         private readonly object _sync = new();
+        private readonly object _refreshSync = new();
         private readonly DBManager _dbManager;
         private readonly IEventAggregator _eventAggregator;
         private readonly IDAMSettings _settings;
@@ -283,7 +284,11 @@ namespace FenteNo.DAM.Core.Managers
             catalog.ImagesAdded += OnImagesAdded;
             catalog.ImagesRemoved += OnImagesRemoved;
             catalog.ImageChanged += OnImageChanged;
-            Refresh();
+            lock (_refreshSync)
+            {
+                Refresh();
+            }
+
             if (token.IsCancellationRequested)
             {
                 return;
@@ -320,20 +325,29 @@ namespace FenteNo.DAM.Core.Managers
 
         private void OnImagesAdded(IReadOnlyCollection<DAMImageModel> images)
         {
-            Refresh();
-            PublishCurrentImages();
+            lock (_refreshSync)
+            {
+                Refresh();
+                PublishCurrentImages();
+            }
         }
 
         private void OnImagesRemoved(IReadOnlyCollection<DAMImageModel> images)
         {
-            Refresh();
-            UpdateShownImages();
+            OnImageChanged(null);
         }
 
+        /// <summary>
+        /// The catalog's changes may come from several threads at once (the user, the metadata
+        /// reader), so the tree is brought in step with one change at a time.
+        /// </summary>
         private void OnImageChanged(DAMImageModel image)
         {
-            Refresh();
-            UpdateShownImages();
+            lock (_refreshSync)
+            {
+                Refresh();
+                UpdateShownImages();
+            }
         }
 
         private void BuildTree(DAMCatalog catalog)
