@@ -3,10 +3,6 @@ using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
-using FenteNo.DAM.Core.Commands;
-using FenteNo.DAM.Core.Commands.Interfaces;
-using FenteNo.DAM.Core.Commands.Interfaces.NodesCommands;
-using FenteNo.DAM.Core.Commands.Interfaces.NodesCommands.FoldersCommands;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Interfaces.Managers;
 using FenteNo.DAM.Core.Mediators;
@@ -109,7 +105,7 @@ public class DialogMediatorCommandManager
 
     private ImportImagesViewModel? CreateImportImagesViewModelForSingleFolder(FolderNodeModel folderModel)
     {
-        return null;
+        return new ImportImagesViewModel(new NodeItemViewModel(folderModel, 1), _nodeManager);
     }
 
     private void NodeManagerOnRootNodesInitialized()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Common.Localizer.Enums;
 using Common.Localizer.Helpers;
 using Common.Localizer.Interfaces;
@@ -14,6 +15,7 @@ namespace Common.Localizer
     {
         private TranslationData _translation = new(TranslationLanguagesEnum.English, new Dictionary<string, string>());
         private string _appName = string.Empty;
+        private TranslationHelper _translationHelper;
 
         public static Translator Instance { get; } = new();
 
@@ -21,7 +23,24 @@ namespace Common.Localizer
         {
             Instance._translation = translationHelper.LoadCurrentTranslation();
             Instance._appName = translationHelper.AppName ?? string.Empty;
+            Instance._translationHelper = translationHelper;
         }
+
+        /// <summary>
+        /// True when the user can choose among more than one interface language.
+        /// </summary>
+        public bool IsMultipleTranslationsAllowed => GetCultureInfos().Skip(1).Any();
+
+        /// <summary>
+        /// The cultures of the interface languages there are strings for, English first.
+        /// </summary>
+        public IEnumerable<CultureInfo> GetCultureInfos() =>
+            _translationHelper?.GetAvailableCultures() ?? new[] { _translation.Culture };
+
+        /// <summary>
+        /// Keeps the culture as the interface language of the next start.
+        /// </summary>
+        public void SaveCulture(CultureInfo culture) => _translationHelper?.SaveCulture(culture);
 
         public ITranslationData GetCurrentTranslation() => _translation;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Common.Infrastructure.Interfaces.Plugin;
@@ -10,7 +11,8 @@ namespace Common.Plugin
     /// The program as a plugin of a host application: whether a host started it and the image the
     /// host handed over (the first file named on the command line). Installing the program's
     /// plugins into the hosts is the installer's work, and this build installs none, so there is
-    /// nothing to update or uninstall in the hosts.
+    /// nothing to update or uninstall in the hosts. Running Photoshop filter plugins needs a
+    /// filter host, which this build does not have, so it lists no extra plugins.
     /// </summary>
     public class PluginManager : IPluginManager
     {
@@ -35,6 +37,12 @@ namespace Common.Plugin
         {
             Log.Info("No host plugin of this build is installed; there is none to update.");
         }
+
+        public List<string> GetExtraPsPluginsPrimary() => new List<string>();
+
+        public List<string> GetExtraPsPluginsSecondary() => new List<string>();
+
+        public List<string> GetExtraPsPluginsRecent() => new List<string>();
 
         public void UninstallLightroomExternalEditor()
         {

@@ -11,6 +11,7 @@ namespace Common.Settings
     public class InstallerSettings : IInstallerSettings
     {
         private const string AnalyticsDisabledValue = "IsAnalyticsDisabled";
+        private const string ServerNotifiedValue = "IsServerAnalyticsSettingsNotified";
         private readonly string _keyPath;
 
         public InstallerSettings(IPathsProvider pathsProvider)
@@ -20,16 +21,26 @@ namespace Common.Settings
 
         public bool IsAnalyticsDisabled
         {
-            get
-            {
-                using RegistryKey key = Registry.CurrentUser.OpenSubKey(_keyPath);
-                return key?.GetValue(AnalyticsDisabledValue) is int value && value != 0;
-            }
-            set
-            {
-                using RegistryKey key = Registry.CurrentUser.CreateSubKey(_keyPath);
-                key.SetValue(AnalyticsDisabledValue, value ? 1 : 0, RegistryValueKind.DWord);
-            }
+            get => GetFlag(AnalyticsDisabledValue);
+            set => SetFlag(AnalyticsDisabledValue, value);
+        }
+
+        public bool IsServerAnalyticsSettingsNotified
+        {
+            get => GetFlag(ServerNotifiedValue);
+            set => SetFlag(ServerNotifiedValue, value);
+        }
+
+        private bool GetFlag(string name)
+        {
+            using RegistryKey key = Registry.CurrentUser.OpenSubKey(_keyPath);
+            return key?.GetValue(name) is int value && value != 0;
+        }
+
+        private void SetFlag(string name, bool value)
+        {
+            using RegistryKey key = Registry.CurrentUser.CreateSubKey(_keyPath);
+            key.SetValue(name, value ? 1 : 0, RegistryValueKind.DWord);
         }
     }
 }

@@ -55,6 +55,12 @@ public class AppBaseTests
         public int PreviewQueueThreadsCount { get; set; }
         public bool GalleryPreviewAnimationEnabled { get; set; }
         public RawJpgPairDisplayOptions RawJpgPairDisplayOption { get; set; }
+        public BackupFrequencyEnum BackupFrequency { get; set; }
+        public long MaxCacheBackupsSizeInBytes { get; set; }
+        public int SumPreviewSizeMb { get; set; }
+        public bool IsHistogramVisible { get; set; }
+        public List<string> CatalogsHistory { get; set; }
+        public event Action<List<string>> CatalogsHistoryChanged;
 
         public void Load()
         {

@@ -29,6 +29,24 @@ public class DialogsTests
         public string TermsOfUse => "https://shop.example/terms";
 
         public string PrivacyPolicy => "https://shop.example/privacy";
+
+        public string MenuHelpUserGuide => null;
+
+        public string MenuHelpTermsOfUse => null;
+
+        public string MenuHelpReleaseNotes => null;
+
+        public string MenuHelpEvderiaBlog => null;
+
+        public string MenuHelpContactSupport => null;
+
+        public string MenuAccountQuickAccess => null;
+
+        public string MenuAccountMySoftware => null;
+
+        public string MenuAccountMySettings => null;
+
+        public string MenuAccountContactEvderia => null;
     }
 
     [Fact]

@@ -57,25 +57,8 @@ public class DocumentTests
         public void SetImageInfo(ImageInfo imageInfo) => ImageInfo = imageInfo;
     }
 
-    private sealed class Plugins : IPluginManager
-    {
-        public bool IsPluginMode => false;
-
-        public bool IsLightroomPlugin => false;
-
-        public string OriginalImageName => null;
-
-        public void CheckPluginsUpdate()
-        {
-        }
-
-        public void UninstallLightroomExternalEditor()
-        {
-        }
-    }
-
     private static LuminarImageDocument CreateDocument() =>
-        new("doc", new Storage(), new Plugins()) { CacheManager = new Cache() };
+        new("doc", new Storage(), SmallPartsTests.Fake<IPluginManager>.Create().Object) { CacheManager = new Cache() };
 
     [Fact]
     public async Task ProjectOpensItsCachedOriginalImage()

@@ -60,6 +60,24 @@ public class WebViewTests
         public string TermsOfUse => "https://shop.example/terms";
 
         public string PrivacyPolicy => "https://shop.example/privacy";
+
+        public string MenuHelpUserGuide => null;
+
+        public string MenuHelpTermsOfUse => null;
+
+        public string MenuHelpReleaseNotes => null;
+
+        public string MenuHelpEvderiaBlog => null;
+
+        public string MenuHelpContactSupport => null;
+
+        public string MenuAccountQuickAccess => null;
+
+        public string MenuAccountMySoftware => null;
+
+        public string MenuAccountMySettings => null;
+
+        public string MenuAccountContactEvderia => null;
     }
 
     private static WebHelper CreateHelper(Accounts accounts, Action<string> onClosePopup)

@@ -25,11 +25,13 @@ using Common.Core.Images.Base;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Interfaces.Managers;
 using FenteNo.DAM.Core.Interfaces.Onboarding;
+using FenteNo.DAM.Core.Interfaces.Printing;
 using FenteNo.DAM.Core.Managers;
 using FenteNo.DAM.Core.Models.Projects;
 using FenteNo.DAM.Core.Onboarding;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Core.Storages;
+using FenteNo.DAM.Dialogs.Printing;
 using FenteNo.DAM.Gallery.Helpers;
 using FenteNo.DAM.Gallery.Interfaces;
 using FenteNo.DAM.Gallery.MenuItems;
@@ -40,6 +42,7 @@ using FenteNo.DAM.Infrastructure.Common;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using FenteNo.Filters.Models;
 using FenteNo.UI.Dialogs;
+using FenteNo.UI.Models;
 using Prism.Events;
 using Unity;
 
@@ -112,7 +115,9 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IPreviewManager, PreviewManager>();
             container.RegisterSingleton<GalleryManager>();
             container.RegisterSingleton<AttributesManager>();
-            container.RegisterSingleton<IImageImportingManager, ImageImportingManager>();
+            container.RegisterSingleton<ImageImportingManager>();
+            container.RegisterFactory<IImageImportingManager>(c => c.Resolve<ImageImportingManager>());
+            container.RegisterSingleton<CatalogFilesManager>();
             container.RegisterSingleton<IVideoAttributesManager, VideoAttributesManager>();
             container.RegisterSingleton<IRawJpgPairManager, RawJpgPairManager>();
             container.RegisterSingleton<PreferredItemHeightManager>();
@@ -130,6 +135,10 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IFilterMenuItemsCollection, SingleFilterSettingsMenuItemsCollection>();
             container.RegisterSingleton<IImageResourcesProvider, ImageResourcesProvider>();
             container.RegisterSingleton<IDateIntervalFormatter, DateIntervalFormatter>();
+
+            // Printing the selected image; PrintModel renders it through the editor's composer.
+            container.RegisterSingleton<IExportNotificator, ExportNotificator>();
+            container.RegisterSingleton<IPrintModel, PrintModel>();
         }
     }
 }

@@ -3,13 +3,17 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Extensions;
 using Common.MVVM;
 using Prism.Commands;
 using FenteNo.DAM.Core.Interfaces;
+using FenteNo.DAM.Core.Interfaces.Managers;
 using FenteNo.DAM.Core.Models.Nodes;
 using FenteNo.DAM.Infrastructure.Enums.Import;
 using FenteNo.DAM.Infrastructure.Helpers;
+using Unity;
 
 namespace FenteNo.DAM.Dialogs.ViewModels;
 
@@ -169,10 +173,10 @@ public class ImportImagesViewModel : ObservableItem
 
         // Defaults to the first listed action; with no entries this is the enum's default value.
         SelectedImportImageActionType = ImportImageActions.Select(x => x.Key).FirstOrDefault();
-        // If BasedOnReferenceFolder is not among the listed types, FirstOrDefault yields the
+        // If KeepExistingFileStructure is not among the listed types, FirstOrDefault yields the
         // enum's default value instead.
         SelectedOrganizeFoldersType = OrganizeFoldersTypes.Select(x => x.Key)
-            .FirstOrDefault(x => x == OrganizeFoldersType.BasedOnReferenceFolder);
+            .FirstOrDefault(x => x == OrganizeFoldersType.KeepExistingFileStructure);
         IsIncludeSubfolders = true;
     }
 
@@ -218,6 +222,9 @@ public class ImportImagesViewModel : ObservableItem
         window.Close();
 
         var folderNodeForExport = SelectedFolder.Folder;
+        IOContainer.Instance.Resolve<IImageImportingManager>()
+            .ImportImagesAsync(FolderPath, folderNodeForExport, SelectedImportImageActionType, SelectedOrganizeFoldersType, IsIncludeSubfolders)
+            .DontAwaitLogError();
     }
 
     /// <summary>

@@ -16,13 +16,13 @@ namespace FenteNo.DAM.TopMenu.Factories
 
 		/// <summary>
 		/// The CommandParameter on each item is the enum value, which the command receives as
-		/// ImageColorType. None and Purple get an empty gesture text.
+		/// ImageColorType. Uncolored and Purple get an empty gesture text.
 		/// </summary>
 		internal IEnumerable<MenuItem> GetColorCollection(DelegateCommand<ImageColorType?> command)
 		{
 			return new List<MenuItem>
 			{
-				CreateSetColorMenuItem(command, ImageColorType.None),
+				CreateSetColorMenuItem(command, ImageColorType.Uncolored),
 				CreateSetColorMenuItem(command, ImageColorType.Blue, "6"),
 				CreateSetColorMenuItem(command, ImageColorType.Green, "7"),
 				CreateSetColorMenuItem(command, ImageColorType.Yellow, "8"),
@@ -35,9 +35,9 @@ namespace FenteNo.DAM.TopMenu.Factories
 		{
 			return new List<MenuItem>
 			{
-				CreateSetFlagMenuItem(command, ImageFlagType.Pick, "P"),
-				CreateSetFlagMenuItem(command, ImageFlagType.Reject, "X"),
-				CreateSetFlagMenuItem(command, ImageFlagType.None, "U"),
+				CreateSetFlagMenuItem(command, ImageFlagType.Flagged, "P"),
+				CreateSetFlagMenuItem(command, ImageFlagType.Rejected, "X"),
+				CreateSetFlagMenuItem(command, ImageFlagType.Unmarked, "U"),
 			};
 		}
 

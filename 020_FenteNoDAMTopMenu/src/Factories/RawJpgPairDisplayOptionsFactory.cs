@@ -20,9 +20,9 @@ namespace FenteNo.DAM.TopMenu.Factories
             // parameter.
             return new List<MenuItem>
             {
-                CreateRawJpgPairDisplayOptionMenuItem(command, RawJpgPairDisplayOptions.ShowRawOnly, selectedOption),
-                CreateRawJpgPairDisplayOptionMenuItem(command, RawJpgPairDisplayOptions.ShowJpgOnly, selectedOption),
-                CreateRawJpgPairDisplayOptionMenuItem(command, RawJpgPairDisplayOptions.ShowBoth, selectedOption),
+                CreateRawJpgPairDisplayOptionMenuItem(command, RawJpgPairDisplayOptions.RawOnly, selectedOption),
+                CreateRawJpgPairDisplayOptionMenuItem(command, RawJpgPairDisplayOptions.JpgOnly, selectedOption),
+                CreateRawJpgPairDisplayOptionMenuItem(command, RawJpgPairDisplayOptions.Both, selectedOption),
             };
         }
 

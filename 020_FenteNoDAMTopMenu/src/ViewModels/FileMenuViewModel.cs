@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Controls;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Logics;
@@ -13,6 +14,7 @@ using Common.Infrastructure.Mediators.CommandManagers;
 using Common.Localizer;
 using Common.Localizer.Helpers;
 using Prism.Commands;
+using Prism.Events;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Mediators;
 using FenteNo.DAM.Core.Settings;
@@ -51,6 +53,19 @@ namespace FenteNo.DAM.TopMenu.ViewModels
         public IDialogCreator DialogCreator { get; set; }
 
         #endregion unity injection
+
+        #region constructor
+
+        protected FileMenuViewModel(ProjectsStorage projectsStorage) : base(projectsStorage)
+        {
+            InitCommands();
+            InitLanguages();
+            OpenRecentCatalogs = GetOpenRecentCatalogs();
+            DAMSettings.CatalogsHistoryChanged += OnCatalogsHistoryCollectionChanged;
+            EventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(OnNavigationToModule, ThreadOption.UIThread, false);
+        }
+
+        #endregion constructor
 
         #region public properties
 

@@ -3,15 +3,12 @@ using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Infrastructure.Events.UIEvents;
-using Common.Infrastructure.Initializers;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Mediators.CommandManagers;
 using Prism.Commands;
 using Prism.Events;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Interfaces.Managers;
-using FenteNo.DAM.Core.Logic.Helpers;
-using FenteNo.DAM.Core.Logics.Models;
 using FenteNo.DAM.Core.Mediators;
 using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Core.Models.Projects;
@@ -26,7 +23,6 @@ using System.Collections.ObjectModel;
 using Common.Infrastructure.Events.Navigation;
 using static Common.Localizer.Helpers.TranslatorExtension;
 using System.Windows.Controls;
-using Common.Infrastructure.ProjectCommon;
 
 
 

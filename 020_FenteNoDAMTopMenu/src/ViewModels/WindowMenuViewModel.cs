@@ -83,7 +83,7 @@ namespace FenteNo.DAM.TopMenu.ViewModels
 		{
 			// When nothing is selected or the path is null, the previous name is kept, so the last
 			// name stays visible after the selection is cleared.
-			var imagePathModel = GalleryManager?.CurrentSelectedModel?.GetPath();
+			var imagePathModel = GalleryManager?.CurrentSelectedModel?.GetImagePath();
 			if (imagePathModel != null)
 			{
 				if (IsPluginMode)
@@ -94,7 +94,7 @@ namespace FenteNo.DAM.TopMenu.ViewModels
 				}
 				else
 				{
-					SelectedImageName = imagePathModel.FileName;
+					SelectedImageName = System.IO.Path.GetFileName(imagePathModel);
 				}
 			}
 

@@ -30,6 +30,11 @@ namespace FenteNo.UI.Dialogs
             return new Dialog(FileDialogHelper.CreateSaveFileDialog(filter, initialFileName, initialDirectory));
         }
 
+        public IDialog CreateFolderDialog(string description)
+        {
+            return new FolderDialog(description);
+        }
+
         public IDialog CreateLoadDialog(string filter)
         {
             return new Dialog(FileDialogHelper.CreateLoadDialog(filter));

@@ -12,5 +12,10 @@ namespace FenteNo.UI.Dialogs
         {
             Log.Info("Update check skipped: no update server is reached, so no update is known.");
         }
+
+        public void Show(bool isQuiet)
+        {
+            Log.Info("Update check skipped: no update server is reached, so no update is known.");
+        }
     }
 }

@@ -22,5 +22,13 @@ namespace Common.Infrastructure.ApplicationEnvironment
         {
             return Instance.BuildUp(instance);
         }
+
+        /// <summary>
+        /// Fills the [Dependency] members of an object, as its runtime type declares them.
+        /// </summary>
+        public static void ResolveDependencies(object instance)
+        {
+            Instance.BuildUp(instance.GetType(), instance);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 
 namespace Common.Infrastructure.Extensions
@@ -61,6 +62,30 @@ namespace Common.Infrastructure.Extensions
             {
                 action(item);
             }
+        }
+
+        /// <summary>
+        /// True when the sequence is null or holds no item (a string: null or "").
+        /// </summary>
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> source)
+        {
+            return !source.HasItems();
+        }
+
+        /// <summary>
+        /// Adds the items to the collection in order.
+        /// </summary>
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (T item in items)
+            {
+                collection.Add(item);
+            }
+        }
+
+        public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> source)
+        {
+            return new ObservableCollection<T>(source);
         }
     }
 }

@@ -20,5 +20,23 @@ namespace Common.Infrastructure.Interfaces
         string MarketplaceShop { get; }
 
         string UpgradeShop { get; }
+
+        string MenuHelpUserGuide { get; }
+
+        string MenuHelpTermsOfUse { get; }
+
+        string MenuHelpReleaseNotes { get; }
+
+        string MenuHelpEvderiaBlog { get; }
+
+        string MenuHelpContactSupport { get; }
+
+        string MenuAccountQuickAccess { get; }
+
+        string MenuAccountMySoftware { get; }
+
+        string MenuAccountMySettings { get; }
+
+        string MenuAccountContactEvderia { get; }
     }
 }

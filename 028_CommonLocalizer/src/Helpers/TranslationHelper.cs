@@ -41,18 +41,44 @@ namespace Common.Localizer.Helpers
         }
 
         /// <summary>
-        /// The language of the current UI culture when one is defined for it, else English, with
-        /// its strings read from its file (none when the file is missing).
+        /// The cultures of English and of the languages whose strings file is there.
+        /// </summary>
+        public IEnumerable<CultureInfo> GetAvailableCultures()
+        {
+            return Enum.GetValues<TranslationLanguagesEnum>()
+                .Where(language => language == TranslationLanguagesEnum.English || File.Exists(GetStringsFile(language)))
+                .Select(language => new TranslationData(language, new Dictionary<string, string>()).Culture)
+                .ToList();
+        }
+
+        /// <summary>
+        /// Keeps the culture's language as the one to load at the next start.
+        /// </summary>
+        public void SaveCulture(CultureInfo culture)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(GetSavedCultureFile()));
+            File.WriteAllText(GetSavedCultureFile(), culture.TwoLetterISOLanguageName);
+        }
+
+        /// <summary>
+        /// The language saved by the user, else that of the current UI culture, when one is
+        /// defined for it, else English, with its strings read from its file (none when the file
+        /// is missing).
         /// </summary>
         public TranslationData LoadCurrentTranslation()
         {
-            string name = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+            string savedFile = GetSavedCultureFile();
+            string name = File.Exists(savedFile) ? File.ReadAllText(savedFile).Trim() : CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
             TranslationLanguagesEnum language = Enum.TryParse(name, out TranslationLanguagesEnum parsed) && Enum.IsDefined(parsed)
                 ? parsed
                 : TranslationLanguagesEnum.English;
-            string file = Path.Combine(_settingsFolder ?? string.Empty, "Localizations", language + ".strings");
+            string file = GetStringsFile(language);
             Dictionary<string, string> strings = File.Exists(file) ? GetStringsDictionary(File.ReadAllLines(file).ToList()) : new Dictionary<string, string>();
             return new TranslationData(language, strings);
         }
+
+        private string GetStringsFile(TranslationLanguagesEnum language) => Path.Combine(_settingsFolder ?? string.Empty, "Localizations", language + ".strings");
+
+        private string GetSavedCultureFile() => Path.Combine(_settingsFolder ?? string.Empty, "Localizations", "Culture");
     }
 }

@@ -6,5 +6,14 @@ namespace Common.Localizer.Helpers
         {
             return Translator.Instance.Translate(text);
         }
+
+        /// <summary>
+        /// The translated text with the arguments put into its places ({0}, {1}, ...).
+        /// </summary>
+        public static string Translate(string text, params object[] args)
+        {
+            string translated = Translator.Instance.Translate(text);
+            return args.Length == 0 || translated == null ? translated : string.Format(translated, args);
+        }
     }
 }

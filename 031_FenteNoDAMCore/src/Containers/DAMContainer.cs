@@ -50,6 +50,7 @@ namespace FenteNo.DAM.Core.Containers
             BlackListManager = new BlackListManager(_pathsProvider.GetBlackListFilePath());
             GalleryManager = IOContainer.Instance.Resolve<GalleryManager>();
             AttributesManager = IOContainer.Instance.Resolve<AttributesManager>();
+            IOContainer.Instance.Resolve<CatalogFilesManager>();
         }
 
         /// <summary>

@@ -10,6 +10,8 @@ namespace FenteNo.DAM.Core.Interfaces
     {
         CatalogNodeModel CurrentNode { get; }
 
+        FolderNodeModel RootFolder { get; }
+
         NodeNavigator NodeNavigator { get; }
 
         /// <summary>
@@ -22,6 +24,12 @@ namespace FenteNo.DAM.Core.Interfaces
         /// Raised when the catalog's last shown images were taken out of it.
         /// </summary>
         event Action ImagesRemoved;
+
+        /// <summary>
+        /// Raised when the open catalog's root nodes are made; a handler added after that is
+        /// called at once.
+        /// </summary>
+        event Action RootNodesInitialized;
 
         SmartFilterNodeModel GetSmartFilter(DefaultSmartFiltersEnum smartFilterType);
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Core.Settings;
@@ -14,6 +16,7 @@ namespace FenteNo.DAM.Core.Managers
     public class DBManager
     {
         private const string CatalogFileName = "Catalog.json";
+        private const int CatalogsHistoryLength = 10;
         private readonly IDAMPathsProvider _pathsProvider;
         private readonly IDAMSettings _settings;
 
@@ -40,6 +43,7 @@ namespace FenteNo.DAM.Core.Managers
             Catalog = catalog;
             _pathsProvider.CatalogPathsProvider.SetCatalogFilePath(catalog.FilePath);
             _settings.LastCatalogPath = catalog.FilePath;
+            AddToHistory(catalog.FilePath);
             CatalogOpened?.Invoke(catalog);
             return catalog;
         }
@@ -56,6 +60,17 @@ namespace FenteNo.DAM.Core.Managers
             _pathsProvider.CatalogPathsProvider.SetCatalogFilePath(null);
             CatalogClosed?.Invoke(catalog);
             return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Puts the catalog at the end of the catalogs opened last, keeping the latest ten.
+        /// </summary>
+        private void AddToHistory(string catalogPath)
+        {
+            var history = new List<string>(_settings.CatalogsHistory ?? new List<string>());
+            history.RemoveAll(path => string.Equals(path, catalogPath, StringComparison.OrdinalIgnoreCase));
+            history.Add(catalogPath);
+            _settings.CatalogsHistory = history.Skip(Math.Max(0, history.Count - CatalogsHistoryLength)).ToList();
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -10,6 +11,7 @@ using FenteNo.DAM.Core.Helpers;
 using FenteNo.DAM.Core.Interfaces.Managers;
 using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Core.Models.Nodes;
+using FenteNo.DAM.Infrastructure.Enums.Import;
 using Prism.Events;
 
 namespace FenteNo.DAM.Core.Managers
@@ -60,6 +62,62 @@ namespace FenteNo.DAM.Core.Managers
             }
         }
 
+        /// <summary>
+        /// Copies or moves the source folder's image and video files (and, if asked, those of its
+        /// subfolders) into the target folder, laid out as chosen, and adds them to the catalog
+        /// under the catalog folder that holds the target; returns the images added. A file whose
+        /// name is taken in its new place gets a number.
+        /// </summary>
+        public async Task<IReadOnlyCollection<IDAMImageModel>> ImportImagesAsync(string sourceFolder, FolderNodeModel targetFolder,
+            ImportImageActionType action, OrganizeFoldersType organize, bool includeSubfolders)
+        {
+            DAMCatalog catalog = _dbManager.Catalog ?? throw new InvalidOperationException("No catalog is open.");
+            string targetPath = targetFolder?.Path ?? throw new ArgumentException("The images are imported into a folder of the catalog.", nameof(targetFolder));
+            Interlocked.Increment(ref _importingCount);
+            try
+            {
+                IReadOnlyCollection<DAMImageModel> added = await Task.Run(() =>
+                {
+                    SearchOption option = includeSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
+                    var placed = new List<string>();
+                    foreach (string file in System.IO.Directory.EnumerateFiles(sourceFolder, "*", option).Where(DAMCatalog.IsSupportedFile).ToList())
+                    {
+                        DateTime taken = organize is OrganizeFoldersType.YearMonthDay or OrganizeFoldersType.YearMonth
+                            ? ImageFileMetadataReader.ReadImageInfo(file).CaptureTime
+                            : default;
+                        string destinationFolder = organize switch
+                        {
+                            OrganizeFoldersType.KeepExistingFileStructure => Path.Combine(targetPath, Path.GetRelativePath(sourceFolder, Path.GetDirectoryName(file))),
+                            OrganizeFoldersType.YearMonthDay => Path.Combine(targetPath, taken.ToString("yyyy", CultureInfo.InvariantCulture), taken.ToString("MM", CultureInfo.InvariantCulture), taken.ToString("dd", CultureInfo.InvariantCulture)),
+                            OrganizeFoldersType.YearMonth => Path.Combine(targetPath, taken.ToString("yyyy", CultureInfo.InvariantCulture), taken.ToString("MM", CultureInfo.InvariantCulture)),
+                            _ => targetPath,
+                        };
+                        System.IO.Directory.CreateDirectory(destinationFolder);
+                        string destination = GetFreePath(Path.Combine(destinationFolder, Path.GetFileName(file)));
+                        if (action == ImportImageActionType.MoveImages)
+                        {
+                            File.Move(file, destination);
+                        }
+                        else
+                        {
+                            File.Copy(file, destination);
+                        }
+
+                        placed.Add(destination);
+                    }
+
+                    string referenceFolder = catalog.Folders.Select(folder => folder.Path).FirstOrDefault(path => IsInFolder(targetPath, path)) ?? targetPath;
+                    return catalog.AddFolder(referenceFolder, placed);
+                }).ConfigureAwait(false);
+                await UpdateMetadataAsync(added, CancellationToken.None).ConfigureAwait(false);
+                return added;
+            }
+            finally
+            {
+                Interlocked.Decrement(ref _importingCount);
+            }
+        }
+
         public void ForceUpdateShortImagesMetadata(IDAMImageModel imageModel, CancellationToken cancellationToken, Action<CancellationToken> onUpdated)
         {
             if (imageModel is not DAMImageModel image || image.IsMetadataRead)
@@ -91,6 +149,31 @@ namespace FenteNo.DAM.Core.Managers
         {
             CancellationTokenSource cancellation = Interlocked.Exchange(ref _updateCancellation, new CancellationTokenSource());
             cancellation.Cancel();
+        }
+
+        private static bool IsInFolder(string path, string folder)
+        {
+            string fullFolder = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar);
+            string fullPath = Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar);
+            return string.Equals(fullPath, fullFolder, StringComparison.OrdinalIgnoreCase)
+                || fullPath.StartsWith(fullFolder + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// The path itself when no file is there, else the first free "name (n)".
+        /// </summary>
+        private static string GetFreePath(string path)
+        {
+            string folder = Path.GetDirectoryName(path);
+            string name = Path.GetFileNameWithoutExtension(path);
+            string extension = Path.GetExtension(path);
+            string free = path;
+            for (int number = 1; File.Exists(free); number++)
+            {
+                free = Path.Combine(folder, $"{name} ({number}){extension}");
+            }
+
+            return free;
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Common.Infrastructure.Extensions;
@@ -37,7 +38,8 @@ namespace FenteNo.DAM.Core.Managers
         private const long CalendarIdBase = 1_000_000_000;
         private const long OnThisDayIdBase = 2_000_000_000;
         private const long RecentImportIdBase = 3_000_000_000;
-        private const long UserShortcutIdBase = 4_000_000_000;
+        private const long UserShortcutIdBase = 10_000_000_000;
+        private const long FolderIdBase = 5_000_000_000;
         private const long RecentEditsIdBase = -100;
         private const int RecentImportsCount = 10;
         private static readonly TimeSpan RecentPeriod = TimeSpan.FromDays(30);
@@ -96,6 +98,15 @@ namespace FenteNo.DAM.Core.Managers
 
         public event Action ImagesRemoved;
 
+        /// <summary>
+        /// Raised when the open catalog's root nodes are made, with all the others.
+        /// </summary>
+        public event Action RootNodesInitialized
+        {
+            add => AllNodesInitialized += value;
+            remove => AllNodesInitialized -= value;
+        }
+
         public CatalogNodeModel CurrentNode { get; private set; }
 
         public NodeNavigator NodeNavigator { get; } = new();
@@ -104,6 +115,11 @@ namespace FenteNo.DAM.Core.Managers
         /// The shortcuts' root, above every other node.
         /// </summary>
         public SmartFilterNodeModel RootNode { get; private set; }
+
+        /// <summary>
+        /// The root of the catalog's folders: its children are the folders added to the catalog.
+        /// </summary>
+        public FolderNodeModel RootFolder { get; private set; }
 
         public SmartFilterNodeModel GetSmartFilter(DefaultSmartFiltersEnum smartFilterType)
         {
@@ -317,6 +333,7 @@ namespace FenteNo.DAM.Core.Managers
                 _isInitialized = false;
                 _smartFilters.Clear();
                 RootNode = null;
+                RootFolder = null;
             }
 
             CurrentNode = null;
@@ -353,6 +370,7 @@ namespace FenteNo.DAM.Core.Managers
         private void BuildTree(DAMCatalog catalog)
         {
             _smartFilters.Clear();
+            RootFolder = new FolderNodeModel(FolderIdBase, "Folders", null) { Owner = this };
             DateTime now = DateTime.Now;
             long recentSince = DateTimeOffset.Now.Add(-RecentPeriod).ToUnixTimeSeconds();
             RootNode = AddSmartFilter(new SmartFilterNodeModel(Id(DefaultSmartFiltersEnum.Favorites), DefaultSmartFiltersEnum.Favorites));
@@ -428,7 +446,49 @@ namespace FenteNo.DAM.Core.Managers
                 .Select(year => new NodeSpec(OnThisDayIdBase + year.Key, year.Key.ToString(CultureInfo.CurrentCulture), null, year.ToList(), null))
                 .ToList());
             SyncRecentImports(catalog, images);
+            SyncChildren(RootFolder, GetFolders(catalog, images), spec => new FolderNodeModel(spec.Id, spec.Name, spec.Title) { Owner = this });
+            RootFolder.SetImages(images.Where(image => !IsInTrash(image)));
             SyncUserShortcuts(catalog);
+        }
+
+        /// <summary>
+        /// The catalog's folders, each with the subfolders that hold its images; a folder's images
+        /// are those in it and below it. A folder's title is its path.
+        /// </summary>
+        private static List<NodeSpec> GetFolders(DAMCatalog catalog, List<IDAMImageModel> images)
+        {
+            var liveImages = images.Where(image => !IsInTrash(image)).ToList();
+            return catalog.Folders.Select(folder => GetFolder(folder.Path, liveImages)).ToList();
+        }
+
+        private static NodeSpec GetFolder(string path, List<IDAMImageModel> images)
+        {
+            string prefix = path.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            List<IDAMImageModel> inFolder = images.Where(image => image.GetImagePath().StartsWith(prefix, StringComparison.OrdinalIgnoreCase)).ToList();
+            List<NodeSpec> subfolders = inFolder
+                .Select(image => image.GetImagePath().Substring(prefix.Length))
+                .Where(relative => relative.Contains(Path.DirectorySeparatorChar))
+                .Select(relative => relative.Substring(0, relative.IndexOf(Path.DirectorySeparatorChar)))
+                .Distinct(StringComparer.OrdinalIgnoreCase)
+                .OrderBy(name => name, StringComparer.CurrentCultureIgnoreCase)
+                .Select(name => GetFolder(prefix + name, inFolder))
+                .ToList();
+            return new NodeSpec(FolderIdBase + 1 + GetStableHash(path), Path.GetFileName(path.TrimEnd(Path.DirectorySeparatorChar)), path, inFolder, subfolders);
+        }
+
+        /// <summary>
+        /// A hash of the path that stays the same from run to run, whatever its letters' case, so
+        /// that a folder keeps its node id.
+        /// </summary>
+        private static long GetStableHash(string path)
+        {
+            uint hash = 2166136261;
+            foreach (char letter in path.ToUpperInvariant())
+            {
+                hash = (hash ^ letter) * 16777619;
+            }
+
+            return hash;
         }
 
         private List<NodeSpec> GetCalendarYears(IEnumerable<IDAMImageModel> images)
@@ -450,7 +510,7 @@ namespace FenteNo.DAM.Core.Managers
         /// Makes the node's children those of the specs: new ones are added, missing ones
         /// removed, and each keeps its images.
         /// </summary>
-        private void SyncChildren(CatalogNodeModel parent, IReadOnlyCollection<NodeSpec> specs)
+        private void SyncChildren(CatalogNodeModel parent, IReadOnlyCollection<NodeSpec> specs, Func<NodeSpec, CatalogNodeModel> create = null)
         {
             List<CatalogNodeModel> children = parent.Children.GetSafeCopy();
             foreach (CatalogNodeModel child in children.Where(child => specs.All(spec => spec.Id != child.Id)))
@@ -464,12 +524,12 @@ namespace FenteNo.DAM.Core.Managers
                 CatalogNodeModel child = children.FirstOrDefault(x => x.Id == spec.Id);
                 if (child == null)
                 {
-                    child = new CatalogNodeModel(spec.Id, spec.Name, spec.Title) { Owner = this };
+                    child = create?.Invoke(spec) ?? new CatalogNodeModel(spec.Id, spec.Name, spec.Title) { Owner = this };
                     added.Add(child);
                 }
 
                 child.SetImages(spec.Images);
-                SyncChildren(child, spec.Children ?? new List<NodeSpec>());
+                SyncChildren(child, spec.Children ?? new List<NodeSpec>(), create);
             }
 
             parent.AddChildren(added);
@@ -613,6 +673,7 @@ namespace FenteNo.DAM.Core.Managers
             if (RootNode != null)
             {
                 pending.Push(RootNode);
+                pending.Push(RootFolder);
             }
 
             while (pending.Count > 0)

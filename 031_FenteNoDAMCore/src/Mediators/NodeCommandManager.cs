@@ -6,18 +6,28 @@ using FenteNo.DAM.Core.Models.Nodes;
 namespace FenteNo.DAM.Core.Mediators
 {
     /// <summary>
-    /// Shared commands on catalog nodes: select a node, go to an image's folder or day, remove an
-    /// image from the current node or images from a collection.
+    /// Shared commands on catalog nodes: add a folder, import into one, select a node, go to an
+    /// image's folder or day, remove an image from the current node or images from a collection.
     /// </summary>
     public class NodeCommandManager
     {
+        /// <summary>
+        /// Adds a folder to the catalog; with a folder node, below that one.
+        /// </summary>
+        public MediatorCommand<FolderNodeModel> AddRefFolder { get; } = new MediatorCommand<FolderNodeModel>();
+
+        /// <summary>
+        /// Imports images into a folder of the catalog.
+        /// </summary>
+        public MediatorCommand<FolderNodeModel> ImportImages { get; } = new MediatorCommand<FolderNodeModel>();
+
         public MediatorCommand GoToDayNode { get; } = new MediatorCommand();
 
         public MediatorCommand GoToFolder { get; } = new MediatorCommand();
 
         public MediatorCommand RemoveImage { get; } = new MediatorCommand();
 
-        public MediatorCommand<List<IDAMImageModel>> RemoveFromCollection { get; } = new MediatorCommand<List<IDAMImageModel>>();
+        public MediatorCommand<IEnumerable<IDAMImageModel>> RemoveFromCollection { get; } = new MediatorCommand<IEnumerable<IDAMImageModel>>();
 
         public MediatorCommand<CatalogNodeModel> SelectNode { get; } = new MediatorCommand<CatalogNodeModel>();
     }

@@ -70,6 +70,17 @@ namespace FenteNo.DAM.Core.Models
             }
         }
 
+        public IReadOnlyList<CatalogFolderData> Folders
+        {
+            get
+            {
+                lock (_sync)
+                {
+                    return _data.Folders.ToList();
+                }
+            }
+        }
+
         public IReadOnlyList<CatalogImportData> Imports
         {
             get
@@ -135,17 +146,49 @@ namespace FenteNo.DAM.Core.Models
         /// </summary>
         public IReadOnlyCollection<DAMImageModel> AddFolder(string folderPath, IEnumerable<string> files)
         {
+            string fullFolderPath = Path.GetFullPath(folderPath).TrimEnd(Path.DirectorySeparatorChar);
+            lock (_sync)
+            {
+                if (_data.Folders.All(x => !string.Equals(x.Path, fullFolderPath, StringComparison.OrdinalIgnoreCase)))
+                {
+                    _data.Folders.Add(new CatalogFolderData { Id = _data.NextId++, Path = fullFolderPath });
+                }
+            }
+
+            return AddImages(files, _ => fullFolderPath);
+        }
+
+        /// <summary>
+        /// Adds files from anywhere as one import, each under the catalog folder that holds it or,
+        /// when none does, under its own folder; returns the images added.
+        /// </summary>
+        public IReadOnlyCollection<DAMImageModel> AddFiles(IEnumerable<string> files)
+        {
+            return AddImages(files, file =>
+            {
+                string folder = Path.GetDirectoryName(file);
+                return _data.Folders.Select(x => x.Path).FirstOrDefault(path => folder.Equals(path, StringComparison.OrdinalIgnoreCase)
+                    || folder.StartsWith(path.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)) ?? folder;
+            });
+        }
+
+        /// <summary>
+        /// The catalog's images at these paths.
+        /// </summary>
+        public IReadOnlyList<DAMImageModel> FindImages(IEnumerable<string> files)
+        {
+            var paths = new HashSet<string>(files.Select(Path.GetFullPath), StringComparer.OrdinalIgnoreCase);
+            lock (_sync)
+            {
+                return _images.Where(image => paths.Contains(image.FilePath)).ToList();
+            }
+        }
+
+        private IReadOnlyCollection<DAMImageModel> AddImages(IEnumerable<string> files, Func<string, string> getFolder)
+        {
             var added = new List<DAMImageModel>();
             lock (_sync)
             {
-                string fullFolderPath = Path.GetFullPath(folderPath);
-                CatalogFolderData folder = _data.Folders.FirstOrDefault(x => string.Equals(x.Path, fullFolderPath, StringComparison.OrdinalIgnoreCase));
-                if (folder == null)
-                {
-                    folder = new CatalogFolderData { Id = _data.NextId++, Path = fullFolderPath };
-                    _data.Folders.Add(folder);
-                }
-
                 var known = new HashSet<string>(_data.Images.Select(x => x.Path), StringComparer.OrdinalIgnoreCase);
                 var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 var import = new CatalogImportData { Id = _data.NextId++, Time = now };
@@ -154,6 +197,14 @@ namespace FenteNo.DAM.Core.Models
                     if (!known.Add(file))
                     {
                         continue;
+                    }
+
+                    string folderPath = getFolder(file);
+                    CatalogFolderData folder = _data.Folders.FirstOrDefault(x => string.Equals(x.Path, folderPath, StringComparison.OrdinalIgnoreCase));
+                    if (folder == null)
+                    {
+                        folder = new CatalogFolderData { Id = _data.NextId++, Path = folderPath };
+                        _data.Folders.Add(folder);
                     }
 
                     var fileInfo = new FileInfo(file);

@@ -134,6 +134,21 @@ namespace FenteNo.DAM.Core.Models
             _catalog.OnImageChanged(this);
         }
 
+        /// <summary>
+        /// Marks the image as one the user opened by itself, for the Opened shortcut, or takes it
+        /// out of them.
+        /// </summary>
+        public void SetIsOpened(bool isOpened)
+        {
+            if (Data.IsOpened == isOpened)
+            {
+                return;
+            }
+
+            Data.IsOpened = isOpened;
+            _catalog.OnImageChanged(this);
+        }
+
         public void SetBehavior(IDAMImageModelBehavior behavior) => _behavior = behavior;
 
         public void SetBehaviorPreviewUpdated(IDAMImageModelBehavior behavior) => _previewBehavior = behavior;

@@ -12,6 +12,10 @@ namespace FenteNo.DAM.Core.Models
 
         DateTime CaptureTime { get; }
 
+        int Width { get; }
+
+        int Height { get; }
+
         /// <summary>
         /// When the image was last edited, in Unix seconds; 0 when never.
         /// </summary>

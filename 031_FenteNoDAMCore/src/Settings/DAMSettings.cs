@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Common.Infrastructure.Enums;
 using Common.Settings;
 using FenteNo.DAM.Core.Enums;
@@ -31,6 +32,11 @@ namespace FenteNo.DAM.Core.Settings
         private int _previewQueueThreadsCount = Math.Max(2, Environment.ProcessorCount / 2);
         private bool _galleryPreviewAnimationEnabled = true;
         private RawJpgPairDisplayOptions _rawJpgPairDisplayOption;
+        private BackupFrequencyEnum _backupFrequency = BackupFrequencyEnum.Normal;
+        private long _maxCacheBackupsSizeInBytes = 1024L * 1024 * 1024;
+        private int _sumPreviewSizeMb = 2048;
+        private bool _isHistogramVisible;
+        private List<string> _catalogsHistory = new();
 
         public DAMSettings(string filePath)
             : base(filePath)
@@ -144,6 +150,45 @@ namespace FenteNo.DAM.Core.Settings
             get => _rawJpgPairDisplayOption;
             set => Set(ref _rawJpgPairDisplayOption, value);
         }
+
+        public BackupFrequencyEnum BackupFrequency
+        {
+            get => _backupFrequency;
+            set => Set(ref _backupFrequency, value);
+        }
+
+        public long MaxCacheBackupsSizeInBytes
+        {
+            get => _maxCacheBackupsSizeInBytes;
+            set => Set(ref _maxCacheBackupsSizeInBytes, value);
+        }
+
+        /// <summary>
+        /// How large the previews cache may grow, in megabytes.
+        /// </summary>
+        public int SumPreviewSizeMb
+        {
+            get => _sumPreviewSizeMb;
+            set => Set(ref _sumPreviewSizeMb, value);
+        }
+
+        public bool IsHistogramVisible
+        {
+            get => _isHistogramVisible;
+            set => Set(ref _isHistogramVisible, value);
+        }
+
+        public List<string> CatalogsHistory
+        {
+            get => _catalogsHistory;
+            set
+            {
+                Set(ref _catalogsHistory, value ?? new List<string>());
+                CatalogsHistoryChanged?.Invoke(_catalogsHistory);
+            }
+        }
+
+        public event Action<List<string>> CatalogsHistoryChanged;
 
         public override void Load()
         {

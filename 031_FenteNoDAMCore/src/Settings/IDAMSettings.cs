@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Common.Infrastructure.Enums;
 using FenteNo.DAM.Core.Enums;
 using FenteNo.DAM.Infrastructure.Enums;
@@ -28,6 +29,20 @@ namespace FenteNo.DAM.Core.Settings
         int PreviewQueueThreadsCount { get; }
         bool GalleryPreviewAnimationEnabled { get; set; }
         RawJpgPairDisplayOptions RawJpgPairDisplayOption { get; set; }
+        BackupFrequencyEnum BackupFrequency { get; set; }
+        long MaxCacheBackupsSizeInBytes { get; set; }
+        int SumPreviewSizeMb { get; set; }
+        bool IsHistogramVisible { get; set; }
+
+        /// <summary>
+        /// The catalogs opened last, the latest at the end.
+        /// </summary>
+        List<string> CatalogsHistory { get; set; }
+
+        /// <summary>
+        /// Raised with the catalogs opened last when that list changes.
+        /// </summary>
+        event Action<List<string>> CatalogsHistoryChanged;
 
         void Load();
     }

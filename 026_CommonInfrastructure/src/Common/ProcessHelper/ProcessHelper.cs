@@ -7,10 +7,23 @@ using Common.Infrastructure.Logics.Loggers;
 namespace Common.Infrastructure.Common.ProcessHelper
 {
     /// <summary>
-    /// The other running instances of this program: processes with the same name as this one.
+    /// The other running instances of this program: processes with the same name as this one;
+    /// and starting another program or opening a file with the program the system gives it.
     /// </summary>
     public static class ProcessHelper
     {
+        public static void Start(string path, bool useShellExecute)
+        {
+            try
+            {
+                Process.Start(new ProcessStartInfo(path) { UseShellExecute = useShellExecute })?.Dispose();
+            }
+            catch (Exception exception)
+            {
+                Log.Warning(exception);
+            }
+        }
+
         public static IEnumerable<Process> GetSWPhotoEditorAiProcessesExceptCurrent()
         {
             using Process current = Process.GetCurrentProcess();

@@ -6,9 +6,33 @@ using Common.Infrastructure.ImageProcessing.Layers;
 
 namespace Common.Infrastructure.ImageProcessing.Composer
 {
-    public interface IImageComposer
+    public interface IImageComposer : IDisposable
     {
         ILayerModel CurrentLayer { get; }
+
+        /// <summary>
+        /// The guid of the image the composer holds.
+        /// </summary>
+        string ImageGuid { get; }
+
+        /// <summary>
+        /// Raised with the image rendered for export.
+        /// </summary>
+        event Action<IExportImageInfo> ExportRequested;
+
+        /// <summary>
+        /// Waits until the composer's image has taken its latest edits.
+        /// </summary>
+        Task WaitUpdateStateAsync();
+
+        /// <summary>
+        /// Renders the image at the size for export; ExportRequested brings it.
+        /// </summary>
+        void GenerateDataForExport(IntSize size, bool isPreview);
+
+        void CleanComposer();
+
+        void ShutDown();
 
         void RemoveLayer(string layerId, string layerName, bool isDiscardAction = false);
 

@@ -9,6 +9,7 @@ namespace Common.Infrastructure.Interfaces.Dialogs
 
         IDialog CreateSaveFileDialog(string filter, string initialFileName, string initialDirectory = null);
         IDialog CreateLoadDialog(string filter);
+        IDialog CreateFolderDialog(string description);
         IDialog CreateOpenFileDialog(string fileExtension);
         IOpenDialog CreateMultiFileDialog(string fileExtension);
         IOpenDialog CreateMultiOpenFileDialog(string extensionFilter);

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Common.Infrastructure.Interfaces.Plugin
 {
     public interface IPluginManager
@@ -6,6 +8,9 @@ namespace Common.Infrastructure.Interfaces.Plugin
         bool IsLightroomPlugin { get; }
         string OriginalImageName { get; }
         void CheckPluginsUpdate();
+        List<string> GetExtraPsPluginsPrimary();
+        List<string> GetExtraPsPluginsSecondary();
+        List<string> GetExtraPsPluginsRecent();
         void UninstallLightroomExternalEditor();
     }
 }

@@ -5,7 +5,11 @@ namespace Common.Infrastructure.Logics.Special
     /// </summary>
     public enum AnalyticsEventsEnum
     {
+        AnalyticsDisabled,
         DAM_SetRating,
+        Menu,
         SetSortings,
+        UseGPU,
+        UseHiRes,
     }
 }

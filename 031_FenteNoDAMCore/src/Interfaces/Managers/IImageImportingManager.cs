@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Core.Models.Nodes;
+using FenteNo.DAM.Infrastructure.Enums.Import;
 
 namespace FenteNo.DAM.Core.Interfaces.Managers
 {
@@ -22,6 +23,13 @@ namespace FenteNo.DAM.Core.Interfaces.Managers
         /// them yet.
         /// </summary>
         Task UpdateShortImagesMetadataIfNeededAsync(IEnumerable<IDAMImageModel> imageModels, CatalogNodeModel catalogNode);
+
+        /// <summary>
+        /// Copies or moves the source folder's images into a folder of the catalog, laid out as
+        /// chosen, and adds them to the catalog.
+        /// </summary>
+        Task<IReadOnlyCollection<IDAMImageModel>> ImportImagesAsync(string sourceFolder, FolderNodeModel targetFolder,
+            ImportImageActionType action, OrganizeFoldersType organize, bool includeSubfolders);
 
         /// <summary>
         /// Stops the metadata reading under way.

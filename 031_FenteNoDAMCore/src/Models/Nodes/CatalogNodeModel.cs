@@ -214,6 +214,7 @@ namespace FenteNo.DAM.Core.Models.Nodes
             foreach (CatalogNodeModel child in children)
             {
                 child.ParentChanged?.Invoke(this);
+                OnChildAdded(child);
             }
 
             ChildrenAdded?.Invoke(children);
@@ -231,7 +232,16 @@ namespace FenteNo.DAM.Core.Models.Nodes
             {
                 child.Parent = null;
                 child.NodeRemoved?.Invoke(new NodeRemovedArgs(refreshImagesCount));
+                OnChildRemoved(child);
             }
+        }
+
+        protected virtual void OnChildAdded(CatalogNodeModel child)
+        {
+        }
+
+        protected virtual void OnChildRemoved(CatalogNodeModel child)
+        {
         }
 
         /// <summary>

@@ -1,0 +1,17 @@
+using System.Globalization;
+
+namespace Common.Infrastructure.Extensions
+{
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// The text with its first letter in upper case, by the current culture.
+        /// </summary>
+        public static string ToFirstLetterUppercaseString(this string text)
+        {
+            return string.IsNullOrEmpty(text)
+                ? text
+                : char.ToUpper(text[0], CultureInfo.CurrentCulture) + text.Substring(1);
+        }
+    }
+}

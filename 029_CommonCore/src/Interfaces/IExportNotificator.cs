@@ -1,0 +1,11 @@
+using System;
+
+namespace Common.Core.Interfaces
+{
+    public interface IExportNotificator
+    {
+        event Action ExportStarted;
+
+        void RaiseExportStarted();
+    }
+}

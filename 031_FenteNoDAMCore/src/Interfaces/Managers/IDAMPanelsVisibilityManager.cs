@@ -1,0 +1,7 @@
+namespace FenteNo.DAM.Core.Interfaces.Managers
+{
+    public interface IDAMPanelsVisibilityManager
+    {
+        bool IsSearchVisible { get; }
+    }
+}
