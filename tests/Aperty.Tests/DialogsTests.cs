@@ -1,5 +1,9 @@
 using Common.Infrastructure.Enums.Dialogs;
 using Common.Infrastructure.Interfaces;
+using FenteNo.DAM.Core.Settings;
+using FenteNo.DAM.Infrastructure.Enums;
+using FenteNo.DAM.PreferencesDialog.DataModels;
+using FenteNo.DAM.PreferencesDialog.ViewModels;
 using FenteNo.UI.Dialogs;
 using FenteNo.UI.ViewModels.Dialogs;
 using Xunit;
@@ -79,5 +83,21 @@ public class DialogsTests
         Assert.Equal("*.cube|*.cube", FileDialogHelper.ToFilter("*.cube"));
         Assert.Equal("Catalogs|*.cat", FileDialogHelper.ToFilter("Catalogs|*.cat"));
         Assert.Equal("All files|*.*", FileDialogHelper.ToFilter(null));
+    }
+
+    [Fact]
+    public void PreferencesStartFromTheSettingsWithTheCacheSizeInBytes()
+    {
+        var settings = SmallPartsTests.Fake<IDAMSettings>.Create().Returns("UseGraphicCard", true).Returns("SumPreviewSizeMb", 2048)
+            .Returns("BackupFrequency", BackupFrequencyEnum.Normal);
+        var installer = SmallPartsTests.Fake<IInstallerSettings>.Create().Returns("IsAnalyticsDisabled", true);
+
+        var preferences = new PreferencesViewModel(installer.Object, settings.Object, SmallPartsTests.Fake<IApplicationInfo>.Create().Object);
+
+        Assert.Same(preferences.GraphicsOnOffCollection[0], preferences.SelectedGraphicsOption);
+        Assert.Equal((SwitcherEnum.On, SwitcherEnum.Off, SwitcherEnum.Off), (preferences.SelectedGraphicsOption.Key, preferences.SelectedLowResolutionOption.Key, preferences.SelectedSoundOption.Key));
+        Assert.Equal(2048L * 1024 * 1024, preferences.MaxPreviewsCacheSizeBytes);
+        Assert.Equal(BackupFrequencyEnum.Normal, preferences.SelectedBackupFrequency.BackupFrequencyType);
+        Assert.False(preferences.IsAnalyticsAllowed);
     }
 }

@@ -15,6 +15,7 @@ using Xunit;
 
 namespace Aperty.Tests;
 
+[Collection("IOContainer")]
 public class NavigationTests
 {
     private readonly NavigationManager _manager = new();

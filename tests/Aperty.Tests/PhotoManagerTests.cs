@@ -1,4 +1,15 @@
 using System.ComponentModel;
+using BravoRix.MainContent.Mediators;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.LicenseEvents;
+using Common.Infrastructure.Events.Navigation;
+using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Dialogs;
+using Common.Infrastructure.Logics;
+using Common.Web.Licensing;
+using FenteNo.DAM.Dialogs.ViewModels;
+using FenteNo.DAM.TopMenu.ViewModels;
+using FenteNo.DAM.Infrastructure.Enums.Import;
 using Common.Core.Images.Base;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Images;
@@ -47,16 +58,20 @@ public class PhotoManagerTests : IDisposable
     private readonly List<ImagesUpdatedArgs> _shown = new();
     private readonly List<IReadOnlyCollection<IDAMImageModel>> _removed = new();
     private readonly IUnityContainer _container;
+    private readonly EventAggregator _events = SmallPartsTests.CreateEvents();
 
     public PhotoManagerTests()
     {
         var paths = new L5PathsProvider(_appName);
-        var context = new InjectionModelContext(null, new EventAggregator(), null, paths, new DebugSettingsProvider(paths),
+        var context = new InjectionModelContext(null, _events, null, paths, new DebugSettingsProvider(paths),
             new ArgumentsProvider(Array.Empty<string>()), new PluginHelper(), false, false);
         _container = new UnityContainer();
         new DAMInjectionModel(context, _container).InitIOC();
         _container.RegisterInstance<IDAMSettings>(new DAMSettings(Path.Combine(_folder, "settings.json")));
         _container.RegisterInstance<ICommonSettings>(new CommonSettings(Path.Combine(_folder, "common.json")));
+        _container.RegisterInstance(SmallPartsTests.Fake<IApplicationInfo>.Create().Object);
+        _container.RegisterInstance(SmallPartsTests.Fake<ILicenseChecker>.Create().Object);
+        _container.RegisterInstance(SmallPartsTests.Fake<IDialogCreator>.Create().Object);
         CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
         IOContainer.Init(_container);
         context.EventAggregator.GetEvent<GalleryImagesAdded>().Subscribe(_shown.Add);
@@ -334,5 +349,101 @@ public class PhotoManagerTests : IDisposable
         Assert.Same(first.Preview, again.Preview);
         Assert.True(previews.IsPreviewInMemoryCache(images[0], PreviewSizeEnum.Width300Px));
         Assert.False(previews.IsPreviewInMemoryCache(images[0], PreviewSizeEnum.Width600Px));
+    }
+
+    [Fact]
+    public async Task ImportedImagesAreCopiedOrMovedIntoTheChosenLayoutAndJoinTheCatalog()
+    {
+        await ImportAsync("x.ppm");
+        string source = Path.Combine(_folder, "camera");
+        string photos = Path.Combine(_folder, "photos");
+        WriteImage(Path.Combine(source, "a.ppm"), 2, 2);
+        WriteImage(Path.Combine(source, "day", "b.ppm"), 2, 2);
+        File.SetLastWriteTime(Path.Combine(source, "a.ppm"), new DateTime(2021, 5, 7));
+        FolderNodeModel target = Assert.Single(Nodes.RootFolder.Children.OfType<FolderNodeModel>());
+        IImageImportingManager importing = _container.Resolve<IImageImportingManager>();
+        var dialog = new ImportImagesViewModel(new NodeItemViewModel(target, 1), Nodes);
+        Assert.Equal((target, ImportImageActionType.CopyImages, OrganizeFoldersType.KeepExistingFileStructure, true),
+            (dialog.SelectedFolder.Folder, dialog.SelectedImportImageActionType, dialog.SelectedOrganizeFoldersType, dialog.IsIncludeSubfolders));
+
+        await importing.ImportImagesAsync(source, target, ImportImageActionType.CopyImages, OrganizeFoldersType.YearMonth, false);
+        await importing.ImportImagesAsync(source, target, ImportImageActionType.MoveImages, dialog.SelectedOrganizeFoldersType, dialog.IsIncludeSubfolders);
+
+        string[] expected = { Path.Combine("2021", "05", "a.ppm"), "a.ppm", Path.Combine("day", "b.ppm"), "x.ppm" };
+        Assert.All(expected, file => Assert.True(File.Exists(Path.Combine(photos, file))));
+        Assert.Empty(Directory.GetFiles(source, "*", SearchOption.AllDirectories));
+        Assert.Equal(expected.OrderBy(file => file), Db.Catalog.Images.Select(image => Path.GetRelativePath(photos, image.GetImagePath())).OrderBy(file => file));
+        Assert.Equal(4, Assert.Single(Nodes.RootFolder.Children).GetImagesCount());
+    }
+
+    [Fact]
+    public async Task ImportNeedsACatalogFolderAndNoSearchAndPreferencesAreShutOnTheWelcomeScreens()
+    {
+        var panels = SmallPartsTests.Fake<IDAMPanelsVisibilityManager>.Create();
+        _ = new DialogMediatorCommandManager(Nodes, panels.Object, null, null, null);
+        IDAMCommandMediatorContainer commands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>();
+        await NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.GalleryModule);
+        Assert.False(commands.NodeCommands.ImportImages.CanExecute());
+
+        await ImportAsync("a.ppm");
+
+        Assert.True(commands.NodeCommands.ImportImages.CanExecute());
+        Assert.True(commands.DamFilesCommands.ShowPreferences.CanExecute());
+        panels.Returns("IsSearchVisible", true);
+        Assert.False(commands.NodeCommands.ImportImages.CanExecute());
+        panels.Returns("IsSearchVisible", false);
+        await NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.OpenFilesTab);
+        Assert.False(commands.NodeCommands.ImportImages.CanExecute());
+        await NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.DamWelcome);
+        Assert.False(commands.DamFilesCommands.ShowPreferences.CanExecute());
+    }
+
+    [Fact]
+    public async Task OpenedCatalogsAreKeptAsRecentNewestLastAndTheListCanBeCleared()
+    {
+        await ImportAsync();
+        var files = _container.Resolve<CatalogFilesManager>();
+        string other = Path.Combine(_folder, "other", "Catalog.json");
+
+        await files.OpenCatalogAsync(other);
+        await files.OpenCatalogAsync(CatalogPath);
+
+        Assert.Equal(new[] { other, CatalogPath }, _container.Resolve<IDAMSettings>().CatalogsHistory);
+        Assert.True(_container.Resolve<ProjectsStorage>().IsProject(other));
+        DAMFilesCommandManager commands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().DamFilesCommands;
+        Assert.True(commands.ClearCatalogsHistory.CanExecute());
+        commands.ClearCatalogsHistory.Execute();
+        Assert.False(commands.ClearCatalogsHistory.CanExecute());
+    }
+
+    [Fact]
+    public async Task TheMenusOpenOnATrialChangeAndFollowTheModuleTheSearchAndOnboarding()
+    {
+        List<DAMImageModel> images = await ImportAsync("a.ppm");
+        var projects = _container.Resolve<ProjectsStorage>();
+        projects.AddProject(CatalogPath, projects.GetNextAvailableName());
+        await NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.GalleryModule);
+        var menu = new WindowMenuViewModel(projects);
+        Assert.Equal((false, true), (menu.FileMenuEnable, menu.HelpMenuEnable));
+
+        _events.GetEvent<TrialChanged>().Publish();
+        Assert.Equal((true, true, true), (menu.FileMenuEnable, menu.IsInProjectsFileMenuItemsEnabled, menu.IsAddImagesToProjectEnabled));
+
+        await NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.Loupe);
+        _events.GetEvent<SearchDialogVisibilityChanged>().Publish(true);
+        Assert.Equal((false, true, true, false), (menu.FileMenuEnable, menu.IsInProjectsFileMenuItemsEnabled, menu.IsExportEnabled, menu.IsAddImagesToProjectEnabled));
+
+        await NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.Detailed);
+        _events.GetEvent<SearchDialogVisibilityChanged>().Publish(false);
+        Assert.Equal((true, false, false, false), (menu.FileMenuEnable, menu.IsInProjectsFileMenuItemsEnabled, menu.IsExportEnabled, menu.IsAddImagesToProjectEnabled));
+
+        _events.GetEvent<NavigationToModuleEvent>().Publish(NavigationToViewEnum.Welcome);
+        menu.SetOnboardingState(true);
+        _events.GetEvent<TrialChanged>().Publish();
+        Assert.Equal((false, true), (menu.ViewMenuEnable, menu.HelpMenuEnable));
+
+        Select(images[0]);
+        menu.MenuSelectedCommand.Execute();
+        Assert.Equal("a.ppm", menu.SelectedImageName);
     }
 }

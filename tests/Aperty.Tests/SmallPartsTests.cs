@@ -116,7 +116,7 @@ public class SmallPartsTests
     /// Made with no synchronization context, so UI-thread subscribers are called at once, as they
     /// are when the program publishes on its UI thread.
     /// </summary>
-    private static EventAggregator CreateEvents()
+    internal static EventAggregator CreateEvents()
     {
         SynchronizationContext context = SynchronizationContext.Current;
         SynchronizationContext.SetSynchronizationContext(null);
