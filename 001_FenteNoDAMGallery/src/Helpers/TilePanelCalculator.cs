@@ -2,7 +2,6 @@ namespace FenteNo.DAM.Gallery.Helpers;
 
 using System;
 using System.Collections.Generic;
-using System.Windows;
 using FenteNo.DAM.Gallery.DataModels;
 
 internal class TilePanelCalculator
@@ -15,7 +14,7 @@ internal class TilePanelCalculator
 
     private const double HorizontalStripeSpacing = 4;
 
-    private readonly Thickness _rowMargin = new(2, 0, 5, 0);
+    private readonly (double Left, double Right) _rowMargin = (2, 5);
 
     /// <summary>
     /// Whole tiles of imageSize plus spacing that fit in availableSize, truncated: 500 / (98 + 2)
