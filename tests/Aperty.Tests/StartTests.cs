@@ -7,10 +7,12 @@ using Common.Infrastructure.Interfaces.Plugin;
 using Common.Plugin;
 using Common.Settings.Application;
 using Common.Settings.Trace;
+using Common.Web.Interfaces;
 using FenteNo.Core.Documents;
 using FenteNo.DAM.AppBase.Models;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Interfaces.Managers;
+using FenteNo.DAM.Core.Interfaces.Printing;
 using FenteNo.DAM.Core.Managers;
 using FenteNo.DAM.Core.Models.Projects;
 using FenteNo.DAM.Core.Settings;
@@ -19,6 +21,7 @@ using FenteNo.DAM.Gallery.Interfaces;
 using FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using Prism.Events;
+using System.IO.Abstractions;
 using TalleLin.Core.Providers;
 using Unity;
 using Xunit;
@@ -68,5 +71,13 @@ public class StartTests
         Assert.True(container.IsRegistered<ProjectsStorage>());
         Assert.Same(container.Resolve<NodeManager>(), container.Resolve<INodeManager>());
         Assert.Same(container.Resolve<GalleryManager>(), container.Resolve<GalleryManager>());
+
+        // What the dialogs and the top menu resolve.
+        Assert.Same(container.Resolve<ImageImportingManager>(), container.Resolve<IImageImportingManager>());
+        Assert.True(container.IsRegistered<IPrintModel>());
+        Assert.True(container.IsRegistered<IExportNotificator>());
+        Assert.True(container.IsRegistered<IFileSystem>());
+        Assert.True(container.IsRegistered<IMSStoreHelper>());
+        Assert.True(container.IsRegistered<ISpecialWebHelper>());
     }
 }

@@ -44,6 +44,7 @@ using FenteNo.Filters.Models;
 using FenteNo.UI.Dialogs;
 using FenteNo.UI.Models;
 using Prism.Events;
+using System.IO.Abstractions;
 using Unity;
 
 namespace FenteNo.DAM.AppBase.Models
@@ -83,6 +84,9 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IPrivacyDialog, PrivacyDialog>();
             container.RegisterSingleton<IUpdateDialog, UpdateDialog>();
             container.RegisterSingleton<IPluginManager, PluginManager>();
+            container.RegisterSingleton<IFileSystem, FileSystem>();
+            container.RegisterSingleton<IMSStoreHelper, MSStoreHelper>();
+            container.RegisterSingleton<ISpecialWebHelper, SpecialWebHelper>();
             container.RegisterSingletons<IInstrumentCollapser, ICurrentInstrumentStorage, InstrumentCollapser>();
 
             // One navigation manager serves the whole program: static callers reach it through
