@@ -446,4 +446,20 @@ public class PhotoManagerTests : IDisposable
         menu.MenuSelectedCommand.Execute();
         Assert.Equal("a.ppm", menu.SelectedImageName);
     }
+
+    [Fact]
+    public async Task GoingToTheCurrentImagesFolderOrDaySelectsTheLowestNodeThatHoldsIt()
+    {
+        List<DAMImageModel> images = await ImportAsync("a.ppm", Path.Combine("trip", "b.ppm"));
+        NodeCommandManager commands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().NodeCommands;
+        Assert.False(commands.GoToFolder.CanExecute());
+        Select(images[1]);
+
+        commands.GoToFolder.Execute();
+        Assert.Equal(Path.Combine(_folder, "photos", "trip"), ((FolderNodeModel)Nodes.CurrentNode).Path);
+
+        commands.GoToDayNode.Execute();
+        Assert.Equal(images[1].CaptureTime.Date.ToLongDateString(), Nodes.CurrentNode.Title);
+        Assert.True(Nodes.CurrentNode.IsSelected);
+    }
 }

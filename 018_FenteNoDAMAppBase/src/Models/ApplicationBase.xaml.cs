@@ -321,6 +321,8 @@ public abstract class ApplicationBase : Application
 
         Init(unityContainer);
         CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
+        // Exit, from the File menu or its shortcut, closes the main window, which ends the program.
+        CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands.Close.ActionExecute = () => MainWindow?.Close();
 
         var applicationInfo = unityContainer.Resolve<IApplicationInfo>();
         InitWebBrowserEngine(hardwareHelper, applicationInfo);

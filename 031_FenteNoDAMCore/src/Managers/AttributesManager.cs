@@ -4,7 +4,9 @@ using System.Linq;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Mediators;
 using FenteNo.DAM.Core.Mediators;
+using FenteNo.DAM.Core.Enums;
 using FenteNo.DAM.Core.Models;
+using FenteNo.DAM.Core.Models.Nodes;
 using FenteNo.DAM.Infrastructure.Enums;
 
 namespace FenteNo.DAM.Core.Managers
@@ -12,7 +14,8 @@ namespace FenteNo.DAM.Core.Managers
     /// <summary>
     /// Carries out the shared attribute and node commands on the catalog: rating, flag and colour
     /// of the selected images (or of one given image), the trash, the lost edits, showing an
-    /// image's file, selecting a node and taking an image out of the catalog.
+    /// image's file, selecting a node, going to the current image's folder or day, and taking an
+    /// image out of the catalog.
     /// </summary>
     public class AttributesManager
     {
@@ -53,6 +56,26 @@ namespace FenteNo.DAM.Core.Managers
             nodes.SelectNode.ActionExecute = _nodeManager.SelectNode;
             nodes.RemoveImage.ActionExecute = () => _dbManager.Catalog?.RemoveImages(Selected());
             nodes.RemoveImage.FunctionCanExecute = IsAnySelected;
+            nodes.GoToFolder.ActionExecute = () => _nodeManager.SelectNode(FindDeepestNodeWithCurrentImage(_nodeManager.RootFolder));
+            nodes.GoToFolder.FunctionCanExecute = () => _galleryManager.CurrentSelectedModel != null;
+            nodes.GoToDayNode.ActionExecute = () => _nodeManager.SelectNode(FindDeepestNodeWithCurrentImage(_nodeManager.GetSmartFilter(DefaultSmartFiltersEnum.AllPhotos)));
+            nodes.GoToDayNode.FunctionCanExecute = () => _galleryManager.CurrentSelectedModel != null;
+        }
+
+        /// <summary>
+        /// The lowest node below the root that holds the current image: its own folder under the
+        /// folders' root, its day under All Photos; null when the root does not hold it.
+        /// </summary>
+        private CatalogNodeModel FindDeepestNodeWithCurrentImage(CatalogNodeModel root)
+        {
+            IDAMImageModel image = _galleryManager.CurrentSelectedModel;
+            CatalogNodeModel found = null;
+            for (CatalogNodeModel node = root; node != null && image != null; node = node.Children.FirstOrDefault(child => child.Images.Contains(image)))
+            {
+                found = node.Images.Contains(image) ? node : found;
+            }
+
+            return found;
         }
 
         private List<DAMImageModel> Selected() => _galleryManager.GetSelectedImageModels().OfType<DAMImageModel>().ToList();
