@@ -8,5 +8,8 @@ namespace FenteNo.Filters
         /// Nested items do not have some margin
         /// </summary>
         NoMarginPermanent,
+        Normal,
+        Single,
+        FullMargin,
     }
 }

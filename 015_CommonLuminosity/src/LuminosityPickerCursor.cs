@@ -12,6 +12,6 @@ namespace Common.Luminosity
 		/// <summary>
 		/// A crosshair lets the user aim at the single pixel whose brightness is sampled.
 		/// </summary>
-		public IDisposable Cursor { get; } = Cursors.Cross;
+		public IDisposable Cursor { get; } = System.Windows.Input.Cursors.Cross;
 	}
 }

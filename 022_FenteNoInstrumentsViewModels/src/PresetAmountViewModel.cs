@@ -1,5 +1,4 @@
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Essentials.EditsModels;
 using Common.Infrastructure.Images;
 using Common.Infrastructure.ImageProcessing;
 using Prism.Commands;

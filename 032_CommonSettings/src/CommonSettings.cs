@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Common.Infrastructure.Enums;
 using System.Reflection;
 using Newtonsoft.Json;
 
@@ -14,6 +17,9 @@ namespace Common.Settings
         private string _lastLaunchAppVersion;
         private string _mainWindowPlacement;
         private bool _isRawExifDataUpdated;
+        private bool _isCollapseHistogram;
+        private int _lastRightPanel;
+        private const int RecentLutFilesLimit = 5;
 
         public CommonSettings(string filePath)
             : base(filePath)
@@ -65,6 +71,85 @@ namespace Common.Settings
             get => _isRawExifDataUpdated;
             set => Set(ref _isRawExifDataUpdated, value);
         }
+
+        public bool IsCollapseHistogram
+        {
+            get => _isCollapseHistogram;
+            set => Set(ref _isCollapseHistogram, value);
+        }
+
+        /// <summary>
+        /// The right panel's tab shown last, as its number.
+        /// </summary>
+        public int LastRightPanel
+        {
+            get => _lastRightPanel;
+            set => Set(ref _lastRightPanel, value);
+        }
+
+        /// <summary>
+        /// The filters (with the tab they are on) that the user left open, as "filter:tab".
+        /// </summary>
+        public List<string> ExpandedFilters { get; set; } = new List<string>();
+
+        public List<string> FavoriteTools { get; set; } = new List<string>();
+
+        /// <summary>
+        /// The LUT files applied last, the newest first.
+        /// </summary>
+        public List<string> RecentLutFiles { get; set; } = new List<string>();
+
+        public void AddCollapsedFilters(FilterType filterType, int tabIndex)
+        {
+            if (ExpandedFilters.Remove(GetFilterKey(filterType, tabIndex)))
+            {
+                Save();
+            }
+        }
+
+        public void DeleteCollapsedFilters(FilterType filterType, int tabIndex)
+        {
+            string key = GetFilterKey(filterType, tabIndex);
+            if (!ExpandedFilters.Contains(key))
+            {
+                ExpandedFilters.Add(key);
+                Save();
+            }
+        }
+
+        public bool IsNeedExpandFilter(FilterType filterType, int tabIndex) => ExpandedFilters.Contains(GetFilterKey(filterType, tabIndex));
+
+        public void AddFavoriteTool(string tool)
+        {
+            if (!FavoriteTools.Contains(tool))
+            {
+                FavoriteTools.Add(tool);
+                Save();
+            }
+        }
+
+        public void DeleteFavoriteTool(string tool)
+        {
+            if (FavoriteTools.Remove(tool))
+            {
+                Save();
+            }
+        }
+
+        public void AddRecentLutFiles(string lutFile)
+        {
+            if (string.IsNullOrEmpty(lutFile))
+            {
+                return;
+            }
+
+            RecentLutFiles = new[] { lutFile }.Concat(RecentLutFiles.Where(file => file != lutFile)).Take(RecentLutFilesLimit).ToList();
+            Save();
+        }
+
+        public IReadOnlyList<string> GetRecentLutFiles() => RecentLutFiles;
+
+        private static string GetFilterKey(FilterType filterType, int tabIndex) => $"{filterType}:{tabIndex}";
 
         /// <summary>
         /// True until this version of the program has once started to the end.

@@ -1,7 +1,23 @@
+using Common.Infrastructure.Enums;
+
 namespace Common.Settings
 {
     public interface ICommonSettings
     {
         bool IsRawExifDataUpdated { get; set; }
+
+        bool IsCollapseHistogram { get; set; }
+
+        int LastRightPanel { get; set; }
+
+        void AddCollapsedFilters(FilterType filterType, int tabIndex);
+
+        void DeleteCollapsedFilters(FilterType filterType, int tabIndex);
+
+        bool IsNeedExpandFilter(FilterType filterType, int tabIndex);
+
+        void AddFavoriteTool(string tool);
+
+        void DeleteFavoriteTool(string tool);
     }
 }

@@ -34,11 +34,12 @@ public class BravoRixCoreTests
             effectIdentifier != null && Effects.TryGetValue(effectIdentifier, out var parameters) ? parameters : null;
     }
 
-    private sealed class Filter : IFilterDTO
+    private sealed class Filter : FilterDTO
     {
-        public List<IEffectDTO> Effects { get; init; } = new();
-
-        public IExtendedReadOnlyCollection<IFilterDTO> SubFilters { get; init; }
+        public Filter()
+            : base(FilterType.None, null, null, null, default, default, false, 0)
+        {
+        }
     }
 
     private const string EffectsInfo = """

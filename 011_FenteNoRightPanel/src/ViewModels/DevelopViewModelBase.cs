@@ -12,7 +12,6 @@ using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Mediators.CommandManagers;
 using Common.Settings;
-using FenteNo.DAM.Core.Documents;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Tabs;
 using FenteNo.Filters.Tabs.Buttons;
@@ -20,6 +19,7 @@ using FenteNo.Filters.Tabs.Content.Interfaces;
 using Common.Infrastructure.ImageProcessing;
 using Common.Core.DataModels.Layers;
 using Prism.Events;
+using FenteNo.DAM.Core.Documents;
 
 namespace FenteNo.RightPanel.ViewModels
 {

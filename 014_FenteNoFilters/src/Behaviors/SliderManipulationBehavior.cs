@@ -1,10 +1,9 @@
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using Common.Filters.Origins;
-using Common.Filters.UserControls;
 using Microsoft.Xaml.Behaviors;
 using Prism.Commands;
+using Common.Filters.UserControls;
 
 namespace FenteNo.Filters.Behaviors
 {

@@ -6,10 +6,9 @@ using Common.ImageProcessing.Base.Parameters;
 using Common.Infrastructure.DataModels.History;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing.Layers;
-using Common.Infrastructure.ImageProcessing.Layers.Edits;
-using Common.Infrastructure.Utils.Extensions;
 using Common.MVVM.Commands;
 using FenteNo.Filters.DataModels;
+using Common.Infrastructure.ImageProcessing.Layers.Edits;
 
 namespace FenteNo.Filters.Edits
 {

@@ -12,10 +12,10 @@ using Common.Infrastructure.DataModels.History;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Localizer.Helpers;
-using Common.UI.Colors;
 using CyraTo;
 using System.Windows.Media;
 using Unity;
+using Common.UI.Colors;
 
 namespace FenteNo.Filters.Models
 {

@@ -1,11 +1,10 @@
 using Common.Infrastructure;
-using Common.Infrastructure.Constants;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Interfaces.Filters;
 using Common.Web.Licensing;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common.Infrastructure.Interfaces.Filters;
 
 namespace FenteNo.Filters.Models;
 

@@ -1,8 +1,8 @@
 using System;
 using Common.Core.Models.Instruments;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Interfaces.Filters;
 using Prism.Events;
+using Common.Infrastructure.Interfaces.Filters;
 
 namespace FenteNo.Filters.Models
 {

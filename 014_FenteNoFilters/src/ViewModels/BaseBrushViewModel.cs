@@ -1,24 +1,15 @@
 using Prism.Commands;
-using Common.Brush.ViewModels;
 using System.Windows;
 using Common.Core.Interfaces.Instruments;
-using Common.Images;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.Masking;
 using Common.Infrastructure.Interfaces.Instruments;
-using Common.MaskFilter.Helpers;
-using Common.Messages.ErrorLog;
-using Common.Models.Masking;
 using Common.Native;
-using Common.RadialGradient.ViewModels;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
-using Common.Settings.FeaturesDiscoverability.Enums;
 using System.Windows.Threading;
-using Common.Infrastructure.Models.Catalog.Settings;
-using FenteNo.Filters.Enums;
-using FenteNo.Filters.Models.ItemSettings;
 using FenteNo.Filters.ViewModels.Base;
+using Common.Settings.FeaturesDiscoverability;
+using Common.Brush.ViewModels;
+using Common.RadialGradient.ViewModels;
 
 namespace FenteNo.Filters.ViewModels
 {

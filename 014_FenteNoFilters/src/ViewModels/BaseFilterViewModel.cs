@@ -2,8 +2,6 @@ using Prism.Commands;
 using System;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
-using Common.Core.EventArgs;
-using Common.Filters.Models;
 using Common.Filters.Interfaces;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.TopToolbarEnabledEvents;
@@ -15,24 +13,17 @@ using Common.Infrastructure.ImageProcessing.Layers;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Services;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Prism.Events;
 using FenteNo.DAM.Core.DAMEvents;
 using FenteNo.Filters.Models;
 using Common.Core.Interfaces.Instruments;
 using Common.Core.Interfaces.Filters;
 using Common.Core;
-using Common.Core.Models.TransformationSource;
 using Common.Core.DataModels;
-using ColorValue = Common.Infrastructure.Models.EditorEngineData.ColorValue;
-using Common.Web.Interface;
-using Common.Web.Enums.Analytics;
-using Common.Settings.AnalyticsSettings;
-using Common.Infrastructure.Commands;
 using Common.MVVM;
 using CyraTo;
+using Common.Settings.FeaturesDiscoverability;
 
 namespace FenteNo.Filters.ViewModels
 {

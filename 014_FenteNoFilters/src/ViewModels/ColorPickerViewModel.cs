@@ -19,10 +19,9 @@ using Common.ImageProcessing;
 using Common.ImageProcessing.Primitives;
 using Common.Core.Models.Filters;
 using Common.Infrastructure;
-using Common.Infrastructure.Events.ColorPickerEvents;
 using Common.MVVM;
-using Common.Settings.FeaturesDiscoverability;
 using Path = System.IO.Path;
+using Common.Settings.FeaturesDiscoverability;
 
 namespace FenteNo.Filters.ViewModels
 {

@@ -1,5 +1,4 @@
 using Common.Filters;
-using Common.Filters.Helpers;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;
 using Common.Localizer.Helpers;
@@ -13,6 +12,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
+using Common.Filters.Helpers;
 
 namespace FenteNo.Filters.ViewModels
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows;
-using Common.Brush.ViewModels;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Enums;
@@ -11,14 +10,15 @@ using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
-using Common.RadialGradient.ViewModels;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Common.UI.ViewModels;
 using Common.UI.ViewModels.BrushSettings;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Models;
 using FilterType = Common.Infrastructure.Enums.FilterType;
+using Common.Settings.FeaturesDiscoverability;
+using Common.Brush.ViewModels;
+using Common.RadialGradient.ViewModels;
 
 namespace FenteNo.Filters.ViewModels
 {

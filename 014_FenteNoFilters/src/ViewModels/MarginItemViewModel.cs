@@ -1,6 +1,5 @@
 using System.Windows;
 using Common.Infrastructure.ImageProcessing.Layers;
-using Common.UI.Constants;
 using FenteNo.Filters.ViewModels.Base;
 
 namespace FenteNo.Filters.ViewModels

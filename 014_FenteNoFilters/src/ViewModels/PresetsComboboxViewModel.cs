@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Input;
 using System.Windows.Media;
 using Common.Core.DataModels;
-using Common.Core.DataModels.Layers;
 using Common.Core.Interfaces.Filters;
 using Common.Infrastructure.DataModels.History;
 using Common.Infrastructure.Extensions;
@@ -13,6 +12,7 @@ using Common.Localizer.Helpers;
 using Prism.Commands;
 using FenteNo.Filters.Models;
 using FenteNo.Filters.ViewModels.Base;
+using Common.Core.DataModels.Layers;
 
 namespace FenteNo.Filters.ViewModels
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Common.Core.Interfaces.Filters;
-using Common.Core.UI;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Prism.Commands;
 using FenteNo.Filters.ViewModels.Base;

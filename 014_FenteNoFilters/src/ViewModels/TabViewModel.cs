@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reflection;
-using Common.Core.DataModels.Actions;
 using Common.Core.Interfaces.Filters;
-using Common.Core.UI;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Common.Localizer.Helpers;

@@ -1,4 +1,3 @@
-using Common.Core.Models.Picker;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Interfaces.Managers;
 using Prism.Commands;
@@ -8,9 +7,10 @@ using FenteNo.Filters.Models;
 using FenteNo.Filters.Models.Filters;
 using System;
 using Common.ImageProcessing.Primitives;
-using Common.Core.DataModels.Layers;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
+using Common.Core.DataModels.Layers;
+using Common.Core.Models.Picker;
 
 namespace FenteNo.Filters.ViewModels;
 

@@ -1,8 +1,5 @@
-using Common.Crop.Models;
-using Common.Crop.Views;
 using Common.Infrastructure.DataModels;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.CropEvents;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.Localizer.Helpers;
@@ -14,6 +11,9 @@ using FenteNo.Instruments.Models;
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using Common.Crop.Models;
+using Common.Crop.Views;
+using Common.Infrastructure.Events.CropEvents;
 
 namespace FenteNo.Instruments.ViewModels.Crop
 {

@@ -1,10 +1,10 @@
-using Common.Crop.Models;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Mediators.CommandManagers;
 using Prism.Commands;
 using FenteNo.Core.Interfaces.Tutorial;
 using FenteNo.Filters;
 using FenteNo.Filters.ViewModels.Base;
+using Common.Crop.Models;
 
 namespace FenteNo.Instruments.ViewModels.Crop
 {

@@ -15,5 +15,8 @@ namespace Common.Infrastructure.ApplicationEnvironment
         string[] GetTempDirectories();
         string GetMLModelsFolderPath();
         string GetExecutingFolderPath();
+        string GetCustomLutsFolderPath();
+        string GetPurchasedLutsFolderPath();
+        string GetXMembershipLutsFolderPath();
     }
 }

@@ -64,5 +64,23 @@ namespace Common.Infrastructure.ApplicationEnvironment
         {
             return AppContext.BaseDirectory;
         }
+
+        /// <summary>
+        /// The user's LUTs; the bought packs and the membership packs have folders inside it.
+        /// </summary>
+        public string GetCustomLutsFolderPath()
+        {
+            return Path.Combine(GetAppSettingsFolder(), "LUTs");
+        }
+
+        public string GetPurchasedLutsFolderPath()
+        {
+            return Path.Combine(GetCustomLutsFolderPath(), "Purchased");
+        }
+
+        public string GetXMembershipLutsFolderPath()
+        {
+            return Path.Combine(GetCustomLutsFolderPath(), "Membership");
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Events.EventArgs;
 using Common.Infrastructure.ImageProcessing.Composer;
 
@@ -10,7 +12,23 @@ namespace Common.Infrastructure.ImageProcessing
 
         event Action ComposerLoading;
 
+        /// <summary>
+        /// Raised with the composer that is about to be cleaned and let go.
+        /// </summary>
+        event Action<IImageComposer> ComposerCleaning;
+
+        event Action CropChanged;
+
+        event Action StateRestored;
+
+        event Action<IReadOnlyCollection<Person>> PersonsListUpdated;
+
         IImageComposer CurrentImageComposer { get; }
+
+        /// <summary>
+        /// The id of the image being edited; empty with none.
+        /// </summary>
+        string CurrentImageDocumentGuid { get; }
 
         event Action<CurrentLayerChangedEventArgs> CurrentLayerChanged;
     }

@@ -48,6 +48,51 @@ namespace Common.Core.DTO
 
         public Func<double, string> GetHistoryValue { get; set; }
 
+        public bool IsHidden { get; set; }
+
+        /// <summary>
+        /// The digits the value is shown with (e.g. "0.00"); null for the default.
+        /// </summary>
+        public string NumberFormat { get; set; }
+
+        /// <summary>
+        /// Data the effect carries beside its value (a curve's points, a texture, a profile).
+        /// </summary>
+        public object OptionalData { get; set; }
+
+        public object OptionalDataDefault { get; set; }
+
+        /// <summary>
+        /// What the optional data is, as shown and kept in the history (e.g. a file's name).
+        /// </summary>
+        public string OptionalDataInfo { get; set; }
+
+        /// <summary>
+        /// The value on the engine's scale; the value itself when no converter is set.
+        /// </summary>
+        public float GetMiplValue() => ConverterToMipl?.Invoke(this) ?? (float)Value;
+
+        /// <summary>
+        /// Sets the value from one on the engine's scale.
+        /// </summary>
+        public void SetMiplValueToModel(float miplValue)
+        {
+            Value = ConverterToModel?.Invoke(miplValue, this) ?? miplValue;
+        }
+
+        /// <summary>
+        /// Sets the default from one on the engine's scale.
+        /// </summary>
+        public void SetDefaultValueToModel(float miplDefault)
+        {
+            Default = ConverterToModel?.Invoke(miplDefault, this) ?? miplDefault;
+        }
+
+        /// <summary>
+        /// A copy with the same values and converters, which can be changed apart from this one.
+        /// </summary>
+        public object Clone() => MemberwiseClone();
+
         /// <summary>
         /// True when the value has moved away from the default.
         /// </summary>

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using MetadataExtractor;
 using MetadataExtractor.Formats.Exif;
+using FenteNo.DAM.Core.Models;
 
 namespace FenteNo.DAM.Core.Helpers
 {
@@ -27,6 +28,41 @@ namespace FenteNo.DAM.Core.Helpers
             }
 
             return (GetLargest(directories, WidthTagNames), GetLargest(directories, HeightTagNames), captureTime);
+        }
+
+        /// <summary>
+        /// The camera, lens and exposure that the image's EXIF tells; empty values for a file
+        /// without EXIF.
+        /// </summary>
+        public static ImageAttributesModel ReadAttributes(string path, DateTime captureTime)
+        {
+            IReadOnlyList<MetadataExtractor.Directory> directories = ReadDirectories(path);
+            ExifIfd0Directory ifd0 = directories.OfType<ExifIfd0Directory>().FirstOrDefault();
+            ExifSubIfdDirectory exif = directories.OfType<ExifSubIfdDirectory>().FirstOrDefault();
+            Rational[] lensSpecification = exif?.GetRationalArray(ExifDirectoryBase.TagLensSpecification);
+            return new ImageAttributesModel
+            {
+                CaptureTime = captureTime,
+                CameraName = ifd0?.GetString(ExifDirectoryBase.TagMake)?.Trim() ?? string.Empty,
+                CameraModel = ifd0?.GetString(ExifDirectoryBase.TagModel)?.Trim() ?? string.Empty,
+                LensMaker = exif?.GetString(ExifDirectoryBase.TagLensMake)?.Trim() ?? string.Empty,
+                LensPrettyName = exif?.GetString(ExifDirectoryBase.TagLensModel)?.Trim() ?? string.Empty,
+                MinFocalLength = lensSpecification?.Length > 0 ? lensSpecification[0].ToSingle() : 0,
+                MaxFocalLength = lensSpecification?.Length > 1 ? lensSpecification[1].ToSingle() : 0,
+                FocalLength = GetFloat(exif, ExifDirectoryBase.TagFocalLength, 0),
+                ISO = GetFloat(exif, ExifDirectoryBase.TagIsoEquivalent, 0),
+                Aperture = GetFloat(exif, ExifDirectoryBase.TagFNumber, 0),
+                ShutterSpeed = GetFloat(exif, ExifDirectoryBase.TagExposureTime, 0),
+                ExposureValue = GetFloat(exif, ExifDirectoryBase.TagExposureBias, ImageAttributesModel.NoExposureValue),
+                WhiteBalance = (int)GetFloat(exif, ExifDirectoryBase.TagWhiteBalance, 0),
+                MeteringMode = (int)GetFloat(exif, ExifDirectoryBase.TagMeteringMode, 0),
+            };
+        }
+
+        private static float GetFloat(MetadataExtractor.Directory directory, int tag, float missing)
+        {
+            object value = directory?.GetObject(tag);
+            return value != null && TryGetNumber(value, out double number) ? (float)number : missing;
         }
 
         /// <summary>

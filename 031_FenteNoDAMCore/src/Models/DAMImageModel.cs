@@ -4,6 +4,7 @@ using System.Threading;
 using FenteNo.DAM.Core.DataModels;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Infrastructure.Enums;
+using FenteNo.DAM.Core.Helpers;
 
 namespace FenteNo.DAM.Core.Models
 {
@@ -17,6 +18,8 @@ namespace FenteNo.DAM.Core.Models
         private IDAMImageModelBehavior _behavior;
         private IDAMImageModelBehavior _previewBehavior;
         private RawJpgType _rawJpgType;
+
+        private ImageAttributesModel _imageAttributes;
 
         public DAMImageModel(CatalogImageData data, DAMCatalog catalog)
         {
@@ -43,6 +46,13 @@ namespace FenteNo.DAM.Core.Models
         public long DeletionTimestamp => Data.DeletionTime;
 
         public long FileSize => Data.FileSize;
+
+        public long Size => FileSize;
+
+        /// <summary>
+        /// Read from the file's EXIF the first time it is asked for.
+        /// </summary>
+        public ImageAttributesModel ImageAttributesModel => _imageAttributes ??= ImageFileMetadataReader.ReadAttributes(FilePath, CaptureTime);
 
         public int Width => Data.Width;
 

@@ -14,6 +14,13 @@ namespace FenteNo.DAM.Core.Models
 
         int Width { get; }
 
+        /// <summary>
+        /// The file's size in bytes.
+        /// </summary>
+        long Size { get; }
+
+        ImageAttributesModel ImageAttributesModel { get; }
+
         int Height { get; }
 
         /// <summary>

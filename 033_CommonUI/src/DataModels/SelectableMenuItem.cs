@@ -1,4 +1,6 @@
+using System;
 using System.Collections.ObjectModel;
+using System.Windows.Media;
 using System.Windows.Input;
 using Common.MVVM;
 using Common.UI.Interfaces.MenuItems;
@@ -51,6 +53,44 @@ namespace Common.UI.DataModels
             ImageWidth = imageWidth;
             ImageHeight = imageHeight;
         }
+
+        /// <summary>
+        /// An entry that previews what it stands for while the pointer is over it.
+        /// </summary>
+        public SelectableMenuItem(object itemData, string name, ICommand command, ICommand mouseEnterCommand)
+            : this(itemData, name, command)
+        {
+            MouseEnterCommand = mouseEnterCommand;
+        }
+
+        public SelectableMenuItem(object itemData, string name, Action<ICommonMenuItem> command, Action<ICommonMenuItem> mouseEnterCommand)
+            : this(itemData, name, new DelegateCommand<ICommonMenuItem>(command), new DelegateCommand<ICommonMenuItem>(mouseEnterCommand))
+        {
+        }
+
+        public ICommand MouseEnterCommand { get; set; }
+
+        public ICommand MouseLeaveCommand { get; set; }
+
+        public ICommand SubmenuOpenedCommand { get; set; }
+
+        public ICommand SubmenuClosedCommand { get; set; }
+
+        public ICommand SubmenuMouseLeaveCommand { get; set; }
+
+        /// <summary>
+        /// Run with the item when the user deletes it from the menu; only a deletable item has one.
+        /// </summary>
+        public ICommand DeleteCommand { get; set; }
+
+        public bool CanDelete { get; set; }
+
+        public SolidColorBrush HoverBackgroundColor { get; set; }
+
+        /// <summary>
+        /// True for an item the user has no right to yet, shown with a lock.
+        /// </summary>
+        public virtual bool IsShowLock => false;
 
         public string Name
         {

@@ -8,6 +8,11 @@ namespace Common.Web.Licensing
 
         bool IsPluginOnlyVersion { get; }
 
+        /// <summary>
+        /// True while the signed-in user's membership gives the membership content.
+        /// </summary>
+        bool IsMembership { get; }
+
         string GetUserToken();
 
         event Action<string> UserChanged;

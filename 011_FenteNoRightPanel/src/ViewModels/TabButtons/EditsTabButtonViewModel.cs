@@ -2,7 +2,6 @@ using System;
 using FenteNo.Filters.Tabs.Buttons;
 using FenteNo.RightPanel.ViewModels.Tabs;
 using Common.Core.Interfaces.Instruments;
-using Common.Infrastructure.Attributes;
 using Common.Infrastructure.Enums;
 using Common.Web.Licensing;
 

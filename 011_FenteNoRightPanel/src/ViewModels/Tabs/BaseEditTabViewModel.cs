@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Common.Core.Interfaces.Instruments;
-using Common.Infrastructure.Common.Errors;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.EventArgs;
 using Common.Infrastructure.Common.Extensions;

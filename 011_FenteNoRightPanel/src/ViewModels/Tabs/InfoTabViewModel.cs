@@ -3,7 +3,6 @@ using System.Linq;
 using Common.Core.Helpers;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Instruments;
-using Common.Core.Interfaces.Storage;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Helpers;
 using Common.Infrastructure.ImageProcessing;
@@ -17,7 +16,6 @@ using FenteNo.DAM.Core.Models;
 using FenteNo.Filters.DataModels.PanelItems;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Models;
-using FenteNo.Filters.Tabs.Factory;
 
 namespace FenteNo.RightPanel.ViewModels.Tabs
 {

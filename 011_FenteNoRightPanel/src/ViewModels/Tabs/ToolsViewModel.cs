@@ -3,23 +3,19 @@ using System.Linq;
 using System.Threading.Tasks;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Instruments;
-using Common.Core.Interfaces.Storage;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing;
-using Common.Infrastructure.Interfaces.Enums;
 using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Models;
+using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Mediators;
-using Common.Infrastructure.Utility;
 using Common.Settings;
 using Prism.Commands;
 using FenteNo.DAM.Infrastructure.ViewModels.Instruments;
 using FenteNo.Filters.DataModels.PanelItems;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Models;
-using FenteNo.Filters.Tabs.Factory;
-using IFilterInformationHolder = Common.Core.Interfaces.Storage.IFilterInformationHolder;
 
 namespace FenteNo.RightPanel.ViewModels.Tabs
 {

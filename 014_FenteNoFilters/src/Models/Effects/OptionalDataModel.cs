@@ -1,4 +1,3 @@
-using Common.Core.Extensions;
 using Common.Filters.Interfaces;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Interfaces.Instruments;
@@ -10,6 +9,7 @@ using System.Collections.Generic;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Infrastructure.DataModels.History;
+using Common.Core.Extensions;
 
 namespace FenteNo.Filters.Models.Effects
 {

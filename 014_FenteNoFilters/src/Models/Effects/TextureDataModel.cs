@@ -1,9 +1,9 @@
 using FenteNo.Filters.Helpers;
 using Common.Core.DataModels;
-using Common.Core.Extensions;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Filters.Interfaces;
+using Common.Core.Extensions;
 
 namespace FenteNo.Filters.Models.Effects
 {

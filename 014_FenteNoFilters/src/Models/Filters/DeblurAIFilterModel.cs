@@ -2,15 +2,14 @@ using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Filters.Interfaces;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.FiltersCommandEvents;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Layers;
-using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Managers;
 using Prism.Events;
 using FenteNo.Filters.Edits;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.ViewModels.BaseEffects;
+using Common.Infrastructure.Interfaces.Filters;
 
 namespace FenteNo.Filters.Models.Filters
 {

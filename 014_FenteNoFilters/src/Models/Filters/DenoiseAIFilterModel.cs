@@ -3,18 +3,17 @@ using Common.Core.Interfaces.Filters;
 using Common.Filters.Interfaces;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.FiltersCommandEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
-using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics.Loggers;
 using Prism.Events;
 using FenteNo.Filters.Edits;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.ViewModels.BaseEffects;
+using Common.Infrastructure.Interfaces.Filters;
 
 namespace FenteNo.Filters.Models.Filters
 {

@@ -3,11 +3,11 @@ using Common.Core.Interfaces.Filters;
 using Common.Core.Interfaces;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Layers;
-using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Interfaces;
 using Prism.Events;
 using FenteNo.Filters.Edits;
+using Common.Infrastructure.Interfaces.Filters;
 
 namespace FenteNo.Filters.Models.Filters
 {

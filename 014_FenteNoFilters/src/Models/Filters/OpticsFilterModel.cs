@@ -6,14 +6,13 @@ using FenteNo.Filters.ViewModels.Sliders;
 using FenteNo.Filters.Interfaces;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
-using Common.Files.Interfaces;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Prism.Events;
 using FenteNo.Filters.Edits;
-using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces;
 using System.Collections.Generic;
+using Common.Infrastructure.Interfaces.Filters;
 
 namespace FenteNo.Filters.Models.Filters
 {

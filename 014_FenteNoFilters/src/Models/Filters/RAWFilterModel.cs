@@ -8,12 +8,11 @@ using Common.Infrastructure.Helpers;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
-using Common.Infrastructure.ImageProcessing.Layers.Edits;
-using Common.Infrastructure.Interfaces.Filters;
 using Prism.Events;
 using FenteNo.Filters.Edits;
-using FenteNo.Filters.FilterContainer;
 using System;
+using Common.Infrastructure.Interfaces.Filters;
+using Common.Infrastructure.ImageProcessing.Layers.Edits;
 
 namespace FenteNo.Filters.Models.Filters
 {

@@ -2,19 +2,18 @@ using System;
 using System.Collections.ObjectModel;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Common.Extensions;
-using Common.Infrastructure.Converters;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Logics;
 using Common.Localizer.Helpers;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Common.UI.DataModels;
 using Common.UI.Interfaces.MenuItems;
 using Prism.Commands;
 using FenteNo.DAM.Infrastructure.ViewModels.Instruments;
 using FenteNo.Filters.Interfaces;
+using Common.Infrastructure.Interfaces.Filters;
+using Common.Settings.FeaturesDiscoverability;
 
 namespace FenteNo.Filters.ViewModels.Base
 {

@@ -1,5 +1,5 @@
-using Common.Infrastructure.Interfaces.Filters;
 using FenteNo.Filters.Interfaces;
+using Common.Infrastructure.Interfaces.Filters;
 
 namespace FenteNo.Filters.ViewModels.Base
 {

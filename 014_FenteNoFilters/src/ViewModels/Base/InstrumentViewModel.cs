@@ -3,16 +3,14 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Common.Extensions;
-using Common.Infrastructure.Converters;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Factories;
-using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Logics;
 using Common.Localizer.Helpers;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using FenteNo.Filters.Interfaces;
+using Common.Infrastructure.Interfaces.Filters;
+using Common.Settings.FeaturesDiscoverability;
 
 namespace FenteNo.Filters.ViewModels.Base
 {

@@ -1,6 +1,6 @@
 using FenteNo.Filters.ViewModels.Buttons;
-using Common.Brush.ViewModels;
 using CyraTo;
+using Common.Brush.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

@@ -1,6 +1,6 @@
-using Common.Brush.ViewModels;
 using FenteNo.Filters.ViewModels.Base;
 using System.Windows;
+using Common.Brush.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

@@ -1,8 +1,8 @@
 using System;
 using Common.Filters.Interfaces;
 using Common.Infrastructure.ImageProcessing.Layers;
-using Common.Core.DataModels.Layers;
 using FenteNo.Filters.Models;
+using Common.Core.DataModels.Layers;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

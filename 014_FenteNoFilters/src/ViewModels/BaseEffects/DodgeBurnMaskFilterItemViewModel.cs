@@ -1,7 +1,7 @@
 using FenteNo.Filters.ViewModels.Buttons;
-using Common.Brush.ViewModels;
 using Common.UI.ViewModels.BrushSettings;
 using CyraTo;
+using Common.Brush.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

@@ -2,7 +2,6 @@ using Common.Filters.Interfaces;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Prism.Events;
 using Common.Core.DataModels.Layers;
-using Common.Infrastructure.Events.Filters;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

@@ -4,10 +4,8 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using Common.Core.Interfaces;
-using Common.Core.Storages.Files;
 using Common.Files.Helpers;
 using Common.Infrastructure.ApplicationEnvironment;
-using Common.Infrastructure.Common.Enums;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums.Dialogs;
 using Common.Infrastructure.Extensions;
@@ -21,6 +19,7 @@ using Common.Web.Helpers;
 using Prism.Commands;
 using FenteNo.Filters.Models.Effects;
 using FenteNo.Filters.ViewModels.Base;
+using Common.Core.Storages.Files;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

@@ -6,8 +6,6 @@ using System.IO;
 using System.Windows.Media;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
-using Common.Core.Storages.Files;
-using Common.Files.FileSystem;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums.Dialogs;
@@ -20,9 +18,7 @@ using Common.Files.Helpers;
 using Prism.Commands;
 using Common.Settings;
 using Common.UI.DataModels;
-using Common.UI.Colors;
 using Common.UI.Interfaces.MenuItems;
-using Common.Web.Enums;
 using Common.Web.Helpers;
 using Common.Web.Interfaces;
 using Common.Web.Licensing;
@@ -31,8 +27,12 @@ using Common.Localizer.Enums;
 using Common.Localizer.Helpers;
 using Common.Localizer.Interfaces;
 using System.IO.Abstractions;
-using FenteNo.DAM.Core.Serialization;
 using Newtonsoft.Json;
+using Common.Core.Storages.Files;
+using Common.Files.FileSystem;
+using Common.UI.Colors;
+using Common.Web.Enums;
+using FenteNo.DAM.Core.Serialization;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

@@ -1,8 +1,8 @@
-using Common.Brush.ViewModels;
 using Common.Localizer.Helpers;
 using Common.UI.ViewModels.BrushSettings;
 using CyraTo;
 using FenteNo.Filters.ViewModels.Buttons;
+using Common.Brush.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects;
 

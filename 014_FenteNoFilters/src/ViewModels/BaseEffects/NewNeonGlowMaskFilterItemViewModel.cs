@@ -1,9 +1,9 @@
-using Common.Brush.ViewModels;
 using Common.Localizer.Helpers;
 using CyraTo;
 using Prism.Commands;
 using FenteNo.Filters.ViewModels.Buttons;
 using System;
+using Common.Brush.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects;
 

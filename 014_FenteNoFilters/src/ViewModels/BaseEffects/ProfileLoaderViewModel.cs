@@ -1,5 +1,4 @@
 using Common.Core.Storages;
-using Common.Core.Storages.Files;
 using Common.Files.Helpers;
 using Common.Filters.Interfaces;
 using Common.Infrastructure.ApplicationEnvironment;
@@ -22,6 +21,7 @@ using System.Linq;
 using System.IO;
 using FenteNo.Filters.Models;
 using FenteNo.Filters.Models.Effects;
+using Common.Core.Storages.Files;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

@@ -1,6 +1,6 @@
-using Common.Core.DataModels.Layers;
 using Common.Filters.Interfaces;
 using Common.Infrastructure.ImageProcessing.Layers;
+using Common.Core.DataModels.Layers;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

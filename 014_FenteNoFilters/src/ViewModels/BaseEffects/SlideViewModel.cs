@@ -2,18 +2,18 @@ using System;
 using System.Globalization;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
-using Common.Filters.ControlsProperty.Arguments;
-using Common.Filters.EventArguments;
 using Common.Filters.Interfaces;
 using Common.Infrastructure.DataModels.History;
+using CyraTo;
+using Prism.Commands;
+using FenteNo.Filters.Models;
 using Common.MVVM.ViewModels;
 using Common.Settings.Interfaces.BrushSettings;
 using Common.Settings.Interfaces.RadialGradient;
 using Common.Settings.Models.BrushSettings;
 using Common.Settings.Models.RadialGradient;
-using CyraTo;
-using Prism.Commands;
-using FenteNo.Filters.Models;
+using Common.Filters.ControlsProperty.Arguments;
+using Common.Filters.EventArguments;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

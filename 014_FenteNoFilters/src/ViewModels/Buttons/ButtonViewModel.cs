@@ -1,5 +1,4 @@
 using Common.Core.Interfaces;
-using Common.Core.ViewModels;
 using Prism.Commands;
 using Prism.Events;
 using Common.Infrastructure.Interfaces;
@@ -11,15 +10,15 @@ using Common.Localizer.Helpers;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using Common.Brush.ViewModels;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure;
 using Common.Infrastructure.Interfaces.Managers;
-using Common.RadialGradient.ViewModels;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Common.UI.ViewModels.BrushSettings;
 using FenteNo.Filters.Models;
+using Common.Settings.FeaturesDiscoverability;
+using Common.Brush.ViewModels;
+using Common.RadialGradient.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.Buttons
 {

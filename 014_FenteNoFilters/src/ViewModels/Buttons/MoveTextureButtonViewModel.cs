@@ -1,17 +1,11 @@
-using Common.Brush.ViewModels;
-using Common.Core.Graphics;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.Filters;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Instruments;
-using Common.Infrastructure.ViewModels;
-using Common.Infrastructure.ViewModels.Main;
 using Common.Localizer.Helpers;
 using Common.MVVM;
 using Common.Settings;
-using FenteNo.Filters.Primitives.Evaluators.Mouse;
 using FenteNo.Filters.ViewModels.Filters;
 using Prism.Commands;
 using Prism.Events;
@@ -19,12 +13,12 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using FenteNo.Filters.ViewModels.Base;
+using Common.Brush.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.Buttons
 {
     using FenteNo.Filters.Models;
     using FenteNo.Filters.ViewModels.Filters;
-    using FenteNo.Filters.Primitives.Evaluators.Mouse;
 
     /// <summary>
     /// Paint-mode button that enters the BrushMove view; Escape unchecks it.

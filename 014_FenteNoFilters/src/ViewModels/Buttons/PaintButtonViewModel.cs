@@ -1,8 +1,6 @@
 using Common.Core.Interfaces.Filters;
-using Common.Infrastructure.Common.Errors;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.Filters;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Logics;
 using Common.Settings;

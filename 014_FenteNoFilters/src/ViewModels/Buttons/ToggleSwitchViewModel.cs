@@ -1,4 +1,3 @@
-using Common.Core.Commands;
 using Common.Settings;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Extensions;

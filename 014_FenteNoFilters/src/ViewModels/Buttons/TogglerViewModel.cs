@@ -1,8 +1,6 @@
 using Common.MVVM;
 using Prism.Commands;
 using FenteNo.Filters.ViewModels.Base;
-using FenteNo.Filters.Attributes;
-using FenteNo.Filters.ViewModels.Markup;
 
 namespace FenteNo.Filters.ViewModels.Buttons
 {

@@ -1,22 +1,20 @@
 using System;
 using System.Threading.Tasks;
-using Common.Brush.ViewModels;
-using Common.Core.Document;
-using Common.Core.Interfaces.Analytics;
 using Common.Core.Interfaces.Instruments;
-using Common.Infrastructure.Common.EffectDefinitions;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics.Special;
-using Common.RadialGradient.ViewModels;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Common.UI.ViewModels.BrushSettings;
 using ImageProcessing;
 using FenteNo.Filters.Models;
+using Common.Core.Document;
+using Common.Settings.FeaturesDiscoverability;
+using Common.Brush.ViewModels;
+using Common.RadialGradient.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.Filters;
 

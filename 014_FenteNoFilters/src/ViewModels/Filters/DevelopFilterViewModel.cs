@@ -1,17 +1,17 @@
 using System.Linq;
-using Common.Brush.ViewModels;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Models;
-using Common.RadialGradient.ViewModels;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Common.UI.ViewModels.BrushSettings;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Models;
 using FenteNo.Filters.Models.Filters;
 using FenteNo.Filters.ViewModels.BaseEffects;
+using Common.Settings.FeaturesDiscoverability;
+using Common.Brush.ViewModels;
+using Common.RadialGradient.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.Filters;
 

@@ -1,20 +1,19 @@
 using System.Threading.Tasks;
 using FenteNo.DAM.Infrastructure.ViewModels.Instruments;
 using FenteNo.Filters.Models;
-using Common.Brush.ViewModels;
-using Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics.Special;
-using Common.RadialGradient.ViewModels;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Common.UI.ViewModels.BrushSettings;
 using Common.Web.Helpers;
 using Prism.Events;
+using Common.Settings.FeaturesDiscoverability;
+using Common.Brush.ViewModels;
+using Common.RadialGradient.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.Filters;
 

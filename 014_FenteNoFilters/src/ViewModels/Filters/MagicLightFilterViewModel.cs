@@ -1,19 +1,18 @@
 using System.Threading.Tasks;
 using FenteNo.Filters.Models;
-using Common.Brush.ViewModels;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.FiltersCommandEvents;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Common.Extensions;
-using Common.RadialGradient.ViewModels;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Common.UI.ViewModels.BrushSettings;
 using Prism.Events;
+using Common.Settings.FeaturesDiscoverability;
+using Common.Brush.ViewModels;
+using Common.RadialGradient.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.Filters;
 

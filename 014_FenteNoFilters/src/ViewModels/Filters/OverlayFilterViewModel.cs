@@ -1,13 +1,13 @@
 using System.Threading.Tasks;
 using FenteNo.Filters.Models;
-using Common.Brush.ViewModels;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
-using Common.RadialGradient.ViewModels;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Common.UI.ViewModels.BrushSettings;
+using Common.Settings.FeaturesDiscoverability;
+using Common.Brush.ViewModels;
+using Common.RadialGradient.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.Filters;
 

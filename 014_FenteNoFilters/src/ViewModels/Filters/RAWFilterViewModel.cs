@@ -3,16 +3,16 @@ using FenteNo.Filters.Models;
 using FenteNo.Filters.Models.Filters;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.ViewModels.BaseEffects;
-using Common.Brush.ViewModels;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Common.Extensions;
-using Common.RadialGradient.ViewModels;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Common.UI.ViewModels.BrushSettings;
+using Common.Settings.FeaturesDiscoverability;
+using Common.Brush.ViewModels;
+using Common.RadialGradient.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.Filters;
 

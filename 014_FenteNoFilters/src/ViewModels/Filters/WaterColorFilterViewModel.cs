@@ -1,8 +1,5 @@
-using Common.Brush.ViewModels;
-using Common.Core.Document;
 using Common.Core.Interfaces;
 using Common.Infrastructure;
-using Common.Infrastructure.Common.Errors;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
@@ -10,16 +7,16 @@ using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Models;
-using Common.Infrastructure.Models.ImageProcessing;
-using Common.RadialGradient.ViewModels;
 using Common.Settings;
-using Common.Settings.FeaturesDiscoverability;
 using Common.UI.ViewModels.BrushSettings;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Models;
 using System;
 using System.Threading.Tasks;
+using Common.Core.Document;
+using Common.Settings.FeaturesDiscoverability;
+using Common.Brush.ViewModels;
+using Common.RadialGradient.ViewModels;
 
 namespace FenteNo.Filters.ViewModels.Filters
 {

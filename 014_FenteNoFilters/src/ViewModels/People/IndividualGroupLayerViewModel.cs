@@ -6,7 +6,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Common.Infrastructure.Extensions;
 using System.Collections.ObjectModel;
-using Common.Infrastructure.ImageProcessing.Analysis;
 
 namespace FenteNo.Filters.ViewModels.People;
 

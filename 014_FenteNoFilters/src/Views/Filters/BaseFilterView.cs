@@ -1,12 +1,6 @@
-using Common.Core.MVVM;
 using Common.Filters;
-using Luminar.Lib;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.ViewModels.Filters;
-using FenteNo.Filters.ViewModels.Filters.Red_Eye;
-using FenteNo.Filters.ViewModels.Filters.Skin_Tan;
-using FenteNo.Filters.ViewModels.Filters.Skin_Tan.blush;
-using FenteNo.Filters.ViewModels.Filters.vignetting;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;

@@ -1,7 +1,7 @@
-using Common.Filters.UserControls;
 using FenteNo.Filters.ViewModels.Filters;
 using System.Windows;
 using System.Windows.Controls;
+using Common.Filters.UserControls;
 
 namespace FenteNo.Filters.Views.Filters
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Common.ImageProcessing.Base;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ImageProcessing.Layers;
 
@@ -9,6 +10,38 @@ namespace Common.Infrastructure.ImageProcessing.Composer
     public interface IImageComposer : IDisposable
     {
         ILayerModel CurrentLayer { get; }
+
+        ILayerModel BaseLayer { get; }
+
+        bool IsImageRaw { get; }
+
+        float ISO { get; }
+
+        IReadOnlyCollection<ILayerModel> GetLayers();
+
+        ILayerModel GetLayerById(string id);
+
+        EditGroupWithPersonalLayersModel[] GetPeopleLayers();
+
+        void SetCurrentLayer(ILayerModel layer);
+
+        void BindLayer(string layerId);
+
+        void BindLayers(IEnumerable<string> layersIds);
+
+        void SetLayerParametersToDefault(string layerId);
+
+        ImgMetadata GetMetadata(string layerId);
+
+        void EnableHighResolution();
+
+        void DisableHighResolution();
+
+        void SetShowHotPixels(bool isShow);
+
+        void SetShowColdPixels(bool isShow);
+
+        int DumpState(bool isNeedSave = false);
 
         /// <summary>
         /// The guid of the image the composer holds.

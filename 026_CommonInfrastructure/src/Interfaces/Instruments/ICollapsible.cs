@@ -1,4 +1,7 @@
+using System;
+using System.Threading.Tasks;
 using Common.Core.Interfaces.Instruments;
+using Common.Infrastructure.Enums;
 
 namespace Common.Infrastructure.Interfaces.Instruments
 {
@@ -6,6 +9,23 @@ namespace Common.Infrastructure.Interfaces.Instruments
     {
         IInstrumentModel InstrumentModel { get; }
 
+        /// <summary>
+        /// Raised when the values of the instrument's filter have changed.
+        /// </summary>
+        event Action FilterValuesUpdated;
+
         void FastCollapse();
+
+        Task SetInitExpandStateAsync();
+
+        void ParentPanelOpened();
+
+        void ParentPanelClosed();
+
+        void NavigateToFilterPanel();
+
+        void NavigateFromFilterPanel();
+
+        Task StartNavigateFromFilterPanelAsync(ButtonType navigateToButtonType);
     }
 }

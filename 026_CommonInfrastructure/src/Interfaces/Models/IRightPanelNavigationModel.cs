@@ -1,14 +1,19 @@
+using System;
+using Common.Infrastructure.Enums;
+
 namespace Common.Infrastructure.Interfaces.Models
 {
-    public interface IRightPanelNavigationModel
+    public interface IRightPanelNavigationModel : IRightPanelStateReporter
     {
         /// <summary>
-        /// Raised with the view the right panel shows now.
+        /// Raised when the program starts going to the single image view.
         /// </summary>
-        event System.Action<IView> CurrentViewChanged;
-
-        bool IsRightPanelVisible();
+        event Action StartNavigateToSIV;
 
         void ExitToolsTab();
+
+        void NavigateToRefineMaskTab();
+
+        void NotifyDevelopTabChanged(ButtonType tabType);
     }
 }

@@ -6,10 +6,20 @@ namespace Common.Infrastructure.Logics.Special
     public enum AnalyticsEventsEnum
     {
         AnalyticsDisabled,
+        ApplyStudioLight,
         DAM_SetRating,
+        EndUsingTool,
+        FacesGroup,
+        FiltersEffectOpen,
         Menu,
+        ModelCombobox,
+        ModelItemMode,
+        ModelProfileRaw,
+        PresetSelected,
         SetSortings,
+        TextureUsed,
         UseGPU,
         UseHiRes,
+        ValuesChanged,
     }
 }

@@ -9,7 +9,7 @@ namespace Common.Core.Interfaces.Filters
     /// One parameter of an effect as the editor shows it: its value in model units and the
     /// converters between the model, the interface and the image engine.
     /// </summary>
-    public interface IEffectDTO
+    public interface IEffectDTO : ICloneable
     {
         string ParamName { get; }
 
@@ -38,6 +38,18 @@ namespace Common.Core.Interfaces.Filters
         Func<double, IEffectDTO, double> ConverterFromUIToModel { get; }
 
         Func<double, string> GetHistoryValue { get; set; }
+
+        bool IsHidden { get; }
+
+        string NumberFormat { get; }
+
+        object OptionalData { get; set; }
+
+        object OptionalDataDefault { get; }
+
+        string OptionalDataInfo { get; set; }
+
+        float GetMiplValue();
 
         bool IsEffectChanged();
     }

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Windows.Input;
 
 namespace Common.UI.Interfaces.MenuItems
 {
@@ -11,6 +12,10 @@ namespace Common.UI.Interfaces.MenuItems
         bool IsChecked { get; set; }
 
         ObservableCollection<ICommonMenuItem> Children { get; set; }
+
+        ICommand DeleteCommand { get; }
+
+        bool IsShowLock { get; }
 
         void Uncheck();
 

@@ -1,9 +1,9 @@
-using Common.Crop.Models;
 using Common.Infrastructure.DataModels;
-using Common.Infrastructure.Events.CropEvents;
 using Common.Infrastructure.Logics;
 using Prism.Events;
 using System;
+using Common.Crop.Models;
+using Common.Infrastructure.Events.CropEvents;
 
 namespace FenteNo.Instruments.Models
 {

@@ -1,0 +1,18 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Common.Core.Models.History
+{
+    /// <summary>
+    /// The image's undo history: a step is recorded with what redoes and what undoes it, and the
+    /// history can be cleared.
+    /// </summary>
+    public interface IImageOperationManager
+    {
+        void RecordAction(Func<Task> redoAction, Func<Task> undoAction, string actionName = null);
+
+        void RecordActionWithoutExecute(Func<Task> redoAction, Func<Task> undoAction, string actionName = null);
+
+        void Clear();
+    }
+}
