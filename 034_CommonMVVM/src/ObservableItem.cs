@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -24,6 +25,21 @@ namespace Common.MVVM
 
             storage = value;
             RaisePropertyChanged(propertyName);
+            return true;
+        }
+
+        /// <summary>
+        /// Sets the value like SetProperty, and on a change runs the action after the change is
+        /// reported.
+        /// </summary>
+        protected bool SetProperty<T>(ref T storage, T value, Action onChanged, [CallerMemberName] string propertyName = null)
+        {
+            if (!SetProperty(ref storage, value, propertyName))
+            {
+                return false;
+            }
+
+            onChanged?.Invoke();
             return true;
         }
 

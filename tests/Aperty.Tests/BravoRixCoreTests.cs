@@ -240,7 +240,7 @@ public class BravoRixCoreTests
 
         var parsed = (List<PresetFromParameters>)((Dictionary<string, object>)model.ExpandedFilterData)["Presets"];
         Assert.Equal(new[] { "Soft", "1", "2" }, parsed.Select(x => x.Name));
-        Assert.Equal(10, parsed[0].Values["Amount"]);
+        Assert.Equal(10, parsed[0].Preset["Amount"]);
     }
 
     [Fact]

@@ -51,6 +51,8 @@ public class DialogsTests
         public string MenuAccountMySettings => null;
 
         public string MenuAccountContactEvderia => null;
+
+        public string GetLutFiles => null;
     }
 
     [Fact]

@@ -28,6 +28,8 @@ public class DocumentTests
 
         public string GetOriginalNameToResourceByCacheName(string cacheName) => cacheName;
 
+        public string GetKeyByResourceName(string resourceName) => resourceName;
+
         public void Reset()
         {
         }
@@ -46,6 +48,8 @@ public class DocumentTests
         public ImageStateInfo ImageStateInfo { get; } = new();
 
         public IntPoint GetFlipRotatePixel(IntPoint pixel) => pixel;
+
+        public void ZoomScaleChange(double scale) => ImageStateInfo.Scale = scale;
     }
 
     private sealed class Storage : IImageStorage

@@ -78,6 +78,8 @@ public class WebViewTests
         public string MenuAccountMySettings => null;
 
         public string MenuAccountContactEvderia => null;
+
+        public string GetLutFiles => null;
     }
 
     private static WebHelper CreateHelper(Accounts accounts, Action<string> onClosePopup)

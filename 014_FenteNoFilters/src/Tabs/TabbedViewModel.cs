@@ -16,6 +16,7 @@ using Common.MVVM.Commands;
 using Common.Web.Helpers;
 using FenteNo.Filters.Tabs.Buttons;
 using FenteNo.Filters.Tabs.Content.Interfaces;
+using System.Windows.Threading;
 
 namespace FenteNo.Filters.Tabs
 {

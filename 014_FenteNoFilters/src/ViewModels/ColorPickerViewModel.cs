@@ -323,7 +323,7 @@ namespace FenteNo.Filters.ViewModels
                 var effectDTO = _filterModel.GetEffectDTO(paramName, _effectName);
                 if (effectDTO != null)
                 {
-                    _filterModel.SetEffectParameter(effectDTO, newValue);
+                    _filterModel.SetEffectParameter(effectDTO, newValue, true, null);
                     // The model is updated from the DTO value after it is set, because that stored
                     // value may differ from the requested one.
                     effectModel.UpdateValue(effectDTO.Value, true);

@@ -711,7 +711,7 @@ namespace FenteNo.Filters.ViewModels
             RenderCurve();
             var curve = GetCurve();
             // Commits go into undo history; analytics are recorded separately on knot mouse-up.
-            _model.UpdateValue(curve, addToHistory: true, addAnalyticData: false);
+            _model.UpdateValue(curve, saveToHistory: true);
         }
 
         private void PreviewUpdate()
@@ -725,7 +725,7 @@ namespace FenteNo.Filters.ViewModels
             if (optionalData != null
                 && !curve.SequenceEqual(optionalData)) // no reason to update curve if it's the same
             {
-                _model.UpdateValue(curve, addToHistory: false, addAnalyticData: false);
+                _model.UpdateValue(curve, saveToHistory: false);
             }
         }
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Common.Infrastructure.Common.Collections;
+using Common.Infrastructure.Common.Collections.Interfaces;
 
 namespace Common.Infrastructure.Extensions
 {
@@ -87,5 +89,27 @@ namespace Common.Infrastructure.Extensions
         {
             return new ObservableCollection<T>(source);
         }
+
+        /// <summary>
+        /// The sequence itself, or an empty one when it is null.
+        /// </summary>
+        public static IEnumerable<T> OrEmptyIfNull<T>(this IEnumerable<T> source) => source ?? Enumerable.Empty<T>();
+
+        public static IExtendedReadOnlyCollection<T> ToExtendedReadOnly<T>(this IEnumerable<T> source) => new ExtendedReadOnlyCollection<T>(source);
+
+        /// <summary>
+        /// The items by key, the first item of a key winning; looking up a key that is not there
+        /// gives null instead of failing.
+        /// </summary>
+        public static SafeIndexerDictionary<TKey, T> ToSafeIndexerDictionary<TKey, T>(this IEnumerable<T> source, Func<T, TKey> keySelector)
+            where T : class
+        {
+            return new SafeIndexerDictionary<TKey, T>(source, keySelector);
+        }
+
+        /// <summary>
+        /// The object as the single item of a query, so a text predicate can be run over it.
+        /// </summary>
+        public static IQueryable<T> ToQueryableObject<T>(this T item) => new[] { item }.AsQueryable();
     }
 }

@@ -13,5 +13,14 @@ namespace Common.Infrastructure.Extensions
                 ? text
                 : char.ToUpper(text[0], CultureInfo.CurrentCulture) + text.Substring(1);
         }
+
+        /// <summary>
+        /// The pack address of a file that the named assembly holds as a resource, in the folder
+        /// given (e.g. "Resources").
+        /// </summary>
+        public static string GetResourcePath(this string assemblyName, string folder, string fileName)
+        {
+            return $"pack://application:,,,/{assemblyName};component/{folder}/{fileName}";
+        }
     }
 }

@@ -38,5 +38,7 @@ namespace Common.Infrastructure.Interfaces
         string MenuAccountMySettings { get; }
 
         string MenuAccountContactEvderia { get; }
+
+        string GetLutFiles { get; }
     }
 }

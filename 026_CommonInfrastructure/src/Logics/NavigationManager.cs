@@ -52,46 +52,6 @@ namespace Common.Infrastructure.Logics
             NavigationToViewEnum.CloneAndStamp,
         };
 
-        /// <summary>
-        /// Modules that edit a mask: those named after masks or masking, and the tools the masking
-        /// tabs open (gradients, smart object selection, refinement brush).
-        /// </summary>
-        private static readonly HashSet<NavigationToViewEnum> MaskModes = new()
-        {
-            NavigationToViewEnum.AddImageForMask,
-            NavigationToViewEnum.AdjustmentLayerMaskingView,
-            NavigationToViewEnum.AIMask,
-            NavigationToViewEnum.AiMaskingCenterPanel,
-            NavigationToViewEnum.AIMaskRemoveOption,
-            NavigationToViewEnum.AIMaskSelectOption,
-            NavigationToViewEnum.AISmartObject,
-            NavigationToViewEnum.AllMasks,
-            NavigationToViewEnum.BaseMaskingTab,
-            NavigationToViewEnum.BrushMask,
-            NavigationToViewEnum.BrushMaskingView,
-            NavigationToViewEnum.EditRefineMask,
-            NavigationToViewEnum.LayerMask,
-            NavigationToViewEnum.LayersFilterMasking,
-            NavigationToViewEnum.LinearGradient,
-            NavigationToViewEnum.LinearGradientMask,
-            NavigationToViewEnum.LinearGradientSettings,
-            NavigationToViewEnum.Mask,
-            NavigationToViewEnum.MaskActions,
-            NavigationToViewEnum.MaskBrush,
-            NavigationToViewEnum.MaskErase,
-            NavigationToViewEnum.Masking,
-            NavigationToViewEnum.MaskingCenterPanel,
-            NavigationToViewEnum.MaskingMode,
-            NavigationToViewEnum.MaskingRightPanel,
-            NavigationToViewEnum.MaskingTab,
-            NavigationToViewEnum.MaskLinearGradient,
-            NavigationToViewEnum.MaskRadialGradient,
-            NavigationToViewEnum.RadialGradient,
-            NavigationToViewEnum.RadialGradientMask,
-            NavigationToViewEnum.RefinementsBrush,
-            NavigationToViewEnum.SmartMasking,
-            NavigationToViewEnum.SmartObject,
-        };
 
         private readonly object _sync = new();
         private readonly Stack<NavigationToViewEnum> _previousModules = new();
@@ -125,7 +85,7 @@ namespace Common.Infrastructure.Logics
 
         public bool IsBrushMode() => BrushModes.Contains(GetCurrentModule());
 
-        public bool IsInMaskMode() => MaskModes.Contains(GetCurrentModule());
+        public bool IsInMaskMode() => MaskModesManager.Instance.IsMaskMode(GetCurrentModule());
 
         /// <summary>
         /// Called once the licence is checked: the modules shown so far are forgotten, so going

@@ -14,5 +14,11 @@ namespace Common.ImageProcessing.Primitives
         public float Temperature { get; }
 
         public float Tint { get; }
+
+        /// <summary>
+        /// False for a white balance that was not measured: no positive temperature, or a value
+        /// that is not a number.
+        /// </summary>
+        public bool IsValid => Temperature > 0 && float.IsFinite(Temperature) && float.IsFinite(Tint);
     }
 }

@@ -8,6 +8,14 @@ namespace Common.Localizer.Helpers
         }
 
         /// <summary>
+        /// Each text translated, in the same order.
+        /// </summary>
+        public static System.Collections.Generic.List<string> Translate(this System.Collections.Generic.List<string> texts)
+        {
+            return texts?.ConvertAll(Translate);
+        }
+
+        /// <summary>
         /// The translated text with the arguments put into its places ({0}, {1}, ...).
         /// </summary>
         public static string Translate(string text, params object[] args)

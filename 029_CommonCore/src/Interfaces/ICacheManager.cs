@@ -7,6 +7,7 @@ namespace Common.Core.Interfaces
         string GetPathFileByKey(string key);
 
         string GetOriginalNameToResourceByCacheName(string cacheName);
+        string GetKeyByResourceName(string resourceName);
 
         /// <summary>
         /// Forgets what it holds of the catalog that is being closed.

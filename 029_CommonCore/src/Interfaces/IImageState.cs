@@ -10,6 +10,7 @@ namespace Common.Core.Interfaces
     {
         void SetImageLoadState(ImageLoadState state);
         ImageStateInfo ImageStateInfo { get; }
+        void ZoomScaleChange(double scale);
         IntPoint GetFlipRotatePixel(IntPoint pixel);
 
         /// <summary>

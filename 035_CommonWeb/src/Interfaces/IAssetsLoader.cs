@@ -1,6 +1,18 @@
+using System;
+using Common.Web.Enums;
+
 namespace Common.Web.Interfaces
 {
     public interface IAssetsLoader
     {
+        /// <summary>
+        /// Raised with the kind of asset loaded from a web page of the shop, and that page.
+        /// </summary>
+        event Action<AssetWebType, AssetWebPage> AssetLoaded;
+
+        /// <summary>
+        /// Raised with the kind of a bought asset once it is loaded.
+        /// </summary>
+        event Action<AssetType> PurchaseAssetLoaded;
     }
 }

@@ -1,19 +1,17 @@
 using System;
 using System.Collections.Generic;
 using Common.Core.Interfaces.Filters;
-using Common.Core.Models.Instruments.Settings;
+using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.DataModels.History;
 using Common.Infrastructure.Enums;
 using CyraTo;
 
 namespace Common.Filters.Interfaces
 {
-    public interface IFilterModel : IDisposable
+    public interface IFilterModel : IInstrumentModel, IDisposable
     {
-        FilterType FilterType { get; }
         string EditId { get; }
         string NameOriginal { get; }
-        InstrumentBrushSettings BrushSettings { get; }
         IFilterDTO GetDTO();
         List<Tuple<string, string, float>> GetEffectsList(Dictionary<IEffectDTO, double> oldEffectsValues);
         List<Tuple<string, string, float>> GetAndUpdateEffectsList(Dictionary<IEffectDTO, double> effectsValues);

@@ -4,6 +4,7 @@ using FenteNo.RightPanel.ViewModels.Tabs;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Enums;
 using Common.Web.Licensing;
+using Common.Infrastructure.Attributes;
 
 namespace FenteNo.RightPanel.ViewModels.TabButtons
 {

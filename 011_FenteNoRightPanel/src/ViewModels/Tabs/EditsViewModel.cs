@@ -338,7 +338,7 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
         private IEnumerable<IEditModel> GetEditsModels(ILayerModel layer)
         {
             var notSupportedTools = _filtersAvailabilityProvider.NotSupportedLiteVersionFilters.ToList();
-            var layerEdits = layer?.GetEdits();
+            IEnumerable<IEditModel> layerEdits = layer?.GetEdits();
             if (layerEdits != null && notSupportedTools.Any())
             {
                 // On the lite version, an unsupported filter's edit is kept only while it is not

@@ -10,6 +10,7 @@ using FenteNo.Filters.Edits;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.ViewModels.BaseEffects;
 using Common.Infrastructure.Interfaces.Filters;
+using Common.Infrastructure.Events.FiltersCommandEvents;
 
 namespace FenteNo.Filters.Models.Filters
 {

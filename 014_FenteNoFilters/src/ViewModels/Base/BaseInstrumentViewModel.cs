@@ -14,6 +14,7 @@ using FenteNo.DAM.Infrastructure.ViewModels.Instruments;
 using FenteNo.Filters.Interfaces;
 using Common.Infrastructure.Interfaces.Filters;
 using Common.Settings.FeaturesDiscoverability;
+using Common.Infrastructure.Converters;
 
 namespace FenteNo.Filters.ViewModels.Base
 {

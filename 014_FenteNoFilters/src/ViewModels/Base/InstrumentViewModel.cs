@@ -11,6 +11,7 @@ using Common.Settings;
 using FenteNo.Filters.Interfaces;
 using Common.Infrastructure.Interfaces.Filters;
 using Common.Settings.FeaturesDiscoverability;
+using Common.Infrastructure.Converters;
 
 namespace FenteNo.Filters.ViewModels.Base
 {

@@ -20,6 +20,7 @@ using Prism.Commands;
 using FenteNo.Filters.Models.Effects;
 using FenteNo.Filters.ViewModels.Base;
 using Common.Core.Storages.Files;
+using System.Windows.Threading;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {
@@ -324,7 +325,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 			var dlg = _dialogCreator.CreateMultiOpenFileDialog(path);
 			var result = dlg.ShowDialog();
 
-			if (result != DialogResult.OK) return;
+			if (result != DialogResult.Ok) return;
 
 			var fileName = String.Empty;
 			// Every selected file is copied, but only the result of the last copy is loaded. If

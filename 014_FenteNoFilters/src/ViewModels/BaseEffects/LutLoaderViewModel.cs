@@ -192,7 +192,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		private void LoadTextures()
 		{
 			IOpenDialog obj = _dialogCreator.CreateLutFileDialog();
-			if (obj.ShowDialog() != DialogResult.OK)
+			if (obj.ShowDialog() != DialogResult.Ok)
 			{
 				return;
 			}

@@ -163,7 +163,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
         {
             var filter = (string)item.ItemData;
             var dialog = _dialogCreator.CreateMultiFileDialog(filter);
-            if (dialog.ShowDialog() == Common.Infrastructure.Enums.Dialogs.DialogResult.OK)
+            if (dialog.ShowDialog() == Common.Infrastructure.Enums.Dialogs.DialogResult.Ok)
             {
                 // A single file is applied at once; several files are only added to the list, so
                 // the menu is rebuilt here instead of by a value change.
@@ -190,7 +190,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
         {
             var filter = (string)item.ItemData;
             var dialog = _dialogCreator.CreateOpenFileDialog(filter);
-            if (dialog.ShowDialog() == Common.Infrastructure.Enums.Dialogs.DialogResult.OK)
+            if (dialog.ShowDialog() == Common.Infrastructure.Enums.Dialogs.DialogResult.Ok)
             {
                 var path = dialog.FileName;
                 var result = AddDNGProfile(path);

@@ -14,6 +14,7 @@ using Common.Settings.Models.BrushSettings;
 using Common.Settings.Models.RadialGradient;
 using Common.Filters.ControlsProperty.Arguments;
 using Common.Filters.EventArguments;
+using Common.Infrastructure.Extensions;
 
 namespace FenteNo.Filters.ViewModels.BaseEffects
 {

@@ -14,6 +14,7 @@ using Prism.Events;
 using Common.Settings.FeaturesDiscoverability;
 using Common.Brush.ViewModels;
 using Common.RadialGradient.ViewModels;
+using Common.Core.Events.DocumentEvents;
 
 namespace FenteNo.Filters.ViewModels.Filters;
 

@@ -13,6 +13,7 @@ using Prism.Events;
 using Common.Settings.FeaturesDiscoverability;
 using Common.Brush.ViewModels;
 using Common.RadialGradient.ViewModels;
+using Common.Infrastructure.Events.FiltersCommandEvents;
 
 namespace FenteNo.Filters.ViewModels.Filters;
 

@@ -8,8 +8,9 @@ namespace Common.Infrastructure.Common.Collections
     /// <summary>
     /// An observable collection that takes many items with one Reset notice instead of one notice
     /// an item. Items still pass through InsertItem and ClearItems, so subclasses see each of them.
+    /// It keeps no order of its own: items stay in the order they came in.
     /// </summary>
-    public class RangeObservableCollection<T> : ObservableCollection<T>
+    public class RangeObservableCollection<T> : SortedObservableCollection<T>
     {
         private bool _isNotificationSuppressed;
 

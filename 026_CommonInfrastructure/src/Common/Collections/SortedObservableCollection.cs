@@ -13,6 +13,10 @@ namespace Common.Infrastructure.Common.Collections
     {
         private readonly IComparer<T> _comparer;
 
+        public SortedObservableCollection()
+        {
+        }
+
         public SortedObservableCollection(IComparer<T> comparer)
         {
             _comparer = comparer;

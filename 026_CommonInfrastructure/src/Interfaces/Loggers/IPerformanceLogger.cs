@@ -7,5 +7,7 @@ namespace Common.Infrastructure.Interfaces.Loggers
         void WriteLogStart(string operation, bool isMainThread);
 
         Task LogExecutionTimeAsync(Task task, string operation);
+        void WriteLogEnd(string operation);
+        void WriteEffectLog(string filterName, string paramName);
     }
 }

@@ -10,14 +10,33 @@ namespace Common.Infrastructure.Logics.Loggers
     /// </summary>
     public class PerformanceLogger : IPerformanceLogger
     {
-        private readonly ConcurrentDictionary<string, Stopwatch> _started = new();
+        private static readonly ConcurrentDictionary<string, Stopwatch> _started = new();
 
         public void WriteLogStart(string operation, bool isMainThread)
         {
-            _started[operation] = Stopwatch.StartNew();
+            _started[operation ?? string.Empty] = Stopwatch.StartNew();
             if (LogSettings.IsProfilePerformance)
             {
                 Log.Info($"[Performance] {operation} started{(isMainThread ? " on the main thread" : string.Empty)}");
+            }
+        }
+
+        /// <summary>
+        /// Logs how long the operation took since its start was logged.
+        /// </summary>
+        public void WriteLogEnd(string operation)
+        {
+            if (_started.TryRemove(operation ?? string.Empty, out Stopwatch stopwatch) && LogSettings.IsProfilePerformance)
+            {
+                Log.Info($"[Performance] {operation} took {stopwatch.ElapsedMilliseconds} ms");
+            }
+        }
+
+        public void WriteEffectLog(string filterName, string paramName)
+        {
+            if (LogSettings.IsProfilePerformance)
+            {
+                Log.Info($"[Performance] {filterName}: {paramName} changed");
             }
         }
 

@@ -3,7 +3,7 @@ using Common.Infrastructure.Interfaces.Instruments;
 
 namespace Common.Core.Interfaces.Instruments
 {
-    public interface IInstrumentCollapser
+    public interface IInstrumentCollapser : ICurrentInstrumentStorage
     {
         bool IsBusy { get; }
 

@@ -9,6 +9,7 @@ namespace Common.Core.Interfaces.Instruments
     public interface IInstrumentModel
     {
         FilterType FilterType { get; }
+        string EditId { get; }
         InstrumentBrushSettings BrushSettings { get; }
         void PrepareModelForEditMask();
         void NavigateToSunRays();

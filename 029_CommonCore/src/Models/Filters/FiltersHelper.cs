@@ -15,5 +15,20 @@ namespace Common.Core.Models.Filters
             double ratio = (maxValue - defaultVal) / (defaultVal - minValue);
             return 100 * Math.Log((miplValue - defaultVal) / scale + 1) / Math.Log(ratio);
         }
+
+        private const double PickerNeutralKelvin = 6500;
+        private const double PickerMinKelvin = 2000;
+        private const double PickerMaxKelvin = 50000;
+
+        /// <summary>
+        /// A colour temperature the picker measured, in Kelvin, on the temperature slider's
+        /// -100..100 scale: daylight (6500 K) gives 0, and the slider's ends stand for 2000 K and
+        /// 50000 K.
+        /// </summary>
+        public static double ConvertTemperatureForPickerToModel(float kelvin)
+        {
+            double value = ConverterNonLinearForRawToModel(kelvin, PickerNeutralKelvin, PickerMinKelvin, PickerMaxKelvin);
+            return double.IsNaN(value) ? -100 : Math.Clamp(value, -100, 100);
+        }
     }
 }

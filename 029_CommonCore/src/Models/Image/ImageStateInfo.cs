@@ -19,5 +19,10 @@ namespace Common.Core.Models.Image
             get => _imagesGridSize is Size size ? size : new Size();
             set => _imagesGridSize = value;
         }
+
+        /// <summary>
+        /// The image's zoom: 1 shows it at its size in pixels.
+        /// </summary>
+        public double Scale { get; set; } = 1;
     }
 }

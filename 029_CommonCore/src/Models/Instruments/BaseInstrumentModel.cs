@@ -1,3 +1,4 @@
+using System.Linq;
 using Common.Core.Interfaces.Instruments;
 using Common.Core.Models.Instruments.Settings;
 using Common.Infrastructure.Enums;
@@ -18,11 +19,13 @@ namespace Common.Core.Models.Instruments
     {
         private readonly IEventAggregator _eventAggregator;
         private readonly IDescriptionInfoProvider _descriptionInfoProvider;
+        private readonly IFiltersAvailabilityProvider _filtersAvailabilityProvider;
 
         protected BaseInstrumentModel(FilterType filterType, IFiltersAvailabilityProvider filtersAvailabilityProvider,
             IEventAggregator eventAggregator, IDescriptionInfoProvider descriptionInfoProvider)
         {
             FilterType = filterType;
+            _filtersAvailabilityProvider = filtersAvailabilityProvider;
             _eventAggregator = eventAggregator;
             _descriptionInfoProvider = descriptionInfoProvider;
         }
@@ -33,6 +36,11 @@ namespace Common.Core.Models.Instruments
         /// The id of the edit the instrument works on; empty for an instrument without one.
         /// </summary>
         public abstract string EditId { get; }
+
+        /// <summary>
+        /// True when the instrument is one that the lite version does not offer.
+        /// </summary>
+        public bool IsFilterInLiteVersion => _filtersAvailabilityProvider?.NotSupportedLiteVersionFilters?.Contains(FilterType) == true;
 
         public InstrumentBrushSettings BrushSettings => Settings;
 

@@ -38,6 +38,14 @@ namespace Common.UI.ViewModels.BrushSettings
         }
 
         /// <summary>
+        /// Takes the instrument's own choice of showing its mask, as the panel is shown for it.
+        /// </summary>
+        public void SetSettings(bool isMaskVisible)
+        {
+            IsMaskVisible = isMaskVisible;
+        }
+
+        /// <summary>
         /// Reports the panel's choice so the image view shows or hides the mask to match.
         /// </summary>
         public virtual void OnNavigateTo()

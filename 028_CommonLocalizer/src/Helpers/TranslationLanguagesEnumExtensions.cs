@@ -1,0 +1,12 @@
+using Common.Localizer.Enums;
+
+namespace Common.Localizer.Helpers
+{
+    public static class TranslationLanguagesEnumExtensions
+    {
+        /// <summary>
+        /// The language's data: its strings file is named after it ("de.strings").
+        /// </summary>
+        public static LanguageData GeLanguageData(this TranslationLanguagesEnum language) => new LanguageData(language + ".strings");
+    }
+}
