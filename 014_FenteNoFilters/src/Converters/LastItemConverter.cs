@@ -11,12 +11,11 @@ namespace FenteNo.Filters.Converters
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            if (values == null)
+            if (values == null || values.Length != 3)
             {
                 return DependencyProperty.UnsetValue;
             }
 
-            // values[2] is read before the Length check, so fewer than three values throw here.
             int lastIndex = GetCount(values[2]) - 1;
 
             if (values.Length == 3 && lastIndex >= 0)

@@ -161,8 +161,16 @@ public class FilterModel : BaseInstrumentModel, IFilterModel
         return GetDTO().LayerEnabled == LayerEnabledEnum.LayerOn;
     }
 
+    /// <summary>
+    /// Ends a blend mode preview: the mode the filter has is shown again.
+    /// </summary>
     internal void LeaveBlendModePreview()
     {
+        if (_filterDTO != null && BlendMode != _filterDTO.BlendMode)
+        {
+            BlendMode = _filterDTO.BlendMode;
+            RaiseFilterUpdated();
+        }
     }
 
     protected virtual bool GetFilterApplicable()
@@ -237,20 +245,55 @@ public class FilterModel : BaseInstrumentModel, IFilterModel
         _editsManager.SetEffectParameters(effects, historyParameter);
     }
 
+    /// <summary>
+    /// Shows the opacity slider's value while it is dragged; the filter keeps the value it has.
+    /// </summary>
     internal void PreviewUpdateOpacity()
     {
+        DisableHighResolution();
+        RaiseFilterUpdated();
     }
 
+    /// <summary>
+    /// Sets the opacity slider's value (0-100) as the filter's opacity (0-1).
+    /// </summary>
     internal void UpdateOpacity()
     {
+        var opacity = Effects.OfType<OpacityModel>().FirstOrDefault();
+        if (opacity != null && _filterDTO is FilterDTO filterDTO)
+        {
+            filterDTO.Opacity = opacity.Value / 100;
+        }
+
+        EnableHighResolution(true);
+        RaiseFilterUpdated();
     }
 
     /// <summary>
     /// Update effects based filter state
     /// </summary>
     /// <param name="isEnable">Filter state</param>
+    /// <summary>
+    /// Turns the filter's edit on or off.
+    /// </summary>
     public virtual void UpdateEnabled(bool isEnable)
     {
+        if (isEnable)
+        {
+            _editsManager?.EnableEdit();
+        }
+        else
+        {
+            _editsManager?.DisableEdit();
+        }
+
+        if (_filterDTO is FilterDTO filterDTO)
+        {
+            filterDTO.LayerEnabled = isEnable ? LayerEnabledEnum.LayerOn : LayerEnabledEnum.LayerOff;
+        }
+
+        IsFilterEnabled = isEnable;
+        RaiseFilterUpdated();
     }
 
     public virtual SliderViewModel CreateSliderViewModel(ISliderEffectModel slider, LayerInfo layerInfo)
@@ -357,6 +400,14 @@ public class FilterModel : BaseInstrumentModel, IFilterModel
             if (BlendMode != blendMode )
             {
                 BlendMode = blendMode;
+                if (isChangedByUser && _filterDTO is FilterDTO filterDTO)
+                {
+                    filterDTO.BlendMode = blendMode;
+                    filterDTO.IsBlendModeChanged = blendMode != MiplBlendMode.Normal;
+                    IsBlendModeChanged = filterDTO.IsBlendModeChanged;
+                }
+
+                RaiseFilterUpdated();
             }
         }
         catch (OperationCanceledException)
@@ -651,8 +702,12 @@ public class FilterModel : BaseInstrumentModel, IFilterModel
         _userAction?.MaskChanged();
     }
 
+    /// <summary>
+    /// Takes the filter's values again from its edit, which changed outside the panel.
+    /// </summary>
     public override void OnEditUpdated()
     {
+        SetDTO(_editsManager.GetDtoFromEdit(FilterType));
     }
 
     public void SetFilterItemsFactory(IFilterItemsFactory filterItemsFactory)

@@ -22,15 +22,18 @@ namespace FenteNo.Filters.Models
         /// <summary>
         /// Скрытие не текущего развёрнутого инструмента
         /// </summary>
-        public async Task CollapseLastExpandedAsync(ICollapsible currentExpanded)
+        public Task CollapseLastExpandedAsync(ICollapsible currentExpanded)
         {
-            // Only records the newly expanded instrument as current. Nothing is collapsed here,
-            // and the method finishes synchronously.
+            // The instrument expanded before this one is collapsed, and the new one becomes
+            // current.
             if (_current != currentExpanded)
             {
+                ICollapsible previous = _current;
                 _current = currentExpanded;
+                Collapse(previous);
             }
-            await Task.CompletedTask;
+
+            return Task.CompletedTask;
         }
         public void SetCurrentMaskingInstrument(ICollapsible instrument)
         {
@@ -42,6 +45,9 @@ namespace FenteNo.Filters.Models
         /// </summary>       
         public void FastCollapseLastExpanded()
         {
+            ICollapsible previous = _current;
+            _current = null;
+            Collapse(previous);
         }
 
         /// <summary>
@@ -67,7 +73,28 @@ namespace FenteNo.Filters.Models
         /// </summary>
         private void CollapseCurrent()
         {
-            _current?.FastCollapse();
+            Collapse(_current);
+        }
+
+        /// <summary>
+        /// IsBusy is true while the instrument collapses.
+        /// </summary>
+        private void Collapse(ICollapsible instrument)
+        {
+            if (instrument == null)
+            {
+                return;
+            }
+
+            _isBusy = true;
+            try
+            {
+                instrument.FastCollapse();
+            }
+            finally
+            {
+                _isBusy = false;
+            }
         }
     }
 }

@@ -754,7 +754,7 @@ namespace FenteNo.Filters.ViewModels
                 case HistogramEnum.Blue:
                     Hint = _hintBlueChannels;
                     break;
-                case HistogramEnum.White:
+                case HistogramEnum.RGB:
                     Hint = _hintAllChannels;
                     break;
                 default:

@@ -220,9 +220,7 @@ namespace FenteNo.Filters.ViewModels
                 _filterModel.SetEffectParameters(effects,
                     new HistoryEffectParameters(effects, effectValueList));
 
-                // The caption, not the preset name, is stored here; the next value-change match
-                // will write back the untranslated name.
-                CurrentPreset.OriginalName = presetName;
+                CurrentPreset.OriginalName = presetId;
                 RaisePropertyChanged(nameof(CurrentPreset));
                 RaisePropertyChanged(nameof(CurrentPresetIndex));
             }

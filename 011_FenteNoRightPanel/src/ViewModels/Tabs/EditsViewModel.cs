@@ -129,7 +129,7 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
             {
                 // The people instrument is looked up only after the views exist. On a tab without
                 // a people instrument it stays null, and the change check then reports false.
-                _peopleViewModel = Edits?.FirstOrDefault(x => x.Data.FilterType == FilterType.PhotobookPeople)?.Data as IPeopleInstrumentViewModel;
+                _peopleViewModel = Edits?.FirstOrDefault(x => x.Data.FilterType == FilterType.People)?.Data as IPeopleInstrumentViewModel;
             }
         }
 
@@ -313,7 +313,7 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
             {
                 // After a state restore the people layers are refreshed before the change flag is
                 // recomputed, so the flag reflects the restored layers.
-                var peopleEdity = Edits.FirstOrDefault(x => x.Data.FilterType == FilterType.PhotobookPeople);
+                var peopleEdity = Edits.FirstOrDefault(x => x.Data.FilterType == FilterType.People);
                 (peopleEdity?.Data?.InstrumentModel as PeopleModel)?.UpdateAllPeopleLayers();
                 RaiseIsFiltersChanged(GetIsFiltersChanged());
 
@@ -493,7 +493,7 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
             // Only layers of this tab's people group are refreshed.
             if (IsPeopleTab() && _tabPeopleLayers.Select(x => x.Id).Contains(layerId))
             {
-                var peopleEdity = Edits.FirstOrDefault(x => x.Data.FilterType == FilterType.PhotobookPeople);
+                var peopleEdity = Edits.FirstOrDefault(x => x.Data.FilterType == FilterType.People);
                 (peopleEdity?.Data?.InstrumentModel as PeopleModel)?.UpdateLayerState(layerId);
             }
         }

@@ -215,9 +215,7 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
             // Maker and model are joined, and any word the model repeats from the maker appears
             // once, e.g. "Canon" + "Canon EOS R5" gives "Canon EOS R5".
             string cameraName = GetFullName(cameraMaker, cameraModel);
-            // When the lens name is null, the camera line takes that null lens name, not the
-            // "Camera: No Data" text.
-            CameraName = lensName == null ? LensName : GetNotEmptyInfo(cameraName, _noCameraInfoText);
+            CameraName = GetNotEmptyInfo(cameraName, _noCameraInfoText);
 
             WhiteBalanceIconType = newImageModel.ImageAttributesModel.WhiteBalanceIconType;
             FileDimensions = $"{newImageModel.Width} × {newImageModel.Height}";

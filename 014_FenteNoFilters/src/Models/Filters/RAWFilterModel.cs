@@ -56,7 +56,13 @@ namespace FenteNo.Filters.Models.Filters
 
             // Unsubscribed in Dispose; the edits manager can outlive this model.
             _editsManager.PresetAdded += OnPresetAdded;
+            _composerStorage.ComposerChanged += OnComposerChanged;
+            _composerStorage.CurrentLayerChanged += OnCurrentLayerChanged;
         }
+
+        private void OnComposerChanged(IImageComposer composer) => ComposerChanged?.Invoke(this, composer);
+
+        private void OnCurrentLayerChanged(CurrentLayerChangedEventArgs args) => CurrentLayerChanged?.Invoke(this, args);
 
         public bool GetIsRawMode()
         {
@@ -108,6 +114,8 @@ namespace FenteNo.Filters.Models.Filters
             // Detached after base disposal so no preset event reaches this model once disposal
             // finishes.
             _editsManager.PresetAdded -= OnPresetAdded;
+            _composerStorage.ComposerChanged -= OnComposerChanged;
+            _composerStorage.CurrentLayerChanged -= OnCurrentLayerChanged;
         }
     }
 }

@@ -288,11 +288,9 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
         private bool IsIntegerFormatString(out string integerFormatString)
         {
             integerFormatString = Model.ValueFormatString;
-            var integerFormatStringLength = integerFormatString?.Length;
-            // True only for a format made of "{0:", zeros and "}", such as "{0:00}". The zero
-            // count comes from the length of the whole string, so the comparison can only succeed
-            // when that string has no zeros after the colon.
-            bool isIntegerFormatString = Equals(integerFormatString, $@"{{0:{new string('0', integerFormatStringLength ?? 0)}}}");
+            // True only for a format made of "{0:", zeros and "}", such as "{0:00}".
+            var zerosCount = Math.Max(0, (integerFormatString?.Length ?? 0) - "{0:}".Length);
+            bool isIntegerFormatString = Equals(integerFormatString, $@"{{0:{new string('0', zerosCount)}}}");
 
             return isIntegerFormatString;
         }
