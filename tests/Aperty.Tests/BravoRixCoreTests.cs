@@ -185,6 +185,9 @@ public class BravoRixCoreTests
         effect.Value = 30;
         Assert.Equal(15f, effect.ConverterToMipl(effect));
         Assert.True(effect.IsEffectChanged());
+        Assert.Equal(15f, effect.GetMiplValue());
+        effect.SetMiplValueToModel(20);
+        Assert.Equal(40, effect.Value);
     }
 
     [Fact]
