@@ -11,9 +11,18 @@ using Common.Infrastructure.DataModels.History;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ImageProcessing;
+using Common.Core.Interfaces.Instruments;
+using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
+using Common.Infrastructure.Interfaces.Models;
+using Common.Infrastructure.Interfaces.Plugin;
+using Common.Settings;
+using FenteNo.DAM.Core.Models;
+using FenteNo.Filters.DataModels.PanelItems;
+using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Models;
+using FenteNo.RightPanel.ViewModels.Tabs;
 using FenteNo.Filters.Models.Effects;
 using FenteNo.Instruments.ViewModels;
 using FenteNo.RightPanel.Filters;
@@ -197,5 +206,29 @@ public class FiltersTests
         Assert.Equal(new[] { "Amount", "Inner" }, filter.GetFullListEffects().Select(effect => effect.ParamName));
         Assert.Null(factory.CreateFilter(FilterType.Base));
         Assert.Equal("Base", factory.GetFilterNameOriginal(FilterType.Base));
+    }
+
+    [Fact]
+    public void TheInfoTabWritesTheExifOfTheCurrentImage()
+    {
+        var storage = SmallPartsTests.Fake<IImageComposerStorage>.Create().Object;
+        var button = SmallPartsTests.Fake<IButtonInfo>.Create().Returns("Name", "Info").Returns("Identifier", ButtonType.Info);
+        var info = new InfoTabViewModel(button.Object, SmallPartsTests.Fake<IFiltersFactory>.Create().Object, storage,
+            SmallPartsTests.Fake<IInstrumentCollapser>.Create().Object, SmallPartsTests.Fake<IToolsFiltersTabStateReporter>.Create().Object,
+            PhotoManagerTests.NoDispatcher, SmallPartsTests.Fake<IFiltersAvailabilityProvider>.Create().Object,
+            SmallPartsTests.Fake<IRightPanelNavigationModel>.Create().Object, SmallPartsTests.Fake<IModeManager>.Create().Object,
+            SmallPartsTests.Fake<IPluginHelper>.Create().Object, SmallPartsTests.Fake<IPluginManager>.Create().Object,
+            new EffectAnalyticsTracker(storage), SmallPartsTests.Fake<ICommonSettings>.Create().Object);
+        var image = SmallPartsTests.Fake<IDAMImageModel>.Create().Returns("GetFileName", "a.jpg").Returns("Size", 2048L)
+            .Returns("ImageAttributesModel", new ImageAttributesModel
+            {
+                CameraName = "Canon", CameraModel = "Canon EOS R5", MinFocalLength = 24, MaxFocalLength = 70, FocalLength = 35,
+                ISO = 100, Aperture = 2.8f, ShutterSpeed = 0.004,
+            });
+
+        info.OnCurrentImageChanged(image.Object);
+
+        Assert.Equal(("a.jpg", "Canon EOS R5", "Lens: 24 - 70 mm", "2 KB"), (info.FileName, info.CameraName, info.LensName, info.FileSize));
+        Assert.Equal(("100", "35", "ƒ/2.8", "1/250s", "-"), (info.ISO, info.FocalLength, info.Aperture, info.ShutterSpeed, info.ExposureValue));
     }
 }

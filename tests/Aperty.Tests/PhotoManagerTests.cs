@@ -275,7 +275,7 @@ public class PhotoManagerTests : IDisposable
     /// The program's dispatcher with no WPF dispatcher behind it: enough for view models that keep
     /// it and do not call it here.
     /// </summary>
-    private static readonly IDispatcher NoDispatcher = (IDispatcher)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(ApplicationDispatcher));
+    internal static readonly IDispatcher NoDispatcher = (IDispatcher)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(ApplicationDispatcher));
 
     private sealed class Library : LibraryViewModelBase
     {
