@@ -238,4 +238,22 @@ public class NavigationTests
 
         Assert.Equal(new[] { true }, notices);
     }
+
+    [Fact]
+    public async Task AChangeFromOutsideLeavesTheBrushOrMaskModeFirst()
+    {
+        var modes = new Common.Core.Managers.ModeManager(_manager);
+        await _manager.NavigateToModuleAsync(NavigationToViewEnum.Develop);
+        await _manager.NavigateToModuleAsync(NavigationToViewEnum.MaskErase);
+
+        await modes.ChangeModeIfNeedAsync(FilterType.Base);
+        Assert.Equal(NavigationToViewEnum.Develop, _manager.GetCurrentModule());
+
+        await _manager.NavigateToModuleAsync(NavigationToViewEnum.AllMasks);
+        await modes.ChangeModeIfNeedAsync();
+        Assert.Equal(NavigationToViewEnum.Develop, _manager.GetCurrentModule());
+
+        await modes.ChangeModeIfNeedAsync();
+        Assert.Equal(NavigationToViewEnum.Develop, _manager.GetCurrentModule());
+    }
 }

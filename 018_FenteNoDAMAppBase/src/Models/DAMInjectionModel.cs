@@ -95,6 +95,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterInstance<INavigationManager>(NavigationManager.Instance);
             container.RegisterInstance<INavigationSynchronizer>(NavigationManager.Instance);
             container.RegisterSingleton<IOnboardingService, OnboardingService>();
+            container.RegisterSingleton<IModeManager, ModeManager>();
             // The editor's container (DAMContainer) loads the filters' effects description and runs
             // its work through the task manager.
             container.RegisterSingleton<IEffectParameterFactory, MiplEffectFactory>();

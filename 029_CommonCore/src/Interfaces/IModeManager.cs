@@ -4,8 +4,8 @@ using Common.Infrastructure.Enums;
 namespace Common.Core.Interfaces
 {
     /// <summary>
-    /// Leaves a tool or mask mode that a change cannot be made in, before the change is made;
-    /// with a filter given, goes back to that filter's panel.
+    /// Leaves a tool or mask mode that a change cannot be made in, before the change (of the
+    /// given filter, if any) is made.
     /// </summary>
     public interface IModeManager
     {
