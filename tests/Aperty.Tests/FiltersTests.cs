@@ -11,6 +11,7 @@ using Common.Infrastructure.DataModels.History;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Instruments;
@@ -230,5 +231,24 @@ public class FiltersTests
 
         Assert.Equal(("a.jpg", "Canon EOS R5", "Lens: 24 - 70 mm", "2 KB"), (info.FileName, info.CameraName, info.LensName, info.FileSize));
         Assert.Equal(("100", "35", "ƒ/2.8", "1/250s", "-"), (info.ISO, info.FocalLength, info.Aperture, info.ShutterSpeed, info.ExposureValue));
+    }
+
+    [Fact]
+    public void AMaskIsPastedOnlyAfterOneWasCopied()
+    {
+        var composer = SmallPartsTests.Fake<IImageComposer>.Create();
+        var storage = SmallPartsTests.Fake<IImageComposerStorage>.Create().Returns("CurrentImageComposer", composer.Object);
+        var masks = new MaskManager(storage.Object);
+
+        masks.PasteMask();
+        Assert.False(masks.CanPasteMask());
+        masks.FillMask();
+        masks.CopyMask();
+        masks.PasteMask();
+        masks.SetShowMask(true);
+
+        Assert.Equal(new[] { "FillMask", "CopyMask", "PasteMask", "SetShowMask" }, composer.Calls.Select(call => call.Member));
+        storage.Returns("CurrentImageComposer", null);
+        Assert.False(masks.CanPasteMask());
     }
 }

@@ -10,6 +10,7 @@ using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
+using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics;
@@ -96,6 +97,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterInstance<INavigationSynchronizer>(NavigationManager.Instance);
             container.RegisterSingleton<IOnboardingService, OnboardingService>();
             container.RegisterSingleton<IModeManager, ModeManager>();
+            container.RegisterSingleton<IMaskManager, MaskManager>();
             // The editor's container (DAMContainer) loads the filters' effects description and runs
             // its work through the task manager.
             container.RegisterSingleton<IEffectParameterFactory, MiplEffectFactory>();

@@ -44,6 +44,21 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         int DumpState(bool isNeedSave = false);
 
         /// <summary>
+        /// Fills the current edit's mask; returns the id of the mask's new state.
+        /// </summary>
+        string FillMask();
+
+        string InvertMask();
+
+        string ClearMask();
+
+        void CopyMask();
+
+        void PasteMask();
+
+        void SetShowMask(bool isShowMask);
+
+        /// <summary>
         /// The guid of the image the composer holds.
         /// </summary>
         string ImageGuid { get; }
