@@ -42,6 +42,11 @@ namespace Common.Core.Models.Instruments
         /// </summary>
         public bool IsFilterInLiteVersion => _filtersAvailabilityProvider?.NotSupportedLiteVersionFilters?.Contains(FilterType) == true;
 
+        /// <summary>
+        /// Whether the split compare view can show the instrument's effect.
+        /// </summary>
+        public virtual bool AllowsSplitCompare => true;
+
         public InstrumentBrushSettings BrushSettings => Settings;
 
         protected virtual InstrumentBrushSettings Settings { get; set; } = new InstrumentBrushSettings();

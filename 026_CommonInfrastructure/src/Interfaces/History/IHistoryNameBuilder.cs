@@ -1,0 +1,10 @@
+namespace Common.Infrastructure.Interfaces.History
+{
+    /// <summary>
+    /// Names a history step as the history list shows it.
+    /// </summary>
+    public interface IHistoryNameBuilder
+    {
+        string GetStepName();
+    }
+}
