@@ -21,7 +21,5 @@ namespace Common.Infrastructure.Common.Collections
         }
 
         public T this[TKey key] => key != null && _items.TryGetValue(key, out T item) ? item : null;
-
-        public int Count => _items.Count;
     }
 }
