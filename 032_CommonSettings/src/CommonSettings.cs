@@ -94,6 +94,10 @@ namespace Common.Settings
 
         public List<string> FavoriteTools { get; set; } = new List<string>();
 
+        public string CustomSkyTexture { get; set; }
+
+        public string CustomOverlayTexture { get; set; }
+
         /// <summary>
         /// The LUT files applied last, the newest first.
         /// </summary>
@@ -135,6 +139,22 @@ namespace Common.Settings
                 Save();
             }
         }
+
+        public void SetCustomSkyTexture(string pathToFile)
+        {
+            CustomSkyTexture = pathToFile;
+            Save();
+        }
+
+        public string GetCustomSkyTexture() => CustomSkyTexture;
+
+        public void SetCustomOverlayTexture(string pathToFile)
+        {
+            CustomOverlayTexture = pathToFile;
+            Save();
+        }
+
+        public string GetCustomOverlayTexture() => CustomOverlayTexture;
 
         public void AddRecentLutFiles(string lutFile)
         {

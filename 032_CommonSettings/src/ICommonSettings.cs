@@ -19,5 +19,16 @@ namespace Common.Settings
         void AddFavoriteTool(string tool);
 
         void DeleteFavoriteTool(string tool);
+
+        /// <summary>
+        /// The custom sky (or overlay) texture file that the user added last.
+        /// </summary>
+        void SetCustomSkyTexture(string pathToFile);
+
+        string GetCustomSkyTexture();
+
+        void SetCustomOverlayTexture(string pathToFile);
+
+        string GetCustomOverlayTexture();
     }
 }

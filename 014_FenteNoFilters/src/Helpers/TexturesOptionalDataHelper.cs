@@ -33,7 +33,7 @@ namespace FenteNo.Filters.Helpers
             return new ResourceInfo(value, name, category);
         }
 
-        public static string GetName(string optionalDataInfo)
+        public static string GetName(this string optionalDataInfo)
         {
             if (!IsValidData(optionalDataInfo))
             {

@@ -119,6 +119,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<NodeManager>();
             container.RegisterFactory<INodeManager>(c => c.Resolve<NodeManager>());
             container.RegisterSingleton<IPreviewImageFactory, PreviewImageFactory>();
+            container.RegisterSingleton<IPreviewLoader, PreviewLoader>();
             container.RegisterSingleton<IPreviewManager, PreviewManager>();
             container.RegisterSingleton<GalleryManager>();
             container.RegisterSingleton<AttributesManager>();

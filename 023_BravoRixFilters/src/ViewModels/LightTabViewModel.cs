@@ -368,7 +368,7 @@ namespace BravoRix.Filters.ViewModels
                 {
                     tab.RelativePosition = relativePosition.Value;
                     var point = GetNewPosition(relativePosition.Value);
-                    _filterModel.SetLightPosition(index, point, isWithOpacity: true);
+                    _filterModel.SetLightPosition(index, point, saveToHistory: true);
                 }
                 // Selection is set after the position so that the Selected event reports a light
                 // already placed.

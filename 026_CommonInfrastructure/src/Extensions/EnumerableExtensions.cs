@@ -95,6 +95,11 @@ namespace Common.Infrastructure.Extensions
         /// </summary>
         public static IEnumerable<T> OrEmptyIfNull<T>(this IEnumerable<T> source) => source ?? Enumerable.Empty<T>();
 
+        /// <summary>
+        /// The sequence without its null items.
+        /// </summary>
+        public static IEnumerable<T> SkipIfNull<T>(this IEnumerable<T> source) where T : class => source.Where(item => item != null);
+
         public static IExtendedReadOnlyCollection<T> ToExtendedReadOnly<T>(this IEnumerable<T> source) => new ExtendedReadOnlyCollection<T>(source);
 
         /// <summary>

@@ -19,6 +19,11 @@ namespace Common.Infrastructure.ImageProcessing
 
         event Action CropChanged;
 
+        /// <summary>
+        /// Raised when the engine has found what the current image holds (sky, people, faces).
+        /// </summary>
+        event Action DetectionChanged;
+
         event Action StateRestored;
 
         event Action<IReadOnlyCollection<Person>> PersonsListUpdated;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Common.Web.DataModels.Assets;
 using Common.Web.Enums;
 
 namespace Common.Web.Interfaces
@@ -14,5 +16,10 @@ namespace Common.Web.Interfaces
         /// Raised with the kind of a bought asset once it is loaded.
         /// </summary>
         event Action<AssetType> PurchaseAssetLoaded;
+
+        /// <summary>
+        /// The shop's assets that the user bought; null before they are known.
+        /// </summary>
+        IEnumerable<MarketplaceAsset> GetPurchasedMarketplaceAssets();
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Common.Web.Interfaces
@@ -12,5 +13,10 @@ namespace Common.Web.Interfaces
         IReadOnlyDictionary<int, string> AssetsInstalledList { get; }
 
         void GoToShop();
+
+        /// <summary>
+        /// Raised when what the user owns changed, so that locked items are to be checked again.
+        /// </summary>
+        event Action UpdateAssetsLocks;
     }
 }

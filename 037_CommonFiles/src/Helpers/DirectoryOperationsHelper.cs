@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using Common.Infrastructure.Logics.Loggers;
 
 namespace Common.Files.Helpers
@@ -38,6 +41,26 @@ namespace Common.Files.Helpers
             {
                 Log.Warning(exception);
                 return Array.Empty<string>();
+            }
+        }
+
+        /// <summary>
+        /// A hash of the folder's files (names, sizes and times of change), which changes when a
+        /// file is added, removed or rewritten; null when the folder is missing or cannot be read.
+        /// </summary>
+        public static string GetDirectoryHash(string path)
+        {
+            try
+            {
+                var files = new DirectoryInfo(path).GetFiles("*", SearchOption.AllDirectories)
+                    .OrderBy(file => file.FullName, StringComparer.Ordinal)
+                    .Select(file => $"{Path.GetRelativePath(path, file.FullName)}|{file.Length}|{file.LastWriteTimeUtc.Ticks}");
+                return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(string.Join("\n", files))));
+            }
+            catch (Exception exception) when (exception is IOException or UnauthorizedAccessException or ArgumentException)
+            {
+                Log.Warning(exception);
+                return null;
             }
         }
 

@@ -6,18 +6,15 @@ using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.DataModels.History;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.EventArgs;
-using Common.Infrastructure.Events.ImageEvents;
 using Common.Infrastructure.Events.StudioLightEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
-using Common.Infrastructure.Interfaces.Events;
 using Common.Infrastructure.Interfaces.Filters;
 using Common.Localizer.Helpers;
 using Prism.Events;
 using FenteNo.Filters.Edits;
-using FenteNo.Filters.Events;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Models;
 using FenteNo.Filters.Models.Effects;
@@ -189,14 +186,14 @@ public class AIFaceDepthFilterModel : FilterModel
     {
         List<float> newOrder = TurnOnLight(number);
         _previousValues = new List<float>(newOrder);
-        _order.UpdateValue(newOrder, saveToHistory: true, isForbiddenForLabState: false);
+        _order.UpdateValue(newOrder, saveToHistory: true);
     }
 
     public void RemoveLight(int number)
     {
         List<float> newOrder = TurnOffLight(number);
         _previousValues = new List<float>(newOrder);
-        _order.UpdateValue(newOrder, saveToHistory: true, isForbiddenForLabState: false);
+        _order.UpdateValue(newOrder, saveToHistory: true);
     }
 
     public void SetCurrentTab(int index)

@@ -163,9 +163,9 @@ public class DodgeBurnFilterModel : FilterModel
 
         if (!_amount.IsValueChanged)
         {
-            // Sets the default amount silently, without notifying or change checking, so preparing
-            // the mask does not count as a user edit.
-            _amount.UpdateValue(DefaultAmount, notify: false, checkForChanged: false);
+            // Sets the default amount without a history step, so preparing the mask does not count
+            // as a user edit.
+            _amount.UpdateValue(DefaultAmount, saveToHistory: false);
         }
     }
 

@@ -38,7 +38,7 @@ namespace BravoRix.Filters.Models.Textures
             bool isValid = false;
 
             var result = dialog.ShowDialog();
-            if (result == DialogResult.OK)
+            if (result == DialogResult.Ok)
             {
                 pathToSourceFile = dialog.FileName;
 

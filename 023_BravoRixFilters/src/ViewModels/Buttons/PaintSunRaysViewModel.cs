@@ -1,5 +1,4 @@
 using Common.Core.Interfaces.Instruments;
-using Common.Infrastructure.Common.Errors;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Localizer.Helpers;

@@ -1,6 +1,5 @@
 using Common.Filters.Events;
 using Common.Filters.Events.FiltersEvents;
-using Common.Infrastructure.Common.Errors;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;

@@ -12,7 +12,6 @@ using Prism.Events;
 using BravoRix.Filters.Models.Filters;
 using FenteNo.Filters.Models;
 using FenteNo.Filters.ViewModels.Buttons;
-using FenteNo.Filters.ViewModels.FeaturesDiscoverability;
 using FenteNo.Filters.ViewModels;
 
 namespace BravoRix.Filters.ViewModels.Filters;

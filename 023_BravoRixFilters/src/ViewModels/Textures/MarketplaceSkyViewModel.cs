@@ -1,11 +1,7 @@
 namespace BravoRix.Filters.ViewModels.Textures;
 
-using Common.Core.MagicReplacement.DataModels;
 using Common.Infrastructure.Events.EventArgs;
 using Common.Infrastructure.Events.WebEvents;
-using Common.MVVM.Annotations.PowerPoint;
-using Common.MVVM.Annotations.Word;
-using Common.UI.Memory;
 using Common.Web.Licensing;
 using Prism.Commands;
 using Prism.Events;

@@ -1,12 +1,8 @@
 namespace BravoRix.Filters.ViewModels.Textures;
 
 using Common.Localizer.Helpers;
-using Common.RadialGradient.DataModels.Sky;
-using Common.RadialGradient.Providers.Settings;
-using Common.UI.Utils;
 using Models.Textures;
 using Prism.Commands;
-using Common.Core.Settings.Providers;
 using DataModels;
 
 /// <summary>

@@ -1,26 +1,14 @@
 namespace BravoRix.Filters.ViewModels.Textures;
 
 using Common.Core.Interfaces;
-using Common.Core.MagicReplacement.DataModels;
 using Common.Infrastructure.Events.EventArgs;
-using Common.Infrastructure.Events.MagicReplacement;
 using Common.Infrastructure.Events.WebEvents;
 using Common.Infrastructure.Interfaces;
-using Common.Infrastructure.Providers.Settings;
 using Common.Localizer.Helpers;
-using Common.MVVM.Annotations.Builders;
-using Common.MVVM.Annotations.Excel;
-using Common.MVVM.Annotations.PowerPoint;
-using Common.MVVM.Annotations.Word;
-using Common.MVVM.Messenger;
-using Common.MVVM.ViewModels.UndoRedo;
-using Common.Settings.Providers.Resources;
-using Common.UI.Memory;
 using Common.Web.Enums;
 using Common.Web.DataModels;
 using Common.Web.Interfaces;
 using Common.Web.Licensing;
-using Common.Web.Providers;
 using Models;
 using Models.Textures;
 using Prism.Commands;
@@ -29,7 +17,6 @@ using FenteNo.Filters.Interfaces;
 using BravoRix.Filters.Interfaces;
 using System.Collections.ObjectModel;
 using System.Windows;
-using Unity.Attributes;
 
 /// <summary>
 /// Sky selection panel; builds the popup from a filter, the item collection and, outside the

@@ -3,7 +3,6 @@ namespace BravoRix.Filters.ViewModels.Textures;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Interfaces;
-using Common.RadialGradient.Providers.Settings;
 using Models.Textures;
 
 /// <summary>

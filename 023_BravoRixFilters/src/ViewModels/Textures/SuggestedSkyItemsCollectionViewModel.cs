@@ -1,10 +1,10 @@
 namespace BravoRix.Filters.ViewModels.Textures;
 
 using Common.Core.DataModels;
-using Common.Core.Enums.Resources;
 using Common.Core.Interfaces;
 using Common.Infrastructure.Interfaces;
 using Common.Localizer.Helpers;
+using Common.Web.DataModels.Assets;
 using Common.Web.Interfaces;
 using DataModels;
 using Models.Textures;
@@ -12,9 +12,7 @@ using Prism.Events;
 using FenteNo.Filters.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Core.MagicReplacement.DataModels;
 using Common.Infrastructure.Extensions;
-using Common.Web.DataModels.Assets;
 
 /// <summary>
 /// Suggested skies grouped into embedded, promotional and purchased categories; adding new textures

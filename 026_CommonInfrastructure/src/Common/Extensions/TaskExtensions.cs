@@ -20,11 +20,12 @@ namespace Common.Infrastructure.Common.Extensions
         public static ConfiguredTaskAwaitable<T> FreeContext<T>(this Task<T> task) => task.ConfigureAwait(false);
 
         /// <summary>
-        /// Lets the task run on without waiting for it; a failure is observed and dropped.
+        /// Lets the task run on without waiting for it; a failure goes to the error handler, or is
+        /// observed and dropped when there is none.
         /// </summary>
-        public static void DontAwait(this Task task)
+        public static void DontAwait(this Task task, Action<Exception> onError = null)
         {
-            task?.ContinueWith(finished => _ = finished.Exception, TaskContinuationOptions.OnlyOnFaulted);
+            task?.ContinueWith(finished => onError?.Invoke(finished.Exception), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         /// <summary>

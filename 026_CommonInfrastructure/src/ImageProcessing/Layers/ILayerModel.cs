@@ -49,5 +49,10 @@ namespace Common.Infrastructure.ImageProcessing.Layers
         string StoreEditFully(string editId);
 
         Task<bool> RestoreEditFullyAsync(string editId, string editStateId);
+
+        /// <summary>
+        /// Puts the edit's parameters back to their defaults; raiseEvents tells the edit's listeners.
+        /// </summary>
+        void ResetEdit(string editId, bool raiseEvents = true);
     }
 }

@@ -21,6 +21,11 @@ namespace Common.Core.Images.Base
             _source = source;
         }
 
+        /// <summary>
+        /// The preview's bitmap.
+        /// </summary>
+        public BitmapSource GetData() => _source;
+
         public IImageControl UniformImage => _uniformImage ??= new BitmapImageControl(_source, Stretch.Uniform);
 
         public IImageControl UniformToFillImage => _uniformToFillImage ??= new BitmapImageControl(_source, Stretch.UniformToFill);

@@ -14,5 +14,17 @@ namespace Common.Core.Models.History
         void RecordActionWithoutExecute(Func<Task> redoAction, Func<Task> undoAction, string actionName = null);
 
         void Clear();
+
+        /// <summary>
+        /// Raised with the step's name when an undo or redo changes the image.
+        /// </summary>
+        event Action<string> ImageHistoryStepChanged;
+
+        /// <summary>
+        /// Steps recorded until FinishTransaction become one step.
+        /// </summary>
+        void StartTransaction();
+
+        void FinishTransaction();
     }
 }

@@ -23,7 +23,6 @@ using Common.Web.Licensing;
 using Prism.Events;
 using FenteNo.Filters;
 using FenteNo.Filters.Edits;
-using FenteNo.Filters.Enums;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Models.Effects;
 using BravoRix.Filters.Enums;

@@ -1,7 +1,6 @@
 using Common.Core.Interfaces.Filters;
-using Common.Filters.Interfaces;
 
-namespace Common.Infrastructure.Interfaces.Filters
+namespace Common.Filters.Interfaces
 {
     /// <summary>
     /// Makes the model of one effect of a filter from its description.
