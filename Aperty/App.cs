@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Common.Core.Models.History;
 using Common.ImageProcessing.Factories;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
@@ -50,6 +51,7 @@ namespace Aperty
 
             // As part 007's core injection model registers them, until it joins the start.
             container.RegisterSingleton<IApplicationInfo, L5ApplicationInfo>();
+            container.RegisterSingleton<IImageOperationManager, ImageOperationManager>();
             if (context.IsCustDev)
             {
                 container.RegisterSingleton<ICustDev, CustDevBuild>();

@@ -1,4 +1,5 @@
 using BravoRix.Core.Filters;
+using BravoRix.Filters.Factories;
 using Common.Core;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
@@ -6,6 +7,7 @@ using Common.Core.Interfaces.Instruments;
 using Common.Core.Managers;
 using Common.Core.Storages;
 using Common.Core.Tasks;
+using Common.Filters.Interfaces;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces;
@@ -98,6 +100,9 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IOnboardingService, OnboardingService>();
             container.RegisterSingleton<IModeManager, ModeManager>();
             container.RegisterSingleton<IMaskManager, MaskManager>();
+            // One local history serves the effect models and the brush tools.
+            container.RegisterSingletons<ILocalHistoriesManager, IBrushHistoryManager, LocalHistoriesManager>();
+            container.RegisterSingleton<IEffectsFactory, EffectsFactory>();
             // The editor's container (DAMContainer) loads the filters' effects description and runs
             // its work through the task manager.
             container.RegisterSingleton<IEffectParameterFactory, MiplEffectFactory>();

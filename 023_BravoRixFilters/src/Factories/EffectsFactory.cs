@@ -50,7 +50,8 @@ public class EffectsFactory : IEffectsFactory
 			case EffectType.ToggleButton:
 				return new ToggleButtonModel(parent, effect, _localHistoriesManager, _modeManager);
 			case EffectType.IconToggleButton:
-				return CreateIconToggleButtonModel(parent, effect);
+				// An icon toggle that has no icon of its own is a plain toggle.
+				return (IEffectModel)CreateIconToggleButtonModel(parent, effect) ?? new ToggleButtonModel(parent, effect, _localHistoriesManager, _modeManager);
 			case EffectType.ExtraData:
 				// ExtraData is told apart by its payload: a string or null means a texture path, a
 				// float list means curve points.

@@ -1,5 +1,6 @@
 using System.IO;
 using Common.Infrastructure.Interfaces.History;
+using FenteNo.Filters.Helpers;
 using FenteNo.Filters.Models.Effects;
 
 namespace BravoRix.Filters.History;
@@ -17,9 +18,9 @@ public class TextureHistoryNameBuilder : IHistoryNameBuilder
 
 	public string GetStepName()
 	{
-		// Only the file name without folder or extension is shown, e.g. "C:\skies\dusk.jpg" gives
+		// The texture's info is "category:name"; only the name is shown, e.g. "Sunset:dusk" gives
 		// "dusk".
-		var name = Path.GetFileNameWithoutExtension(_model.OptionalDataInfo);
+		var name = _model.OptionalDataInfo.GetName();
 		if (!string.IsNullOrEmpty(name))
 		{
 			// Result looks like "Sky: dusk"; with no texture file the bare filter name is the step

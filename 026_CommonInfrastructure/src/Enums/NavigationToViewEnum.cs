@@ -21,7 +21,6 @@ namespace Common.Infrastructure.Enums
         AI,
         AIAdjustments,
         AIEduCenterContentPage,
-        AIFaceDepthFilterStudioLight,
         AIMask,
         AiMaskingCenterPanel,
         AIMaskRemoveOption,

@@ -43,7 +43,7 @@ public class AIFaceDepthFilterViewModel : FilterViewModel
 
     private void NavigateFromStudioLight()
     {
-        if (_navigationManager.IsCurrentModule(NavigationToViewEnum.AIFaceDepthFilterStudioLight))
+        if (_navigationManager.IsCurrentModule(NavigationToViewEnum.StudioLight))
         {
             // Not awaited, so deletion proceeds while navigation is still in progress.
             _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.Filter);

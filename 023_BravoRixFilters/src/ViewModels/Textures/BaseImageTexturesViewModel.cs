@@ -11,7 +11,7 @@ namespace BravoRix.Filters.ViewModels.Textures
 {
     public abstract class BaseImageTexturesViewModel : TexturesViewModel
     {
-        private static string _pathToResources = @"pack://application:,,,/BravoRix.Filters;component/Resources/";
+        private static string _pathToResources = @"pack://application:,,,/Aperty.Parts;component/023_BravoRixFilters/src/Resources/";
 
         private BitmapSource _selectedTextureBitmap;
         private DelegateCommand _dropDownOpenCommand;
@@ -95,11 +95,11 @@ namespace BravoRix.Filters.ViewModels.Textures
 
             if (TextureItemsCollection.TryUpdateCustomTextures())
             {
-                TextureFilteringViewModel.ResetFilteringItems();
+                TextureFilteringViewModel?.ResetFilteringItems();
             }
             else
             {
-                TextureFilteringViewModel.UpdateTextureCategories();
+                TextureFilteringViewModel?.UpdateTextureCategories();
             }
         }
     }

@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Common.Core.Interfaces;
+using Common.Core.Models.History;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Common.Extensions;
+using Common.Infrastructure.ImageProcessing.Composer;
+using Common.Infrastructure.ImageProcessing.Layers;
+
+namespace Common.Core.Managers
+{
+    /// <summary>
+    /// The local history of a brush tool, open while the tool is: parameter changes, brush strokes
+    /// and the tool's own actions are kept here, each step with its undo. A stroke's step restores
+    /// the current edit as it was kept before and after it. When the tool closes, its steps go into
+    /// the image's history as one step under the tool's name, or are all undone when its changes
+    /// are discarded.
+    /// </summary>
+    public class LocalHistoriesManager : ILocalHistoriesManager, IBrushHistoryManager
+    {
+        private readonly IImageOperationManager _imageOperationManager;
+        private readonly Stack<(Func<Task> Redo, Func<Task> Undo)> _undoSteps = new();
+        private readonly Stack<(Func<Task> Redo, Func<Task> Undo)> _redoSteps = new();
+        private IImageComposer _composer;
+        private Action<string> _updateEdit;
+        private string _historyName;
+        private bool _discardChanges;
+        private (string EditId, string StateId)? _lastEditState;
+
+        public LocalHistoriesManager(IImageOperationManager imageOperationManager)
+        {
+            _imageOperationManager = imageOperationManager;
+        }
+
+        public event Action<LocalHistoryStepEventArgs> LocalHistoryStepChanged;
+
+        public bool IsLocalHistoryStarted { get; private set; }
+
+        /// <summary>
+        /// Opens a new local history and keeps the current edit as the state before the first
+        /// stroke.
+        /// </summary>
+        public void StartLocalHistory(IImageComposer composer, Action<string> updateEdit = null, string historyName = null)
+        {
+            _undoSteps.Clear();
+            _redoSteps.Clear();
+            _composer = composer;
+            _updateEdit = updateEdit;
+            _historyName = historyName;
+            _discardChanges = false;
+            IsLocalHistoryStarted = true;
+            AddInitOperation();
+        }
+
+        public void FinishLocalHistory()
+        {
+            if (!IsLocalHistoryStarted)
+            {
+                return;
+            }
+
+            var newestFirst = _undoSteps.ToList();
+            if (_discardChanges)
+            {
+                // Undone in the background, the last step first.
+                UndoAllAsync(newestFirst).DontAwaitLogError();
+            }
+            else if (newestFirst.Count > 0)
+            {
+                _imageOperationManager.RecordActionWithoutExecute(
+                    async () =>
+                    {
+                        foreach (var step in Enumerable.Reverse(newestFirst))
+                        {
+                            await step.Redo();
+                        }
+                    },
+                    () => UndoAllAsync(newestFirst),
+                    _historyName);
+            }
+
+            IsLocalHistoryStarted = false;
+            _undoSteps.Clear();
+            _redoSteps.Clear();
+            _composer = null;
+            _updateEdit = null;
+            _lastEditState = null;
+        }
+
+        public void SetDiscardChanges(bool discardChanges)
+        {
+            _discardChanges = discardChanges;
+        }
+
+        /// <summary>
+        /// Keeps the current edit as the state that the next stroke is undone to.
+        /// </summary>
+        public void AddInitOperation()
+        {
+            _lastEditState = StoreCurrentEdit();
+        }
+
+        /// <summary>
+        /// Records the stroke just made on the current edit: from the state kept last to now.
+        /// </summary>
+        public void AddOperation(MaskingType maskingType)
+        {
+            var before = _lastEditState;
+            var after = StoreCurrentEdit();
+            _lastEditState = after;
+            if (before is { } beforeState && after is { } afterState && beforeState.EditId == afterState.EditId)
+            {
+                var layer = _composer.CurrentLayer;
+                var updateEdit = _updateEdit;
+                Record(() => RestoreAsync(layer, afterState, updateEdit), () => RestoreAsync(layer, beforeState, updateEdit));
+            }
+        }
+
+        public void AddAction(Action redoAction, Action undoAction) => RecordAction(redoAction, undoAction);
+
+        /// <summary>
+        /// Records a change already made.
+        /// </summary>
+        public void RecordAction(Action redoAction, Action undoAction)
+        {
+            Record(ToTask(redoAction), ToTask(undoAction));
+        }
+
+        public void AddSetParam(double value, double oldValue, Action<double> setValue)
+        {
+            RecordAction(() => setValue(value), () => setValue(oldValue));
+        }
+
+        public void AddSetOptionalParam(object value, object oldValue, Action<object> setValue)
+        {
+            RecordAction(() => setValue(value), () => setValue(oldValue));
+        }
+
+        /// <summary>
+        /// Undoes the local history's last step; false when there is none.
+        /// </summary>
+        public Task<bool> UndoStepAsync() => MoveStepAsync(_undoSteps, _redoSteps, step => step.Undo);
+
+        /// <summary>
+        /// Redoes the local history's last undone step; false when there is none.
+        /// </summary>
+        public Task<bool> RedoStepAsync() => MoveStepAsync(_redoSteps, _undoSteps, step => step.Redo);
+
+        private async Task<bool> MoveStepAsync(Stack<(Func<Task> Redo, Func<Task> Undo)> from, Stack<(Func<Task> Redo, Func<Task> Undo)> to,
+            Func<(Func<Task> Redo, Func<Task> Undo), Func<Task>> action)
+        {
+            if (from.Count == 0)
+            {
+                return false;
+            }
+
+            var step = from.Pop();
+            to.Push(step);
+            await action(step)();
+            LocalHistoryStepChanged?.Invoke(new LocalHistoryStepEventArgs());
+            return true;
+        }
+
+        private static async Task UndoAllAsync(IEnumerable<(Func<Task> Redo, Func<Task> Undo)> steps)
+        {
+            foreach (var step in steps)
+            {
+                await step.Undo();
+            }
+        }
+
+        /// <summary>
+        /// Outside an open local history nothing is recorded; a new step drops the steps that
+        /// could be redone.
+        /// </summary>
+        private void Record(Func<Task> redo, Func<Task> undo)
+        {
+            if (!IsLocalHistoryStarted)
+            {
+                return;
+            }
+
+            _undoSteps.Push((redo ?? throw new ArgumentNullException(nameof(redo)), undo ?? throw new ArgumentNullException(nameof(undo))));
+            _redoSteps.Clear();
+        }
+
+        private (string EditId, string StateId)? StoreCurrentEdit()
+        {
+            var layer = _composer?.CurrentLayer;
+            var editId = layer?.GetEdits()?.FirstOrDefault(edit => edit.IsCurrent)?.Id;
+            return editId == null ? null : (editId, layer.StoreEditFully(editId));
+        }
+
+        private static async Task RestoreAsync(ILayerModel layer, (string EditId, string StateId) state, Action<string> updateEdit)
+        {
+            await layer.RestoreEditFullyAsync(state.EditId, state.StateId);
+            updateEdit?.Invoke(state.EditId);
+        }
+
+        private static Func<Task> ToTask(Action action) => action == null ? null : () =>
+        {
+            action();
+            return Task.CompletedTask;
+        };
+    }
+}
