@@ -5,6 +5,7 @@ using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Interfaces.Instruments;
 using Common.Core.Managers;
+using Common.Core.Models.History;
 using Common.Core.Storages;
 using Common.Core.Tasks;
 using Common.Filters.Interfaces;
@@ -102,6 +103,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IMaskManager, MaskManager>();
             // One local history serves the effect models and the brush tools.
             container.RegisterSingletons<ILocalHistoriesManager, IBrushHistoryManager, LocalHistoriesManager>();
+            container.RegisterFactory<ILocalOperationManager>(c => c.Resolve<LocalHistoriesManager>());
             container.RegisterSingleton<IEffectsFactory, EffectsFactory>();
             // The editor's container (DAMContainer) loads the filters' effects description and runs
             // its work through the task manager.

@@ -24,6 +24,11 @@ namespace Common.Infrastructure.ImageProcessing
         /// </summary>
         event Action DetectionChanged;
 
+        /// <summary>
+        /// Raised when the engine finished rendering an applied preset.
+        /// </summary>
+        event Action PresetRendered;
+
         event Action StateRestored;
 
         event Action<IReadOnlyCollection<Person>> PersonsListUpdated;

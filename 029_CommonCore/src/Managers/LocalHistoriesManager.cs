@@ -18,7 +18,7 @@ namespace Common.Core.Managers
     /// the image's history as one step under the tool's name, or are all undone when its changes
     /// are discarded.
     /// </summary>
-    public class LocalHistoriesManager : ILocalHistoriesManager, IBrushHistoryManager
+    public class LocalHistoriesManager : ILocalHistoriesManager, IBrushHistoryManager, ILocalOperationManager
     {
         private readonly IImageOperationManager _imageOperationManager;
         private readonly Stack<(Func<Task> Redo, Func<Task> Undo)> _undoSteps = new();
@@ -86,6 +86,13 @@ namespace Common.Core.Managers
             _redoSteps.Clear();
             _composer = null;
             _updateEdit = null;
+            _lastEditState = null;
+        }
+
+        public void Clear()
+        {
+            _undoSteps.Clear();
+            _redoSteps.Clear();
             _lastEditState = null;
         }
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Common.ImageProcessing.Base;
+using Common.ImageProcessing.Base.Edits;
+using Common.Infrastructure.DataModels.History;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ImageProcessing.Layers;
 
@@ -108,5 +110,103 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         void ResetLuminosity();
 
         LuminositySettings CalculateLuminosityBrackets(string layerId, IntPoint point);
+
+        /// <summary>
+        /// Applies a preset to the image as one step of its history, leaving the locked tools as
+        /// they are.
+        /// </summary>
+        void ApplyWhitePreset(string uuid, PresetSettings settings, string name, IEnumerable<string> lockedTools);
+
+        void BeginDrawingForLayer(string layerId);
+
+        void CancelRender();
+
+        event Action ComposerReinit;
+
+        void CreateLayer(string filePath, float opacity, IMiplBlendMode miplBlendMode, ScaleMode scaleMode);
+
+        void CreatePreset(SavePresetSettings settings);
+
+        event Action CropChanged;
+
+        event Action CropResultReceived;
+
+        event Action<Events.EventArgs.CurrentLayerChangedEventArgs> CurrentLayerChanged;
+
+        event Action DetectionChanged;
+
+        void DuplicateAdjustmentLayer(string layerId, bool invert);
+
+        void DuplicateLayer(string layerId, string name);
+
+        event Action<string> EditRemoved;
+
+        event Action<string> EditResurrect;
+
+        void FinishDrawing();
+
+        void ForceShutDown();
+
+        ICropAdjustment GetFinalCropDescription();
+
+        PresetInfo GetPresetInfo();
+
+        event Action<IImageHistogram> HistogramChanged;
+
+        event Action<Events.EventArgs.RenderImageArgs> ImageDataChanged;
+
+        event Action ImageDetectionChecked;
+
+        bool IsDrawingActive { get; }
+
+        bool IsImageTutorial { get; }
+
+        bool IsLowResReceived { get; }
+
+        bool IsRenderVisibleRect(IntRect renderRect);
+
+        event Action<string> LayerDisabled;
+
+        event Action<string> LayerEnabled;
+
+        event Action LayerReseted;
+
+        event Action<Events.EventArgs.RenderImageArgs> LowImageDataChanged;
+
+        string MiplImageId { get; }
+
+        void MoveAdjustmentLayers(int sourceIdx, int destinationIdx);
+
+        event Action<IReadOnlyCollection<Person>> PersonsListUpdated;
+
+        event Action<ProcessingStatusEnum> PresetApplyingStatusChanged;
+
+        event Action<PresetInfo> PresetCreated;
+
+        IPresetPreviewGenerator PresetPreviewGenerator { get; set; }
+
+        void ResetEdit(string layerId, string editId, Action<string> updateFilter, string name);
+
+        void SetEffectOptionalParameter(string editId, string effectName, string paramName, float defaultValue, object miplOptionalData, object miplOldOptionalData, HistoryEffectOptionalParameter historyParameter);
+
+        void SetEffectParameter(string editId, string effectName, string paramName, float newValue, HistoryEffectParameter historyParameter);
+
+        void SetEffectParameters(string editId, List<Tuple<string, string, float>> parameters, HistoryEffectParameters historyParameter);
+
+        void SetLayerName(string layerId, string newName);
+
+        void StartDumpStates();
+
+        event Action<CreatedImageState> StateChanged;
+
+        event Action StateRestored;
+
+        void StopDumpStates();
+
+        int TutorialId { get; }
+
+        void UpdateSavedImageState();
+
+        Task WaitInitCompleteAsync();
     }
 }

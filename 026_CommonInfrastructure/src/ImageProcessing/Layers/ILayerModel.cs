@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
+using Common.ImageProcessing.Base.Parameters;
+using Common.ImageProcessing.Primitives;
 using System.Threading.Tasks;
 using Common.Infrastructure.ImageProcessing.Layers.Edits;
 
 namespace Common.Infrastructure.ImageProcessing.Layers
 {
-    public interface ILayerModel
+    public interface ILayerModel : IDisposable
     {
         string Id { get; }
 
@@ -54,5 +57,67 @@ namespace Common.Infrastructure.ImageProcessing.Layers
         /// Puts the edit's parameters back to their defaults; raiseEvents tells the edit's listeners.
         /// </summary>
         void ResetEdit(string editId, bool raiseEvents = true);
+
+        void Bind();
+
+        void Disable();
+
+        void DisableEdit(string editId);
+
+        void Enable();
+
+        void EnableEdit(string editId);
+
+        void EraseDust();
+
+        void EraseMasked();
+
+        void EraseWires();
+
+        Dictionary<string, List<IParameter>> GetEditParameters(string editId);
+
+        bool GetIsEditHasDefaultParameters(string editId);
+
+        bool GetIsEditHasMask(string editId);
+
+        List<Dictionary<string, List<IParameter>>> GetLayerParameters();
+
+        bool HasDefaultProperties();
+
+        bool HasMask { get; }
+
+        bool IsLayerRaw { get; }
+
+        bool IsNewLayer { get; set; }
+
+        string Name { get; }
+
+        PersonGroupType? PersonGroupType { get; }
+
+        void ResetEdits();
+
+        void ResetIsNewLayer();
+
+        Task<bool> RestoreEditAsync(string editId, string editStateId);
+
+        void RestoreMasked();
+
+        void ResurrectAndApplyEdit(string editId);
+
+        void SetCurrentEdit(string editId);
+
+        void SetEffectParameter(string editId, string effectName, string paramName, float newValue, object optionalData, bool isPreview = false);
+
+        void SetEffectParameters(string editId, List<Tuple<string, string, float>> parameters, bool isPreview = false);
+
+        void SetLayerParameters(List<Dictionary<string, List<IParameter>>> parameters);
+
+        void SetLayerParametersToDefault();
+
+        void SetName(string name);
+
+        string StoreEdit(string editId);
+
+        void Unbind();
     }
 }

@@ -1,0 +1,21 @@
+using System.Threading.Tasks;
+using Common.Infrastructure.DataModels.Migration;
+
+namespace Common.Infrastructure.Interfaces.Migration
+{
+    /// <summary>
+    /// Brings the settings, presets and catalog of the program's older version over.
+    /// </summary>
+    public interface IMigrator
+    {
+        bool HasMigrationOccurred { get; }
+
+        void MigrateSettings();
+
+        void MigrateResources();
+
+        Task<MigrationResult> MigrateInitialCatalogAsync();
+
+        Task<MigrationResult> MigrateCatalogAsync(string newCatalogFilePath);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.Core.Interfaces.Filters
+{
+    /// <summary>
+    /// The effects description (EffectsInfo.plist) that the program carries.
+    /// </summary>
+    public interface IFiltersInfoProvider
+    {
+        byte[] GetFiltersInfo();
+    }
+}

@@ -1,0 +1,107 @@
+using Common.Core.Interfaces;
+using Common.Core.Models.History;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.PanelsVisibility;
+using Common.Infrastructure.Events.UIEvents;
+using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Managers;
+using Common.Infrastructure.Interfaces.Models;
+using Common.Infrastructure.Interfaces.Plugin;
+using Common.Infrastructure.Interfaces.ViewModels;
+using Common.Infrastructure.Mediators;
+using Common.Infrastructure.Mediators.CommandManagers;
+using Common.Settings;
+using Common.Web.Licensing;
+using FenteNo.DAM.Core.Containers;
+using FenteNo.DAM.Core.DAMEvents;
+using FenteNo.DAM.Core.Documents;
+using FenteNo.DAM.Core.Storages;
+using Prism.Events;
+
+namespace FenteNo.DAM.Core.Logics
+{
+    /// <summary>
+    /// Shows and hides the main screen's panels: the film strip, the right panel, the layers and
+    /// the search. The shared panel commands toggle them and each change is published. In the
+    /// modes that the settings list, the film strip and the right panel are hidden, and the user's
+    /// choice comes back when such a mode is left.
+    /// </summary>
+    public class DAMPanelsVisibilityManager
+    {
+        protected readonly IEventAggregator _eventAggregator;
+        protected readonly PanelsVisibilityCommandManager _panelsVisibilityCommands;
+        protected NavigationToViewEnum _currentModule;
+
+        private readonly IPanelsVisibilitySettings _panelsVisibilitySettings;
+        private bool _isFilmStripVisible = true;
+        private bool _isRightPanelVisible = true;
+        private bool _isLayersVisible = true;
+        private bool _isPanelsHiddenByMode;
+
+        public DAMPanelsVisibilityManager(DAMStorage storage,
+            ICommonSettings commonSettings,
+            IPanelsVisibilitySettings panelsVisibilitySettings,
+            INavigationManager navigationManager,
+            IEventAggregator eventAggregator,
+            IRightPanelNavigationModel rightPanelNavigationModel,
+            IPluginHelper pluginHelper,
+            IRenderManager renderManager,
+            ICompareSettingsViewModel compareSettingsViewModel,
+            IImageOperationManager imageOperationManager,
+            ILicenseChecker licenseChecker,
+            DAMContainer container,
+            DAMLoader damLoader)
+        {
+            _eventAggregator = eventAggregator;
+            _panelsVisibilitySettings = panelsVisibilitySettings;
+            _panelsVisibilityCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().PanelsVisibilityCommands;
+
+            _panelsVisibilityCommands.FilmStripVisibilityChange.ActionExecute = () => SetFilmStripVisible(!_isFilmStripVisible);
+            _panelsVisibilityCommands.RightPanelVisibilityChange.ActionExecute = () => SetRightPanelVisible(!_isRightPanelVisible);
+            _panelsVisibilityCommands.LayersPanelVisibilityChange.ActionExecute = () => SetLayersVisible(!_isLayersVisible);
+            _panelsVisibilityCommands.SearchDialogVisibilityChange.ActionExecute = () => SetSearchVisible(!IsSearchVisible);
+        }
+
+        public bool IsSearchVisible { get; private set; }
+
+        /// <summary>
+        /// Hides the side panels on entering a mode that the settings list, and brings back the
+        /// user's choice on leaving it.
+        /// </summary>
+        public virtual void OnNavigateToModule(NavigationToViewEnum view)
+        {
+            _currentModule = view;
+            bool isHidden = _panelsVisibilitySettings.ModesToHidePanels.Contains(view);
+            if (isHidden != _isPanelsHiddenByMode)
+            {
+                _isPanelsHiddenByMode = isHidden;
+                _eventAggregator.GetEvent<FilmStripVisibilityChanged>().Publish(_isFilmStripVisible && !isHidden);
+                _eventAggregator.GetEvent<RightPanelVisibilityChanged>().Publish(_isRightPanelVisible && !isHidden);
+            }
+        }
+
+        private void SetFilmStripVisible(bool isVisible)
+        {
+            _isFilmStripVisible = isVisible;
+            _eventAggregator.GetEvent<FilmStripVisibilityChanged>().Publish(isVisible && !_isPanelsHiddenByMode);
+        }
+
+        private void SetRightPanelVisible(bool isVisible)
+        {
+            _isRightPanelVisible = isVisible;
+            _eventAggregator.GetEvent<RightPanelVisibilityChanged>().Publish(isVisible && !_isPanelsHiddenByMode);
+        }
+
+        private void SetLayersVisible(bool isVisible)
+        {
+            _isLayersVisible = isVisible;
+            _eventAggregator.GetEvent<LayersVisibilityChangedEvent>().Publish(isVisible);
+        }
+
+        private void SetSearchVisible(bool isVisible)
+        {
+            IsSearchVisible = isVisible;
+            _eventAggregator.GetEvent<SearchDialogVisibilityChanged>().Publish(isVisible);
+        }
+    }
+}
