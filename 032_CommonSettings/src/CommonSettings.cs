@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -94,6 +95,11 @@ namespace Common.Settings
 
         public List<string> FavoriteTools { get; set; } = new List<string>();
 
+        /// <summary>
+        /// The uuids of the favourite presets.
+        /// </summary>
+        public List<string> FavoritePresets { get; set; } = new List<string>();
+
         public string CustomSkyTexture { get; set; }
 
         public string CustomOverlayTexture { get; set; }
@@ -138,6 +144,19 @@ namespace Common.Settings
             {
                 Save();
             }
+        }
+
+        public bool TryAddFavoritePresets(IEnumerable<string> presetUuids)
+        {
+            var added = (presetUuids ?? Enumerable.Empty<string>()).Where(uuid => !string.IsNullOrEmpty(uuid) && !FavoritePresets.Contains(uuid, StringComparer.OrdinalIgnoreCase)).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+            if (added.Count == 0)
+            {
+                return false;
+            }
+
+            FavoritePresets.AddRange(added);
+            Save();
+            return true;
         }
 
         public void SetCustomSkyTexture(string pathToFile)

@@ -21,6 +21,11 @@ namespace Common.Settings
         void DeleteFavoriteTool(string tool);
 
         /// <summary>
+        /// Marks the presets (by uuid) as favourites; true when any was not one already.
+        /// </summary>
+        bool TryAddFavoritePresets(System.Collections.Generic.IEnumerable<string> presetUuids);
+
+        /// <summary>
         /// The custom sky (or overlay) texture file that the user added last.
         /// </summary>
         void SetCustomSkyTexture(string pathToFile);

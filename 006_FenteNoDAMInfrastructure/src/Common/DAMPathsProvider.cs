@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Common.Infrastructure.ApplicationEnvironment;
 using FenteNo.DAM.Infrastructure.Interfaces;
@@ -67,5 +68,17 @@ namespace FenteNo.DAM.Infrastructure.Common
         {
             return base.GetAppResourcePath();
         }
+
+        public string GetAppExeFullPath() => Environment.ProcessPath;
+
+        public string GetContentFolderName() => "Contents";
+
+        public string GetDataFolderPath() => Path.Combine(GetAppSettingsFolder(), "Data");
+
+        public string GetUserPresetsPath() => GetUserTemplatesFolderPath();
+
+        public string GetExternalPresetsPath() => GetExternalPresetsFolderPath();
+
+        public string GetTextureCacheFolderPath() => Path.Combine(GetAppSettingsFolder(), "TextureCache");
     }
 }

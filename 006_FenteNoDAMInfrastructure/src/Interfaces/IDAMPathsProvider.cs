@@ -16,5 +16,20 @@ namespace FenteNo.DAM.Infrastructure.Interfaces
         /// Re-declared here so callers holding only this interface can reach it.
         /// </summary>
         string GetAppResourcePath();
+
+        string GetAppExeFullPath();
+
+        /// <summary>
+        /// The name of the folder that holds a preset bundle's contents.
+        /// </summary>
+        string GetContentFolderName();
+
+        string GetDataFolderPath();
+
+        string GetUserPresetsPath();
+
+        string GetExternalPresetsPath();
+
+        string GetTextureCacheFolderPath();
     }
 }

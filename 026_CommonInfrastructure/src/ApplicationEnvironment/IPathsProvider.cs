@@ -18,5 +18,37 @@ namespace Common.Infrastructure.ApplicationEnvironment
         string GetCustomLutsFolderPath();
         string GetPurchasedLutsFolderPath();
         string GetXMembershipLutsFolderPath();
+
+        /// <summary>
+        /// The preset collections installed with the program, with their categories file.
+        /// </summary>
+        string GetTemplatesCollectionsFolderPath();
+
+        string GetDefaultTemplatesFolderPath();
+
+        string GetDefaultCategoriesConfigFilePath();
+
+        /// <summary>
+        /// The categories file that bought and membership collections are merged into.
+        /// </summary>
+        string GetCategoriesConfigFilePath();
+
+        string GetUserTemplatesFolderPath();
+
+        string GetExternalPresetsFolderPath();
+
+        string GetXMembershipTemplatesFolderPath();
+
+        string GetTemplatesMarketplaceFolderPath();
+
+        /// <summary>
+        /// The presets brought over from the program's older version.
+        /// </summary>
+        string GetLegacyTemplatesFolderPath();
+
+        /// <summary>
+        /// The tools' descriptions and other profiles installed with the program.
+        /// </summary>
+        string GetProfilesFolderPath();
     }
 }

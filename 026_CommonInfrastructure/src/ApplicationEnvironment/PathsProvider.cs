@@ -82,5 +82,27 @@ namespace Common.Infrastructure.ApplicationEnvironment
         {
             return Path.Combine(GetCustomLutsFolderPath(), "Membership");
         }
+
+        public string GetTemplatesCollectionsFolderPath() => Path.Combine(GetAppResourcePath(), "Presets");
+
+        public string GetDefaultTemplatesFolderPath() => GetTemplatesCollectionsFolderPath();
+
+        public string GetDefaultCategoriesConfigFilePath() => Path.Combine(GetTemplatesCollectionsFolderPath(), "categories.json");
+
+        public string GetCategoriesConfigFilePath() => Path.Combine(GetUserPresetsRootPath(), "categories.json");
+
+        public string GetUserTemplatesFolderPath() => Path.Combine(GetUserPresetsRootPath(), "User");
+
+        public string GetExternalPresetsFolderPath() => Path.Combine(GetUserPresetsRootPath(), "External");
+
+        public string GetXMembershipTemplatesFolderPath() => Path.Combine(GetUserPresetsRootPath(), "Membership");
+
+        public string GetTemplatesMarketplaceFolderPath() => Path.Combine(GetUserPresetsRootPath(), "Marketplace");
+
+        public string GetLegacyTemplatesFolderPath() => Path.Combine(GetUserPresetsRootPath(), "Legacy");
+
+        public string GetProfilesFolderPath() => Path.Combine(GetAppResourcePath(), "Profiles");
+
+        private string GetUserPresetsRootPath() => Path.Combine(GetAppSettingsFolder(), "Presets");
     }
 }

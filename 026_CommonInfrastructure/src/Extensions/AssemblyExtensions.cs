@@ -12,6 +12,21 @@ namespace Common.Infrastructure.Extensions
         /// </summary>
         public static string ReadFileFromAssembly(this Assembly assembly, string fileName)
         {
+            using Stream stream = OpenFile(assembly, fileName);
+            using var reader = new StreamReader(stream);
+            return reader.ReadToEnd();
+        }
+
+        public static byte[] ReadFileBytesFromAssembly(this Assembly assembly, string fileName)
+        {
+            using Stream stream = OpenFile(assembly, fileName);
+            using var bytes = new MemoryStream();
+            stream.CopyTo(bytes);
+            return bytes.ToArray();
+        }
+
+        private static Stream OpenFile(Assembly assembly, string fileName)
+        {
             string resourceName = assembly.GetManifestResourceNames()
                 .FirstOrDefault(name => name == fileName || name.EndsWith("." + fileName));
             if (resourceName == null)
@@ -19,9 +34,7 @@ namespace Common.Infrastructure.Extensions
                 throw new FileNotFoundException($"{assembly.GetName().Name} holds no embedded file {fileName}.", fileName);
             }
 
-            using Stream stream = assembly.GetManifestResourceStream(resourceName);
-            using var reader = new StreamReader(stream);
-            return reader.ReadToEnd();
+            return assembly.GetManifestResourceStream(resourceName);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using Common.Infrastructure.Common.Collections;
 using Common.Infrastructure.Common.Collections.Interfaces;
 
@@ -12,7 +13,7 @@ namespace Common.Infrastructure.Extensions
         /// <summary>
         /// The items that are not null; none when the sequence itself is null.
         /// </summary>
-        public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class
+        public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source)
         {
             return source?.Where(item => item != null) ?? Enumerable.Empty<T>();
         }
@@ -94,6 +95,53 @@ namespace Common.Infrastructure.Extensions
         /// The sequence itself, or an empty one when it is null.
         /// </summary>
         public static IEnumerable<T> OrEmptyIfNull<T>(this IEnumerable<T> source) => source ?? Enumerable.Empty<T>();
+
+        /// <summary>
+        /// Each item's result, in the order of the items, each awaited before the next is asked for.
+        /// </summary>
+        public static async IAsyncEnumerable<TResult> ToAsyncEnumerable<T, TResult>(this IEnumerable<T> source, Func<T, ValueTask<TResult>> selector)
+        {
+            foreach (T item in source)
+            {
+                yield return await selector(item).ConfigureAwait(false);
+            }
+        }
+
+        /// <summary>
+        /// Each item with the place it first has in the list; none for a null list.
+        /// </summary>
+        public static Dictionary<T, int> ToIndexedDictionary<T>(this IReadOnlyList<T> source)
+        {
+            var result = new Dictionary<T, int>();
+            for (int i = 0; i < (source?.Count ?? 0); i++)
+            {
+                if (source[i] != null)
+                {
+                    result.TryAdd(source[i], i);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The greatest item by the comparer (the first of equals); false when there is none.
+        /// </summary>
+        public static bool TryGetMax<T>(this IEnumerable<T> source, IComparer<T> comparer, out T max)
+        {
+            max = default;
+            bool found = false;
+            foreach (T item in source ?? Enumerable.Empty<T>())
+            {
+                if (!found || comparer.Compare(item, max) > 0)
+                {
+                    max = item;
+                    found = true;
+                }
+            }
+
+            return found;
+        }
 
         /// <summary>
         /// The sequence without its null items.

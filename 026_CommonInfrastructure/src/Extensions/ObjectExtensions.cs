@@ -18,6 +18,8 @@ namespace Common.Infrastructure.Extensions
             return value;
         }
 
+        public static T[] ToSingleItemArray<T>(this T item) => new[] { item };
+
         /// <summary>
         /// A new list that holds just this item.
         /// </summary>

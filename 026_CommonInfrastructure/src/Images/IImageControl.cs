@@ -5,5 +5,9 @@ namespace Common.Infrastructure.Images
     /// </summary>
     public interface IImageControl
     {
+        /// <summary>
+        /// Writes the image as a JPEG file; false when it cannot be written.
+        /// </summary>
+        System.Threading.Tasks.Task<bool> SaveToJpgAsync(string filePath);
     }
 }

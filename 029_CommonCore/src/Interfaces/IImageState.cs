@@ -6,6 +6,10 @@ using Common.ImageProcessing.Primitives;
 
 namespace Common.Core.Interfaces
 {
+    /// <summary>
+    /// The view's state of the image (zoom, position, visible part). The view's renderer is not
+    /// rebuilt here, so the members that only it can answer are not supported.
+    /// </summary>
     public interface IImageState
     {
         void SetImageLoadState(ImageLoadState state);
@@ -19,5 +23,27 @@ namespace Common.Core.Interfaces
         /// lays the image out implements it.
         /// </summary>
         IntPoint GetImagePointInPixel(Point point) => throw new NotSupportedException();
+
+        /// <summary>
+        /// The part of the image that the view shows, in the image's pixels.
+        /// </summary>
+        IntRect GetVisibleImageRect() => throw new NotSupportedException();
+
+        /// <summary>
+        /// The size at the view's zoom of a part of the image of the given size.
+        /// </summary>
+        IntSize GetZoomImageSize(IntSize size) => throw new NotSupportedException();
+
+        /// <summary>
+        /// The image's size when it is fitted whole into the view.
+        /// </summary>
+        IntSize GetFitToScreenImageSize(IntSize imageSize) => throw new NotSupportedException();
+
+        bool IsPixelPointInImage(Point pixelPoint) => throw new NotSupportedException();
+
+        /// <summary>
+        /// Where an element of the size, centred on the image's pixel, stands in the view's grid.
+        /// </summary>
+        Point GetGridPointFromPixel(Point pixelPoint, double width, double height) => throw new NotSupportedException();
     }
 }

@@ -1,5 +1,6 @@
 using Common.Core.Images.Base;
 using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.Images;
 
 namespace Common.Core.Interfaces
 {
@@ -8,6 +9,12 @@ namespace Common.Core.Interfaces
         /// <summary>
         /// A thumbnail of the image file no wider than the size; null when the file gives none.
         /// </summary>
-        PreviewImage GetThumbnailNative(string filePath, IntSize size);
+        BitmapPreviewImage GetThumbnailNative(string filePath, IntSize size);
+
+        /// <summary>
+        /// A preview of the image file decoded to the size: its width, or its longer side when
+        /// fitLongerSide is set; null when the file gives none.
+        /// </summary>
+        IPreviewImage GetPreview(string filePath, int size, bool fitLongerSide = false);
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the view's renderer (not rebuilt here), written from the callers in
-// 017_FenteNoCore: it draws nothing.
+// 017_FenteNoCore and 007_TalleLinCore: it draws nothing, so the view never zooms, moves or resizes.
 using System;
 using System.Threading;
+using System.Windows;
+using Common.ImageProcessing.Primitives;
 using Common.Core.Interfaces;
 using Common.Core.Models.Image;
 
@@ -18,6 +20,45 @@ namespace Common.Core.Managers
         public IImageState ImageState => _imageStorage?.ImageState;
 
         public event Action<ImageStateInfo> ImageStateInfoChanged;
+
+        public event Action<Size> ImagesGridSizeChanged;
+
+        public event Action<double> ScaleChanged;
+
+        public event Action<double> FitToScreenScaleChanged;
+
+        public event Action<Point> PositionChanged;
+
+        public IImageStorage ImageStorage => _imageStorage;
+
+        /// <summary>
+        /// The size of the image the view was last prepared for.
+        /// </summary>
+        public IntSize ImageSize { get; private set; }
+
+        /// <summary>
+        /// True from the start of a render until it is finished.
+        /// </summary>
+        public bool IsRendering { get; private set; }
+
+        public void InitRender(IntSize imageSize)
+        {
+            ImageSize = imageSize;
+        }
+
+        public void RenderStarted()
+        {
+            IsRendering = true;
+        }
+
+        public void RenderFinished()
+        {
+            IsRendering = false;
+        }
+
+        public void SetRenderGLView(bool isGLView)
+        {
+        }
 
         public void ClearRender()
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using FenteNo.DAM.Infrastructure.Enums;
 
@@ -54,5 +55,10 @@ namespace FenteNo.DAM.Core.DataModels
         /// The hash of the image's current edit state; empty while the image is as shot.
         /// </summary>
         public string StateHash { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The files that the current edit state uses.
+        /// </summary>
+        public List<string> StateResources { get; set; } = new List<string>();
     }
 }

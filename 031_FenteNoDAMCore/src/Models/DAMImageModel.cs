@@ -1,3 +1,5 @@
+using Common.ImageProcessing.Primitives;
+using System.Collections.Generic;
 using System;
 using System.IO;
 using System.Threading;
@@ -83,6 +85,19 @@ namespace FenteNo.DAM.Core.Models
         public IDBImageStateWrapper CurrentState => new ImageState(Data.StateHash);
 
         public bool IsOriginalState => string.IsNullOrEmpty(Data.StateHash);
+
+        public List<string> StateResources => Data.StateResources;
+
+        public bool IsImageTutorial => Data.TutorialId > 0;
+
+        public IntSize GetCurrentSize() => new IntSize(Data.Width, Data.Height);
+
+        public void SaveImageState(IDBImageStateWrapper state)
+        {
+            Data.StateHash = state?.Hash ?? string.Empty;
+            Data.EditTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            _catalog.OnImageChanged(this);
+        }
 
         public string GetFileName() => Path.GetFileName(Data.Path);
 

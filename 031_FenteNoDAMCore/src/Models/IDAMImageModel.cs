@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.Threading;
 using FenteNo.DAM.Core.DataModels;
@@ -48,6 +49,20 @@ namespace FenteNo.DAM.Core.Models
         int TutorialId { get; }
 
         IDBImageStateWrapper CurrentState { get; }
+
+        /// <summary>
+        /// The files that the image's edit state uses (textures, masks), which go with it.
+        /// </summary>
+        List<string> StateResources { get; }
+
+        bool IsImageTutorial { get; }
+
+        Common.ImageProcessing.Primitives.IntSize GetCurrentSize();
+
+        /// <summary>
+        /// Keeps the edit state as the image's, marking the image edited now.
+        /// </summary>
+        void SaveImageState(IDBImageStateWrapper state);
 
         bool IsOriginalState { get; }
 

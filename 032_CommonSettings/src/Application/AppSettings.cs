@@ -14,5 +14,16 @@ namespace Common.Settings.Application
         }
 
         public Uri AppIconUri { get; }
+
+        public string TemplateExtension => string.Empty;
+
+        public string PresetExtensionWithDot => ".json";
+
+        public string DefaultPresetName => "preset.json";
+
+        /// <summary>
+        /// The older version's presets are property lists.
+        /// </summary>
+        public ProcessingSettings ProcessingSettings { get; } = new ProcessingSettings(new[] { ".plist" });
     }
 }

@@ -19,6 +19,10 @@ namespace Common.Infrastructure.Common.Extensions
 
         public static ConfiguredTaskAwaitable<T> FreeContext<T>(this Task<T> task) => task.ConfigureAwait(false);
 
+        public static ConfiguredValueTaskAwaitable FreeContext(this ValueTask task) => task.ConfigureAwait(false);
+
+        public static ConfiguredValueTaskAwaitable<T> FreeContext<T>(this ValueTask<T> task) => task.ConfigureAwait(false);
+
         /// <summary>
         /// Lets the task run on without waiting for it; a failure goes to the error handler, or is
         /// observed and dropped when there is none.

@@ -27,5 +27,12 @@ namespace Common.Infrastructure.Interfaces.Instruments
         void NavigateFromFilterPanel();
 
         Task StartNavigateFromFilterPanelAsync(ButtonType navigateToButtonType);
+
+        Task ExpandAsync(bool isUserExpandFilter = false);
+
+        /// <summary>
+        /// Expands the panel, or brings it into view when it is open already.
+        /// </summary>
+        Task ExpandOrScrollAsync(bool isUserExpandFilter = false);
     }
 }

@@ -32,6 +32,41 @@ namespace Common.Infrastructure.Logics.Loggers
             }
         }
 
+        private const string RenderLow = "Render low resolution";
+        private const string RenderHigh = "Render full resolution";
+
+        public void WriteRenderHighLogStart(string operation)
+        {
+            WriteLogStart(RenderLow, false);
+            WriteLogStart(RenderHigh + ": " + operation, false);
+            _renderOperation = operation;
+        }
+
+        public void WriteRenderLowLogEnd() => WriteLogEnd(RenderLow);
+
+        public void WriteRenderHighLogEnd() => WriteLogEnd(RenderHigh + ": " + _renderOperation);
+
+        public System.IDisposable WithMessage(string operation)
+        {
+            WriteLogStart(operation, false);
+            return new LogEnd(() => WriteLogEnd(operation));
+        }
+
+        private static string _renderOperation;
+
+        private sealed class LogEnd : System.IDisposable
+        {
+            private System.Action _end;
+
+            public LogEnd(System.Action end) => _end = end;
+
+            public void Dispose()
+            {
+                _end?.Invoke();
+                _end = null;
+            }
+        }
+
         public void WriteEffectLog(string filterName, string paramName)
         {
             if (LogSettings.IsProfilePerformance)

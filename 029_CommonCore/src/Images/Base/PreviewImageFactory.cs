@@ -27,7 +27,7 @@ namespace Common.Core.Images.Base
 
                 BitmapFrame preview = BitmapFrame.Create(source, null, null, frame.ColorContexts);
                 preview.Freeze();
-                return new PreviewImage(preview);
+                return new BitmapPreviewImage(preview);
             }
             catch (Exception exception) when (exception is IOException or NotSupportedException or FileFormatException or UnauthorizedAccessException or ArgumentException)
             {

@@ -1,5 +1,6 @@
 using Common.Core.Interfaces;
 using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.Images;
 
 namespace Common.Core.Images.Base
 {
@@ -15,6 +16,26 @@ namespace Common.Core.Images.Base
             _previewImageFactory = previewImageFactory;
         }
 
-        public PreviewImage GetThumbnailNative(string filePath, IntSize size) => _previewImageFactory.CreatePreviewFromFile(filePath, size.Width) as PreviewImage;
+        public BitmapPreviewImage GetThumbnailNative(string filePath, IntSize size) => _previewImageFactory.CreatePreviewFromFile(filePath, size.Width) as BitmapPreviewImage;
+
+        public IPreviewImage GetPreview(string filePath, int size, bool fitLongerSide = false)
+        {
+            if (!fitLongerSide)
+            {
+                return _previewImageFactory.CreatePreviewFromFile(filePath, size);
+            }
+
+            // Decoded at the size first; a portrait image is decoded again at the width that
+            // makes its height the size.
+            var preview = _previewImageFactory.CreatePreviewFromFile(filePath, size) as BitmapPreviewImage;
+            var source = preview?.Source;
+            if (source != null && source.PixelHeight > size)
+            {
+                int width = System.Math.Max(1, (int)((long)source.PixelWidth * size / source.PixelHeight));
+                return _previewImageFactory.CreatePreviewFromFile(filePath, width);
+            }
+
+            return preview;
+        }
     }
 }

@@ -7,5 +7,14 @@ namespace Common.UI.Events.SystemEvents
     /// </summary>
     public class MonitorColorProfileChangedEventArgs : EventArgs
     {
+        public MonitorColorProfileChangedEventArgs(string colorProfilePath)
+        {
+            ColorProfilePath = colorProfilePath;
+        }
+
+        /// <summary>
+        /// The profile of the display the program is on now.
+        /// </summary>
+        public string ColorProfilePath { get; }
     }
 }

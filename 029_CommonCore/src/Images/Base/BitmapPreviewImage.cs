@@ -10,13 +10,13 @@ namespace Common.Core.Images.Base
     /// A decoded, frozen preview bitmap. Its controls are made on first use, on the thread that
     /// shows them.
     /// </summary>
-    public class PreviewImage : IPreviewImage
+    public class BitmapPreviewImage : IPreviewImage
     {
         private BitmapSource _source;
         private IImageControl _uniformImage;
         private IImageControl _uniformToFillImage;
 
-        public PreviewImage(BitmapSource source)
+        public BitmapPreviewImage(BitmapSource source)
         {
             _source = source;
         }
@@ -25,6 +25,8 @@ namespace Common.Core.Images.Base
         /// The preview's bitmap.
         /// </summary>
         public BitmapSource GetData() => _source;
+
+        public BitmapSource Source => _source;
 
         public IImageControl UniformImage => _uniformImage ??= new BitmapImageControl(_source, Stretch.Uniform);
 
