@@ -22,6 +22,11 @@ namespace Common.Plugin
 
         public bool IsSilentMode { get; private set; }
 
+        /// <summary>
+        /// True when the host sent several images at once.
+        /// </summary>
+        public bool IsBatchPluginMode { get; private set; }
+
         public bool IsLightroomPlugin { get; private set; }
 
         private bool _isPhotoshopHost;
@@ -37,6 +42,7 @@ namespace Common.Plugin
             IsSilentMode = IsPluginMode && args.Contains(SilentSwitch, StringComparer.OrdinalIgnoreCase);
             _isPhotoshopHost = IsPluginMode && args.Contains(PhotoshopSwitch, StringComparer.OrdinalIgnoreCase);
             IsLightroomPlugin = IsPluginMode && args.Contains(LightroomSwitch, StringComparer.OrdinalIgnoreCase);
+            IsBatchPluginMode = IsPluginMode && args.Skip(1).Count(arg => !arg.StartsWith('-')) > 1;
         }
 
         /// <summary>

@@ -27,6 +27,8 @@ namespace Common.Plugin
 
         public bool IsPluginMode => _pluginHelper.IsPluginMode;
 
+        public bool IsBatchPluginMode => _pluginHelper.IsBatchPluginMode;
+
         public bool IsLightroomPlugin => _pluginHelper.IsLightroomPlugin;
 
         public string OriginalImageName => IsPluginMode

@@ -11,6 +11,11 @@ namespace TalleLin.Core.Effects
         All,
 
         /// <summary>
+        /// The base layer's tools
+        /// </summary>
+        Base,
+
+        /// <summary>
         /// Настройка
         /// </summary>
         Adjustment,

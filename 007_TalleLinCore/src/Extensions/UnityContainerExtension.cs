@@ -1,13 +1,13 @@
 using Unity;
 using FenteNo.DAM.Core;
 using Common.Settings.Application;
-using Common.Core.Factories;
+//BADUSING using Common.Core.Factories;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ImageProcessing;
-using Common.Core.Interfaces.Factories;
+//BADUSING using Common.Core.Interfaces.Factories;
 using FenteNo.DAM.Core.Interfaces;
-using Common.Core.Factories.HistogramViewModel;
-using Common.Infrastructure.Interfaces.Factories.HistogramViewModel;
+//BADUSING using Common.Core.Factories.HistogramViewModel;
+//BADUSING using Common.Infrastructure.Interfaces.Factories.HistogramViewModel;
 using TalleLin.Core.ImageProcessing;
 using TalleLin.Core.Models;
 

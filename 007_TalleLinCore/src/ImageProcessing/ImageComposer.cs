@@ -10,8 +10,8 @@ using Common.Infrastructure.Helpers;
 using Common.Infrastructure.Logics.Loggers;
 using FenteNo.DAM.Core.Models;
 using Prism.Events;
-using DBCoreWinWrapper;
-using FenteNo.DAM.Core.Models.History;
+//BADUSING using DBCoreWinWrapper;
+//BADUSING using FenteNo.DAM.Core.Models.History;
 using Common.Core;
 using Common.Core.Models.Brush;
 using Common.UI.Events.SystemEvents;
@@ -21,7 +21,7 @@ using Common.ImageProcessing.Base.Edits;
 using Common.ImageProcessing.Base;
 using Common.Infrastructure.Common.Extensions;
 using Common.ImageProcessing.Base.Parameters;
-using Common.Infrastructure.Common.Errors;
+//BADUSING using Common.Infrastructure.Common.Errors;
 using Common.Core.Models.Image;
 using Common.Core.Models.History;
 using Common.Core.Interfaces.History;
@@ -30,7 +30,7 @@ using FenteNo.DAM.Core.Interfaces.Managers;
 using Common.Infrastructure.ImageProcessing.Layers;
 using FenteNo.DAM.Core.Managers;
 using Common.Infrastructure.Interfaces.Loggers;
-using Common.ImageProcessing.Base.Interfaces.ImageProcessing;
+using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.Interfaces;
 
 namespace TalleLin.Core.ImageProcessing

@@ -1,5 +1,5 @@
 using Common.ImageProcessing.Primitives;
-using BravoRix.Filters.Models.Layers;
+//BADUSING using BravoRix.Filters.Models.Layers;
 
 namespace TalleLin.Core.Layers;
 

@@ -3,7 +3,7 @@ using Common.Core.Interfaces;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ImageProcessing;
 using Prism.Events;
-using static Common.Infrastructure.Events.TopToolbarEnabledEvents;
+using Common.Infrastructure.Events.TopToolbarEnabledEvents;
 
 namespace TalleLin.Core.Layers;
 

@@ -19,7 +19,7 @@ namespace Common.Infrastructure.Interfaces
         /// </summary>
         int NextStatusDelayMS { get; }
 
-        void NotifyStatusChanged(ProcessingType processingType, ProcessingStatusEnum status, string name);
+        void NotifyStatusChanged(ProcessingType processingType, ProcessingStatusEnum status, string name = null);
 
         void Reset();
     }

@@ -13,5 +13,15 @@ namespace Common.Core.DataModels
         }
 
         public FileInfo FileInfo { get; }
+
+        /// <summary>
+        /// The size of the image as the file holds it.
+        /// </summary>
+        public Common.ImageProcessing.Primitives.IntSize ImageSize { get; set; }
+
+        /// <summary>
+        /// The size of the image as it is now, cropped and turned.
+        /// </summary>
+        public Common.ImageProcessing.Primitives.IntSize CurrentImageSize { get; set; }
     }
 }

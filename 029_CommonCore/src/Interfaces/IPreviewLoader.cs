@@ -1,3 +1,4 @@
+using Common.Core.Images.Bitmap;
 using Common.Core.Images.Base;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Images;
@@ -12,9 +13,9 @@ namespace Common.Core.Interfaces
         BitmapPreviewImage GetThumbnailNative(string filePath, IntSize size);
 
         /// <summary>
-        /// A preview of the image file decoded to the size: its width, or its longer side when
-        /// fitLongerSide is set; null when the file gives none.
+        /// A preview of the image file decoded to the size's width, or whole inside the size when
+        /// fitInside is set; null when the file gives none.
         /// </summary>
-        IPreviewImage GetPreview(string filePath, int size, bool fitLongerSide = false);
+        IPreviewImage GetPreview(string filePath, IntSize size, bool fitInside = false);
     }
 }

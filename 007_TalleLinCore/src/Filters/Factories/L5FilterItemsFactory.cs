@@ -5,20 +5,20 @@ using System.Linq;
 using Common.Core.Models.Instruments;
 using Common.Core.Models.Picker;
 using Common.Filters.Interfaces;
-using Common.Infrastructure.Delegates.Filters;
+//BADUSING using Common.Infrastructure.Delegates.Filters;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics.Loggers;
-using Common.Infrastructure.Messages.SidePanel;
-using Common.Infrastructure.Mvvm.Commands.Generic;
+//BADUSING using Common.Infrastructure.Messages.SidePanel;
+//BADUSING using Common.Infrastructure.Mvvm.Commands.Generic;
 using Prism.Events;
 using FenteNo.Filters.Interfaces;
-using FenteNo.Filters.Interfaces.Core;
+//BADUSING using FenteNo.Filters.Interfaces.Core;
 using FenteNo.Filters.Models;
-using FenteNo.Filters.Models.Base;
+//BADUSING using FenteNo.Filters.Models.Base;
 using FenteNo.Filters.Models.Effects;
 using FenteNo.Filters.ViewModels;
 using FenteNo.Filters.ViewModels.BaseEffects;
@@ -28,7 +28,7 @@ using Core.Effects.EffectsLayout.DataModels.LayoutItems;
 using Common.Core.DataModels.Layers;
 using FenteNo.Filters;
 using Common.Infrastructure.ApplicationEnvironment;
-using Common.Infrastructure.Messages.Interprocess;
+//BADUSING using Common.Infrastructure.Messages.Interprocess;
 
 public class L5FilterItemsFactory : FilterItemsFactoryBase
 {

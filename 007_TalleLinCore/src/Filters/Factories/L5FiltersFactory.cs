@@ -17,7 +17,7 @@ using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics.Loggers;
-using Common.Infrastructure.Models.ImageReader;
+//BADUSING using Common.Infrastructure.Models.ImageReader;
 using Common.LinearGradient.ViewModels;
 using Common.RadialGradient.ViewModels;
 using Common.Settings;

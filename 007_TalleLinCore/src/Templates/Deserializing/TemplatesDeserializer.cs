@@ -14,11 +14,11 @@ using Common.Infrastructure.Images;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics.LocalizableStrings;
 using Common.Infrastructure.Logics.Loggers;
-using Common.Infrastructure.Utils.Configs;
+//BADUSING using Common.Infrastructure.Utils.Configs;
 
 using Newtonsoft.Json;
 
-using TalleLin.Core.Collections.Comparers;
+//BADUSING using TalleLin.Core.Collections.Comparers;
 using TalleLin.Core.Templates.Deserializing;
 using TalleLin.Core.Templates.Deserializing.Configs;
 using TalleLin.Core.Templates.Deserializing.Configs.DataModels.CategoriesConfig;
@@ -125,7 +125,7 @@ namespace TalleLin.Core.Templates.Deserializing
 
       //NOTE: This checking is a temporary solution.
       //NOTE: This checking is for templates presence settings.
-      if ((templates == null || !templates.HasTemplates)
+      if ((templates == null || templates.Children.Count == 0)
         && (config == null || !config.IsPromoVersion))
       {
         return null;
@@ -136,8 +136,7 @@ namespace TalleLin.Core.Templates.Deserializing
       var titleTemplate = LocalizableString.GetFormattableString(config?.Title);
       var title = LocalizableString.GetString(titleTemplate);
 
-      var category = _templateStorage.CreateCategory(config?.Name, title, order, image);
-      category.AddTemplates(templates);
+      var category = await _templateStorage.CreateCategoryAsync(templates.ToSingleItemArray(), config, order).FreeContext();
 
       return category;
     }

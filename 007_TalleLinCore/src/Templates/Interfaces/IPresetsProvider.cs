@@ -6,7 +6,7 @@ using TalleLin.Core.Templates.Models;
 using TalleLin.Core.Templates.Deserializing;
 using System.Threading.Tasks;
 using TalleLin.Core.Templates.Storages;
-using Common.Infrastructure.IO;
+//BADUSING using Common.Infrastructure.IO;
 
 namespace TalleLin.Core.Templates.Interfaces;
 

@@ -106,7 +106,7 @@ namespace Common.Infrastructure.ImageProcessing.Layers
 
         void SetCurrentEdit(string editId);
 
-        void SetEffectParameter(string editId, string effectName, string paramName, float newValue, object optionalData, bool isPreview = false);
+        void SetEffectParameter(string editId, string effectName, string paramName, float newValue, object optionalData = null, bool isPreview = false);
 
         void SetEffectParameters(string editId, List<Tuple<string, string, float>> parameters, bool isPreview = false);
 

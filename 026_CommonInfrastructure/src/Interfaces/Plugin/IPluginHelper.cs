@@ -4,6 +4,8 @@ namespace Common.Infrastructure.Interfaces.Plugin
     {
         bool IsPluginMode { get; }
 
+        bool IsBatchPluginMode { get; }
+
         bool IsLightroomPlugin { get; }
 
         bool IsPhotoshopPlugin();

@@ -5,6 +5,8 @@ namespace Common.Infrastructure.Interfaces.Plugin
     public interface IPluginManager
     {
         bool IsPluginMode { get; }
+
+        bool IsBatchPluginMode { get; }
         bool IsLightroomPlugin { get; }
         string OriginalImageName { get; }
         void CheckPluginsUpdate();

@@ -7,6 +7,7 @@ namespace Common.Infrastructure.Logics.Special
     {
         AnalyticsDisabled,
         ApplyStudioLight,
+        PresetUses_NEW,
         DAM_SetRating,
         EndUsingTool,
         FacesGroup,

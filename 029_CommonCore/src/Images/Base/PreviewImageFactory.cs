@@ -1,3 +1,4 @@
+using Common.Core.Images.Bitmap;
 using System;
 using System.IO;
 using System.Windows.Media.Imaging;

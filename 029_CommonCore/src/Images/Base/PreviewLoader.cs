@@ -1,3 +1,4 @@
+using Common.Core.Images.Bitmap;
 using Common.Core.Interfaces;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Images;
@@ -18,24 +19,18 @@ namespace Common.Core.Images.Base
 
         public BitmapPreviewImage GetThumbnailNative(string filePath, IntSize size) => _previewImageFactory.CreatePreviewFromFile(filePath, size.Width) as BitmapPreviewImage;
 
-        public IPreviewImage GetPreview(string filePath, int size, bool fitLongerSide = false)
+        public IPreviewImage GetPreview(string filePath, IntSize size, bool fitInside = false)
         {
-            if (!fitLongerSide)
+            var preview = _previewImageFactory.CreatePreviewFromFile(filePath, size.Width);
+            var source = (preview as BitmapPreviewImage)?.Source;
+            if (!fitInside || source == null || source.PixelHeight <= size.Height)
             {
-                return _previewImageFactory.CreatePreviewFromFile(filePath, size);
+                return preview;
             }
 
-            // Decoded at the size first; a portrait image is decoded again at the width that
-            // makes its height the size.
-            var preview = _previewImageFactory.CreatePreviewFromFile(filePath, size) as BitmapPreviewImage;
-            var source = preview?.Source;
-            if (source != null && source.PixelHeight > size)
-            {
-                int width = System.Math.Max(1, (int)((long)source.PixelWidth * size / source.PixelHeight));
-                return _previewImageFactory.CreatePreviewFromFile(filePath, width);
-            }
-
-            return preview;
+            // Too tall for the box: decoded again at the width that makes its height fit.
+            int width = System.Math.Max(1, (int)((long)source.PixelWidth * size.Height / source.PixelHeight));
+            return _previewImageFactory.CreatePreviewFromFile(filePath, width);
         }
     }
 }

@@ -24,5 +24,10 @@ namespace Common.Core.Models.Image
         /// The image's zoom: 1 shows it at its size in pixels.
         /// </summary>
         public double Scale { get; set; } = 1;
+
+        /// <summary>
+        /// The size of the image, in its pixels, that the view shows.
+        /// </summary>
+        public Common.ImageProcessing.Primitives.IntSize ImagePixelSize { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.IO.Abstractions;
 using System.Reflection;
 using Common.Infrastructure.ApplicationEnvironment;

@@ -28,5 +28,11 @@ namespace TalleLin.Core.Templates.Deserializing.Configs.DataModels.CategoriesCon
         
         [JsonProperty("collections")]
         public List<string>? Collections { get; set; } //HINT: Collection contains collections identifiers
+
+        [JsonProperty("title")]
+        public string? Title { get; set; }
+
+        [JsonProperty("isPromoVersion")]
+        public bool IsPromoVersion { get; set; }
     }
 }

@@ -16,4 +16,8 @@ public interface ICategoryConfig : IConfig
     int ModificationDate { get; }
 
     List<string> Collections { get; }
+
+    string? Title { get; }
+
+    bool IsPromoVersion { get; }
 }

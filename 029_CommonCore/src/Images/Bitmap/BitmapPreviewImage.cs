@@ -1,10 +1,9 @@
 using System.Threading.Tasks;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Common.Core.Images.Bitmap;
 using Common.Infrastructure.Images;
 
-namespace Common.Core.Images.Base
+namespace Common.Core.Images.Bitmap
 {
     /// <summary>
     /// A decoded, frozen preview bitmap. Its controls are made on first use, on the thread that
