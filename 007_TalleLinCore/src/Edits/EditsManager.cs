@@ -240,7 +240,7 @@ namespace TalleLin.Core.Edits
         {
             var currentLayer = _composerStorage.CurrentImageComposer?.CurrentLayer;
             // False when there is no composer or layer.
-            return currentLayer?.PersonGroupType == PersonGroupType.AllPeople;
+            return currentLayer?.PersonGroupType == PersonGroupType.All;
         }
 
         /// <inheritdoc />

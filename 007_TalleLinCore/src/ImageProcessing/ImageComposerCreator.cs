@@ -352,7 +352,7 @@ namespace TalleLin.Core.ImageProcessing
             // The composer is made current and subscribed before loading starts, so events from
             // the first load reach listeners.
             SetCurrentComposer(imageComposer, cancelToken);
-            imageComposer.StartLoadImage(stateSettings);
+            imageComposer.StartLoadImage(stateSettings, null, false);
             InitCurrentComposer(imageComposer);
 
             // A composer that failed to initialise, or was cancelled while loading, is torn down

@@ -69,7 +69,7 @@ namespace TalleLin.EducationCenter.ViewModels
                 case FilterType.Liquify:
                     return new InstrumentStep(filterType, NavigationToViewEnum.RetouchTools, _hintExecutor);
                 case FilterType.Cropper:
-                    return new CropStep(filterType, NavigationToViewEnum.AdjustmentsTools, _hintExecutor, _eventAggregator, _renderManager);
+                    return new CropStep(FilterType.Crop, NavigationToViewEnum.AdjustmentsTools, _hintExecutor, _eventAggregator, _renderManager);
                 case FilterType.Eraser:
                     return new InstrumentStep(filterType, NavigationToViewEnum.EraseTools, _hintExecutor);
                 case FilterType.None:

@@ -108,6 +108,24 @@ namespace Common.Infrastructure.Extensions
         }
 
         /// <summary>
+        /// The items with the separator between each two of them: [A, B, C] gives A, s, B, s, C.
+        /// </summary>
+        public static IEnumerable<T> Intersperse<T>(this IEnumerable<T> source, T separator)
+        {
+            bool first = true;
+            foreach (T item in source)
+            {
+                if (!first)
+                {
+                    yield return separator;
+                }
+
+                first = false;
+                yield return item;
+            }
+        }
+
+        /// <summary>
         /// Each item with the place it first has in the list; none for a null list.
         /// </summary>
         public static Dictionary<T, int> ToIndexedDictionary<T>(this IReadOnlyList<T> source)

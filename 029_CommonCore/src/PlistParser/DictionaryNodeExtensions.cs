@@ -24,5 +24,29 @@ namespace Common.Core.PlistParser
                 _ => default
             };
         }
+
+        /// <summary>
+        /// The value under the key when the node holds one of that type.
+        /// </summary>
+        public static bool TryGetValueByKey<T>(this DictionaryNode node, string key, out T value)
+        {
+            value = default;
+            if (node == null || !node.TryGetValue(key, out PNode item))
+            {
+                return false;
+            }
+
+            switch (item)
+            {
+                case T typed:
+                    value = typed;
+                    return true;
+                case PNode<T> plain:
+                    value = plain.Value;
+                    return true;
+                default:
+                    return false;
+            }
+        }
     }
 }

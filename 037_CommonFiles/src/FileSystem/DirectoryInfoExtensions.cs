@@ -33,6 +33,14 @@ namespace Common.Files.FileSystem
             return child.Exists ? child : null;
         }
 
+        /// <summary>
+        /// Moves the folder, with all it holds, into the destination folder under its own name.
+        /// </summary>
+        public static void MoveTo(this IDirectoryInfo directory, IDirectoryInfo destination)
+        {
+            directory.MoveTo(directory.FileSystem.Path.Combine(destination.FullName, directory.Name));
+        }
+
         public static void SafeDeleteIfEmpty(this IDirectoryInfo directory)
         {
             try

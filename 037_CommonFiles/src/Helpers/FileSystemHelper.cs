@@ -7,6 +7,14 @@ namespace Common.Files.Helpers
     public static class FileSystemHelper
     {
         /// <summary>
+        /// Creates the folder and any missing parents.
+        /// </summary>
+        public static void CreateDirectory(string path)
+        {
+            Directory.CreateDirectory(path);
+        }
+
+        /// <summary>
         /// Copies the folder's files into the destination, which is created when missing, and its
         /// subfolders too when asked; files already there are overwritten. A missing source
         /// folder copies nothing.

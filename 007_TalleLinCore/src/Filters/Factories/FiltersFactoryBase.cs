@@ -369,57 +369,56 @@ namespace TalleLin.Core.Filters.Factories
         }
 
         /// <summary>
-        /// Picks the view model class by FilterType. parentInfo must not be null, because every
-        /// branch, the default included, reads parentInfo.Name. Types without a case get the base
-        /// FilterViewModel.
+        /// Picks the view model class by FilterType; without parentInfo the view model has no
+        /// parent panel name. Types without a case get the base FilterViewModel.
         /// </summary>
         public FilterViewModel CreateViewModel(FilterModel filterModel, IButtonInfo parentInfo)
         {
             switch (filterModel.FilterType)
             {
                 case FilterType.Optics:
-                    return new OpticsFilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel,
+                    return new OpticsFilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel,
                         _radialSettingsViewModel, _navigationManager, _collapser, _linearSettingsViewModel,
                         _horizonSettingsViewModel, _maskNavigator, _commonSettings, _featuresDiscoverabilityHelper);
                 case FilterType.Develop:
-                    return new DevelopFilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel,
+                    return new DevelopFilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel,
                         _radialSettingsViewModel, _navigationManager, _collapser, _linearSettingsViewModel,
                         _horizonSettingsViewModel, _toolsFiltersTabStateNotifier, _maskNavigator, _commonSettings, _featuresDiscoverabilityHelper);
                 case FilterType.DenoiseAI:
-                    return new DenoiseAIFilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel,
+                    return new DenoiseAIFilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel,
                         _radialSettingsViewModel, _navigationManager, _collapser, _linearSettingsViewModel,
                         _horizonSettingsViewModel, _toolsFiltersTabStateNotifier, _maskNavigator, _commonSettings, _featuresDiscoverabilityHelper);
                 case FilterType.Bokeh:
-                    return new BokehFilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel,
+                    return new BokehFilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel,
                         _radialSettingsViewModel, _navigationManager, _collapser, _linearSettingsViewModel,
                         _documentStateReporter, _panelNavigationModel, _toolsFiltersTabStateNotifier,
                         _horizonSettingsViewModel, _maskNavigator, _commonSettings, _featuresDiscoverabilityHelper);
                 case FilterType.DodgeAndBurn:
-                    return new DodgeAndBurnFilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel,
+                    return new DodgeAndBurnFilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel,
                         _radialSettingsViewModel, _navigationManager, _collapser, _linearSettingsViewModel,
                         _horizonSettingsViewModel, _brushHistoryManager, _maskNavigator, _commonSettings, _featuresDiscoverabilityHelper, _eventAggregator);
                 case FilterType.Overlay:
-                    return new OverlayFilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel, _radialSettingsViewModel,
+                    return new OverlayFilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel, _radialSettingsViewModel,
                         _navigationManager, _collapser, _linearSettingsViewModel, _horizonSettingsViewModel, _maskNavigator, _commonSettings, _featuresDiscoverabilityHelper);
                 case FilterType.DeblurAI:
-                    return new DeblurAIFilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel,
+                    return new DeblurAIFilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel,
                         _radialSettingsViewModel, _navigationManager, _collapser, _linearSettingsViewModel,
                         _horizonSettingsViewModel, _maskNavigator, _commonSettings, _featuresDiscoverabilityHelper);
                 case FilterType.MagicLights:
-                    return new MagicLightFilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel, _radialSettingsViewModel,
+                    return new MagicLightFilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel, _radialSettingsViewModel,
                         _navigationManager, _collapser, _linearSettingsViewModel, _horizonSettingsViewModel, _maskNavigator,
                         _commonSettings, _panelNavigationModel, _toolsFiltersTabStateNotifier, _eventAggregator, _featuresDiscoverabilityHelper);
                 case FilterType.AiFaceDepth:
-                    return new AIFaceDepthFilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel, _radialSettingsViewModel,
+                    return new AIFaceDepthFilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel, _radialSettingsViewModel,
                         _navigationManager, _collapser, _linearSettingsViewModel, _horizonSettingsViewModel, _maskNavigator,
                         _commonSettings, _panelNavigationModel, _toolsFiltersTabStateNotifier, _eventAggregator, _featuresDiscoverabilityHelper);
                 case FilterType.WaterColor:
-                    return new WaterColorFilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel,
+                    return new WaterColorFilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel,
                         _radialSettingsViewModel, _navigationManager, _collapser, _linearSettingsViewModel,
                         _documentStateReporter, _panelNavigationModel, _toolsFiltersTabStateNotifier,
                         _horizonSettingsViewModel, _maskNavigator, _commonSettings, _featuresDiscoverabilityHelper);
                 default:
-                    return new FilterViewModel(filterModel, parentInfo.Name, _brushSettingsViewModel,
+                    return new FilterViewModel(filterModel, parentInfo?.Name, _brushSettingsViewModel,
                         _radialSettingsViewModel, _navigationManager, _collapser, _linearSettingsViewModel,
                         _horizonSettingsViewModel, _maskNavigator, _commonSettings, _featuresDiscoverabilityHelper);
             }

@@ -165,7 +165,7 @@ namespace TalleLin.Core.Templates.PurchasedTemplates
         {
             foreach (var directory in directories.OrEmptyIfNull())
             {
-                var collection = await _presetsDeserializer.GetTemplateCollectionAsync(directory).FreeContext();
+                var collection = await _presetsDeserializer.GetTemplateCollectionAsync(directory, 0).FreeContext();
                 yield return collection;
             }
         }

@@ -137,7 +137,7 @@ public abstract class TemplatesLoaderBase : ITemplatesLoader {
 			IEnumerable<IDirectoryInfo> directories) {
 		foreach (var directory in directories.OrEmptyIfNull()) {
 			var collection = await this._templatesDeserializer.GetTemplateCollectionAsync(
-					directory).FreeContext();
+					directory, 0).FreeContext();
 			yield return collection;
 		}
 	}
