@@ -58,6 +58,8 @@ public class DocumentTests
 
         public IImageState ImageState { get; } = new State();
 
+        public ICropAdjustment CropAdjustment { get; set; }
+
         public void SetImageInfo(ImageInfo imageInfo) => ImageInfo = imageInfo;
     }
 

@@ -31,29 +31,16 @@ namespace Common.Core.Managers
 
         public IImageStorage ImageStorage => _imageStorage;
 
-        /// <summary>
-        /// The size of the image the view was last prepared for.
-        /// </summary>
-        public IntSize ImageSize { get; private set; }
-
-        /// <summary>
-        /// True from the start of a render until it is finished.
-        /// </summary>
-        public bool IsRendering { get; private set; }
-
         public void InitRender(IntSize imageSize)
         {
-            ImageSize = imageSize;
         }
 
         public void RenderStarted()
         {
-            IsRendering = true;
         }
 
         public void RenderFinished()
         {
-            IsRendering = false;
         }
 
         public void SetRenderGLView(bool isGLView)
