@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Common.Infrastructure.Enums.Plugin;
 using Common.Infrastructure.Interfaces.Plugin;
 
 namespace Common.Plugin
@@ -50,6 +51,8 @@ namespace Common.Plugin
         /// the program's command line.
         /// </summary>
         public bool IsPhotoshopPlugin() => _isPhotoshopHost;
+
+        public PluginEnum CurrentPlugin => _isPhotoshopHost ? PluginEnum.PhotoShop : IsLightroomPlugin ? PluginEnum.Lightroom : PluginEnum.None;
 
         /// <summary>
         /// Called when the plugin's export has finished.

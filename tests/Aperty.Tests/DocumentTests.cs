@@ -3,6 +3,7 @@ using Common.Core.Interfaces;
 using Common.Core.Managers;
 using Common.Core.Models.Image;
 using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Plugin;
 using CyraTo;
@@ -18,25 +19,6 @@ public class DocumentTests
     private sealed class Image : IMiplImage
     {
         public int GetLoadState() => (int)ImageLoadState.Full;
-    }
-
-    private sealed class Cache : ICacheManager
-    {
-        public string Folder = Directory.CreateTempSubdirectory().FullName;
-
-        public string GetPathFileByKey(string key) => Path.Combine(Folder, key + ".ppm");
-
-        public string GetOriginalNameToResourceByCacheName(string cacheName) => cacheName;
-
-        public string GetKeyByResourceName(string resourceName) => resourceName;
-
-        public void Reset()
-        {
-        }
-
-        public void Dispose()
-        {
-        }
     }
 
     private sealed class State : IImageState
@@ -64,15 +46,18 @@ public class DocumentTests
     }
 
     private static LuminarImageDocument CreateDocument() =>
-        new("doc", new Storage(), SmallPartsTests.Fake<IPluginManager>.Create().Object) { CacheManager = new Cache() };
+        new("doc", new Storage(), SmallPartsTests.Fake<IPluginManager>.Create().Object) {
+            CacheManager = new CacheManager(SmallPartsTests.Fake<IPathsProvider>.Create().Returns("GetCacheFolderPath", Directory.CreateTempSubdirectory().FullName).Object)
+        };
 
     [Fact]
     public async Task ProjectOpensItsCachedOriginalImage()
     {
         var node = new DictionaryNode { ["MPOriginalImagePath"] = new StringNode("original") };
         LuminarImageDocument document = CreateDocument();
-        var cache = (Cache)document.CacheManager;
-        File.WriteAllBytes(cache.GetPathFileByKey("original"), [.. "P6\n2 1\n255\n"u8, 255, 0, 0, 0, 0, 255]);
+        string original = document.CacheManager.GetPathFileByKey("original");
+        Directory.CreateDirectory(Path.GetDirectoryName(original));
+        File.WriteAllBytes(original, [.. "P6\n2 1\n255\n"u8, 255, 0, 0, 0, 0, 255]);
         var render = new RenderManager();
         var shownStates = new List<ImageStateInfo>();
         render.ImageStateInfoChanged += shownStates.Add;

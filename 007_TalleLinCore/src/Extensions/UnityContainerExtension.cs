@@ -1,13 +1,9 @@
 using Unity;
 using FenteNo.DAM.Core;
 using Common.Settings.Application;
-//BADUSING using Common.Core.Factories;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ImageProcessing;
-//BADUSING using Common.Core.Interfaces.Factories;
 using FenteNo.DAM.Core.Interfaces;
-//BADUSING using Common.Core.Factories.HistogramViewModel;
-//BADUSING using Common.Infrastructure.Interfaces.Factories.HistogramViewModel;
 using TalleLin.Core.ImageProcessing;
 using TalleLin.Core.Models;
 

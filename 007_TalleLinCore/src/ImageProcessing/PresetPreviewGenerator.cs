@@ -6,7 +6,6 @@ using Common.ImageProcessing.Base;
 using Common.ImageProcessing.Factories;
 using Common.Infrastructure.Common.Document;
 using Common.Infrastructure.Extensions;
-//BADUSING using Common.Infrastructure.ImageEditor;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.Logics.Loggers;

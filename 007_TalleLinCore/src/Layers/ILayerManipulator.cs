@@ -1,5 +1,4 @@
 using Common.ImageProcessing.Primitives;
-//BADUSING using BravoRix.Filters.Models.Layers;
 
 namespace TalleLin.Core.Layers;
 

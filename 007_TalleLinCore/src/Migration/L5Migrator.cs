@@ -11,21 +11,14 @@ using Common.Settings.Helpers;
 using Common.Core;
 using Common.Core.Extensions;
 using Common.Core.PlistParser;
-//BADUSING using Common.Core.Configuration;
-//BADUSING using DBCoreWinWrapper;
 using Newtonsoft.Json;
 using PListNet;
 using PListNet.Nodes;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Infrastructure.Interfaces;
-//BADUSING using BravoRix.Core.Documents;
-//BADUSING using BravoRix.Core.Handlers;
-//BADUSING using BravoRix.Core.Polygonal.Serialization;
 using BravoRix.Core.Presets;
 using BravoRix.Core.Providers;
-//BADUSING using BravoRix.Core.Settings;
 using Unity;
-//BADUSING using PrettyNamesDocument = Common.Core.PlistParser.Documents.PrettyNamesDocument;
 
 using System;
 using System.Collections.Generic;
@@ -35,10 +28,6 @@ using System.Threading.Tasks;
 using System.IO.Abstractions;
 using DictionaryNode = PListNet.Nodes.DictionaryNode;
 
-//BADUSING using TCatalog = Common.ImageProcessing.Base.Catalog.ICatalog;
-//BADUSING using Polygon = BravoRix.Core.Polygonal.IPolygon;
-//BADUSING using BravoRix.Core.Polygonal;
-//BADUSING using Common.Core.Exceptions;
 
 namespace TalleLin.Core.Migration
 {

@@ -4,7 +4,6 @@ using Prism.Events;
 using System;
 using System.Collections.Concurrent;
 using Common.Infrastructure.ImageProcessing.Composer;
-//BADUSING using Common.Infrastructure.Safety;
 using Common.UI.Events;
 using Common.UI.Events.SystemEvents;
 using TalleLin.Core.Templates.Interfaces;

@@ -21,6 +21,11 @@ namespace Common.Infrastructure.Extensions
         public static T[] ToSingleItemArray<T>(this T item) => new[] { item };
 
         /// <summary>
+        /// A sequence of just this item.
+        /// </summary>
+        public static IEnumerable<T> AsEnumerable<T>(this T item) => new[] { item };
+
+        /// <summary>
         /// A new list that holds just this item.
         /// </summary>
         public static List<T> ToSingleItemList<T>(this T item)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Common.Core.Interfaces
 {
@@ -8,6 +9,22 @@ namespace Common.Core.Interfaces
 
         string GetOriginalNameToResourceByCacheName(string cacheName);
         string GetKeyByResourceName(string resourceName);
+
+        /// <summary>
+        /// The path of the file's copy in the cache, copying it there first.
+        /// </summary>
+        string GetOrAddFileToCache(string filePath);
+
+        string AddImageFileToCache(string filePath);
+
+        /// <summary>
+        /// Takes files that already stand ready, by the resource path that each stands for.
+        /// </summary>
+        void AddPreloadedResourcesToCache(IReadOnlyDictionary<string, string> resources);
+
+        string GetNameByKey(string key);
+
+        string GetSkyTextureNameByKey(string key);
 
         /// <summary>
         /// Forgets what it holds of the catalog that is being closed.

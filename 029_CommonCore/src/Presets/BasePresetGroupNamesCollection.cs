@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Core.DataModels;
+using Common.Core.Interfaces;
 
 namespace Common.Core.Presets
 {
@@ -9,7 +10,7 @@ namespace Common.Core.Presets
     /// The groups of looks of a preset list, one per member of TEnum that the subclass lists in
     /// Data; a group's id is its enum value and its name the member's name.
     /// </summary>
-    public abstract class BasePresetGroupNamesCollection<TEnum>
+    public abstract class BasePresetGroupNamesCollection<TEnum> : IGroupPresetNamesCollection
         where TEnum : struct, Enum
     {
         protected abstract List<GroupPreset> Data { get; }

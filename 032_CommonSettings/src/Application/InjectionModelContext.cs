@@ -45,5 +45,7 @@ namespace Common.Settings.Application
         public bool IsCustDev { get; }
 
         public bool IsPlugin => PluginHelper.IsPluginMode;
+
+        public Common.Infrastructure.Enums.Plugin.PluginEnum CurrentPlugin => PluginHelper.CurrentPlugin;
     }
 }

@@ -5,20 +5,15 @@ using System.Linq;
 using Common.Core.Models.Instruments;
 using Common.Core.Models.Picker;
 using Common.Filters.Interfaces;
-//BADUSING using Common.Infrastructure.Delegates.Filters;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics.Loggers;
-//BADUSING using Common.Infrastructure.Messages.SidePanel;
-//BADUSING using Common.Infrastructure.Mvvm.Commands.Generic;
 using Prism.Events;
 using FenteNo.Filters.Interfaces;
-//BADUSING using FenteNo.Filters.Interfaces.Core;
 using FenteNo.Filters.Models;
-//BADUSING using FenteNo.Filters.Models.Base;
 using FenteNo.Filters.Models.Effects;
 using FenteNo.Filters.ViewModels;
 using FenteNo.Filters.ViewModels.BaseEffects;
@@ -28,7 +23,6 @@ using Core.Effects.EffectsLayout.DataModels.LayoutItems;
 using Common.Core.DataModels.Layers;
 using FenteNo.Filters;
 using Common.Infrastructure.ApplicationEnvironment;
-//BADUSING using Common.Infrastructure.Messages.Interprocess;
 
 public class L5FilterItemsFactory : FilterItemsFactoryBase
 {

@@ -17,7 +17,6 @@ using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics.Loggers;
-//BADUSING using Common.Infrastructure.Models.ImageReader;
 using Common.LinearGradient.ViewModels;
 using Common.RadialGradient.ViewModels;
 using Common.Settings;

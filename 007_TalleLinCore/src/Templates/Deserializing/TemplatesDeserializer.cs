@@ -14,11 +14,9 @@ using Common.Infrastructure.Images;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics.LocalizableStrings;
 using Common.Infrastructure.Logics.Loggers;
-//BADUSING using Common.Infrastructure.Utils.Configs;
 
 using Newtonsoft.Json;
 
-//BADUSING using TalleLin.Core.Collections.Comparers;
 using TalleLin.Core.Templates.Deserializing;
 using TalleLin.Core.Templates.Deserializing.Configs;
 using TalleLin.Core.Templates.Deserializing.Configs.DataModels.CategoriesConfig;

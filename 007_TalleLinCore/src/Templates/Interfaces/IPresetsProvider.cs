@@ -6,7 +6,6 @@ using TalleLin.Core.Templates.Models;
 using TalleLin.Core.Templates.Deserializing;
 using System.Threading.Tasks;
 using TalleLin.Core.Templates.Storages;
-//BADUSING using Common.Infrastructure.IO;
 
 namespace TalleLin.Core.Templates.Interfaces;
 

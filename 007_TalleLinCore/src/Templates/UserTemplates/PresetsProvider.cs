@@ -12,7 +12,6 @@ using TalleLin.Core.Templates.Interfaces;
 using TalleLin.Core.Templates.Models;
 using TalleLin.Core.Templates.Storages;
 using Common.ImageProcessing.Base.Edits;
-//BADUSING using Common.ImageProcessing.Constants;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.ApplicationEnvironment;

@@ -1,3 +1,5 @@
+using Common.Infrastructure.Enums.Plugin;
+
 namespace Common.Infrastructure.Interfaces.Plugin
 {
     public interface IPluginHelper
@@ -9,5 +11,7 @@ namespace Common.Infrastructure.Interfaces.Plugin
         bool IsLightroomPlugin { get; }
 
         bool IsPhotoshopPlugin();
+
+        PluginEnum CurrentPlugin { get; }
     }
 }

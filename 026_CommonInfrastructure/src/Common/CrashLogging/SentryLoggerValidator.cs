@@ -1,0 +1,6 @@
+namespace Common.Infrastructure.Common.CrashLogging
+{
+    public class SentryLoggerValidator : ISentryLoggerValidator
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using Common.Web.DataModels.Assets;
+using Common.Web.Enums;
+using Common.Web.Interfaces;
+
+namespace Common.Web.Helpers
+{
+    /// <summary>
+    /// Stands in for the shop's asset loader: it reaches no shop, so nothing is bought or loaded
+    /// and its events are never raised.
+    /// </summary>
+    public class AssetsLoader : IAssetsLoader
+    {
+        public event Action<AssetWebType, AssetWebPage> AssetLoaded;
+
+        public event Action<AssetType> PurchaseAssetLoaded;
+
+        public IEnumerable<MarketplaceAsset> GetPurchasedMarketplaceAssets() => Array.Empty<MarketplaceAsset>();
+    }
+}

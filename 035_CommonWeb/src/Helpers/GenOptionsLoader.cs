@@ -1,0 +1,8 @@
+using Common.Web.Interfaces;
+
+namespace Common.Web.Helpers
+{
+    public class GenOptionsLoader : IGenOptionsLoader
+    {
+    }
+}

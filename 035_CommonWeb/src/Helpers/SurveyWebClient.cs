@@ -1,0 +1,11 @@
+using Common.Web.Interfaces;
+
+namespace Common.Web.Helpers
+{
+    /// <summary>
+    /// Stands in for the survey server's client: it reaches no server.
+    /// </summary>
+    public class SurveyWebClient : ISurveyWebClient
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Web.Interfaces
+{
+    /// <summary>
+    /// Registered by the core injection model; nothing in the program asks it anything yet.
+    /// </summary>
+    public interface IOfflineAnalytic
+    {
+    }
+}
