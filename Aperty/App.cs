@@ -1,6 +1,8 @@
 using System;
 using System.Threading.Tasks;
-using Common.Core.Models.History;
+using Common.Core.Interfaces;
+using Common.Core.Managers;
+using Common.ImageProcessing.Base;
 using Common.ImageProcessing.Factories;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
@@ -12,8 +14,7 @@ using FenteNo.DAM.Gallery.Storages;
 using FenteNo.DAM.Infrastructure.Common;
 using FenteNo.DAM.Infrastructure.Interfaces.Gallery;
 using ImageProcessing;
-using TalleLin.Core.CustDev;
-using TalleLin.Core.Models;
+using TalleLin.Core.Extensions;
 using TalleLin.Core.Providers;
 using Unity;
 
@@ -41,6 +42,7 @@ namespace Aperty
             var container = new UnityContainer();
             new DAMInjectionModel(context, container).InitIOC();
             container.RegisterSingleton<IComposerFactory, ComposerFactory>();
+            container.RegisterSingleton<IPresetsHandler, PresetsHandler>();
             container.RegisterInstance<IAppSettings>(new AppSettings(new Uri("pack://application:,,,/Aperty;component/Resources/Aperty.png")));
 
             // The gallery's shared collections of tiles: its tiles are WPF view models, so they are
@@ -49,17 +51,9 @@ namespace Aperty
             container.RegisterSingleton<GalleryImagesCollection>();
             container.RegisterSingleton<ISelectedGalleryImageModelGetter, SelectedGalleryImageModelStorage>();
 
-            // As part 007's core injection model registers them, until it joins the start.
-            container.RegisterSingleton<IApplicationInfo, L5ApplicationInfo>();
-            container.RegisterSingleton<IImageOperationManager, ImageOperationManager>();
-            if (context.IsCustDev)
-            {
-                container.RegisterSingleton<ICustDev, CustDevBuild>();
-            }
-            else
-            {
-                container.RegisterSingleton<ICustDev, NonCustDevBuild>();
-            }
+            // The cache of the files that edits use: no injection model of the parts registers it.
+            container.RegisterSingleton<ICacheManager, CacheManager>();
+            container.RegisterCore(context);
 
             return container;
         }

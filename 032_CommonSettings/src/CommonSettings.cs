@@ -159,6 +159,16 @@ namespace Common.Settings
             return true;
         }
 
+        public bool IsFavoritePreset(string presetUuid) => FavoritePresets.Contains(presetUuid, StringComparer.OrdinalIgnoreCase);
+
+        public void DeleteFavoritePreset(string presetUuid)
+        {
+            if (FavoritePresets.RemoveAll(uuid => string.Equals(uuid, presetUuid, StringComparison.OrdinalIgnoreCase)) > 0)
+            {
+                Save();
+            }
+        }
+
         public void SetCustomSkyTexture(string pathToFile)
         {
             CustomSkyTexture = pathToFile;

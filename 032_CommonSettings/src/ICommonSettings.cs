@@ -25,6 +25,10 @@ namespace Common.Settings
         /// </summary>
         bool TryAddFavoritePresets(System.Collections.Generic.IEnumerable<string> presetUuids);
 
+        bool IsFavoritePreset(string presetUuid);
+
+        void DeleteFavoritePreset(string presetUuid);
+
         /// <summary>
         /// The custom sky (or overlay) texture file that the user added last.
         /// </summary>

@@ -1,18 +1,22 @@
-using Common.Core.Interfaces;
 using Common.Core.Interfaces.Instruments;
+using Common.Core.Interfaces;
+using Common.Core.Managers;
+using Common.ImageProcessing.Factories;
 using Common.Infrastructure.ApplicationEnvironment;
-using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Plugin;
+using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Models;
 using Common.Plugin;
 using Common.Settings.Application;
 using Common.Settings.Trace;
 using Common.Web.Interfaces;
 using FenteNo.Core.Documents;
 using FenteNo.DAM.AppBase.Models;
-using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Interfaces.Managers;
 using FenteNo.DAM.Core.Interfaces.Printing;
+using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Managers;
 using FenteNo.DAM.Core.Models.Projects;
 using FenteNo.DAM.Core.Settings;
@@ -20,9 +24,22 @@ using FenteNo.DAM.Gallery.Helpers;
 using FenteNo.DAM.Gallery.Interfaces;
 using FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering;
 using FenteNo.DAM.Infrastructure.Interfaces;
+using FenteNo.Filters.Interfaces;
+using ImageProcessing;
+using TalleLin.Core.Overlays.Factories;
+using TalleLin.Core.SWPhotoEditorContainer;
+using Common.Infrastructure.Interfaces.Migration;
+using TalleLin.Core.ImageProcessing;
+using TalleLin.Core.Overlays.Dialogs;
+using TalleLin.Core.Templates.Dialogs;
+using Common.ImageProcessing.Base;
 using Prism.Events;
 using System.IO.Abstractions;
+using TalleLin.Core.CustDev;
+using TalleLin.Core.Extensions;
 using TalleLin.Core.Providers;
+using TalleLin.Core.Templates.Factories;
+using TalleLin.Core.Templates.Interfaces;
 using Unity;
 using Xunit;
 
@@ -79,5 +96,36 @@ public class StartTests
         Assert.True(container.IsRegistered<IFileSystem>());
         Assert.True(container.IsRegistered<IMSStoreHelper>());
         Assert.True(container.IsRegistered<ISpecialWebHelper>());
+    }
+
+    [Fact]
+    public void CoreInjectionModelRegistersTheEditorsCore()
+    {
+        var paths = new L5PathsProvider("ApertyTests");
+        var context = new InjectionModelContext(null, new EventAggregator(), null, paths, new DebugSettingsProvider(paths),
+            new ArgumentsProvider(Array.Empty<string>()), new PluginHelper(), false, false);
+        var container = new UnityContainer();
+        new DAMInjectionModel(context, container).InitIOC();
+        container.RegisterSingleton<IComposerFactory, ComposerFactory>();
+        container.RegisterInstance<IAppSettings>(new AppSettings(new Uri("https://aperty.example/logo.png")));
+        container.RegisterSingleton<IPresetsHandler, PresetsHandler>();
+        container.RegisterSingleton<ICacheManager, CacheManager>();
+        // As part 005's UI injection model registers them.
+        container.RegisterInstance(SmallPartsTests.Fake<IPresetDialog>.Create().Object);
+        container.RegisterInstance(SmallPartsTests.Fake<IRightPanelNavigationModel>.Create().Object);
+        container.RegisterInstance(SmallPartsTests.Fake<IOverlayDialog>.Create().Object);
+        container.RegisterSingleton<IPresetPreviewComposerCreator, PresetPreviewComposerCreator>();
+
+        container.RegisterCore(context);
+
+        Assert.NotNull(container.Resolve<IPresetsProvider>());
+        Assert.Same(container.Resolve<IImageComposerCreator>(), container.Resolve<IImageComposerStorage>());
+        Assert.NotNull(container.Resolve<IMigrator>());
+        Assert.NotNull(container.Resolve<ISWPhotoEditorZipArchiveLoader>());
+        Assert.Same(container.Resolve<IOverlaysFactory>(), container.Resolve<IOverlaysStorage>());
+        // The filters factory takes the tool views and the licence checker of parts 005 and 024.
+        Assert.True(container.IsRegistered<IFiltersFactory>());
+        Assert.Same(container.Resolve<ITemplateNotifier>(), container.Resolve<TemplateNotifier>());
+        Assert.IsType<NonCustDevBuild>(container.Resolve<ICustDev>());
     }
 }

@@ -22,6 +22,7 @@ public class TemplateImageCreator : ITemplateImageCreator
     private readonly IPresetPreviewManager _presetPreviewCache;
     private readonly IImageComposerStorage _composerStorage;
     private readonly IEventAggregator _eventAggregator;
+    private readonly IPresetPreviewComposerCreator _presetPreviewComposerCreator;
     private string _imageId;
     private ICropAdjustment _lastCropDescription;
     private CancellationTokenSource _tokenSource;
@@ -33,11 +34,14 @@ public class TemplateImageCreator : ITemplateImageCreator
     /// <param name="presetPreviewCache"> Template preview cache.</param>
     /// <param name="composerStorage"> Composer storage.</param>
     /// <param name="eventAggregator"> Event aggregator.</param>
+    /// <param name="presetPreviewComposerCreator"> Renders the previews.</param>
     public TemplateImageCreator(
         IPresetPreviewManager presetPreviewCache,
         IImageComposerStorage composerStorage,
-        IEventAggregator eventAggregator)
+        IEventAggregator eventAggregator,
+        IPresetPreviewComposerCreator presetPreviewComposerCreator)
     {
+        _presetPreviewComposerCreator = presetPreviewComposerCreator;
         _presetPreviewCache = presetPreviewCache;
         _composerStorage = composerStorage;
         _eventAggregator = eventAggregator;
@@ -147,6 +151,7 @@ public class TemplateImageCreator : ITemplateImageCreator
 
     private void RaiseGenerateTemplatesPreview(IReadOnlyCollection<INewPresetModel> templateModels, CancellationToken token)
     {
+        _presetPreviewComposerCreator.GeneratePreviews(templateModels, () => PreviewGenerated?.Invoke(), token);
     }
 
     private void OnComposerCleaning(IImageComposer composer)

@@ -1,6 +1,8 @@
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Common.Core.DataModels;
+using Common.Core.Document;
 using Common.Core.Interfaces;
 using CyraTo;
 using Common.Core.Storages;
@@ -8,8 +10,10 @@ using FenteNo.Core.Documents;
 
 namespace FenteNo.Core.Managers
 {
-    public class SWPhotoEditorLoadManager : ILoadManager<ILuminarImageDocument>
+    public class SWPhotoEditorLoadManager : ILoadManager<ILuminarImageDocument>, IDocumentStateReporter
     {
+        public event Action<Task<IImageDocument>> NewLoadStarted;
+
         #region Document
 
         /// <summary>
@@ -24,7 +28,9 @@ namespace FenteNo.Core.Managers
 
             if (isNewDocument)
             {
-                return document.LoadImageAsync(renderManager, token, image, imageInfo, imageInfo.FileInfo);
+                var load = document.LoadImageAsync(renderManager, token, image, imageInfo, imageInfo.FileInfo);
+                NewLoadStarted?.Invoke(load.ContinueWith(_ => (IImageDocument)document, TaskContinuationOptions.OnlyOnRanToCompletion));
+                return load;
             }
 
             return document.LoadImageFromDocumentAsync(renderManager, token, image, imageInfo, imageInfo.FileInfo);

@@ -1,3 +1,16 @@
+using FenteNo.RightPanel.Filters;
+using Common.Luminosity.Models;
+using BravoRix.Core.Presets;
+using Common.PresetsList.Models;
+using Common.PresetsList.Models.Interfaces;
+using Common.PresetsList.Models.PresetPreview.Cache;
+using Common.Core.Document;
+using FenteNo.Core.Documents;
+using FenteNo.Core.Managers;
+using Common.Core.Images.Bitmap;
+using Common.Files.FileSystem;
+using Common.Infrastructure.Images;
+using BravoRix.Core.Providers;
 using BravoRix.Core.Filters;
 using BravoRix.Filters.Factories;
 using Common.Core;
@@ -117,6 +130,22 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IImageLoader, MiplImageLoader>();
             container.RegisterSingleton<IRenderManager, RenderManager>();
             container.RegisterSingleton<IPluginSaver, PluginSaver>();
+            container.RegisterSingletons<ILoadManager<ILuminarImageDocument>, IDocumentStateReporter, SWPhotoEditorLoadManager>();
+
+            // What part 007's core takes and no injection model of the parts registers.
+            container.RegisterSingleton<IImageFactory, ImageFactory>();
+            container.RegisterSingleton<IArchiver, ZipArchiver>();
+            container.RegisterSingleton<IPlistInfoProvider, PlistInfoProvider>();
+            container.RegisterSingleton<INewPresetItemModelFactory, NewPresetItemModelFactory>();
+            container.RegisterSingleton<IPresetPreviewManager, PresetPreviewManager>();
+            container.RegisterSingleton<IStateManager, StateManager>();
+            container.RegisterSingleton<IProcessingStatusReporter, ProcessingStatusReporter>();
+            container.RegisterSingleton<IFiltersDTOFactory, FiltersDTOFactory>();
+            container.RegisterSingleton<IMiplCoreMigrator, MiplMigrator>();
+            // One tracker for every effect model, so that a tool's use is counted once.
+            container.RegisterSingleton<EffectAnalyticsTracker>();
+            container.RegisterSingleton<ILuminosityModel, LuminosityModel>();
+            container.RegisterSingleton<IPresetsStorage, PresetsStorage>();
 
             // The photo manager: its catalog, nodes, selection, previews and projects.
             container.RegisterInstance<ICommonSettings>(CommonSettings.Instance);

@@ -14,13 +14,18 @@ namespace Common.Core.Managers
     /// </summary>
     public class CacheManager : ICacheManager
     {
-        private readonly string _folder;
+        private readonly IPathsProvider _pathsProvider;
         private readonly Dictionary<string, (string Path, string OriginalPath)> _files = new(StringComparer.OrdinalIgnoreCase);
 
         public CacheManager(IPathsProvider pathsProvider)
         {
-            _folder = Path.Combine(pathsProvider.GetCacheFolderPath(), "Resources");
+            _pathsProvider = pathsProvider;
         }
+
+        /// <summary>
+        /// In the cache folder of the catalog that is open.
+        /// </summary>
+        private string Folder => Path.Combine(_pathsProvider.GetCacheFolderPath(), "Resources");
 
         public string GetPathFileByKey(string key)
         {
@@ -29,7 +34,7 @@ namespace Common.Core.Managers
                 return key;
             }
 
-            return _files.TryGetValue(key, out var file) ? file.Path : Path.Combine(_folder, key);
+            return _files.TryGetValue(key, out var file) ? file.Path : Path.Combine(Folder, key);
         }
 
         public string GetOrAddFileToCache(string filePath)
@@ -40,7 +45,7 @@ namespace Common.Core.Managers
             }
 
             var fullPath = Path.GetFullPath(filePath);
-            if (string.Equals(Path.GetDirectoryName(fullPath), _folder, StringComparison.OrdinalIgnoreCase)
+            if (string.Equals(Path.GetDirectoryName(fullPath), Folder, StringComparison.OrdinalIgnoreCase)
                 || _files.Values.Any(x => string.Equals(x.Path, fullPath, StringComparison.OrdinalIgnoreCase)))
             {
                 return fullPath;
@@ -52,9 +57,9 @@ namespace Common.Core.Managers
                 return cached.Path;
             }
 
-            Directory.CreateDirectory(_folder);
+            Directory.CreateDirectory(Folder);
             var key = Guid.NewGuid() + Path.GetExtension(fullPath);
-            var cachePath = Path.Combine(_folder, key);
+            var cachePath = Path.Combine(Folder, key);
             File.Copy(fullPath, cachePath);
             _files[key] = (cachePath, fullPath);
             return cachePath;

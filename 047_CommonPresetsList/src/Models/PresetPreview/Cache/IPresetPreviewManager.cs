@@ -1,3 +1,5 @@
+using Common.ImageProcessing.Primitives;
+
 namespace Common.PresetsList.Models.PresetPreview.Cache
 {
     /// <summary>
@@ -5,6 +7,10 @@ namespace Common.PresetsList.Models.PresetPreview.Cache
     /// </summary>
     public interface IPresetPreviewManager
     {
+        bool TryGetPreview(string imageGuid, string uuid, float amount, out ICommonImageInfo preview);
+
+        void AddPreview(string imageGuid, string uuid, float amount, ICommonImageInfo preview);
+
         void ClearCache();
     }
 }
