@@ -98,10 +98,11 @@ public class StartTests
         Assert.True(container.IsRegistered<ISpecialWebHelper>());
     }
 
-    [Fact]
-    public void CoreInjectionModelRegistersTheEditorsCore()
+    /// <summary>
+    /// A container filled as the start fills it, with the core's injection model.
+    /// </summary>
+    internal static UnityContainer CreateCoreContainer(L5PathsProvider paths)
     {
-        var paths = new L5PathsProvider("ApertyTests");
         var context = new InjectionModelContext(null, new EventAggregator(), null, paths, new DebugSettingsProvider(paths),
             new ArgumentsProvider(Array.Empty<string>()), new PluginHelper(), false, false);
         var container = new UnityContainer();
@@ -117,6 +118,13 @@ public class StartTests
         container.RegisterSingleton<IPresetPreviewComposerCreator, PresetPreviewComposerCreator>();
 
         container.RegisterCore(context);
+        return container;
+    }
+
+    [Fact]
+    public void CoreInjectionModelRegistersTheEditorsCore()
+    {
+        var container = CreateCoreContainer(new L5PathsProvider("ApertyTests"));
 
         Assert.NotNull(container.Resolve<IPresetsProvider>());
         Assert.Same(container.Resolve<IImageComposerCreator>(), container.Resolve<IImageComposerStorage>());

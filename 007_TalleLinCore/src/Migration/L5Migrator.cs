@@ -218,9 +218,7 @@ namespace TalleLin.Core.Migration
                 }
                 else
                 {
-                    // This removes the parent of the new bundle path, which is the destination
-                    // folder itself, not just this bundle.
-                    Directory.Delete(Directory.GetParent(newPath).FullName, true);
+                    Directory.Delete(newPath, true);
                 }
             }
             else

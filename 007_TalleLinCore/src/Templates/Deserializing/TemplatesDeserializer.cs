@@ -81,8 +81,8 @@ namespace TalleLin.Core.Templates.Deserializing
       // null when the config could not be read.
       CategoriesCollection = config?.CategoriesCollection;
 
-      // Every configured category is scanned against the same root directory, and the select index
-      // becomes the category order. A category that comes back null is dropped in the loop below,
+      // Each configured category reads its collections under the root directory, and the select
+      // index becomes the category order. A category that comes back null is dropped in the loop below,
       // so the indexes that are yielded can have gaps.
       var categories = CategoriesCollection?.Select((config, i) => GetCategoryAsync(config, directory, i)).WhereNotNull().ToAsyncEnumerable();
 
@@ -119,11 +119,14 @@ namespace TalleLin.Core.Templates.Deserializing
 
     private async ValueTask<INewTemplateCategoryModel> GetCategoryAsync(ICategoryConfig config, IDirectoryInfo directoryInfo, int order)
     {
-      var templates = await GetTemplateCollectionAsync(directoryInfo, order).FreeContext();
+      // The category's collections are the folders named by their identifiers.
+      var templates = (await (config?.Collections ?? new List<string>())
+        .Select(identifier => directoryInfo.GetChildDir(identifier)).WhereNotNull()
+        .ToAsyncEnumerable(dir => GetTemplateCollectionAsync(dir, order)).ToArrayAsync().FreeContext()).WhereNotNull().ToArray();
 
       //NOTE: This checking is a temporary solution.
       //NOTE: This checking is for templates presence settings.
-      if ((templates == null || templates.Children.Count == 0)
+      if (templates.Length == 0
         && (config == null || !config.IsPromoVersion))
       {
         return null;
@@ -134,7 +137,7 @@ namespace TalleLin.Core.Templates.Deserializing
       var titleTemplate = LocalizableString.GetFormattableString(config?.Title);
       var title = LocalizableString.GetString(titleTemplate);
 
-      var category = await _templateStorage.CreateCategoryAsync(templates.ToSingleItemArray(), config, order).FreeContext();
+      var category = await _templateStorage.CreateCategoryAsync(templates, config, order).FreeContext();
 
       return category;
     }

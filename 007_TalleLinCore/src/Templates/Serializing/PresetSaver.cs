@@ -1,4 +1,5 @@
 using Common.Core.Document;
+using Common.ImageProcessing.Base.Edits;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
@@ -60,13 +61,43 @@ internal class PresetSaver : IPresetSaver
 		_userTemplatesFolderPath = pathsProvider.GetUserTemplatesFolderPath();
 	}
 
+	/// <summary>
+	/// Saves the current edit as a user preset under a name that no stored preset has, with the
+	/// image given; null when no image is open.
+	/// </summary>
 	public async Task<INewPresetModel?> SaveNewUserTemplateAsync(string name, LazyImageControl lazyImage)
 	{
-		// The unique name is computed and then discarded, and the method always returns null after
-		// leaving brush mode.
-		UniqueNamingHelper.GetUniqueName(name, GetTemplateNames());
+		string uniqueName = UniqueNamingHelper.GetUniqueName(name, GetTemplateNames());
 		await _navigationManager.ExitBrushModeAsync().KeepContext();
-		return null;
+		IImageComposer composer = _composerStorage.CurrentImageComposer;
+		if (composer == null)
+		{
+			return null;
+		}
+
+		var created = new TaskCompletionSource<PresetInfo>(TaskCreationOptions.RunContinuationsAsynchronously);
+		Action<PresetInfo> onCreated = info => created.TrySetResult(info);
+		composer.PresetCreated += onCreated;
+		PresetInfo presetInfo;
+		try
+		{
+			composer.CreatePreset(new SavePresetSettings(_userTemplatesFolderPath, uniqueName));
+			presetInfo = await created.Task.KeepContext();
+		}
+		finally
+		{
+			composer.PresetCreated -= onCreated;
+		}
+
+		IDirectoryInfo directory = _fileSystemApi.DirectoryInfo.New(Path.Combine(_userTemplatesFolderPath, presetInfo.Folder));
+		INewPresetModel template = _templateStorage.CreateTemplate(uniqueName, presetInfo.Uuid, lazyImage, directory, int.MaxValue);
+		if (lazyImage != null)
+		{
+			await SaveTemplateAsync(template).KeepContext();
+		}
+
+		SendAnalytics();
+		return template;
 	}
 
 	public void SaveUserTemplate(string name)
