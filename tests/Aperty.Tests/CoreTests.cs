@@ -16,6 +16,7 @@ using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Logics;
 using CyraTo;
 using FenteNo.Core.Interfaces.Tutorial;
+using FenteNo.DAM.Core.Onboarding;
 using FenteNo.DAM.Core.Settings;
 using ImageProcessing;
 using Prism.Events;
@@ -292,5 +293,28 @@ public class CoreTests : IDisposable
         Assert.True(preset.GetIs(PresetType.User));
         Assert.True(File.Exists(Path.Combine(preset.Directory.FullName, "preset.json")));
         Assert.Equal(0.7f, layer.GetEditParameters(edit.Id)[effect].Single().GetValue());
+    }
+
+    [Fact]
+    public void TipsGoOnToTheLastAndThenCloseTheTourOnTheFirst()
+    {
+        var tips = new ToolTipsViewModel(new OnboardingService());
+        int finished = 0;
+        tips.FinishOnboarding += () => finished++;
+        tips.InitToolTips();
+        Assert.Equal("Tip 1 of 4", tips.CurrentTipText);
+        Assert.False(tips.IsPreviousTipAvailable);
+
+        tips.NextTipCommand.Execute();
+        tips.PreviousTipCommand.Execute();
+        tips.NextTipCommand.Execute();
+        tips.NextTipCommand.Execute();
+        tips.NextTipCommand.Execute();
+        Assert.Equal("Got it", tips.NextTipText);
+        Assert.Equal("Export", tips.ToolTipTitle);
+        tips.NextTipCommand.Execute();
+
+        Assert.Equal(1, finished);
+        Assert.Equal("Tip 1 of 4", tips.CurrentTipText);
     }
 }

@@ -1,3 +1,6 @@
+using FenteNo.DAM.Core.Interfaces.Tutorial;
+using TalleLin.EducationCenter.Services;
+using TalleLin.EducationCenter.Interfaces;
 using FenteNo.RightPanel.Filters;
 using Common.Luminosity.Models;
 using BravoRix.Core.Presets;
@@ -146,6 +149,16 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<EffectAnalyticsTracker>();
             container.RegisterSingleton<ILuminosityModel, LuminosityModel>();
             container.RegisterSingleton<IPresetsStorage, PresetsStorage>();
+            // The tutorials (part 012): a plugin session runs none.
+            container.RegisterSingleton<IScenarioLoaderService, ScenarioLoader>();
+            if (Context.IsPlugin)
+            {
+                container.RegisterSingleton<ITutorialService, PluginTutorialService>();
+            }
+            else
+            {
+                container.RegisterSingleton<ITutorialService, TutorialService>();
+            }
 
             // The photo manager: its catalog, nodes, selection, previews and projects.
             container.RegisterInstance<ICommonSettings>(CommonSettings.Instance);
