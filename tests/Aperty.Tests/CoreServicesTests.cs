@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Text;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Storages;
 using Common.Core.Tasks;
@@ -24,6 +25,19 @@ public class CoreServicesTests
         public string GetName() => "Amount";
 
         public float GetDefaultValue() => 0f;
+    }
+
+    /// <summary>
+    /// The effects description as the program carries it; without text it is missing, and the
+    /// provider throws as the embedded one does.
+    /// </summary>
+    private sealed class EffectsInfoFile : IFiltersInfoProvider
+    {
+        public string Text { get; set; }
+
+        public byte[] GetFiltersInfo() => Text == null
+            ? throw new FileNotFoundException("No embedded file.", FiltersInfo.EffectsInfoFileName)
+            : Encoding.UTF8.GetBytes(Text);
     }
 
     private sealed class Messages : TraceListener
@@ -61,30 +75,18 @@ public class CoreServicesTests
         </plist>
         """;
 
-    private static string NewResources(string effectsInfo = null)
-    {
-        string folder = Path.Combine(Path.GetTempPath(), "ApertyTests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(folder);
-        if (effectsInfo != null)
-        {
-            File.WriteAllText(Path.Combine(folder, FiltersInfo.EffectsInfoFileName), effectsInfo);
-        }
-
-        return folder;
-    }
-
     /// <summary>
-    /// The filters' information as the start's container builds it, reading the resources of the
-    /// given folder.
+    /// The filters' information as the start's container builds it, reading the given effects
+    /// description.
     /// </summary>
-    private static IFiltersInfo CreateFiltersInfo(string resources)
+    private static IFiltersInfo CreateFiltersInfo(EffectsInfoFile effectsInfo)
     {
         var paths = new L5PathsProvider("ApertyTests");
         var context = new InjectionModelContext(null, new EventAggregator(), null, paths, new DebugSettingsProvider(paths),
             new ArgumentsProvider(Array.Empty<string>()), new PluginHelper(), false, false);
         var container = new UnityContainer();
         new DAMInjectionModel(context, container).InitIOC();
-        container.RegisterInstance(SmallPartsTests.Fake<IPathsProvider>.Create().Returns("GetAppResourcePath", resources).Object);
+        container.RegisterInstance<IFiltersInfoProvider>(effectsInfo);
 
         return container.Resolve<IFiltersInfo>();
     }
@@ -94,7 +96,7 @@ public class CoreServicesTests
     {
         string effect = "BW-" + Guid.NewGuid().ToString("N");
         NativeMethods.AimerRegisterEffect(new MiplEffect(effect, 0, new[] { new AmountParameter() }, null));
-        IFiltersInfo filtersInfo = CreateFiltersInfo(NewResources(EffectsInfo(effect)));
+        IFiltersInfo filtersInfo = CreateFiltersInfo(new EffectsInfoFile { Text = EffectsInfo(effect) });
 
         filtersInfo.Load();
 
@@ -107,7 +109,7 @@ public class CoreServicesTests
     [Fact]
     public void NoLayerBeforeLoadNorForAFilterTheEffectsInfoLacks()
     {
-        IFiltersInfo filtersInfo = CreateFiltersInfo(NewResources(EffectsInfo("None")));
+        IFiltersInfo filtersInfo = CreateFiltersInfo(new EffectsInfoFile { Text = EffectsInfo("None") });
 
         Assert.Null(filtersInfo.GetAdjustmentLayerInfo(FilterType.Black_White));
         filtersInfo.Load();
@@ -117,8 +119,7 @@ public class CoreServicesTests
     [Fact]
     public void MissingEffectsInfoLeavesNoLayersAndIsLogged()
     {
-        string resources = NewResources();
-        IFiltersInfo filtersInfo = CreateFiltersInfo(resources);
+        IFiltersInfo filtersInfo = CreateFiltersInfo(new EffectsInfoFile());
         var messages = new Messages();
         Trace.Listeners.Add(messages);
         try
@@ -131,17 +132,17 @@ public class CoreServicesTests
         }
 
         Assert.Null(filtersInfo.GetAdjustmentLayerInfo(FilterType.Black_White));
-        Assert.Contains(messages.Lines, line => line.Contains("[ERROR]") && line.Contains(Path.Combine(resources, FiltersInfo.EffectsInfoFileName)));
+        Assert.Contains(messages.Lines, line => line.Contains("[ERROR]") && line.Contains(FiltersInfo.EffectsInfoFileName));
     }
 
     [Fact]
     public void ReloadingAnUnreadableEffectsInfoDropsTheLayersKeptBefore()
     {
-        string resources = NewResources(EffectsInfo("None"));
-        IFiltersInfo filtersInfo = CreateFiltersInfo(resources);
+        var effectsInfo = new EffectsInfoFile { Text = EffectsInfo("None") };
+        IFiltersInfo filtersInfo = CreateFiltersInfo(effectsInfo);
         filtersInfo.Load();
 
-        File.WriteAllText(Path.Combine(resources, FiltersInfo.EffectsInfoFileName), "<plist version=\"1.0\"><dict/></plist>");
+        effectsInfo.Text = "<plist version=\"1.0\"><dict/></plist>";
         filtersInfo.Load();
 
         Assert.Null(filtersInfo.GetAdjustmentLayerInfo(FilterType.Black_White));

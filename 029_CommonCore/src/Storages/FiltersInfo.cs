@@ -4,7 +4,6 @@ using System.IO;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
-using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics.Loggers;
 using PListNet;
@@ -14,23 +13,23 @@ using Unity;
 namespace Common.Core.Storages
 {
     /// <summary>
-    /// The adjustment layers of the effects description (EffectsInfo.plist in the program's
-    /// resources), parsed by the effects info parser and kept by filter type. Until Load has run,
-    /// and when the file is missing or cannot be read, there are none: every look-up gives null.
-    /// Where two layers map to one filter type, the first listed is kept.
+    /// The adjustment layers of the effects description (EffectsInfo.plist, whose bytes the filters
+    /// info provider gives), parsed by the effects info parser and kept by filter type. Until Load
+    /// has run, and when the description is missing or cannot be read, there are none: every
+    /// look-up gives null. Where two layers map to one filter type, the first listed is kept.
     /// </summary>
     public class FiltersInfo : IFiltersInfo
     {
         public const string EffectsInfoFileName = "EffectsInfo.plist";
 
-        private readonly IPathsProvider _pathsProvider;
+        private readonly IFiltersInfoProvider _filtersInfoProvider;
         private readonly IEffectsInfoParser _effectsInfoParser;
         private volatile IReadOnlyDictionary<FilterType, AdjustmentLayerInfo> _layers = new Dictionary<FilterType, AdjustmentLayerInfo>();
 
         [InjectionConstructor]
-        public FiltersInfo(IPathsProvider pathsProvider, IEffectsInfoParser effectsInfoParser)
+        public FiltersInfo(IFiltersInfoProvider filtersInfoProvider, IEffectsInfoParser effectsInfoParser)
         {
-            _pathsProvider = pathsProvider ?? throw new ArgumentNullException(nameof(pathsProvider));
+            _filtersInfoProvider = filtersInfoProvider ?? throw new ArgumentNullException(nameof(filtersInfoProvider));
             _effectsInfoParser = effectsInfoParser ?? throw new ArgumentNullException(nameof(effectsInfoParser));
         }
 
@@ -50,17 +49,17 @@ namespace Common.Core.Storages
         private Dictionary<FilterType, AdjustmentLayerInfo> ReadLayers()
         {
             var layers = new Dictionary<FilterType, AdjustmentLayerInfo>();
-            string path = Path.Combine(_pathsProvider.GetAppResourcePath(), EffectsInfoFileName);
-            if (!File.Exists(path))
-            {
-                Log.Error($"The effects description {path} is missing; no filter is known.");
-                return layers;
-            }
-
             try
             {
+                byte[] effectsInfo = _filtersInfoProvider.GetFiltersInfo();
+                if (effectsInfo == null || effectsInfo.Length == 0)
+                {
+                    Log.Error($"The effects description {EffectsInfoFileName} is missing; no filter is known.");
+                    return layers;
+                }
+
                 DictionaryNode root;
-                using (FileStream stream = File.OpenRead(path))
+                using (var stream = new MemoryStream(effectsInfo))
                 {
                     root = PList.Load(stream) as DictionaryNode
                         ?? throw new FormatException("The property list's root is not a dictionary.");
@@ -71,9 +70,14 @@ namespace Common.Core.Storages
                     layers.TryAdd(layer.FilterType, layer);
                 }
             }
+            catch (FileNotFoundException ex)
+            {
+                Log.Error($"The effects description {EffectsInfoFileName} is missing; no filter is known.", ex);
+                layers.Clear();
+            }
             catch (Exception ex)
             {
-                Log.Error($"The effects description {path} cannot be read; no filter is known.", ex);
+                Log.Error($"The effects description {EffectsInfoFileName} cannot be read; no filter is known.", ex);
                 layers.Clear();
             }
 
