@@ -150,6 +150,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<EffectAnalyticsTracker>();
             container.RegisterSingleton<ILuminosityModel, LuminosityModel>();
             container.RegisterSingleton<IFiltersGroupFactory, FiltersGroupFactory<FiltersGroupDTO>>();
+            container.RegisterSingleton<IHistogramManager, HistogramManager>();
             container.RegisterSingleton<IPresetsStorage, PresetsStorage>();
             // The tutorials (part 012): a plugin session runs none.
             container.RegisterSingleton<IScenarioLoaderService, ScenarioLoader>();
