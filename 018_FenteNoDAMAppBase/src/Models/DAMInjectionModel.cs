@@ -36,6 +36,7 @@ using Common.Settings;
 using Common.UI.Helpers;
 using Common.Web.Helpers;
 using Common.Web.Interfaces;
+using Common.Web.Licensing;
 using CyraTo;
 using FenteNo.Core.Documents;
 using FenteNo.Core.Managers;
@@ -151,6 +152,8 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<ILuminosityModel, LuminosityModel>();
             container.RegisterSingleton<IFiltersGroupFactory, FiltersGroupFactory<FiltersGroupDTO>>();
             container.RegisterSingleton<IHistogramManager, HistogramManager>();
+            // The licence: its server is a stand-in that always refuses.
+            container.RegisterSingleton<ILicenseChecker, LicenseChecker>();
             container.RegisterSingleton<IPresetsStorage, PresetsStorage>();
             // The tutorials (part 012): a plugin session runs none.
             container.RegisterSingleton<IScenarioLoaderService, ScenarioLoader>();

@@ -13,6 +13,16 @@ namespace Common.Web.Licensing
         /// </summary>
         bool IsMembership { get; }
 
+        /// <summary>
+        /// True while the user runs a trial.
+        /// </summary>
+        bool IsTrial { get; }
+
+        /// <summary>
+        /// True once the program is activated with a licence.
+        /// </summary>
+        bool IsActivated { get; }
+
         string GetUserToken();
 
         event Action<string> UserChanged;
