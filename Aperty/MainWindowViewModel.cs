@@ -1,12 +1,16 @@
 using System.Threading.Tasks;
+using Common.Infrastructure.Interfaces.Migration;
 using FenteNo.DAM.AppBase.ViewModels;
 using FenteNo.DAM.Infrastructure.ViewModels.Locators;
+using TalleLin.Core.Overlays.Serialization;
+using TalleLin.Core.Templates.Interfaces;
 using Unity;
 
 namespace Aperty
 {
     /// <summary>
-    /// Starts the photo manager's container and catalog, then its view models.
+    /// Starts the photo manager's container and catalog, takes over the older version's settings
+    /// and presets, loads the presets and overlays, then starts the view models.
     /// </summary>
     public class MainWindowViewModel : MainWindowViewModelBase
     {
@@ -14,6 +18,11 @@ namespace Aperty
         {
             GetContainer();
             await InitDBManagerAsync();
+            var migrator = unityContainer.Resolve<IMigrator>();
+            migrator.MigrateSettings();
+            migrator.MigrateResources();
+            await unityContainer.Resolve<IPresetsProvider>().InitAsync();
+            await unityContainer.Resolve<IOverlaysDeserializer>().DeserializeAsync();
             unityContainer.Resolve<IViewModelsLocator>().InitViewModels();
             SetMainWindowSetting();
         }
