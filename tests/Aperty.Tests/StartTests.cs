@@ -129,6 +129,7 @@ public class StartTests
         Assert.NotNull(container.Resolve<IPresetsProvider>());
         Assert.Same(container.Resolve<IImageComposerCreator>(), container.Resolve<IImageComposerStorage>());
         Assert.NotNull(container.Resolve<IMigrator>());
+        Assert.NotNull(container.Resolve<ITemplatesLoader>());
         Assert.NotNull(container.Resolve<ISWPhotoEditorZipArchiveLoader>());
         Assert.Same(container.Resolve<IOverlaysFactory>(), container.Resolve<IOverlaysStorage>());
         // The filters factory takes the tool views and the licence checker of parts 005 and 024.
