@@ -30,6 +30,8 @@ namespace Common.Plugin
 
         public bool IsLightroomPlugin { get; private set; }
 
+        public bool IsExportCompleted { get; set; }
+
         private bool _isPhotoshopHost;
 
         public void Init()

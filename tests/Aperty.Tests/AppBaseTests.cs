@@ -59,6 +59,9 @@ public class AppBaseTests
         public long MaxCacheBackupsSizeInBytes { get; set; }
         public int SumPreviewSizeMb { get; set; }
         public bool IsHistogramVisible { get; set; }
+        public bool IsNeedShowOnboardingOnStart { get; set; }
+        public bool IsProjectsView { get; set; }
+        public bool IsUpdateAvailable { get; set; }
         public List<string> CatalogsHistory { get; set; }
         public event Action<List<string>> CatalogsHistoryChanged;
 

@@ -33,6 +33,8 @@ public class DialogsTests
         public string TermsOfUse => "https://shop.example/terms";
 
         public string PrivacyPolicy => "https://shop.example/privacy";
+        public string GenerativeTermsOfUse => null;
+        public string GenerativePrivacyPolicy => null;
 
         public string MenuHelpUserGuide => null;
 

@@ -18,6 +18,10 @@ public class ApertyOnlineUrls : IOnlineUrls
 
     public string PrivacyPolicy => Page("privacy-policy");
 
+    public string GenerativeTermsOfUse => Page("generative/terms-of-use");
+
+    public string GenerativePrivacyPolicy => Page("generative/privacy-policy");
+
     public string OpenShop => Page("shop");
 
     public string ApertyUpdate => Page("update");

@@ -1,8 +1,6 @@
-using Common.Core.Resources;
 using Common.Infrastructure.DataModels;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
-using Common.Infrastructure.Events.EdgeBtnsControl;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Events.ZoomEvents;
@@ -11,9 +9,6 @@ using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Mediators;
-using Common.MVVM.Constants;
-using Common.MVVM.Modules.CachedBitmapAccessor.Events;
-using Common.UI.Resources;
 using Prism.Events;
 using System;
 using System.Windows;

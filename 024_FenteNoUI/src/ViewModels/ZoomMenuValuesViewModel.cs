@@ -152,6 +152,7 @@ namespace FenteNo.UI.ViewModels
 
         public void ZoomInCommandExecute()
         {
+            ZoomIn?.Invoke();
         }
 
         public void ZoomCommandExecute()

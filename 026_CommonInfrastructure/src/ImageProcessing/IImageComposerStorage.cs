@@ -31,6 +31,11 @@ namespace Common.Infrastructure.ImageProcessing
 
         event Action StateRestored;
 
+        /// <summary>
+        /// Raised with the current composer's new image state.
+        /// </summary>
+        event Action<CreatedImageState> StateChanged;
+
         event Action<IReadOnlyCollection<Person>> PersonsListUpdated;
 
         IImageComposer CurrentImageComposer { get; }

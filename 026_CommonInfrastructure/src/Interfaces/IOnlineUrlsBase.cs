@@ -4,5 +4,7 @@ namespace Common.Infrastructure.Interfaces
     {
         string TermsOfUse { get; }
         string PrivacyPolicy { get; }
+        string GenerativeTermsOfUse { get; }
+        string GenerativePrivacyPolicy { get; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+
 namespace Common.Infrastructure.Interfaces
 {
     /// <summary>
@@ -5,5 +7,14 @@ namespace Common.Infrastructure.Interfaces
     /// </summary>
     public interface IView
     {
+        /// <summary>
+        /// Called when the view is shown; the task ends when it is ready.
+        /// </summary>
+        Task OnNavigateToAsync();
+
+        /// <summary>
+        /// Called when the view is left.
+        /// </summary>
+        void OnNavigateFrom();
     }
 }

@@ -3,6 +3,7 @@ using System.Windows;
 using Common.Core.DataModels;
 using Common.Core.Models.Image;
 using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.Enums;
 
 namespace Common.Core.Interfaces
 {
@@ -40,6 +41,36 @@ namespace Common.Core.Interfaces
         IntSize GetFitToScreenImageSize(IntSize imageSize) => throw new NotSupportedException();
 
         bool IsPixelPointInImage(Point pixelPoint) => throw new NotSupportedException();
+
+        /// <summary>
+        /// The largest and the smallest zoom the view allows.
+        /// </summary>
+        double MaxZoom => throw new NotSupportedException();
+
+        double MinZoom => throw new NotSupportedException();
+
+        /// <summary>
+        /// The zoom that fits the whole image into the view.
+        /// </summary>
+        double GetFitToScreenScale() => throw new NotSupportedException();
+
+        bool IsScaleBiggerThanFitToScreen() => throw new NotSupportedException();
+
+        /// <summary>
+        /// Zooms one step in (true) or out (false).
+        /// </summary>
+        void ZoomScaleStepChange(bool isZoomIn) => throw new NotSupportedException();
+
+        void ZoomModeChange(ZoomModeEnum zoomMode) => throw new NotSupportedException();
+
+        void SetIsQuickCompareVisible(bool isVisible) => throw new NotSupportedException();
+
+        void SetIsSplitCompareVisible(bool isVisible) => throw new NotSupportedException();
+
+        /// <summary>
+        /// Tells that the user, not the program, changed the view.
+        /// </summary>
+        void RaiseUserMadeAction() => throw new NotSupportedException();
 
         /// <summary>
         /// Where an element of the size, centred on the image's pixel, stands in the view's grid.

@@ -1,6 +1,8 @@
 using System.Threading;
 using System.Threading.Tasks;
+using Common.Infrastructure.Common.Extensions;
 using FenteNo.DAM.Core.Interfaces;
+using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Core.Storages;
 
 namespace FenteNo.DAM.Core.Documents
@@ -25,6 +27,18 @@ namespace FenteNo.DAM.Core.Documents
             return _damStorage.SelectedModel == null
                 ? Task.CompletedTask
                 : Task.Run(() => _composerCreator.CreateImageComposer(_damStorage.SelectedModel, CancellationToken.None, false));
+        }
+
+        /// <summary>
+        /// Opens the image that the settings kept as the one edited last, once the gallery has
+        /// selected it again; nothing when no image was kept.
+        /// </summary>
+        public void LoadImageFromSetting()
+        {
+            if (!string.IsNullOrEmpty(SettingsProvider.DAMSettings.SelectedDocumentGuid))
+            {
+                OpenCurrentImageAsync().DontAwaitLogError();
+            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using FenteNo.DAM.Core.DAMEvents;
 using FenteNo.DAM.Core.Enums;
 using FenteNo.DAM.Core.Settings;
@@ -19,10 +20,13 @@ namespace FenteNo.DAM.Core.Managers
             _eventAggregator = eventAggregator;
         }
 
+        public event Action PreferredHeightChanged;
+
         public void Zoom(PreferredItemHeightEnum itemHeight)
         {
             _settings.SelectedGalleryItemHeight = itemHeight;
             _eventAggregator.GetEvent<PreferredItemHeightChanged>().Publish(itemHeight);
+            PreferredHeightChanged?.Invoke();
         }
     }
 }

@@ -105,6 +105,8 @@ namespace FenteNo.DAM.Core.Models
 
         public bool GetIsPathAccessible() => File.Exists(Data.Path);
 
+        public bool IsLost => !GetIsPathAccessible();
+
         public bool GetImageWasEdited() => !IsOriginalState;
 
         public void SetRating(int rating)

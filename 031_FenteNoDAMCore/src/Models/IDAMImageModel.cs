@@ -76,6 +76,11 @@ namespace FenteNo.DAM.Core.Models
 
         bool GetIsPathAccessible();
 
+        /// <summary>
+        /// Whether the image's file can no longer be found.
+        /// </summary>
+        bool IsLost { get; }
+
         bool GetImageWasEdited();
 
         void SetRating(int rating);

@@ -36,6 +36,9 @@ namespace FenteNo.DAM.Core.Settings
         private long _maxCacheBackupsSizeInBytes = 1024L * 1024 * 1024;
         private int _sumPreviewSizeMb = 2048;
         private bool _isHistogramVisible;
+        private bool _isNeedShowOnboardingOnStart = true;
+        private bool _isProjectsView;
+        private bool _isUpdateAvailable;
         private List<string> _catalogsHistory = new();
 
         public DAMSettings(string filePath)
@@ -176,6 +179,27 @@ namespace FenteNo.DAM.Core.Settings
         {
             get => _isHistogramVisible;
             set => Set(ref _isHistogramVisible, value);
+        }
+
+        /// <summary>
+        /// Whether the onboarding tour is still to be offered; true until it was offered once.
+        /// </summary>
+        public bool IsNeedShowOnboardingOnStart
+        {
+            get => _isNeedShowOnboardingOnStart;
+            set => Set(ref _isNeedShowOnboardingOnStart, value);
+        }
+
+        public bool IsProjectsView
+        {
+            get => _isProjectsView;
+            set => Set(ref _isProjectsView, value);
+        }
+
+        public bool IsUpdateAvailable
+        {
+            get => _isUpdateAvailable;
+            set => Set(ref _isUpdateAvailable, value);
         }
 
         public List<string> CatalogsHistory

@@ -33,6 +33,9 @@ namespace FenteNo.DAM.Core.Settings
         long MaxCacheBackupsSizeInBytes { get; set; }
         int SumPreviewSizeMb { get; set; }
         bool IsHistogramVisible { get; set; }
+        bool IsNeedShowOnboardingOnStart { get; set; }
+        bool IsProjectsView { get; set; }
+        bool IsUpdateAvailable { get; set; }
 
         /// <summary>
         /// The catalogs opened last, the latest at the end.

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Common.Infrastructure.Interfaces;
 
 namespace Common.Web.Helpers
@@ -29,6 +30,23 @@ namespace Common.Web.Helpers
         public string GetExtensionsShopViewUrl(string token, string url, bool withCheckout, string assetGuid = null, string category = null)
         {
             return AddQuery(url, ("token", token), ("checkout", withCheckout ? "true" : null), ("asset", assetGuid), ("category", category));
+        }
+
+        /// <summary>
+        /// Whether the satisfaction rating (NPS) is to be asked. Stand-in for the account server's
+        /// answer: no server is reached from here, so the rating is never asked.
+        /// </summary>
+        public Task<bool> GetShowNps()
+        {
+            return Task.FromResult(false);
+        }
+
+        /// <summary>
+        /// Stand-in for sending the user's rating to the account server: nothing is sent from here.
+        /// </summary>
+        public Task SendVote(int rating)
+        {
+            return Task.CompletedTask;
         }
 
         /// <summary>

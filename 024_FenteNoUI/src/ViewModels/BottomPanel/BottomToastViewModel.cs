@@ -1,4 +1,5 @@
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Common.Core.Models.History;
 using Common.MVVM;
 

@@ -1,21 +1,13 @@
 using Common.Core.Interfaces;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Events.Dialogs;
-using Common.Infrastructure.Events.EmailClients;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Events.PanelsVisibility;
-using Common.Infrastructure.Events.Print;
 using Common.Infrastructure.Helpers;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.Logics.Special;
 using Common.Infrastructure.Mediators;
-using Common.Infrastructure.Mediators.Base;
 using Common.Infrastructure.Mediators.CommandManagers;
-using Common.Infrastructure.Models;
-using Common.Infrastructure.Plugin;
-using Common.Infrastructure.ViewModels;
-using Common.Infrastructure.ViewModels.Menus;
 using Common.Infrastructure.Interfaces.ViewModels;
 using Common.Localizer.Helpers;
 using Common.MVVM;
@@ -32,7 +24,6 @@ using FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Sorting;
 using FenteNo.DAM.Infrastructure.DataModels;
 using FenteNo.DAM.Infrastructure.Enums;
 using FenteNo.UI.Interfaces;
-using FenteNo.UI.ViewModels.UserControls.Managers;
 using TalleLin.Core.Templates.Interfaces;
 using System;
 using System.Threading.Tasks;
@@ -135,6 +126,9 @@ namespace FenteNo.UI.ViewModels.BottomPanel
 
         public DelegateCommand ZoomOutCommand
             => _zoomOutCommand ?? (_zoomOutCommand = new DelegateCommand(ZoomOutCommandExecute, ZoomOutCommandCanExecute));
+
+        public DelegateCommand ShowHideFilmStripCommand
+            => _showHideFilmStripCommand ?? (_showHideFilmStripCommand = new DelegateCommand(ShowHideFilmStripCommandExecute));
 
         public DelegateCommand ShowHideGalleryCommand
             => _showHideGalleryCommand ?? (_showHideGalleryCommand = new DelegateCommand(ShowHideGalleryCommandExecute, ShowHideGalleryCommandCanExecute));

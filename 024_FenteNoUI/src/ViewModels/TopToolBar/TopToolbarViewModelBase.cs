@@ -2,7 +2,6 @@ using System;
 using Prism.Commands;
 using Prism.Events;
 using FenteNo.DAM.Core;
-using FenteNo.DAM.Core.Annotations;
 using FenteNo.DAM.Core.DataModels;
 using FenteNo.DAM.Core.DAMEvents;
 using FenteNo.DAM.Core.Interfaces;

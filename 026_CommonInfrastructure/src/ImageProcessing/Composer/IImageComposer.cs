@@ -207,6 +207,30 @@ namespace Common.Infrastructure.ImageProcessing.Composer
 
         void UpdateSavedImageState();
 
+        /// <summary>
+        /// Whether the image still has its original state, with no edits.
+        /// </summary>
+        bool IsOriginalImageState { get; }
+
+        /// <summary>
+        /// Whether the image has changes other than an applied preset.
+        /// </summary>
+        bool HasChangesExceptPreset();
+
+        /// <summary>
+        /// Stops rendering while settings are changed; FinishSetup renders again.
+        /// </summary>
+        void StartSetup();
+
+        void FinishSetup();
+
+        /// <summary>
+        /// Starts rendering the original beside the edited image, to compare them; FinishCompareBlindMode ends it.
+        /// </summary>
+        void BeginCompareBlindMode();
+
+        void FinishCompareBlindMode();
+
         Task WaitInitCompleteAsync();
     }
 }

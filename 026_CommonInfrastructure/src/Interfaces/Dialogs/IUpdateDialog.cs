@@ -11,5 +11,10 @@ namespace Common.Infrastructure.Interfaces.Dialogs
         /// one.
         /// </summary>
         void Show(bool isQuiet);
+
+        /// <summary>
+        /// Raised with whether the program is up to date after a look for a newer version.
+        /// </summary>
+        event Action<bool> Updated;
     }
 }

@@ -13,5 +13,12 @@ namespace Common.Infrastructure.Interfaces.Plugin
         bool IsPhotoshopPlugin();
 
         PluginEnum CurrentPlugin { get; }
+
+        /// <summary>
+        /// Set once the plugin's export is done.
+        /// </summary>
+        bool IsExportCompleted { get; set; }
+
+        void ExportExecuted();
     }
 }

@@ -29,5 +29,12 @@ namespace Common.Core.Models.Image
         /// The size of the image, in its pixels, that the view shows.
         /// </summary>
         public Common.ImageProcessing.Primitives.IntSize ImagePixelSize { get; set; }
+
+        public Common.Infrastructure.Enums.ZoomModeEnum ZoomMode { get; set; }
+
+        /// <summary>
+        /// Whether the view shows the original and the edited image side by side.
+        /// </summary>
+        public bool IsSplitCompareVisible { get; set; }
     }
 }

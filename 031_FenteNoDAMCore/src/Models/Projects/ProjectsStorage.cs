@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Common.Infrastructure.Logics.Loggers;
+using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using Newtonsoft.Json;
 
@@ -46,7 +47,7 @@ namespace FenteNo.DAM.Core.Models.Projects
         /// <summary>
         /// The project selected last; null when there is none.
         /// </summary>
-        public Project SelectedProject { get; private set; }
+        public Project CurrentProject { get; private set; }
 
         public bool IsProject(string catalogPath)
         {
@@ -118,11 +119,19 @@ namespace FenteNo.DAM.Core.Models.Projects
             }
         }
 
+        /// <summary>
+        /// Selects the project whose catalog was opened last.
+        /// </summary>
+        public void Init()
+        {
+            SelectProject(SettingsProvider.DAMSettings.LastCatalogPath);
+        }
+
         public void SelectProject(string catalogPath)
         {
             lock (_sync)
             {
-                SelectedProject = _projects.FirstOrDefault(x => IsSamePath(x.FullPath, catalogPath));
+                CurrentProject = _projects.FirstOrDefault(x => IsSamePath(x.FullPath, catalogPath));
             }
         }
 

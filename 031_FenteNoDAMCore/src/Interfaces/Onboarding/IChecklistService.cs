@@ -1,0 +1,7 @@
+namespace FenteNo.DAM.Core.Interfaces.Onboarding
+{
+    public interface IChecklistService
+    {
+        void OpenChecklistPopup();
+    }
+}

@@ -1,0 +1,247 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Common.Extensions;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.LayersEvents;
+using Common.Infrastructure.Events.Navigation;
+using Common.Infrastructure.Events.PanelsVisibility;
+using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Plugin;
+using Common.Infrastructure.Logics;
+using Common.Infrastructure.Mediators;
+using Common.Infrastructure.Mediators.CommandManagers;
+using Common.Web.Licensing;
+using FenteNo.DAM.Core.Containers;
+using FenteNo.DAM.Core.Documents;
+using FenteNo.DAM.Core.Interfaces.Onboarding;
+using FenteNo.DAM.Core.Mediators;
+using FenteNo.DAM.Infrastructure.Interfaces;
+using Prism.Events;
+using Unity;
+
+namespace FenteNo.DAM.Core.Models.MainContent
+{
+    /// <summary>
+    /// The main screen's model: it turns the panel events and commands into the screen's panel
+    /// visibility, follows whether the current image is still loading, and opens the files that
+    /// the program is started or called with. What an edition opens from an archive, a preset
+    /// collection or an asset package is left to its subclass.
+    /// </summary>
+    public abstract class BaseMainContentModel
+    {
+        private const string ContainerArchiveExtension = ".zip";
+
+        protected readonly DAMContainer _container;
+        protected readonly IDAMPathsProvider _pathsProvider;
+        protected readonly IPluginManager _pluginManager;
+        protected readonly IPluginHelper _pluginHelper;
+        protected readonly IArgumentsProvider _argumentsProvider;
+        protected readonly IAppSettings _appSettings;
+        protected readonly ILicenseChecker _licenseChecker;
+        protected readonly IOnboardingService _onboardingService;
+
+        private readonly PanelsVisibilityCommandManager _panelsVisibilityCommands;
+        private bool _isPresetPanelVisible;
+        private bool _isLibraryRightPanelVisible;
+        private DAMLoader _loader;
+
+        public event Action<bool> RightPanelVisibilityChanged;
+
+        public event Action<bool> StripePanelVisibilityChanged;
+
+        public event Action<bool> PresetPanelIsVisibilityChanged;
+
+        public event Action<bool> ImageAttributesPanelVisibilityChanged;
+
+        /// <summary>
+        /// Raised with whether the library's right panel is shown and whether to animate it.
+        /// </summary>
+        public event Action<bool, bool> LibraryRightPanelVisibilityChanged;
+
+        public event Action<bool> MaskingPanelVisibilityChanged;
+
+        public event Action ImageLoadStateChanged;
+
+        /// <summary>
+        /// True from the moment a new image starts loading until its composer is ready; the image
+        /// cannot be worked on meanwhile.
+        /// </summary>
+        public bool IsPreviewLoadState { get; private set; }
+
+        /// <summary>
+        /// Opens the photo manager's selected image in the editor.
+        /// </summary>
+        public DAMLoader Loader => _loader ??= IOContainer.Instance.Resolve<DAMLoader>();
+
+        protected BaseMainContentModel(DAMContainer container,
+            IDAMPathsProvider pathsProvider,
+            IPluginManager pluginManager,
+            IPluginHelper pluginHelper,
+            IArgumentsProvider argumentsProvider,
+            IAppSettings appSettings,
+            ILicenseChecker licenseChecker,
+            IOnboardingService onboardingService)
+        {
+            _container = container;
+            _pathsProvider = pathsProvider;
+            _pluginManager = pluginManager;
+            _pluginHelper = pluginHelper;
+            _argumentsProvider = argumentsProvider;
+            _appSettings = appSettings;
+            _licenseChecker = licenseChecker;
+            _onboardingService = onboardingService;
+
+            IEventAggregator eventAggregator = EventContainer.EventInstance.EventAggregator;
+            eventAggregator.GetEvent<RightPanelVisibilityChanged>().Subscribe(OnRightPanelVisibilityChanged, ThreadOption.UIThread, true);
+            eventAggregator.GetEvent<FilmStripVisibilityChanged>().Subscribe(OnFilmStripVisibilityChanged, ThreadOption.UIThread, true);
+            eventAggregator.GetEvent<MaskingVisibilityChanged>().Subscribe(OnMaskingVisibilityChanged, ThreadOption.UIThread, true);
+            eventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(OnNavigationToModule, ThreadOption.UIThread, true);
+
+            // The presets panel and the library's right panel are this screen's own: their
+            // shared commands are answered here.
+            _panelsVisibilityCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().PanelsVisibilityCommands;
+            _panelsVisibilityCommands.ShowPresets.ActionExecute = () => SetPresetPanelVisible(!_isPresetPanelVisible);
+            _panelsVisibilityCommands.ShowUserPresets.ActionExecute = () => SetPresetPanelVisible(true);
+            _panelsVisibilityCommands.LibraryRightPanelVisibilityChange.ActionExecute = () => SetLibraryRightPanelVisible(!_isLibraryRightPanelVisible);
+
+            IImageComposerStorage composerStorage = IOContainer.Instance.Resolve<IImageComposerStorage>();
+            composerStorage.ComposerLoading += () => SetPreviewLoadState(true);
+            composerStorage.ComposerChanged += composer => SetPreviewLoadState(false);
+        }
+
+        /// <summary>
+        /// Opens the files named on the program's command line. In plugin mode the host's
+        /// arguments belong to the plugin manager and are left alone.
+        /// </summary>
+        public Task CheckAppArgsAsync(bool isStarting = false)
+        {
+            if (_pluginManager.IsPluginMode)
+            {
+                return Task.CompletedTask;
+            }
+
+            return OpenArgumentsAsync(_argumentsProvider.Args, isStarting);
+        }
+
+        /// <summary>
+        /// Opens the files passed to the program while it runs.
+        /// </summary>
+        public Task CheckAppArgsAsync(IReadOnlyCollection<string> arguments)
+        {
+            return OpenArgumentsAsync(arguments, false);
+        }
+
+        protected abstract Task LoadSWPhotoEditorContainerAsync(string containerPath);
+
+        protected abstract Task LoadPresetCollectionAsync(string presetCollectionPath);
+
+        protected abstract Task LoadAssetsCollectionAsync(string assetsCollectionPath);
+
+        /// <summary>
+        /// Archives (their config.json tells what they hold) and preset files go to their loaders,
+        /// folders to the assets loader, and every other existing file is opened as an image; the
+        /// program's own switches, which name no file, are skipped. At start the images open as a
+        /// new import; later they are added to the current project.
+        /// </summary>
+        private async Task OpenArgumentsAsync(IReadOnlyCollection<string> arguments, bool isStarting)
+        {
+            var images = new List<string>();
+            foreach (string path in arguments ?? Array.Empty<string>())
+            {
+                if (Directory.Exists(path))
+                {
+                    await LoadAssetsCollectionAsync(path).KeepContext();
+                }
+                else if (!File.Exists(path))
+                {
+                    continue;
+                }
+                else if (IsPresetFile(path))
+                {
+                    await LoadPresetCollectionAsync(path).KeepContext();
+                }
+                else if (string.Equals(Path.GetExtension(path), ContainerArchiveExtension, StringComparison.OrdinalIgnoreCase))
+                {
+                    await LoadSWPhotoEditorContainerAsync(path).KeepContext();
+                }
+                else
+                {
+                    images.Add(path);
+                }
+            }
+
+            if (images.Count == 0)
+            {
+                return;
+            }
+
+            DAMFilesCommandManager filesCommands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().DamFilesCommands;
+            if (isStarting)
+            {
+                filesCommands.OpenDraggedImages.Execute(images);
+            }
+            else
+            {
+                filesCommands.OpenDraggedImagesToNonEmptyProject.Execute(images);
+            }
+        }
+
+        private bool IsPresetFile(string path)
+        {
+            string extension = Path.GetExtension(path);
+            return string.Equals(extension, _appSettings.PresetExtensionWithDot, StringComparison.OrdinalIgnoreCase)
+                   || _appSettings.ProcessingSettings.SupportedPresetFileExtensions.Contains(extension, StringComparer.OrdinalIgnoreCase);
+        }
+
+        private void OnRightPanelVisibilityChanged(bool isVisible)
+        {
+            RightPanelVisibilityChanged?.Invoke(isVisible);
+        }
+
+        private void OnFilmStripVisibilityChanged(bool isVisible)
+        {
+            StripePanelVisibilityChanged?.Invoke(isVisible);
+        }
+
+        private void OnMaskingVisibilityChanged(bool isVisible)
+        {
+            MaskingPanelVisibilityChanged?.Invoke(isVisible);
+        }
+
+        /// <summary>
+        /// The image attributes bar belongs to the library: it is asked for in the gallery and
+        /// not elsewhere.
+        /// </summary>
+        private void OnNavigationToModule(NavigationToViewEnum view)
+        {
+            bool isLibrary = view == NavigationToViewEnum.Gallery || view == NavigationToViewEnum.DAM || view == NavigationToViewEnum.GalleryModule;
+            ImageAttributesPanelVisibilityChanged?.Invoke(isLibrary);
+        }
+
+        private void SetPresetPanelVisible(bool isVisible)
+        {
+            _isPresetPanelVisible = isVisible;
+            PresetPanelIsVisibilityChanged?.Invoke(isVisible);
+        }
+
+        /// <summary>
+        /// A change asked for by the user is animated.
+        /// </summary>
+        private void SetLibraryRightPanelVisible(bool isVisible)
+        {
+            _isLibraryRightPanelVisible = isVisible;
+            LibraryRightPanelVisibilityChanged?.Invoke(isVisible, true);
+        }
+
+        private void SetPreviewLoadState(bool isPreviewLoadState)
+        {
+            IsPreviewLoadState = isPreviewLoadState;
+            ImageLoadStateChanged?.Invoke();
+        }
+    }
+}
