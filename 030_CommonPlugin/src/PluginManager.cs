@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics.Loggers;
+using Common.Plugin.Hosts;
 
 namespace Common.Plugin
 {
@@ -45,6 +46,11 @@ namespace Common.Plugin
         public List<string> GetExtraPsPluginsSecondary() => new List<string>();
 
         public List<string> GetExtraPsPluginsRecent() => new List<string>();
+
+        /// <summary>
+        /// Photoshop and Lightroom, as stand-ins that find no host (see HostPlugin).
+        /// </summary>
+        public IEnumerable<IPlugin> GetPlugins() => new IPlugin[] { new PhotoshopPlugin(), new LightroomPlugin() };
 
         public void UninstallLightroomExternalEditor()
         {

@@ -80,5 +80,7 @@ namespace FenteNo.DAM.Infrastructure.Common
         public string GetExternalPresetsPath() => GetExternalPresetsFolderPath();
 
         public string GetTextureCacheFolderPath() => Path.Combine(GetAppSettingsFolder(), "TextureCache");
+
+        public string SWPhotoEditorBackupExtension => ".bak";
     }
 }

@@ -31,5 +31,10 @@ namespace FenteNo.DAM.Infrastructure.Interfaces
         string GetExternalPresetsPath();
 
         string GetTextureCacheFolderPath();
+
+        /// <summary>
+        /// The extension of a catalog's backup files, with its dot.
+        /// </summary>
+        string SWPhotoEditorBackupExtension { get; }
     }
 }

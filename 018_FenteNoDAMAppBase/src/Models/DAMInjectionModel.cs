@@ -63,6 +63,7 @@ using FenteNo.Filters.Models;
 using FenteNo.RightPanel.Filters;
 using FenteNo.UI.Dialogs;
 using FenteNo.UI.Models;
+using FenteNo.UI.Plugin;
 using TalleLin.EducationCenter.Interfaces;
 using TalleLin.EducationCenter.Services;
 using Prism.Events;
@@ -106,6 +107,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IPrivacyDialog, PrivacyDialog>();
             container.RegisterSingleton<IUpdateDialog, UpdateDialog>();
             container.RegisterSingleton<IPluginManager, PluginManager>();
+            container.RegisterSingleton<IPluginDialogCreator, PluginDialogCreator>();
             container.RegisterSingleton<IFileSystem, FileSystem>();
             container.RegisterSingleton<IMSStoreHelper, MSStoreHelper>();
             container.RegisterSingleton<ISpecialWebHelper, SpecialWebHelper>();
@@ -187,6 +189,8 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<ProjectsStorage>();
             container.RegisterSingleton<NavigationProjectsManager>();
             container.RegisterSingleton<CatalogOperationsManager>();
+            // Asked at the start when the catalog used last is gone.
+            container.RegisterSingleton<ICatalogDialog, CatalogDialog>();
 
             // The gallery's menus, collections and helpers.
             container.RegisterSingleton<IContextMenuItemsFactory, ContextMenuItemsFactory>();

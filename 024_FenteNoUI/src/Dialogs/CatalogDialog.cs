@@ -108,7 +108,7 @@ namespace FenteNo.UI.Dialogs
                         return newCatalogPath;
                     case DialogResult.No:
                         IDialog loadDialog = _dialogCreator.CreateLoadDialog(_catalogOperationsManager.FenteNoCatalogFilter);
-                        if (loadDialog.ShowDialog() != DialogResult.OK)
+                        if (loadDialog.ShowDialog() != DialogResult.Ok)
                         {
                             continue;
                         }

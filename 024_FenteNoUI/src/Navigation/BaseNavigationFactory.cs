@@ -13,7 +13,6 @@ using Common.MVVM;
 using FenteNo.DAM.Infrastructure.ViewModels.Locators;
 using Common.Core.DataModels;
 using Common.Core.Images.Base;
-using Common.GLImageView.Views;
 using Common.Hand.Views;
 using Common.Hand.ViewModels;
 

@@ -7,7 +7,7 @@ using Common.Localizer.Helpers;
 using Common.MVVM;
 using Prism.Commands;
 using FenteNo.DAM.Core.Models;
-using FenteNo.UI.Enums;
+using FenteNo.MainContent.Enums;
 
 namespace FenteNo.UI.ViewModels
 {

@@ -7,6 +7,8 @@ namespace Common.Infrastructure.Interfaces
     /// </summary>
     public interface IView
     {
+        object DataContext { get; }
+
         /// <summary>
         /// Called when the view is shown; the task ends when it is ready.
         /// </summary>

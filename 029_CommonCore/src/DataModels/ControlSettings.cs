@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using Common.Core.Interfaces.ImageView;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Cursors;
@@ -27,6 +28,11 @@ namespace Common.Core.DataModels
         public bool IsCanSplitCompare { get; set; }
 
         public bool IsCanZoomOnClick { get; set; }
+
+        /// <summary>
+        /// Run on a double click on the image; null does nothing.
+        /// </summary>
+        public ICommand DoubleClickAction { get; set; }
 
         /// <summary>
         /// Null keeps the zoom the image view starts with by default.

@@ -22,8 +22,8 @@ namespace FenteNo.DAM.Core.Managers
     /// </summary>
     public class CatalogFilesManager
     {
-        private const string CatalogFileName = "Catalog.json";
-        private const string CatalogFilter = "Catalog (*.json)|*.json";
+        internal const string CatalogFileName = "Catalog.json";
+        internal const string CatalogFilter = "Catalog (*.json)|*.json";
         private readonly DBManager _dbManager;
         private readonly ImageImportingManager _importingManager;
         private readonly ProjectsStorage _projectsStorage;

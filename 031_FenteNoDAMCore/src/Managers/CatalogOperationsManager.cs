@@ -1,4 +1,8 @@
+using System.IO;
 using System.Threading.Tasks;
+using Common.Infrastructure.Enums.Dialogs;
+using Common.Infrastructure.Interfaces.Dialogs;
+using Common.Localizer.Helpers;
 
 namespace FenteNo.DAM.Core.Managers
 {
@@ -8,12 +12,34 @@ namespace FenteNo.DAM.Core.Managers
     public class CatalogOperationsManager
     {
         private readonly DBManager _dbManager;
+        private readonly IDialogCreator _dialogCreator;
 
-        public CatalogOperationsManager(DBManager dbManager)
+        public CatalogOperationsManager(DBManager dbManager, IDialogCreator dialogCreator)
         {
             _dbManager = dbManager;
+            _dialogCreator = dialogCreator;
         }
 
+        /// <summary>
+        /// The file dialogs' filter for catalog files.
+        /// </summary>
+        public string FenteNoCatalogFilter => CatalogFilesManager.CatalogFilter;
+
         public Task CloseCurrentCatalogAsync() => _dbManager.CloseCatalogAsync();
+
+        /// <summary>
+        /// Asks for a folder for a new catalog; the catalog's path in it, or null when none was
+        /// chosen.
+        /// </summary>
+        public string CreateCatalogPathUsingDefaultFolderDialog()
+        {
+            IDialog dialog = _dialogCreator.CreateFolderDialog("Choose a folder for the new catalog".Translate());
+            if (dialog.ShowDialog() != DialogResult.Ok || string.IsNullOrEmpty(dialog.FileName))
+            {
+                return null;
+            }
+
+            return Path.Combine(dialog.FileName, CatalogFilesManager.CatalogFileName);
+        }
     }
 }

@@ -3,7 +3,7 @@ using FenteNo.UI.Dialogs;
 using Prism.Commands;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using Common.Core.Containers.AppStorages;
+using static Common.Core.Containers.AppStorages;
 using Common.Localizer.Helpers;
 
 namespace FenteNo.UI.ViewModels.Dialogs

@@ -149,7 +149,7 @@ namespace FenteNo.UI.ViewModels.Dialogs
         /// </summary>
         private void AddCatalogFileAndBackupFiles()
         {
-            var dialog = new OpenFileDialog() { Filter = _catalogOperationsManager.SWPhotoEditorCatalogFilter };
+            var dialog = new OpenFileDialog() { Filter = _catalogOperationsManager.FenteNoCatalogFilter };
             var result = dialog.ShowDialog();
             if (result == System.Windows.Forms.DialogResult.OK)
             {

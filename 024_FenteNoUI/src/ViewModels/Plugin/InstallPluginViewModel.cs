@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using Common.Infrastructure;
-using Common.Infrastructure.Constants.Locations;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics;
 using Common.Localizer.Helpers;

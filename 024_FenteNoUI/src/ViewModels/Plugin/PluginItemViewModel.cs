@@ -21,7 +21,7 @@ public class PluginItemViewModel : ObservableItem
     /// Resources/Foo.png and Resources/Foo_big.png.
     /// </summary>
     private const string _imageSourceConst =
-        "pack://application:,,,/Common.Plugin;component/Resources/{0}.png";
+        "pack://application:,,,/Aperty.Parts;component/030_CommonPlugin/src/Resources/{0}.png";
 
     #endregion
 

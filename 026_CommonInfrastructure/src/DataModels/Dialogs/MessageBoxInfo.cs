@@ -18,7 +18,7 @@ namespace Common.Infrastructure.DataModels.Dialogs
 
         public string Message { get; }
 
-        public CustomMessageBoxButton Buttons { get; }
+        public CustomMessageBoxButton Buttons { get; set; }
 
         /// <summary>
         /// The caption of the confirming button, in place of the buttons' own.
@@ -29,6 +29,11 @@ namespace Common.Infrastructure.DataModels.Dialogs
         /// The caption of the declining button, in place of the buttons' own.
         /// </summary>
         public string NoButtonText { get; set; }
+
+        /// <summary>
+        /// The caption of the cancelling button, in place of the buttons' own.
+        /// </summary>
+        public string CancelButtonText { get; set; }
 
         /// <summary>
         /// Shows the confirming button in red, for an answer that destroys something.

@@ -14,5 +14,10 @@ namespace Common.Infrastructure.Interfaces.Plugin
         List<string> GetExtraPsPluginsSecondary();
         List<string> GetExtraPsPluginsRecent();
         void UninstallLightroomExternalEditor();
+
+        /// <summary>
+        /// The program's plugins for its host applications.
+        /// </summary>
+        IEnumerable<IPlugin> GetPlugins();
     }
 }
