@@ -1,3 +1,5 @@
+using Common.ImageProcessing.Primitives;
+
 namespace Common.ImageProcessing
 {
     /// <summary>
@@ -5,5 +7,10 @@ namespace Common.ImageProcessing
     /// </summary>
     public interface IImageWriter
     {
+        /// <summary>
+        /// Writes the rendered image to the file in the format its extension names (JPEG, PNG or
+        /// TIFF), turned as the orientation says; quality (1..100) is for JPEG.
+        /// </summary>
+        void WriteImage(ICommonImageInfo image, string filePath, int quality, ImageOrientationEnum orientation, string software);
     }
 }

@@ -8,7 +8,8 @@ namespace Common.Plugin
     /// <summary>
     /// Whether the program was started by a host application as its plugin ("-plugin" on the
     /// command line), and whether it then runs without a window ("-silent") until its export is
-    /// done. "-photoshop" names Photoshop as the host, "-lightroom" Lightroom.
+    /// done. "-photoshop" names Photoshop as the host, "-lightroom" Lightroom; "-external" says
+    /// the host opened the image in the program as its external editor.
     /// </summary>
     public class PluginHelper : IPluginHelper
     {
@@ -16,6 +17,7 @@ namespace Common.Plugin
         public const string SilentSwitch = "-silent";
         public const string PhotoshopSwitch = "-photoshop";
         public const string LightroomSwitch = "-lightroom";
+        public const string ExternalEditorSwitch = "-external";
 
         public event Action ExecutedPluginExport;
 
@@ -32,6 +34,12 @@ namespace Common.Plugin
 
         public bool IsExportCompleted { get; set; }
 
+        /// <summary>
+        /// True when the host opened the image in the program as its external editor: the host
+        /// gives no file for the result, which is written beside the image.
+        /// </summary>
+        public bool IsExternalEditor { get; private set; }
+
         private bool _isPhotoshopHost;
 
         public void Init()
@@ -45,6 +53,7 @@ namespace Common.Plugin
             IsSilentMode = IsPluginMode && args.Contains(SilentSwitch, StringComparer.OrdinalIgnoreCase);
             _isPhotoshopHost = IsPluginMode && args.Contains(PhotoshopSwitch, StringComparer.OrdinalIgnoreCase);
             IsLightroomPlugin = IsPluginMode && args.Contains(LightroomSwitch, StringComparer.OrdinalIgnoreCase);
+            IsExternalEditor = IsPluginMode && args.Contains(ExternalEditorSwitch, StringComparer.OrdinalIgnoreCase);
             IsBatchPluginMode = IsPluginMode && args.Skip(1).Count(arg => !arg.StartsWith('-')) > 1;
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics.Loggers;
 using Common.Plugin.Hosts;
@@ -10,20 +11,22 @@ namespace Common.Plugin
 {
     /// <summary>
     /// The program as a plugin of a host application: whether a host started it and the image the
-    /// host handed over (the first file named on the command line). Installing the program's
-    /// plugins into the hosts is the installer's work, and this build installs none, so there is
-    /// nothing to update or uninstall in the hosts. Running Photoshop filter plugins needs a
-    /// filter host, which this build does not have, so it lists no extra plugins.
+    /// host handed over (the first file named on the command line). The host reads the result
+    /// back from the files it handed over: the result is written over them, except for an
+    /// external editor, whose host gives none. Installing the program's plugins into the hosts is
+    /// the installer's work, and this build installs none, so there is nothing to update or
+    /// uninstall in the hosts. Running Photoshop filter plugins needs a filter host, which this
+    /// build does not have, so it lists no extra plugins and runs none.
     /// </summary>
     public class PluginManager : IPluginManager
     {
         private readonly IPluginHelper _pluginHelper;
         private readonly string[] _args;
 
-        public PluginManager(IPluginHelper pluginHelper)
+        public PluginManager(IPluginHelper pluginHelper, IArgumentsProvider argumentsProvider)
         {
             _pluginHelper = pluginHelper;
-            _args = Environment.GetCommandLineArgs().Skip(1).ToArray();
+            _args = argumentsProvider.Args.ToArray();
         }
 
         public bool IsPluginMode => _pluginHelper.IsPluginMode;
@@ -35,6 +38,50 @@ namespace Common.Plugin
         public string OriginalImageName => IsPluginMode
             ? Path.GetFileName(_args.FirstOrDefault(arg => !arg.StartsWith("-", StringComparison.Ordinal)))
             : null;
+
+        /// <summary>
+        /// The first file the host handed over, unless the host opened it as an external editor.
+        /// </summary>
+        public string ResultPath => IsPluginMode && !_pluginHelper.IsExternalEditor ? HandedFiles().FirstOrDefault() : null;
+
+        /// <summary>
+        /// In Lightroom: each handed file, by its name, is where its result goes.
+        /// </summary>
+        public IReadOnlyDictionary<string, string> ImageResultMappings => IsLightroomPlugin
+            ? HandedFiles().GroupBy(Path.GetFileName, StringComparer.OrdinalIgnoreCase).ToDictionary(files => files.Key, files => files.First(), StringComparer.OrdinalIgnoreCase)
+            : null;
+
+        /// <summary>
+        /// No filter has been chosen: there are none to choose.
+        /// </summary>
+        public string LastSelectedExtraPsPluginTitle => null;
+
+        public string LastSelectedExtraPsPluginPath => null;
+
+        /// <summary>
+        /// The host reads the file when the program ends; there is nothing else to tell it.
+        /// </summary>
+        public void ImportImage(string filePath)
+        {
+            Log.Info($"The result '{filePath}' is left for the host to read.");
+        }
+
+        /// <summary>
+        /// No filter plugin is installed in this build, so every one is not installed.
+        /// </summary>
+        public bool HandleNotInstalledPrimaryPlugin(string pluginTitle)
+        {
+            Log.Info($"The filter plugin '{pluginTitle}' is not installed.");
+            return true;
+        }
+
+        public bool ApplyPsPlugin(string filePath, string pluginTitle, string pluginPath)
+        {
+            Log.Info($"The filter plugin '{pluginTitle}' cannot run: this build has no filter host.");
+            return false;
+        }
+
+        private IEnumerable<string> HandedFiles() => _args.Where(arg => !arg.StartsWith("-", StringComparison.Ordinal)).Select(Path.GetFullPath);
 
         public void CheckPluginsUpdate()
         {

@@ -5,6 +5,7 @@ using System.Linq;
 using Common.Infrastructure.Enums;
 using System.Reflection;
 using Newtonsoft.Json;
+using Common.Files.Export;
 
 namespace Common.Settings
 {
@@ -108,6 +109,17 @@ namespace Common.Settings
         /// The LUT files applied last, the newest first.
         /// </summary>
         public List<string> RecentLutFiles { get; set; } = new List<string>();
+
+        /// <summary>
+        /// The parameters of the last export, which the next one starts from.
+        /// </summary>
+        public ExportParameters ExportParameters { get; set; } = new ExportParameters();
+
+        public void SaveExportParameters(ExportParameters parameters)
+        {
+            ExportParameters = parameters;
+            Save();
+        }
 
         public void AddCollapsedFilters(FilterType filterType, int tabIndex)
         {

@@ -378,6 +378,14 @@ namespace CyraTo
         }
 
         /// <summary>
+        /// Writes a rendered image as the file its path's extension names (see ImageFileWriter).
+        /// </summary>
+        internal static void WriteImageFile(string path, int width, int height, float[] pixels, int quality, Common.ImageProcessing.Primitives.ImageOrientationEnum orientation, string software)
+        {
+            ImageFileWriter.Write(path, width, height, pixels, quality, orientation, software);
+        }
+
+        /// <summary>
         /// The mask as one byte a pixel (the value clamped to 0..1, times 255, rounded), row by
         /// row, in a zlib stream.
         /// </summary>

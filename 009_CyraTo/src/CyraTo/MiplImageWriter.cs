@@ -1,5 +1,7 @@
 using System;
 using Common.ImageProcessing;
+using Common.ImageProcessing.Primitives;
+using ImageProcessing;
 
 namespace CyraTo
 {
@@ -13,6 +15,13 @@ namespace CyraTo
         public MiplImageWriter(IResultFactory factory)
         {
             _factory = factory;
+        }
+
+        public void WriteImage(ICommonImageInfo image, string filePath, int quality, ImageOrientationEnum orientation, string software)
+        {
+            CreatedImageInfo created = image as CreatedImageInfo ?? throw new ArgumentException("Only an image the engine rendered can be written.", nameof(image));
+            ArgumentException.ThrowIfNullOrEmpty(filePath);
+            NativeMethods.WriteImageFile(filePath, created.Width, created.Height, created.Pixels, quality, orientation, software);
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ using Common.Core.Tasks;
 using Common.Core;
 using Common.Files.FileSystem;
 using Common.Filters.Interfaces;
+using Common.ImageProcessing;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Images;
@@ -62,6 +63,7 @@ using FenteNo.DAM.Infrastructure.Interfaces;
 using FenteNo.Filters.Models;
 using FenteNo.RightPanel.Filters;
 using FenteNo.UI.Dialogs;
+using FenteNo.UI.Helpers;
 using FenteNo.UI.Models;
 using FenteNo.UI.Plugin;
 using TalleLin.EducationCenter.Interfaces;
@@ -132,6 +134,8 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IFiltersInfo, FiltersInfo>();
             container.RegisterSingleton<ITaskManager, TaskManager>();
             container.RegisterSingleton<IUIController, UIController>();
+            // The engine's image writer makes no results through a factory.
+            container.RegisterFactory<IImageWriter>(_ => new MiplImageWriter(null), FactoryLifetime.Singleton);
             container.RegisterSingleton<IImageWriterWrapper, ImageWriterWrapper>();
             // The managers that DAMContainer.InitManagers resolves.
             container.RegisterSingleton<IImageLoader, MiplImageLoader>();
@@ -206,6 +210,10 @@ namespace FenteNo.DAM.AppBase.Models
             // Printing the selected image; PrintModel renders it through the editor's composer.
             container.RegisterSingleton<IExportNotificator, ExportNotificator>();
             container.RegisterSingleton<IPrintModel, PrintModel>();
+
+            // Exporting images: the dialog, straight to a folder, or back to the host.
+            container.RegisterSingleton<IPathValidator, PathValidator>();
+            container.RegisterSingleton<IExportDialog, ExportDialog>();
         }
     }
 }

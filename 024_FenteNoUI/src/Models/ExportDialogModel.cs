@@ -132,7 +132,7 @@ namespace FenteNo.UI.Models
         /// </summary>
         public void CloseDialog()
         {
-            RaiseExportFinished(ExportResultEnum.Cancel);
+            RaiseExportFinished(ExportResultEnum.Cancelled);
         }
         /// <summary>
         /// Exports the image.
@@ -361,7 +361,7 @@ namespace FenteNo.UI.Models
             {
                 filePath = GetFilePath(infoProvider);
 
-                if (!_pluginHelper.IsExternalEditor)
+                if (_pluginHelper.IsExternalEditor)
                 {
                     string extension = Path.GetExtension(filePath);
                     filePath = filePath.Replace(extension, ".tif");

@@ -15,7 +15,7 @@ using EventContainer = Common.Infrastructure.Logics.EventContainer;
 using Path = System.IO.Path;
 using File = System.IO.File;
 using Common.Infrastructure.Logics.Loggers;
-using FenteNo.DAM.Core;
+using ApplicationEnvironment = Common.Infrastructure.ApplicationEnvironment;
 using Unity;
 
 namespace FenteNo.UI.Models

@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 
 namespace Common.Infrastructure.DataModels
@@ -20,5 +21,32 @@ namespace Common.Infrastructure.DataModels
         public bool IsIndeterminate { get; }
 
         public CancellationTokenSource CancellationTokenSource { get; }
+
+        /// <summary>
+        /// How many items the work has; 0 while it has not said.
+        /// </summary>
+        public int TotalItems { get; private set; }
+
+        /// <summary>
+        /// How many of the items are done.
+        /// </summary>
+        public int ProcessedItems { get; private set; }
+
+        /// <summary>
+        /// Raised when the count of items or of those done changes.
+        /// </summary>
+        public event Action ProgressChanged;
+
+        public void SetTotalItems(int totalItems)
+        {
+            TotalItems = totalItems;
+            ProgressChanged?.Invoke();
+        }
+
+        public void SetProcessedItems(int processedItems)
+        {
+            ProcessedItems = processedItems;
+            ProgressChanged?.Invoke();
+        }
     }
 }

@@ -11,6 +11,14 @@ namespace Common.Infrastructure.Extensions
     public static class EnumerableExtensions
     {
         /// <summary>
+        /// A list of the items that several threads may change at once.
+        /// </summary>
+        public static ConcurrentList<T> ToConcurrentList<T>(this IEnumerable<T> source)
+        {
+            return new ConcurrentList<T>(source);
+        }
+
+        /// <summary>
         /// The items that are not null; none when the sequence itself is null.
         /// </summary>
         public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source)

@@ -13,7 +13,7 @@ namespace Common.Core.Interfaces
 
         void ResetToDefault(bool isLightroomPlugin);
 
-        bool ValidatePath(string path, ref string validPath, bool isPluginExport);
+        bool ValidatePath(string path, ref string validPath, bool isPluginMode);
 
         bool ValidatePath(string path, out string validPath);
     }

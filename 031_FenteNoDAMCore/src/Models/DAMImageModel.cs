@@ -35,6 +35,8 @@ namespace FenteNo.DAM.Core.Models
 
         internal CatalogImageData Data { get; }
 
+        public CatalogImageData DBImage => Data;
+
         public string Guid => Data.Guid;
 
         public string FilePath => Data.Path;

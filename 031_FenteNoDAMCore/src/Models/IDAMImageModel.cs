@@ -11,6 +11,11 @@ namespace FenteNo.DAM.Core.Models
     {
         string Guid { get; }
 
+        /// <summary>
+        /// The image's record in the catalog.
+        /// </summary>
+        CatalogImageData DBImage { get; }
+
         DateTime CaptureTime { get; }
 
         int Width { get; }

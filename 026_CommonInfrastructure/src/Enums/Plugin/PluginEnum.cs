@@ -8,6 +8,7 @@ namespace Common.Infrastructure.Enums.Plugin
         None,
         PhotoShop,
         Lightroom,
+        LightroomPlugin,
         ABApertyPlugin
     }
 }

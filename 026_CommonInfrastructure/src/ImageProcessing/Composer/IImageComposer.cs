@@ -71,6 +71,13 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         event Action<IExportImageInfo> ExportRequested;
 
         /// <summary>
+        /// Raised after a DNG export with whether the file was written.
+        /// </summary>
+        event Action<bool> ExportStatusRequested;
+
+        void ExportCurrentImageToDNG(string path);
+
+        /// <summary>
         /// Waits until the composer's image has taken its latest edits.
         /// </summary>
         Task WaitUpdateStateAsync();

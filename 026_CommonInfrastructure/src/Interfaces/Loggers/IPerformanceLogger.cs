@@ -4,10 +4,15 @@ namespace Common.Infrastructure.Interfaces.Loggers
 {
     public interface IPerformanceLogger
     {
-        void WriteLogStart(string operation, bool isMainThread);
+        void WriteLogStart(string operation, bool writePerfString);
 
         Task LogExecutionTimeAsync(Task task, string operation);
         void WriteLogEnd(string operation);
+
+        /// <summary>
+        /// Ends the timing of an operation that was cancelled.
+        /// </summary>
+        void WriteLogCancel(string operation);
         void WriteEffectLog(string filterName, string paramName);
 
         /// <summary>

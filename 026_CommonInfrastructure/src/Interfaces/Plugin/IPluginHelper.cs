@@ -10,6 +10,12 @@ namespace Common.Infrastructure.Interfaces.Plugin
 
         bool IsLightroomPlugin { get; }
 
+        /// <summary>
+        /// True when the host opened the image in this program as its external editor, giving no
+        /// file for the result.
+        /// </summary>
+        bool IsExternalEditor { get; }
+
         bool IsPhotoshopPlugin();
 
         PluginEnum CurrentPlugin { get; }

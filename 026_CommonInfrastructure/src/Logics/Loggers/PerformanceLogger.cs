@@ -32,6 +32,14 @@ namespace Common.Infrastructure.Logics.Loggers
             }
         }
 
+        public void WriteLogCancel(string operation)
+        {
+            if (_started.TryRemove(operation ?? string.Empty, out Stopwatch stopwatch) && LogSettings.IsProfilePerformance)
+            {
+                Log.Info($"[Performance] {operation} cancelled after {stopwatch.ElapsedMilliseconds} ms");
+            }
+        }
+
         private const string RenderLow = "Render low resolution";
         private const string RenderHigh = "Render full resolution";
 

@@ -1,0 +1,10 @@
+namespace Common.Core.Interfaces
+{
+    /// <summary>
+    /// Reads images through the image engine.
+    /// </summary>
+    public interface IImageReaderWrapper
+    {
+        void CancelAllLoads();
+    }
+}
