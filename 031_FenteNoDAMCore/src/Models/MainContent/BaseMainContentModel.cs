@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Common.Core.Interfaces;
+using Common.Files.Export;
+using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
@@ -10,6 +13,7 @@ using Common.Infrastructure.Events.LayersEvents;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics;
@@ -18,8 +22,10 @@ using Common.Infrastructure.Mediators.CommandManagers;
 using Common.Web.Licensing;
 using FenteNo.DAM.Core.Containers;
 using FenteNo.DAM.Core.Documents;
+using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Interfaces.Onboarding;
 using FenteNo.DAM.Core.Mediators;
+using FenteNo.DAM.Core.Storages;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using Prism.Events;
 using Unity;
@@ -112,6 +118,12 @@ namespace FenteNo.DAM.Core.Models.MainContent
             IImageComposerStorage composerStorage = IOContainer.Instance.Resolve<IImageComposerStorage>();
             composerStorage.ComposerLoading += () => SetPreviewLoadState(true);
             composerStorage.ComposerChanged += composer => SetPreviewLoadState(false);
+
+            // Exporting: the selected images through the export dialog, or the open image back to
+            // the host that started the program as its plugin.
+            FilesCommandManager filesCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
+            filesCommands.Export.ActionExecute = ExportSelectedImages;
+            filesCommands.ExportToPlugin.ActionExecute = () => ExportToPluginAsync(composerStorage).DontAwaitLogError();
         }
 
         /// <summary>
@@ -236,6 +248,54 @@ namespace FenteNo.DAM.Core.Models.MainContent
         {
             _isLibraryRightPanelVisible = isVisible;
             LibraryRightPanelVisibilityChanged?.Invoke(isVisible, true);
+        }
+
+        /// <summary>
+        /// The images picked in the gallery, or else the selected one.
+        /// </summary>
+        private static void ExportSelectedImages()
+        {
+            DAMStorage storage = IOContainer.Instance.Resolve<DAMStorage>();
+            IDAMImageModel[] images = storage.MultiselectedModels?.Count > 0
+                ? storage.MultiselectedModels.ToArray()
+                : new[] { storage.SelectedModel }.Where(x => x != null).ToArray();
+            if (images.Length == 0)
+            {
+                return;
+            }
+
+            IOContainer.Instance.Resolve<IExportDialog>().Show(images.Select(x => new ImageExportInformationProvider(x)).ToArray(), images, ExportParametersType.Export);
+        }
+
+        /// <summary>
+        /// Renders the open image whole and hands it to the host.
+        /// </summary>
+        private static async Task ExportToPluginAsync(IImageComposerStorage composerStorage)
+        {
+            IImageComposer composer = composerStorage.CurrentImageComposer;
+            IDAMImageModel image = IOContainer.Instance.Resolve<DAMStorage>().SelectedModel;
+            if (composer == null || image == null)
+            {
+                return;
+            }
+
+            IExportDialog exportDialog = IOContainer.Instance.Resolve<IExportDialog>();
+            await (exportDialog.StartExportComposerAsync() ?? Task.CompletedTask).KeepContext();
+            exportDialog.StartExportForPlugin();
+            var rendered = new TaskCompletionSource<IExportImageInfo>();
+            Action<IExportImageInfo> onRendered = info => rendered.TrySetResult(info);
+            composer.ExportRequested += onRendered;
+            try
+            {
+                var infoProvider = new ImageExportInformationProvider(image);
+                composer.GenerateDataForExport(new IntSize(infoProvider.OriginalImageWidth, infoProvider.OriginalImageHeight), false);
+                exportDialog.ExportImagePlugin(await rendered.Task.KeepContext(), infoProvider);
+            }
+            finally
+            {
+                composer.ExportRequested -= onRendered;
+                exportDialog.FinishExportForPlugin();
+            }
         }
 
         private void SetPreviewLoadState(bool isPreviewLoadState)
