@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Common.Infrastructure.Enums;
 
@@ -67,6 +68,7 @@ namespace CyraTo
 
             Context = context;
             CacheDirectory = cacheDirectory;
+            RegisterDescribedEffects();
             IsInitialized = true;
             return MiplInitErrorCode.Success;
         }
@@ -123,11 +125,53 @@ namespace CyraTo
 
         /// <summary>
         /// Adds an effect to the engine's catalogue under its name; MakeEffectWithID copies it.
-        /// The stand-in starts with an empty catalogue.
         /// </summary>
         internal static void AimerRegisterEffect(MiplEffect effect)
         {
             _effects[effect.Name] = effect;
+        }
+
+        /// <summary>
+        /// The engine's own effects are not rebuilt: its catalogue takes the effects that the
+        /// program's effects description (EffectsInfo.plist, embedded beside this stand-in) names,
+        /// each parameter starting from the description's raw default or 0. An extra-data
+        /// parameter holds a list of numbers (a curve, the lights' order) or no texture yet. An
+        /// effect registered already keeps its entry.
+        /// </summary>
+        internal static void RegisterDescribedEffects()
+        {
+            string resource = Array.Find(typeof(NativeMethods).Assembly.GetManifestResourceNames(), name => name.EndsWith(".EffectsInfo.plist", StringComparison.Ordinal));
+            if (resource == null)
+                return;
+
+            using Stream stream = typeof(NativeMethods).Assembly.GetManifestResourceStream(resource);
+            if (PListNet.PList.Load(stream) is not PListNet.Nodes.DictionaryNode root
+                || !root.TryGetValue("AdjustmentLayers", out PListNet.PNode layers) || layers is not PListNet.Nodes.DictionaryNode layersNode)
+                return;
+
+            foreach (PListNet.Nodes.DictionaryNode effectNode in layersNode.Values.OfType<PListNet.Nodes.DictionaryNode>()
+                         .SelectMany(layer => layer.Values.OfType<PListNet.Nodes.ArrayNode>())
+                         .SelectMany(effects => effects.OfType<PListNet.Nodes.DictionaryNode>()))
+            {
+                if (!effectNode.TryGetValue("Identifier", out PListNet.PNode identifier) || identifier is not PListNet.Nodes.StringNode name || _effects.ContainsKey(name.Value))
+                    continue;
+
+                var parameters = new List<IMiplParameter>();
+                var optionalData = new Dictionary<string, object>();
+                if (effectNode.TryGetValue("Parameters", out PListNet.PNode parametersNode) && parametersNode is PListNet.Nodes.DictionaryNode parametersDictionary)
+                {
+                    foreach (KeyValuePair<string, PListNet.PNode> parameter in parametersDictionary)
+                    {
+                        var description = parameter.Value as PListNet.Nodes.DictionaryNode;
+                        float defaultValue = description != null && description.TryGetValue("DefaultForNonlinearRaw", out PListNet.PNode rawDefault) && rawDefault is PListNet.Nodes.IntegerNode integer ? integer.Value : 0f;
+                        parameters.Add(new DescribedEffectParameter(parameter.Key, defaultValue));
+                        if (description != null && description.TryGetValue("Type", out PListNet.PNode type) && (type as PListNet.Nodes.StringNode)?.Value == "ExtraData")
+                            optionalData[parameter.Key] = parameter.Key is "Curve" or "Order" ? new List<float>() : null;
+                    }
+                }
+
+                _effects[name.Value] = new MiplEffect(name.Value, 0, parameters, optionalData);
+            }
         }
 
         /// <summary>

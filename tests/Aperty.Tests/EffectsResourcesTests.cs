@@ -11,6 +11,7 @@ using TalleLin.Core.Effects.EffectsGroups;
 using TalleLin.Core.Effects.EffectsLayout;
 using TalleLin.Core.Effects.EffectsLayout.DataModels;
 using TalleLin.Core.Effects.EffectsLayout.DataModels.LayoutItems;
+using FenteNo.DAM.AppBase.Models;
 using TalleLin.Core.Providers;
 using Xunit;
 
@@ -126,5 +127,28 @@ public class EffectsResourcesTests
         // The people groups: all people, retouch, reshape.
         Assert.Equal(new[] { 0, 7, 2 }, people.Select(tools => tools.Count));
         Assert.Equal(new[] { "SlimPeople", "BodySkin" }, people[2]);
+    }
+
+    [Fact]
+    public void StartedEngineKnowsTheDescribedEffects()
+    {
+        var paths = new L5PathsProvider("ApertyTests" + Guid.NewGuid().ToString("N"));
+        var initializer = new AppInitializerModel();
+        initializer.InitMipl(paths, ApplicationIDEnum.L7, (_, _, _) => { });
+        try
+        {
+            var filtersInfo = new FiltersInfo(new L5FiltersInfoProvider(), new EffectsInfoParser(new MiplEffectFactory()));
+            filtersInfo.Load();
+
+            var develop = filtersInfo.GetAdjustmentLayerInfo(FilterType.Develop);
+            Assert.Contains(develop.GetAllEffects(), effect => effect.ParamName == "Exposure");
+            Assert.IsType<List<float>>(new MiplEffectFactory().GetOptionalData("MIPLDevelopCommonEffectID", "Curve"));
+            Assert.Equal(6500f, new MiplEffectFactory().GetEffectParameters("MIPLRawDevelopEffect").Single(x => x.GetName() == "Temperature").GetDefaultValue());
+        }
+        finally
+        {
+            initializer.MiplTearDown();
+            Directory.Delete(paths.GetAppSettingsFolder(), true);
+        }
     }
 }
