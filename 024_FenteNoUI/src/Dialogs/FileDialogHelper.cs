@@ -55,6 +55,22 @@ namespace FenteNo.UI.Dialogs
         public static OpenFileDialog CreateLutFileDialog() => CreateOpenDialog(LutFilter, true);
 
         /// <summary>
+        /// One filter entry for all the extensions: "Name|*.a;*.b", named by its patterns when the
+        /// description is empty; no extensions let every file through.
+        /// </summary>
+        public static string GetMultiExtensionsFilter(string description, IEnumerable<string> extensions)
+        {
+            string joined = string.Join(";", extensions ?? Enumerable.Empty<string>());
+            if (string.IsNullOrWhiteSpace(joined))
+            {
+                return AllFilesFilter;
+            }
+
+            string patterns = ToFilter(joined).Split('|')[0];
+            return (string.IsNullOrEmpty(description) ? patterns : description) + "|" + patterns;
+        }
+
+        /// <summary>
         /// A whole filter is kept as it is; a list of extensions becomes "*.a;*.b|*.a;*.b"; no
         /// filter at all lets every file through.
         /// </summary>

@@ -100,6 +100,14 @@ namespace Common.Infrastructure.Extensions
         }
 
         /// <summary>
+        /// The items in the comparer's order; items that compare equal keep their order.
+        /// </summary>
+        public static ObservableCollection<T> ToSortedObservableCollection<T>(this IEnumerable<T> source, IComparer<T> comparer)
+        {
+            return new ObservableCollection<T>(source.OrderBy(x => x, comparer));
+        }
+
+        /// <summary>
         /// The sequence itself, or an empty one when it is null.
         /// </summary>
         public static IEnumerable<T> OrEmptyIfNull<T>(this IEnumerable<T> source) => source ?? Enumerable.Empty<T>();

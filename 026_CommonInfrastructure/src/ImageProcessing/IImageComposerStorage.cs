@@ -32,6 +32,11 @@ namespace Common.Infrastructure.ImageProcessing
         event Action StateRestored;
 
         /// <summary>
+        /// Raised with the preset the current image's composer created.
+        /// </summary>
+        event Action<global::Common.ImageProcessing.Base.Edits.PresetInfo> PresetCreated;
+
+        /// <summary>
         /// Raised with the current composer's new image state.
         /// </summary>
         event Action<CreatedImageState> StateChanged;

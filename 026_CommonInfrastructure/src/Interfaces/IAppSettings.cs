@@ -12,6 +12,11 @@ namespace Common.Infrastructure.Interfaces
         string TemplateExtension { get; }
 
         /// <summary>
+        /// The extension of a preset collection's file, without its dot.
+        /// </summary>
+        string TemplateCollectionExtension { get; }
+
+        /// <summary>
         /// The extension of a preset file, with its dot.
         /// </summary>
         string PresetExtensionWithDot { get; }

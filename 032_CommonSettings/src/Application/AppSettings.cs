@@ -17,6 +17,11 @@ namespace Common.Settings.Application
 
         public string TemplateExtension => string.Empty;
 
+        /// <summary>
+        /// A preset collection is a zip archive (the loaders open it with the zip archiver).
+        /// </summary>
+        public string TemplateCollectionExtension => "zip";
+
         public string PresetExtensionWithDot => ".json";
 
         public string DefaultPresetName => "preset.json";

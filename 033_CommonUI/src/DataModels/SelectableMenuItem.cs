@@ -33,6 +33,14 @@ namespace Common.UI.DataModels
             Command = command;
         }
 
+        /// <summary>
+        /// An entry that runs the action with the item it is given when chosen.
+        /// </summary>
+        public SelectableMenuItem(string name, Action<ICommonMenuItem> action)
+            : this(name, new DelegateCommand<ICommonMenuItem>(action))
+        {
+        }
+
         public SelectableMenuItem(string name, object image)
             : this(name)
         {
@@ -105,11 +113,16 @@ namespace Common.UI.DataModels
         /// <summary>
         /// The icon shown beside the caption: an image source or an element.
         /// </summary>
-        public object Image { get; }
+        public object Image { get; set; }
 
-        public double ImageWidth { get; } = double.NaN;
+        public double ImageWidth { get; set; } = double.NaN;
 
-        public double ImageHeight { get; } = double.NaN;
+        public double ImageHeight { get; set; } = double.NaN;
+
+        /// <summary>
+        /// The caption's colour; null keeps the menu's own.
+        /// </summary>
+        public SolidColorBrush ForegroundColor { get; set; }
 
         public string InputGestureText { get; set; }
 

@@ -25,6 +25,8 @@ namespace Common.Web.ExtensionsShop
 
         public string GetUserConfigInfo(string token) => string.Empty;
 
+        public void RaiseUpdateTemplates() => UpdateAssetsLocks?.Invoke();
+
         public void GoToShop() => UrlManager.OpenUrl(_onlineUrls.ExtensionsShop);
     }
 }

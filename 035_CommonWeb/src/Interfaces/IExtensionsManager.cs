@@ -18,5 +18,10 @@ namespace Common.Web.Interfaces
         /// Raised when what the user owns changed, so that locked items are to be checked again.
         /// </summary>
         event Action UpdateAssetsLocks;
+
+        /// <summary>
+        /// Has the presets reread what the user owns, as after a change of user.
+        /// </summary>
+        void RaiseUpdateTemplates();
     }
 }

@@ -51,7 +51,7 @@ namespace TalleLin.UI.MenuItems.Image
 			// command can run at the time the menu is built.
 			if (CommandsProvider.HistogramCommand.CanExecute())
 			{
-				baseMenuItems.Add(MenuItemsCollection.MenuItemsSeparator);
+				baseMenuItems.Add(MenuItemsSeparator);
 				baseMenuItems.Add(GetGistogramMenuItem());
 			}
 

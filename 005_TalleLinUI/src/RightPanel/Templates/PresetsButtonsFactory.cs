@@ -43,7 +43,7 @@ namespace TalleLin.UI.RightPanel.Templates
             // Index 0 and 1 place user and favourites ahead of every category tab; these inserts
             // must come after the category list is built, or the positions shift.
             tabLists.Insert(0, CreateUserCollectionsViewModel(PresetType.User));
-            tabLists.Insert(1, CreateFavoritesCollectionsViewModel(PresetType.Favorite));
+            tabLists.Insert(1, CreateFavoritesCollectionsViewModel(PresetType.Favorites));
             // External packs always go last, after all category tabs.
             tabLists.Add(CreateExternalPresetsCollectionViewModel());
 
@@ -70,8 +70,8 @@ namespace TalleLin.UI.RightPanel.Templates
             // an empty tab rather than a null collection.
             var categories = GetCollectionsList(category) ?? Enumerable.Empty<INewTemplateCollectionModel>();
 
-            var collections = new PresetsCollectionsViewModel(PresetType.Collection, category,
-                categories.Select(d => CreatePresetsCollectionViewModel(PresetType.Collection,d)), _presetImageCreator, _templatesProvider);
+            var collections = new PresetsCollectionsViewModel(PresetType.Default, category,
+                categories.Select(d => CreatePresetsCollectionViewModel(PresetType.Default,d)), _presetImageCreator, _templatesProvider);
 
             return new TabCollectionsViewModel(collections);
         }
@@ -123,7 +123,7 @@ namespace TalleLin.UI.RightPanel.Templates
         }
         
         /// <summary>
-        /// Only User and Favorite produce items; any other type returns the empty list created
+        /// Only User and Favorites produce items; any other type returns the empty list created
         /// first.
         /// </summary>
         private IEnumerable<PresetViewModel> CreatePresetsList(PresetType type)
@@ -138,7 +138,7 @@ namespace TalleLin.UI.RightPanel.Templates
                     items = _templatesProvider?.GetUserTemplates()?
                         .Select(item => new PresetViewModel(item)).ToList();
                     break;
-                case PresetType.Favorite:
+                case PresetType.Favorites:
                     items = _templatesProvider?.GetFavoriteTemplates()?
                         .Select(item => new PresetViewModel(item)).ToList();
                     break;

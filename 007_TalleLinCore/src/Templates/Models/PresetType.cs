@@ -13,5 +13,7 @@ public enum PresetType
     Legacy,
     Temporary,
     XMembership,
-    External
+    External,
+    Manual,
+    AI
 }

@@ -26,6 +26,11 @@ namespace Common.Infrastructure.DataModels.Dialogs
         public string YesButtonText { get; set; }
 
         /// <summary>
+        /// The caption of the OK button, in place of the buttons' own.
+        /// </summary>
+        public string OkButtonText { get; set; }
+
+        /// <summary>
         /// The caption of the declining button, in place of the buttons' own.
         /// </summary>
         public string NoButtonText { get; set; }

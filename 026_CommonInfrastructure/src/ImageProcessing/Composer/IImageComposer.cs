@@ -225,6 +225,16 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         bool HasChangesExceptPreset();
 
         /// <summary>
+        /// Whether a preset was applied since the image was opened, so that it can be reset.
+        /// </summary>
+        bool IsFirstPresetStored();
+
+        /// <summary>
+        /// Takes the applied presets off the image.
+        /// </summary>
+        void ResetPresets();
+
+        /// <summary>
         /// Stops rendering while settings are changed; FinishSetup renders again.
         /// </summary>
         void StartSetup();

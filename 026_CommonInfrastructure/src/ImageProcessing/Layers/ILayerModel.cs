@@ -27,6 +27,11 @@ namespace Common.Infrastructure.ImageProcessing.Layers
         event Action<string> LayerUpdated;
 
         /// <summary>
+        /// Raised when an edit of the layer was removed.
+        /// </summary>
+        event Action EditRemoved;
+
+        /// <summary>
         /// Raised with the layer's id when a person's layer in it changes.
         /// </summary>
         event Action<string> PeopleLayerUpdated;

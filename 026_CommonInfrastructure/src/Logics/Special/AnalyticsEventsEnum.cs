@@ -30,5 +30,6 @@ namespace Common.Infrastructure.Logics.Special
         UseGPU,
         UseHiRes,
         ValuesChanged,
+        UsePreset,
     }
 }

@@ -1,3 +1,4 @@
+using Common.Web.Licensing;
 using TalleLin.Core.Overlays.Models;
 using TalleLin.UI.ViewModels.RightPanel.Overlays.Base;
 
@@ -8,10 +9,13 @@ namespace TalleLin.UI.ViewModels.RightPanel.Overlays
     /// </summary>
     public class MembershipOverlayViewModel : BaseOverlayViewModel
     {
-        public override bool IsEnable => LicenseChecker.IsMembership;
+        private readonly ILicenseChecker _licenseChecker;
 
-        public MembershipOverlayViewModel(IOverlayModel overlayModel) : base(overlayModel)
+        public override bool IsEnable => _licenseChecker.IsMembership;
+
+        public MembershipOverlayViewModel(IOverlayModel overlayModel, ILicenseChecker licenseChecker) : base(overlayModel)
         {
+            _licenseChecker = licenseChecker;
             // When the model reports changed locks, bindings are told to reread IsEnable. This
             // handler is never detached here.
             overlayModel.UpdateOverlaysLocks += OverlayModelOnUpdateOverlaysLocks;

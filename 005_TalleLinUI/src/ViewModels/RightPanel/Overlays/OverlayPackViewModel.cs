@@ -1,5 +1,4 @@
 using TalleLin.Core.Overlays.Models;
-using TalleLin.Core.Overlays.ServerOverlays.Models;
 using TalleLin.UI.ViewModels.RightPanel.Overlays.Base;
 using Common.Infrastructure.Extensions;
 using Common.MVVM;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using Common.Infrastructure.Extensions;
 using Common.Localizer.Helpers;
 using TalleLin.Core.Templates.Factories;
 using TalleLin.Core.Templates.Interfaces;

@@ -308,14 +308,14 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
                 {
                     ImageWidth = 14,
                     ImageHeight = 9,
-                    Image = new BitmapImage(new Uri("pack://application:,,,/Common.UI;component/Resources/rename@2x.png", UriKind.Absolute))
+                    Image = new BitmapImage(new Uri("pack://application:,,,/Aperty.Parts;component/033_CommonUI/src/Resources/rename@2x.png", UriKind.Absolute))
                 });
                 contextMenuItems.Add(new MenuSeparator());
                 contextMenuItems.Add(new SelectableMenuItem(DeleteMenuTitle.Translate(), DeleteCommand)
                 {
                     ImageWidth = 12,
                     ImageHeight = 14,
-                    Image = new BitmapImage(new Uri("pack://application:,,,/Common.UI;component/Resources/trash@2x.png", UriKind.Absolute))
+                    Image = new BitmapImage(new Uri("pack://application:,,,/Aperty.Parts;component/033_CommonUI/src/Resources/trash@2x.png", UriKind.Absolute))
                 });
             }
 
@@ -335,7 +335,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
 
         private string GetFavoritesMenuItemIcon()
         {
-            return Model.IsFavorite ? "pack://application:,,,/Common.UI;component/Resources/removeFavorite@2x.png" : "pack://application:,,,/Common.UI;component/Resources/favorite@2x.png";
+            return Model.IsFavorite ? "pack://application:,,,/Aperty.Parts;component/033_CommonUI/src/Resources/removeFavorite@2x.png" : "pack://application:,,,/Aperty.Parts;component/033_CommonUI/src/Resources/favorite@2x.png";
         }
 
         private bool RenameCommandCanExecute()

@@ -12,7 +12,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Overlays.Factories
 	/// <summary>
 	/// Picks the category details view model from the overlay type of the category.
 	/// </summary>
-	internal class OverlayCategoryDetailsViewModelsFactory
+	public class OverlayCategoryDetailsViewModelsFactory
 	{
 		private readonly OverlayViewModelsFactory _overlayViewModelsFactory;
 		private readonly IOverlaysNotifier _notifier;
@@ -36,11 +36,11 @@ namespace TalleLin.UI.ViewModels.RightPanel.Overlays.Factories
 			{
 				case OverlayType.User:
 					return CreateUserCategory(categoryModel);
-				case OverlayType.Default:
+				case OverlayType.Free:
 					return CreateDefaultCategory(categoryModel);
-				// Both custom types load their overlays by pack through the deserializer.
-				case OverlayType.CustomUser:
-				case OverlayType.CustomDefault:
+				// Purchased and membership categories load their overlays by pack through the deserializer.
+				case OverlayType.Purchased:
+				case OverlayType.XMembership:
 					return CreateCustomCategory(categoryModel);
 			}
 			// Reached for any overlay type not listed above.

@@ -20,7 +20,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Overlays.Factories
         private readonly IEventAggregator _eventAggregator;
         private readonly OverlayTabsFactory _overlayTabsFactory;
 
-        internal OverlayCategoryViewModelsFactory(OverlayViewModelsFactory overlayViewModelsFactory, ILayersTabNavigator overlaysNavigator, OverlayTabsFactory overlayTabsFactory, IOverlaysLoader overlaysLoader, IEventAggregator eventAggregator)
+        public OverlayCategoryViewModelsFactory(OverlayViewModelsFactory overlayViewModelsFactory, ILayersTabNavigator overlaysNavigator, OverlayTabsFactory overlayTabsFactory, IOverlaysLoader overlaysLoader, IEventAggregator eventAggregator)
         {
             _overlayViewModelsFactory = overlayViewModelsFactory;
             _overlaysNavigator = overlaysNavigator;
@@ -33,13 +33,13 @@ namespace TalleLin.UI.ViewModels.RightPanel.Overlays.Factories
         {
             switch (overlayModel.OverlayType)
             {
-                // Custom types share the plain category view model with Default.
-                case OverlayType.CustomDefault:
-                case OverlayType.CustomUser:
+                // Purchased and membership categories share the plain category view model with Free.
+                case OverlayType.XMembership:
+                case OverlayType.Purchased:
                     return CreateOverlayCategory(overlayModel);
                 case OverlayType.User:
                     return CreateUserOverlayCategory(overlayModel);
-                case OverlayType.Default:
+                case OverlayType.Free:
                     return CreateOverlayCategory(overlayModel);
                 default:
                     // Thrown for any overlay type not handled above.

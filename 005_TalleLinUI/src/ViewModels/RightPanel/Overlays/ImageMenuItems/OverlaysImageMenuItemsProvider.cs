@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Common.UI.DataModels;
-using Common.UI.DataModels.Abstract;
 using Common.UI.Interfaces.MenuItems;
 using Common.Core.Interfaces.Texture;
 using Common.Core.Interfaces.Textures;
@@ -41,7 +40,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Overlays.ImageMenuItems
 			// Rebuilt on every request so the submenu matches the current overlays and selection.
 			_selectLayerMenuItem.Children = GetOverlaysList();
 
-			return new CommonMenuItem[]
+			return new ICommonMenuItem[]
 			{
 				_selectLayerMenuItem,
 				new SelectableMenuItem("Duplicate".Translate(), _overlaysCommandProvider.DuplicateCommand),

@@ -1,4 +1,5 @@
 using Common.Infrastructure.Extensions;
+using Common.Infrastructure.Common.Extensions;
 using Common.UI.Events.KeyDownEvents;
 using Prism.Events;
 using BravoRix.Filters.Models.Filters;

@@ -17,7 +17,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Overlays.UserOverlays
     /// </summary>
     internal class UserOverlayViewModel : BaseOverlayViewModel
     {
-        private const string RemoveIconPath = "pack://application:,,,/SWPhotoEditorAI.UI;component/Resources/remove_icon@2x.png";
+        private const string RemoveIconPath = "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/remove_icon@2x.png";
 
         public UserOverlayViewModel(IOverlayModel overlayModel) : base(overlayModel)
         {

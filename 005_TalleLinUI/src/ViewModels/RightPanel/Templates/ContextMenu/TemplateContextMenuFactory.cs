@@ -92,7 +92,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates.ContextMenu
             return templateModel.PresetType switch
             {
                 PresetType.User => deleteCommand,
-                PresetType.Imported => deleteCommand,
+                PresetType.External => deleteCommand,
                 _ => null,
             };
         }

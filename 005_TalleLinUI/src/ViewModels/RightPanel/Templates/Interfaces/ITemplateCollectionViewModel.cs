@@ -1,9 +1,6 @@
 using System;
 using Common.MVVM.ViewModels;
-using Common.UI.CategoriesView.ViewModels;
 using TalleLin.Core.Templates.Models;
-using TalleLin.UI.Enums;
-using TalleLin.UI.ViewModels.Base.Interfaces;
 
 namespace TalleLin.UI.ViewModels.RightPanel.Templates.Interfaces;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Common.UI.CategoriesView.Items;
 using TalleLin.Core.Templates.Models;
-using TalleLin.UI.ViewModels.Base.Interfaces;
 
 namespace TalleLin.UI.ViewModels.RightPanel.Templates.Interfaces;
 
