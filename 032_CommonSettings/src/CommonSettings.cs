@@ -21,6 +21,7 @@ namespace Common.Settings
         private bool _isRawExifDataUpdated;
         private bool _isCollapseHistogram;
         private int _lastRightPanel;
+        private ExportType _exportType;
         private const int RecentLutFilesLimit = 5;
 
         public CommonSettings(string filePath)
@@ -87,6 +88,15 @@ namespace Common.Settings
         {
             get => _lastRightPanel;
             set => Set(ref _lastRightPanel, value);
+        }
+
+        /// <summary>
+        /// The kind of the last export.
+        /// </summary>
+        public ExportType ExportType
+        {
+            get => _exportType;
+            set => Set(ref _exportType, value);
         }
 
         /// <summary>

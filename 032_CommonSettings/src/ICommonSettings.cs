@@ -10,6 +10,8 @@ namespace Common.Settings
 
         int LastRightPanel { get; set; }
 
+        Common.Files.Export.ExportType ExportType { get; set; }
+
         void AddCollapsedFilters(FilterType filterType, int tabIndex);
 
         void DeleteCollapsedFilters(FilterType filterType, int tabIndex);

@@ -62,6 +62,7 @@ public class AppBaseTests
         public bool IsNeedShowOnboardingOnStart { get; set; }
         public bool IsProjectsView { get; set; }
         public bool IsUpdateAvailable { get; set; }
+        public int ExportCount { get; set; }
         public List<string> CatalogsHistory { get; set; }
         public event Action<List<string>> CatalogsHistoryChanged;
 

@@ -54,12 +54,12 @@ namespace TalleLin.UI.Behaviors
         {
             // handledEventsToo is true, so a drag starts even when a child control has already
             // handled the press.
-            AssociatedObject.AddHandler(PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(OnMouseLeftButtonDown), true);
+            AssociatedObject.AddHandler(UIElement.PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(OnMouseLeftButtonDown), true);
         }
 
         protected override void OnDetaching()
         {
-            AssociatedObject.RemoveHandler(PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(OnMouseLeftButtonDown));
+            AssociatedObject.RemoveHandler(UIElement.PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(OnMouseLeftButtonDown));
         }
 
         private static void OnPositionChanged(object sender, DependencyPropertyChangedEventArgs args)
@@ -97,7 +97,7 @@ namespace TalleLin.UI.Behaviors
             AssociatedObject.CaptureMouse();
             AssociatedObject.PreviewMouseMove += OnMouseMove;
             AssociatedObject.LostMouseCapture += OnLostMouseCapture;
-            AssociatedObject.AddHandler(PreviewMouseLeftButtonUpEvent, new MouseButtonEventHandler(OnMouseLeftButtonUp), true);
+            AssociatedObject.AddHandler(UIElement.PreviewMouseLeftButtonUpEvent, new MouseButtonEventHandler(OnMouseLeftButtonUp), true);
 
             IsDragging = true;
         }
@@ -140,7 +140,7 @@ namespace TalleLin.UI.Behaviors
         {
             AssociatedObject.PreviewMouseMove -= OnMouseMove;
             AssociatedObject.LostMouseCapture -= OnLostMouseCapture;
-            AssociatedObject.RemoveHandler(PreviewMouseLeftButtonUpEvent, new MouseButtonEventHandler(OnMouseLeftButtonUp));
+            AssociatedObject.RemoveHandler(UIElement.PreviewMouseLeftButtonUpEvent, new MouseButtonEventHandler(OnMouseLeftButtonUp));
 
             IsDragging = false;
         }
@@ -199,7 +199,7 @@ namespace TalleLin.UI.Behaviors
                 {
                     // Fades in from opacity 0 only when coming back from Hidden, not on every
                     // in-bounds move.
-                    AssociatedObject.BeginAnimation(OpacityProperty, new System.Windows.Media.Animation.DoubleAnimation
+                    AssociatedObject.BeginAnimation(UIElement.OpacityProperty, new System.Windows.Media.Animation.DoubleAnimation
                     {
                         Duration = TimeSpan.FromMilliseconds(250),
                         To = 1,

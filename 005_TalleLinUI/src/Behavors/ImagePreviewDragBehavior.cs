@@ -184,7 +184,7 @@ public class ImagePreviewDragBehavior : Behavior<FrameworkElement>
         POINT cursorPos = new();
         // The cursor is read from the OS because drag completion carries no position. The result
         // is discarded, so on failure the point stays at (0,0).
-        _ = Win32Helper.GetCursorPos(ref cursorPos);
+        _ = Win32Helper.GetCursorPos(out cursorPos);
         var point = _parentScrollViewer.PointFromScreen(new Point(cursorPos.x, cursorPos.y));
 
         var hitTestResult = _parentScrollViewer.InputHitTest(point);

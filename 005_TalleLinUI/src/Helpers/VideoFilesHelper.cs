@@ -9,13 +9,11 @@ using Common.Core.Interfaces;
 using Common.Infrastructure.Images;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Logics.Loggers;
-using Common.Infrastructure.Models.Dialogs.Types;
 using Common.ImageProcessing.Primitives;
 using Common.Localizer.Helpers;
 using MediaInfo = MediaInfoLib.MediaInfo;
 using MediaInfoStreamKind = MediaInfoLib.StreamKind;
 using Microsoft.WindowsAPICodePack.Shell;
-using TalleLin.UI.Properties;
 using FenteNo.UI.Views.Dialogs;
 using Windows.Media.Editing;
 
@@ -36,7 +34,7 @@ namespace TalleLin.UI.Helpers
         {
             // Shown whenever the shell gives no thumbnail, so GetPreview never returns an empty
             // preview.
-            _defaultPreview = new BitmapImage(new Uri("pack://application:,,,/SWPhotoEditorAI.UI;component/Resources/videoPreview.png"));
+            _defaultPreview = new BitmapImage(new Uri("pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/videoPreview.png"));
             _previewImageFactory = previewImageFactory;
             _dialogCreator = dialogCreator;
         }

@@ -1,6 +1,5 @@
 using System.Windows;
 using FenteNo.DAM.Core.Models;
-using FenteNo.DAM.Library.ViewModels.ContextMenu;
 
 namespace TalleLin.UI.Styles;
 

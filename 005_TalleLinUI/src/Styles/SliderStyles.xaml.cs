@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using MahApps.Metro.Controls;
 
 namespace TalleLin.UI.Styles;
 

@@ -34,5 +34,7 @@ namespace FenteNo.DAM.Core.Enums
         Trash,
         [Description("Search")]
         Search,
+        [Description("Single Image Edits")]
+        Retouch,
     }
 }

@@ -35,6 +35,7 @@ namespace FenteNo.DAM.Core.Settings
         private BackupFrequencyEnum _backupFrequency = BackupFrequencyEnum.Normal;
         private long _maxCacheBackupsSizeInBytes = 1024L * 1024 * 1024;
         private int _sumPreviewSizeMb = 2048;
+        private int _exportCount;
         private bool _isHistogramVisible;
         private bool _isNeedShowOnboardingOnStart = true;
         private bool _isProjectsView;
@@ -140,6 +141,15 @@ namespace FenteNo.DAM.Core.Settings
         {
             get => _previewQueueThreadsCount;
             set => Set(ref _previewQueueThreadsCount, value);
+        }
+
+        /// <summary>
+        /// How many exports the user has made.
+        /// </summary>
+        public int ExportCount
+        {
+            get => _exportCount;
+            set => Set(ref _exportCount, value);
         }
 
         public bool GalleryPreviewAnimationEnabled

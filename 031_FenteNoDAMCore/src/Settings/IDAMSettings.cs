@@ -36,6 +36,7 @@ namespace FenteNo.DAM.Core.Settings
         bool IsNeedShowOnboardingOnStart { get; set; }
         bool IsProjectsView { get; set; }
         bool IsUpdateAvailable { get; set; }
+        int ExportCount { get; set; }
 
         /// <summary>
         /// The catalogs opened last, the latest at the end.

@@ -126,6 +126,16 @@ namespace Common.UI.DataModels
 
         public string InputGestureText { get; set; }
 
+        /// <summary>
+        /// Text shown after the name, dimmed (e.g. " • 80% quality").
+        /// </summary>
+        public string SecondaryText { get; set; }
+
+        /// <summary>
+        /// The item's id for UI automation.
+        /// </summary>
+        public string AutomationID { get; set; }
+
         public bool IsChecked
         {
             get => _isChecked;

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Windows;
+using System.Windows.Automation;
 using System.Windows.Media;
 
 namespace Common.MVVM.Helper
@@ -60,6 +61,66 @@ namespace Common.MVVM.Helper
             {
                 current = current is Visual ? VisualTreeHelper.GetParent(current) : LogicalTreeHelper.GetParent(current);
                 if (current is T found)
+                {
+                    return found;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// The first framework element below the parent in its visual tree, looked for depth
+        /// first, whose Name is the one given; null when there is none.
+        /// </summary>
+        public static FrameworkElement FindChild(DependencyObject parent, string childName)
+        {
+            if (parent == null)
+            {
+                return null;
+            }
+
+            int count = VisualTreeHelper.GetChildrenCount(parent);
+            for (int i = 0; i < count; i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
+                if (child is FrameworkElement element && element.Name == childName)
+                {
+                    return element;
+                }
+
+                FrameworkElement found = FindChild(child, childName);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// The first framework element below the root, looked for depth first in its visual tree,
+        /// whose AutomationId is the one given; null when there is none.
+        /// </summary>
+        public static FrameworkElement FindElementByAutomationId(DependencyObject root, string automationId)
+        {
+            if (root == null)
+            {
+                return null;
+            }
+
+            int count = VisualTreeHelper.GetChildrenCount(root);
+            for (int i = 0; i < count; i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(root, i);
+                if (child is FrameworkElement element && AutomationProperties.GetAutomationId(element) == automationId)
+                {
+                    return element;
+                }
+
+                FrameworkElement found = FindElementByAutomationId(child, automationId);
+                if (found != null)
                 {
                     return found;
                 }

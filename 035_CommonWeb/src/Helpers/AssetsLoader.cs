@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Common.Infrastructure.Logics.Loggers;
 using Common.Web.DataModels.Assets;
 using Common.Web.Enums;
 using Common.Web.Interfaces;
@@ -17,5 +19,14 @@ namespace Common.Web.Helpers
         public event Action<AssetType> PurchaseAssetLoaded;
 
         public IEnumerable<MarketplaceAsset> GetPurchasedMarketplaceAssets() => Array.Empty<MarketplaceAsset>();
+
+        /// <summary>
+        /// Asset packages are the shop's, which is not reached: the package is not installed.
+        /// </summary>
+        public Task InstallAssetFromDiskAsync(string assetPath)
+        {
+            Log.Warning($"The asset package {assetPath} was not installed: the shop is not reached.");
+            return Task.CompletedTask;
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Common.Web.DataModels.Assets;
 using Common.Web.Enums;
 
@@ -21,5 +22,10 @@ namespace Common.Web.Interfaces
         /// The shop's assets that the user bought; null before they are known.
         /// </summary>
         IEnumerable<MarketplaceAsset> GetPurchasedMarketplaceAssets();
+
+        /// <summary>
+        /// Installs an asset package opened from disk.
+        /// </summary>
+        Task InstallAssetFromDiskAsync(string assetPath);
     }
 }

@@ -26,7 +26,7 @@ namespace TalleLin.UI.ViewModels.RightPanel
 	/// </summary>
 	public class PublishViewModel : Common.MVVM.ObservableItem
 	{
-		private const string ResourceBasePath = "pack://application:,,,/SWPhotoEditorAI.UI;component/Resources/";
+		private const string ResourceBasePath = "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/";
 
 		private readonly IDispatcher _dispatcher;
 		private readonly DAMStorage _damStorage;
@@ -129,7 +129,7 @@ namespace TalleLin.UI.ViewModels.RightPanel
 		private static BitmapImage LoadResourceImage(string imageName)
 		{
 			// A pack URI resolves the file from this assembly's embedded resources, e.g.
-			// "mail.png" becomes the Resources/mail.png entry of SWPhotoEditorAI.UI.
+			// "mail.png" becomes the 005_TalleLinUI/src/Resources/mail.png entry of Aperty.Parts.
 			return new BitmapImage(new Uri(ResourceBasePath + imageName, UriKind.Absolute));
 		}
 

@@ -10,6 +10,23 @@ namespace Common.Infrastructure.Interfaces.Models
         /// </summary>
         event Action StartNavigateToSIV;
 
+        /// <summary>
+        /// Raised with the develop panel's tab shown.
+        /// </summary>
+        event Action<ButtonType> DevelopTabChanged;
+
+        /// <summary>
+        /// Raised when the panel asks for the Dodge &amp; Burn tool, as the toolbar's button does.
+        /// </summary>
+        event Action DodgeBurnNavigationRequested;
+
+        /// <summary>
+        /// Raised when the panel asks for the Erase &amp; Clone tool, as the toolbar's button does.
+        /// </summary>
+        event Action EraseCloneNavigationRequested;
+
+        void NavigateToTab(ButtonType tabType);
+
         void ExitToolsTab();
 
         void NavigateToRefineMaskTab();

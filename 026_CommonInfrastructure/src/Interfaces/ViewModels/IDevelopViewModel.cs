@@ -1,6 +1,14 @@
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Interfaces.Filters;
+
 namespace Common.Infrastructure.Interfaces.ViewModels
 {
     public interface IDevelopViewModel
     {
+        void ExpandFilter(FilterType filterType);
+
+        void HookUserChange(FilterType filterType, IUserAction userAction);
+
+        void UnHookUserChange(FilterType filterType, IUserAction userAction);
     }
 }

@@ -34,6 +34,11 @@ namespace FenteNo.DAM.Core.Models.Nodes
         /// </summary>
         public string Identifier { get; }
 
+        /// <summary>
+        /// The name the node is kept under in the catalog (its shown name is the translation).
+        /// </summary>
+        public string DBName => Name;
+
         public bool IsTrash => SmartFilterType == DefaultSmartFiltersEnum.Trash;
 
         /// <summary>

@@ -19,10 +19,10 @@ namespace TalleLin.UI.ViewModels.LeftPanel.Import
         private const string EditImageAutomationID = "toolbar_button_edit_image";
 
         private const string AddRefFolderImagePath =
-            "pack://application:,,,/SWPhotoEditorAI.UI;component/Resources/add_folder_img@2x.png";
+            "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/add_folder_img@2x.png";
 
         private const string AddPhotoImagePath =
-            "pack://application:,,,/SWPhotoEditorAI.UI;component/Resources/add_image_img@2x.png";
+            "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/add_image_img@2x.png";
         
         private IDAMCommandMediatorContainer _container;
         private ObservableCollection<ImportMenuItem> _menuItemsCollection;

@@ -1,0 +1,7 @@
+namespace Common.Infrastructure.Interfaces
+{
+    public interface IToolsLocker
+    {
+        void LockToolsForCurrentComposer(bool isLocked);
+    }
+}
