@@ -1,5 +1,7 @@
 using System;
+using Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
+using Common.Infrastructure.Logics;
 
 namespace Common.Core
 {
@@ -15,5 +17,10 @@ namespace Common.Core
         public event Action FilterMaskChanged;
 
         public void RaiseFilterMaskChanged() => FilterMaskChanged?.Invoke();
+
+        /// <summary>
+        /// Publishes, on the program's event aggregator, whether the current image can be edited now.
+        /// </summary>
+        public void RaiseEditingEnabledChanged(bool isEnabled) => EventContainer.EventInstance.EventAggregator.GetEvent<EditingEnabledChanged>().Publish(isEnabled);
     }
 }

@@ -63,6 +63,9 @@ public class AppBaseTests
         public bool IsProjectsView { get; set; }
         public bool IsUpdateAvailable { get; set; }
         public int ExportCount { get; set; }
+        public int LaunchNumberAfterOverdueShowed { get; set; }
+        public bool IsSurveySkipped { get; set; }
+        public bool IsSurveyCompleted { get; set; }
         public List<string> CatalogsHistory { get; set; }
         public event Action<List<string>> CatalogsHistoryChanged;
 

@@ -2,7 +2,6 @@ using Common.Core.Interfaces;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common;
 using Common.Core.Interfaces.Instruments;
-using Common.Infrastructure.Common.SKLogger;
 using Common.Infrastructure.DataModels;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Enums.Dialogs;
@@ -24,15 +23,13 @@ using Common.Infrastructure.Logics;
 using Common.Infrastructure.Logics.Special;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Mediators.CommandManagers;
-using Common.Infrastructure.MVVM;
-using Common.Infrastructure.Common.Errors;
 using Common.ImageProcessing.Primitives;
 using Common.MVVM.Helper;
 using Common.Settings;
 using Common.Web;
 using Common.Web.Interfaces;
 using FenteNo.DAM.Core;
-using Luminar.DAM.Core.Interfaces.Projects;
+using FenteNo.DAM.Core.Interfaces.Projects;
 using FenteNo.DAM.Core.Containers;
 using FenteNo.DAM.Core.DataModels;
 using FenteNo.DAM.Core.DAMEvents;
@@ -49,15 +46,14 @@ using System.Reflection;
 using Common.Localizer.Helpers;
 using System.Windows;
 using Common.Infrastructure.Common.Extensions;
-using FenteNo.DAM.Core.Navigation;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Controls;
+using System.Windows.Threading;
 using Common.Web.Helpers;
 using Common.Web.Licensing;
-using Common.Infrastructure.Common.Tasks;
 using Common.Web.Enums;
 using FenteNo.DAM.Core.Logics;
 using Prism.Events;
@@ -430,7 +426,7 @@ public class L5NavigationModel: INavigationModel
         var message = TranslatorExtension.Translate("Are you sure to Cancel your changes?");
         var caption = _applicationInfo.AppName;
 
-        if (_dialogCreator.MessageBox.Show(caption, message, CustomMessageBoxButton.OKCancel) == DialogResult.OK)
+        if (_dialogCreator.MessageBox.Show(caption, message, CustomMessageBoxButton.OkCancel) == DialogResult.Ok)
         {
             CloseAsync().FreeContext();
         }
@@ -834,7 +830,7 @@ public class L5NavigationModel: INavigationModel
         {
             WebScreenType.Membership => _navigationFactory.GetMembershipPageView(),
             WebScreenType.Referral => _navigationFactory.GetReferralPageView(),
-            WebScreenType.Feedback => _navigationFactory.GetFeedbackPageView(),
+            WebScreenType.Feedback or WebScreenType.SubmitFeedback => _navigationFactory.GetFeedbackPageView(),
             WebScreenType.Shortcuts => _navigationFactory.GetShortcutsPageView(),
             WebScreenType.Onboarding => _navigationFactory.GetOnboardingPageView(),
             WebScreenType.None => null,

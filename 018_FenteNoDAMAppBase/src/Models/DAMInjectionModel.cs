@@ -44,6 +44,7 @@ using FenteNo.Core.Managers;
 using FenteNo.DAM.Core.Interfaces.Managers;
 using FenteNo.DAM.Core.Interfaces.Onboarding;
 using FenteNo.DAM.Core.Interfaces.Printing;
+using FenteNo.DAM.Core.Interfaces.Projects;
 using FenteNo.DAM.Core.Interfaces.Tutorial;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Managers;
@@ -191,6 +192,9 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IRawJpgPairManager, RawJpgPairManager>();
             container.RegisterSingleton<PreferredItemHeightManager>();
             container.RegisterSingleton<ProjectsStorage>();
+            // The projects as the navigation model asks of them.
+            container.RegisterSingleton<IProjectsService, ProjectsService>();
+            container.RegisterSingleton<IProjectStateManager, ProjectStateManager>();
             container.RegisterSingleton<NavigationProjectsManager>();
             container.RegisterSingleton<CatalogOperationsManager>();
             // Asked at the start when the catalog used last is gone.

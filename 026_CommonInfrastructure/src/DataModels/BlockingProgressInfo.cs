@@ -16,6 +16,14 @@ namespace Common.Infrastructure.DataModels
             CancellationTokenSource = cancellationTokenSource;
         }
 
+        /// <summary>
+        /// Progress without a percentage that cannot be cancelled.
+        /// </summary>
+        public BlockingProgressInfo(string message)
+            : this(message, true, null)
+        {
+        }
+
         public string Message { get; }
 
         public bool IsIndeterminate { get; }

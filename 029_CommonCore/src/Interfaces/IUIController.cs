@@ -3,5 +3,7 @@ namespace Common.Core.Interfaces
     public interface IUIController
     {
         void RaiseFilterMaskChanged();
+
+        void RaiseEditingEnabledChanged(bool isEnabled);
     }
 }

@@ -9,6 +9,7 @@ using FenteNo.Core.Interfaces.Tutorial;
 using FenteNo.DAM.Core.Managers;
 using FenteNo.DAM.Core.Models.Projects;
 using FenteNo.DAM.Core.Settings;
+using FenteNo.DAM.Core.Storages;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using Unity;
 
@@ -44,12 +45,18 @@ namespace FenteNo.DAM.Core.Containers
 
         public AttributesManager AttributesManager { get; private set; }
 
+        /// <summary>
+        /// The photo manager's selection; null until InitManagers.
+        /// </summary>
+        public DAMStorage Storage { get; private set; }
+
         public override void InitManagers()
         {
             base.InitManagers();
             BlackListManager = new BlackListManager(_pathsProvider.GetBlackListFilePath());
             GalleryManager = IOContainer.Instance.Resolve<GalleryManager>();
             AttributesManager = IOContainer.Instance.Resolve<AttributesManager>();
+            Storage = IOContainer.Instance.Resolve<DAMStorage>();
             IOContainer.Instance.Resolve<CatalogFilesManager>();
         }
 

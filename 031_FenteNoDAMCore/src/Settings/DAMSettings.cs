@@ -36,6 +36,9 @@ namespace FenteNo.DAM.Core.Settings
         private long _maxCacheBackupsSizeInBytes = 1024L * 1024 * 1024;
         private int _sumPreviewSizeMb = 2048;
         private int _exportCount;
+        private int _launchNumberAfterOverdueShowed;
+        private bool _isSurveySkipped;
+        private bool _isSurveyCompleted;
         private bool _isHistogramVisible;
         private bool _isNeedShowOnboardingOnStart = true;
         private bool _isProjectsView;
@@ -150,6 +153,27 @@ namespace FenteNo.DAM.Core.Settings
         {
             get => _exportCount;
             set => Set(ref _exportCount, value);
+        }
+
+        /// <summary>
+        /// Launches since the overdue-subscription screen was shown last; 0 when it never was.
+        /// </summary>
+        public int LaunchNumberAfterOverdueShowed
+        {
+            get => _launchNumberAfterOverdueShowed;
+            set => Set(ref _launchNumberAfterOverdueShowed, value);
+        }
+
+        public bool IsSurveySkipped
+        {
+            get => _isSurveySkipped;
+            set => Set(ref _isSurveySkipped, value);
+        }
+
+        public bool IsSurveyCompleted
+        {
+            get => _isSurveyCompleted;
+            set => Set(ref _isSurveyCompleted, value);
         }
 
         public bool GalleryPreviewAnimationEnabled

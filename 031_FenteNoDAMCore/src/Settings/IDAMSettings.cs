@@ -37,6 +37,9 @@ namespace FenteNo.DAM.Core.Settings
         bool IsProjectsView { get; set; }
         bool IsUpdateAvailable { get; set; }
         int ExportCount { get; set; }
+        int LaunchNumberAfterOverdueShowed { get; set; }
+        bool IsSurveySkipped { get; set; }
+        bool IsSurveyCompleted { get; set; }
 
         /// <summary>
         /// The catalogs opened last, the latest at the end.

@@ -33,6 +33,27 @@ namespace Common.Web.Helpers
         }
 
         /// <summary>
+        /// The shop's purchase page for the user's token; the plugin-only edition's is marked so.
+        /// </summary>
+        public string GetPurchaseUrl(string token, bool isPluginOnlyVersion)
+        {
+            return AddQuery(_onlineUrls.OpenShop, ("token", token), ("plugin", isPluginOnlyVersion ? "true" : null));
+        }
+
+        public string GetUpgradeUrl(string token)
+        {
+            return AddQuery(_onlineUrls.UpgradeShop, ("token", token));
+        }
+
+        /// <summary>
+        /// The account's page of the user's software (licences).
+        /// </summary>
+        public string GetLicensesListUrl(string token)
+        {
+            return AddQuery(_onlineUrls.MenuAccountMySoftware, ("token", token));
+        }
+
+        /// <summary>
         /// Whether the satisfaction rating (NPS) is to be asked. Stand-in for the account server's
         /// answer: no server is reached from here, so the rating is never asked.
         /// </summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Threading.Tasks;
+using Common.Web.Enums;
 
 namespace Common.Web.Licensing
 {
@@ -24,6 +26,32 @@ namespace Common.Web.Licensing
         bool IsActivated { get; }
 
         string GetUserToken();
+
+        string GetUserId();
+
+        /// <summary>
+        /// Asks the licence server about the user; the callback runs when a later online re-check
+        /// fails.
+        /// </summary>
+        Task<LicenseTypeEnum> CheckAsync(Action onlineReCheckFailed);
+
+        bool IsUserHasLicense();
+
+        bool IsUserExist { get; }
+
+        bool PasswordResetNeeded { get; }
+
+        bool IsExistOverdueSubscription { get; }
+
+        /// <summary>
+        /// Takes the result of an activation (the sign-in page's user data).
+        /// </summary>
+        Task OnActivationResultAsync(string userDataJson);
+
+        /// <summary>
+        /// Raises IsLiteVersionChanged with the current answer.
+        /// </summary>
+        void NotifyIsLiteVersionChanged();
 
         event Action<string> UserChanged;
 

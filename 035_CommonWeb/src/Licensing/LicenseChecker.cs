@@ -1,4 +1,6 @@
 using System;
+using System.Threading.Tasks;
+using Common.Web.Enums;
 
 namespace Common.Web.Licensing
 {
@@ -24,5 +26,28 @@ namespace Common.Web.Licensing
         public bool IsActivated => false;
 
         public string GetUserToken() => null;
+
+        public string GetUserId() => null;
+
+        public bool IsUserExist => false;
+
+        public bool PasswordResetNeeded => false;
+
+        public bool IsExistOverdueSubscription => false;
+
+        /// <summary>
+        /// The server knows no user, so the answer is always "signed out" and no re-check follows.
+        /// </summary>
+        public Task<LicenseTypeEnum> CheckAsync(Action onlineReCheckFailed) => Task.FromResult(LicenseTypeEnum.SignedOut);
+
+        public bool IsUserHasLicense() => false;
+
+        /// <summary>
+        /// An activation result is only trusted from the licence server, which is not reached, so
+        /// nothing is activated.
+        /// </summary>
+        public Task OnActivationResultAsync(string userDataJson) => Task.CompletedTask;
+
+        public void NotifyIsLiteVersionChanged() => IsLiteVersionChanged?.Invoke(IsLiteVersion);
     }
 }

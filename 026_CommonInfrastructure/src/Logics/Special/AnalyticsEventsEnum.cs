@@ -31,5 +31,6 @@ namespace Common.Infrastructure.Logics.Special
         UseHiRes,
         ValuesChanged,
         UsePreset,
+        CLOSE_PRESENT,
     }
 }

@@ -1,0 +1,7 @@
+namespace FenteNo.DAM.Core.Interfaces.Projects
+{
+    public interface IProjectsService
+    {
+        bool AnyProjectExists();
+    }
+}
