@@ -207,6 +207,35 @@ namespace Common.Settings
 
         public string GetCustomOverlayTexture() => CustomOverlayTexture;
 
+        public OnboardingSettings OnboardingSettings { get; set; } = new OnboardingSettings();
+
+        public void AddChecklistCompletedStep(string stepName)
+        {
+            if (!OnboardingSettings.ChecklistSettings.CompletedSteps.Contains(stepName))
+            {
+                OnboardingSettings.ChecklistSettings.CompletedSteps.Add(stepName);
+                Save();
+            }
+        }
+
+        public void SetChecklistCompleted()
+        {
+            OnboardingSettings.ChecklistSettings.IsChecklistCompleted = true;
+            Save();
+        }
+
+        /// <summary>
+        /// An empty id (no user signed in) is not kept.
+        /// </summary>
+        public void AddQualificationShownUser(string userId)
+        {
+            if (!string.IsNullOrEmpty(userId) && !OnboardingSettings.QualificationShownUserIds.Contains(userId))
+            {
+                OnboardingSettings.QualificationShownUserIds.Add(userId);
+                Save();
+            }
+        }
+
         public void AddRecentLutFiles(string lutFile)
         {
             if (string.IsNullOrEmpty(lutFile))

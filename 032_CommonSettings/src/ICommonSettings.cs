@@ -41,5 +41,16 @@ namespace Common.Settings
         void SetCustomOverlayTexture(string pathToFile);
 
         string GetCustomOverlayTexture();
+
+        /// <summary>
+        /// The getting-started checklist's progress and the users who saw the questionnaire.
+        /// </summary>
+        OnboardingSettings OnboardingSettings { get; }
+
+        void AddChecklistCompletedStep(string stepName);
+
+        void SetChecklistCompleted();
+
+        void AddQualificationShownUser(string userId);
     }
 }

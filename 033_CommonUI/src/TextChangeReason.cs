@@ -1,11 +1,10 @@
 namespace Common.UI
 {
     /// <summary>
-    /// How an in-place text edit ended: confirmed (Done), or left while text was being entered.
+    /// How an in-place text edit ended: Done once the edit is confirmed.
     /// </summary>
     public enum TextChangeReason
     {
         Done,
-        Entered,
     }
 }

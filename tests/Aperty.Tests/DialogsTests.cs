@@ -55,6 +55,8 @@ public class DialogsTests
         public string MenuAccountContactEvderia => null;
 
         public string GetLutFiles => null;
+
+        public string SupportUrl => null;
     }
 
     [Fact]

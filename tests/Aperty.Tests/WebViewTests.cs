@@ -82,6 +82,8 @@ public class WebViewTests
         public string MenuAccountContactEvderia => null;
 
         public string GetLutFiles => null;
+
+        public string SupportUrl => null;
     }
 
     private static WebHelper CreateHelper(Accounts accounts, Action<string> onClosePopup)

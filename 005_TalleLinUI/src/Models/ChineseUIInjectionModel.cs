@@ -218,8 +218,8 @@ public class ChineseUIInjectionModel : BaseInjectionModel
             // Two implementations of one interface are told apart by name. Callers have to resolve
             // them with the matching UnityContainerTypeNames value, because no unnamed mapping is
             // added here.
-            container.RegisterSingleton<Common.Infrastructure.Interfaces.Migration.IMigrationDialog, UI.Migration.StartupMigrationDialog>(Common.Infrastructure.ApplicationEnvironment.UnityContainerTypeNames.Startup);
-            container.RegisterSingleton<Common.Infrastructure.Interfaces.Migration.IMigrationDialog, UI.Migration.OpenCatalogMigrationDialog>(Common.Infrastructure.ApplicationEnvironment.UnityContainerTypeNames.OpenCatalog);
+            container.RegisterSingleton<Common.Infrastructure.Interfaces.Migration.IMigrationDialog, UI.Migration.StartupMigrationDialog>(Common.Infrastructure.ApplicationEnvironment.UnityContainerTypeNames.StartupMigrationDialog);
+            container.RegisterSingleton<Common.Infrastructure.Interfaces.Migration.IMigrationDialog, UI.Migration.OpenCatalogMigrationDialog>(Common.Infrastructure.ApplicationEnvironment.UnityContainerTypeNames.OpenCatalogMigrationDialog);
         }
     }
 }

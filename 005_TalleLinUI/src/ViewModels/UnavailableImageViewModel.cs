@@ -116,7 +116,7 @@ public class UnavailableImageViewModel : ObservableItem, INavigateAware
     /// </summary>
     private void SelectView(IDAMImageModel imageModel)
 	{
-		if (!imageModel.GetIsImageAccessible())
+		if (!imageModel.GetIsPathAccessible())
 		{
 			Header = FileNotFoundText.Translate();
 			Description = FileNotFoundDescription.Translate();

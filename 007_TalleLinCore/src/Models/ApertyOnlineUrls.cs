@@ -57,4 +57,6 @@ public class ApertyOnlineUrls : IOnlineUrls
     public string MenuAccountContactEvderia => Page("contact");
 
     public string GetLutFiles => Page("shop/luts");
+
+    public string SupportUrl => Page("support");
 }

@@ -8,6 +8,5 @@ namespace Common.Infrastructure.Enums
         Onboarding,
         Referral,
         Shortcuts,
-        SubmitFeedback,
     }
 }

@@ -40,5 +40,7 @@ namespace Common.Infrastructure.Interfaces
         string MenuAccountContactEvderia { get; }
 
         string GetLutFiles { get; }
+
+        string SupportUrl { get; }
     }
 }

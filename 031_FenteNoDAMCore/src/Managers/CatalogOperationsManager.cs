@@ -41,5 +41,35 @@ namespace FenteNo.DAM.Core.Managers
 
             return Path.Combine(dialog.FileName, CatalogFilesManager.CatalogFileName);
         }
+
+        /// <summary>
+        /// Asks for the new catalog's folder, offering the given folder name in the given folder;
+        /// the catalog's path in the chosen folder, or null when none was chosen.
+        /// </summary>
+        public string CreateCatalogPathUsingFolderDialog(string folderName, string initialDirectory)
+        {
+            IDialog dialog = _dialogCreator.CreateSaveFileDialog(string.Empty, folderName, initialDirectory);
+            if (dialog.ShowDialog() != DialogResult.Ok || string.IsNullOrEmpty(dialog.FileName))
+            {
+                return null;
+            }
+
+            return Path.Combine(dialog.FileName, CatalogFilesManager.CatalogFileName);
+        }
+
+        /// <summary>
+        /// Asks for a catalog file and opens it; whether one was opened.
+        /// </summary>
+        public async Task<bool> OpenCatalogWithDialogAsync()
+        {
+            IDialog dialog = _dialogCreator.CreateLoadDialog(FenteNoCatalogFilter);
+            if (dialog.ShowDialog() != DialogResult.Ok || string.IsNullOrEmpty(dialog.FileName))
+            {
+                return false;
+            }
+
+            await _dbManager.OpenCatalogAsync(dialog.FileName);
+            return true;
+        }
     }
 }

@@ -12,11 +12,21 @@ namespace Common.MVVM.Commands
     {
         private readonly Func<Task> _execute;
         private readonly Func<bool> _canExecute;
+        private readonly Action<Exception> _errorHandler;
 
         public AsyncCommand(Func<Task> execute, Func<bool> canExecute = null)
         {
             _execute = execute ?? throw new ArgumentNullException(nameof(execute));
             _canExecute = canExecute;
+        }
+
+        /// <summary>
+        /// The task's exceptions go to the error handler instead of the caller's context.
+        /// </summary>
+        public AsyncCommand(Func<Task> execute, Action<Exception> errorHandler)
+            : this(execute)
+        {
+            _errorHandler = errorHandler;
         }
 
         public event EventHandler CanExecuteChanged;
@@ -31,7 +41,14 @@ namespace Common.MVVM.Commands
 
         public async void Execute(object parameter)
         {
-            await _execute();
+            try
+            {
+                await _execute();
+            }
+            catch (Exception exception) when (_errorHandler != null)
+            {
+                _errorHandler(exception);
+            }
         }
     }
 }

@@ -21,6 +21,15 @@ namespace Common.WebBrowser.ViewModels
             _height = settings.Height;
         }
 
+        /// <summary>
+        /// With a page opened over the main one from the start; null for none.
+        /// </summary>
+        public WebViewModel(IWebBrowserSettings settings, string webviewUri)
+            : this(settings)
+        {
+            _webviewUri = webviewUri;
+        }
+
         public event Action CloseRequested;
 
         public IWebBrowserSettings Settings { get; }

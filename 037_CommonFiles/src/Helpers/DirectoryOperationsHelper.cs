@@ -65,6 +65,20 @@ namespace Common.Files.Helpers
         }
 
         /// <summary>
+        /// The path itself when no folder is there, else the first free "path (N)", from 2 on.
+        /// </summary>
+        public static string NextAvailableDirectoryPath(string path)
+        {
+            string candidate = path;
+            for (int number = 2; Directory.Exists(candidate); number++)
+            {
+                candidate = $"{path} ({number})";
+            }
+
+            return candidate;
+        }
+
+        /// <summary>
         /// Deletes the folder with all it holds; a folder that cannot be deleted is logged and
         /// left.
         /// </summary>

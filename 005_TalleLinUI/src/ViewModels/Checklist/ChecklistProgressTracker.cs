@@ -57,7 +57,7 @@ namespace TalleLin.UI.ViewModels.Checklist
             _completedSteps = new HashSet<ChecklistStepType>();
             
             // Photoshop plugin mode swaps CopyEdits and Export for ApplyToPhotoshop.
-            var isPSPlugin = pluginHelper.IsPluginMode && pluginHelper.CurrentPlugin == PluginEnum.PS;
+            var isPSPlugin = pluginHelper.IsPluginMode && pluginHelper.CurrentPlugin == PluginEnum.PhotoShop;
             _requiredStepsForCurrentMode = ChecklistStepsProvider.GetRequiredSteps(isPSPlugin);
             
             Init();
@@ -131,7 +131,7 @@ namespace TalleLin.UI.ViewModels.Checklist
                     .Subscribe(OnEffectUpdated);
             }
 
-            var isPSPlugin = _pluginHelper.IsPluginMode && _pluginHelper.CurrentPlugin == PluginEnum.PS;
+            var isPSPlugin = _pluginHelper.IsPluginMode && _pluginHelper.CurrentPlugin == PluginEnum.PhotoShop;
 
             // Each remaining subscription is made only if its step is still open and belongs to
             // the current mode.

@@ -1,6 +1,5 @@
 using Common.UI;
 using Common.Core.Interfaces.Instruments;
-using Common.Infrastructure.Common.Errors;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.ExportEvents;
 using Common.Infrastructure.Extensions;
@@ -8,7 +7,6 @@ using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics.Special;
-using Common.Infrastructure.MergeableResourceDictionaries;
 using Common.Infrastructure.Mediators;
 using Common.Localizer.Helpers;
 using Common.MVVM;
@@ -130,7 +128,7 @@ namespace TalleLin.UI.ViewModels.Checklist
             _galleryCommands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().GalleryCommands;
             _filesCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
 
-            bool isPsPlugin = pluginHelper.IsPluginMode && pluginHelper.CurrentPlugin == Common.Infrastructure.Enums.Plugin.PluginEnum.Photoshop;
+            bool isPsPlugin = pluginHelper.IsPluginMode && pluginHelper.CurrentPlugin == Common.Infrastructure.Enums.Plugin.PluginEnum.PhotoShop;
             PopupHeader = _initialPopupHeader;
             PopupDescription = _initialPopupDescription;
 

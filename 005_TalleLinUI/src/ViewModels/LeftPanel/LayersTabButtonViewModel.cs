@@ -2,17 +2,6 @@ using Common.Infrastructure.ImageProcessing.Layers;
 using TalleLin.UI.ViewModels.LeftPanel.Layers;
 using FenteNo.Filters.Tabs.Buttons;
 using Prism.Events;
-using Common.Infrastructure.Events.EventStorage.Tabs;
-using Common.Infrastructure.Events.EventTokens.Tabs;
-using Common.UI.Managers;
-using Common.UI.Faders;
-using Common.Core.Models.View;
-using FenteNo.Filters.Tabs.Buttons.Factories;
-using Common.Infrastructure.Events.EventStorage.Images;
-using Common.Infrastructure.Events.EventTokens.Images;
-using static Common.ImageProcessing.Primitives.IMiplDevelopAdapter;
-using Common.Infrastructure.Events.EventStorage.Layers;
-using Common.Infrastructure.Events.EventTokens.Layers;
 using Common.Infrastructure.ImageProcessing;
 using Common.Localizer.Helpers;
 

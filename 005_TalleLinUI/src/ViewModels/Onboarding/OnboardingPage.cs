@@ -50,7 +50,7 @@ namespace TalleLin.UI.ViewModels.Onboarding
 
             // The resource name is the assembly's default-namespace path plus the file name; a
             // wrong name gives a null stream, and StreamReader then throws.
-            FileContent = GetEmbeddedResource("Luminar5.UI.Resources.Onboarding." + resourceFileName);
+            FileContent = GetEmbeddedResource("Aperty.Parts.Resources.Onboarding." + resourceFileName);
         }
 
         private string GetEmbeddedResource(string resourceName)

@@ -163,7 +163,7 @@ namespace TalleLin.UI.ViewModels.RightPanel
         /// Undefined tab; inside any other tools tab they are locked.
         /// </summary>
         public bool IsTabButtonsEnabled =>
-            CurrentTab == null || !CurrentTab.IsToolsTab || ((ITabContent<ButtonType>)CurrentTab).Type == ButtonType.Information || ((ITabContent<ButtonType>)CurrentTab).Type == ButtonType.Undefined;
+            CurrentTab == null || !CurrentTab.IsToolsTab || ((ITabContent<ButtonType>)CurrentTab).Type == ButtonType.Info || ((ITabContent<ButtonType>)CurrentTab).Type == ButtonType.Undefined;
 
         public bool IsShowPresetPanel
         {
@@ -644,7 +644,7 @@ namespace TalleLin.UI.ViewModels.RightPanel
         private static void SendAnalytics(IEditTabViewModel currentTab)
         {
             // Logged only when the Information panel ends up open, not when it was toggled closed.
-            if (currentTab?.Type == ButtonType.Information && currentTab?.IsPanelVisible == true)
+            if (currentTab?.Type == ButtonType.Info && currentTab?.IsPanelVisible == true)
             {
                 Analytics.Send(AnalyticsEventsEnum.Entered_Info_submenu, null);
             }
@@ -678,7 +678,7 @@ namespace TalleLin.UI.ViewModels.RightPanel
 
         private void ShowSubmitFeedback()
         {
-            _eventAggregator.GetEvent<ShowWebScreen>().Publish(WebScreenType.SubmitFeedback);
+            _eventAggregator.GetEvent<ShowWebScreen>().Publish(WebScreenType.Feedback);
             Analytics.Send(AnalyticsEventsEnum.Help_Submenu_item_clicked, "Submit Feedback");
         }
 

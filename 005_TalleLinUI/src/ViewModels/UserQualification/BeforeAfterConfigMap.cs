@@ -9,7 +9,7 @@ namespace TalleLin.UI.ViewModels.UserQualification
         /// Every sample path is this pack URI prefix plus a file name, so each file must be
         /// compiled into the NorviVio.UI assembly as a resource under Resources/UserQualification.
         /// </summary>
-        private const string _basePath = "pack://application:,,,/NorviVio.UI;component/Resources/UserQualification/";
+        private const string _basePath = "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/UserQualification/";
 
         /// <summary>
         /// Each UserDomain shown to the user needs an entry here, because BeforeAfterStepViewModel

@@ -1,10 +1,7 @@
 using Common.MVVM.ViewModels;
-using Common.UI.DialogsView.ViewModels;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Prism.Commands;
 using Prism.Mvvm;
 using TalleLin.UI.ViewModels.UserQualification.Steps;
-using TalleLin.UI.ViewModels.UserQualification.Steps.Personalization;
 
 namespace TalleLin.UI.ViewModels.UserQualification;
 

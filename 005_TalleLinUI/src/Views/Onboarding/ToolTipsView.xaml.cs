@@ -1,7 +1,5 @@
 #nullable disable
 using System.Windows.Controls;
-using TalleLin.UI.Views.Controls.DrawingCanvas;
-using TalleLin.UI.Views.Controls.RadialGradientCanvas;
 
 namespace TalleLin.UI.Views.Onboarding
 {

@@ -32,5 +32,10 @@ namespace Common.Infrastructure.Interfaces.Models
         void NavigateToRefineMaskTab();
 
         void NotifyDevelopTabChanged(ButtonType tabType);
+
+        /// <summary>
+        /// Opens the develop panel's tab.
+        /// </summary>
+        void OpenTab(ButtonType tabType);
     }
 }

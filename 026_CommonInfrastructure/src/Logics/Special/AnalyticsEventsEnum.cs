@@ -32,5 +32,12 @@ namespace Common.Infrastructure.Logics.Special
         ValuesChanged,
         UsePreset,
         CLOSE_PRESENT,
+        UserQualification,
+        UserQualificationStarted,
+        FinishStepTooltip,
+        AllStepsCompletedTooltipAppearance,
+        Uncategorized,
+        CreateMaskToolPress,
+        AI_Try_More_Presets,
     }
 }

@@ -4,7 +4,6 @@ using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Events.EventArgs;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
-using Common.UI.Extensions;
 using Prism.Commands;
 using FenteNo.Filters.ViewModels.Base;
 using System;

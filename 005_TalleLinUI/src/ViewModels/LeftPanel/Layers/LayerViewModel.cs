@@ -464,19 +464,19 @@ public class LayerViewModel : ObservableItem
                 "Brush",
                 AddBrush,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/brush@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/brush@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Linear Gradient",
                 AddLinearGradient,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/lGradient@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/lGradient@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Radial Gradient",
                 AddRadialGradient,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/rGradient@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/rGradient@2x.png", UriKind.Absolute))
             ),
             new MenuSeparator(),
             CreateMenuItem(
@@ -484,21 +484,21 @@ public class LayerViewModel : ObservableItem
                 AddPersonsMask,
                 HasPersonsMask,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/persons@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/persons@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Background",
                 AddBackgroundMask,
                 HasBackroundMask,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/background@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/background@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Sky",
                 AddSkyMask,
                 HasSkyMask,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/sky@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/sky@2x.png", UriKind.Absolute))
             )
         };
         var unMask = new ObservableCollection<ICommonMenuItem>
@@ -507,19 +507,19 @@ public class LayerViewModel : ObservableItem
                 "Brush",
                 SubtractBrush,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/brush@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/brush@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Linear Gradient",
                 SubtractLinearGradient,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/lGradient@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/lGradient@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Radial Gradient",
                 SubtractRadialGradient,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/rGradient@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/rGradient@2x.png", UriKind.Absolute))
             ),
             new MenuSeparator(),
             CreateMenuItem(
@@ -527,21 +527,21 @@ public class LayerViewModel : ObservableItem
                 SubtractPersonsMask,
                 HasPersonsMask,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/persons@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/persons@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Background",
                 SubtractBackgroundMask,
                 HasBackroundMask,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/background@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/background@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Sky",
                 SubtractSkyMask,
                 HasSkyMask,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/sky@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/sky@2x.png", UriKind.Absolute))
             )
         };
 
@@ -551,14 +551,14 @@ public class LayerViewModel : ObservableItem
                 "Add",
                 null,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/add@2x.png", UriKind.Absolute)),
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/add@2x.png", UriKind.Absolute)),
                 mask
             ),
             CreateMenuItem(
                 "Subtract",
                 null,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/substruct@2x.png", UriKind.Absolute)),
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/substruct@2x.png", UriKind.Absolute)),
                 unMask
             ),
             new MenuSeparator(),
@@ -566,46 +566,46 @@ public class LayerViewModel : ObservableItem
                 "Fill",
                 FillLayerExecute,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/fill@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/fill@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Clear",
                 ClearLayerExecute,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/clear@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/clear@2x.png", UriKind.Absolute))
             ),
             new MenuSeparator(),
             CreateMenuItem(
                 "Invert",
                 InvertLayerExecute,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/invert@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/invert@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Duplicate",
                 DuplicateLayerExecute,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/duplicate@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/duplicate@2x.png", UriKind.Absolute))
             ),
             CreateMenuItem(
                 "Duplicate & Invert",
                 DuplicateInvertLayerExecute,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/duplicate&invert@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/duplicate&invert@2x.png", UriKind.Absolute))
             ),
             new MenuSeparator(),
             CreateMenuItem(
                 "Rename",
                 RenameCommandExecute,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/rename@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/rename@2x.png", UriKind.Absolute))
             ),
             new MenuSeparator(),
             CreateMenuItem(
                 "Delete",
                 RemoveLayerExecute,
                 new BitmapImage(new Uri(
-                    "pack://application:,,,/NorviVio.UI;component/Resources/delete@2x.png", UriKind.Absolute))
+                    "pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/delete@2x.png", UriKind.Absolute))
             )
         };
 
@@ -763,7 +763,7 @@ public class LayerViewModel : ObservableItem
 
     private void NameChangedCommandExecute(EditableTextChangedEventArgs args)
     {
-        if (args.Reason == TextChangeReason.Entered)
+        if (args.Reason == TextChangeReason.Done)
         {
             SetName(args.NewText);
         }

@@ -56,14 +56,15 @@ public class LeftPanelViewModel : TabbedFrameViewModel<BaseLayersTabContent>, IN
         IInstrumentCollapser instrumentCollapser,
         ICacheManager cacheManager,
         IRenderManager renderManager,
-        TalleLin.Core.Overlays.Serialization.IOverlaysDeserializer overlaysDeserializer)
+        TalleLin.Core.Overlays.Serialization.IOverlaysDeserializer overlaysDeserializer,
+        Common.Infrastructure.Interfaces.Instruments.IMaskNavigator maskNavigator)
         : base(uiDispatcher, navigator, composerStorage)
     {
         _eventAggregator = eventAggregator;
         _documentStateReporter = documentStateReporter;
 
         // The layers tab view model is built here rather than injected, and is owned by this
-        // panel; the last argument is passed as null.
+        // panel.
         _layersTabViewModel = new LayersViewModel(
             layersModel,
             uiDispatcher,
@@ -74,7 +75,7 @@ public class LeftPanelViewModel : TabbedFrameViewModel<BaseLayersTabContent>, IN
             composerStorage,
             instrumentCollapser,
             renderManager,
-            null
+            maskNavigator
         );
 
         _tabButtons = [];

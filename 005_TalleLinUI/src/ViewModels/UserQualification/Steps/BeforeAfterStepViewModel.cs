@@ -47,7 +47,7 @@ namespace TalleLin.UI.ViewModels.UserQualification.Steps
         /// selectedDomain has no entry in BeforeAfterConfigMap.
         /// </summary>
         public BeforeAfterStepViewModel(UserDomain selectedDomain)
-            : base(isStepValide: true)
+            : base(canContinueByDefault: true)
         {
             IsEffect1Enabled = true;
             IsEffect2Enabled = false;

@@ -13,7 +13,7 @@ namespace TalleLin.UI.ViewModels.UserQualification.Steps
         public override string Description => TranslatorExtension.Translate("This helps us tailor tools and guidance to your style.");
 
         public DomainStepViewModel()
-            : base(isStepValide: false)
+            : base(canContinueByDefault: false)
         {
             // This order is the display order. Each domain here needs an entry in
             // BeforeAfterConfigMap, or the next step throws.

@@ -16,7 +16,7 @@ namespace TalleLin.UI.ViewModels.UserQualification.Steps
         public string Description => TranslatorExtension.Translate("All edits happen locally on your device. <AppName> doesn’t use your images to train AI, and you stay in full control of your files.");
 
         public LocalProcessingBenefitStepViewModel()
-            : base(isStepValide: true)
+            : base(canContinueByDefault: true)
         {
         }
     }

@@ -32,15 +32,15 @@ namespace TalleLin.UI.ViewModels.UserQualification.Steps
 			{
 				new PluginUsageOption(
 					TranslatorExtension.Translate("Standalone App"),
-					"pack://application:,,,/SWPhotoEditorAI.UI;component/Resources/UserQualification/Aperty_Icon.png",
+					"pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/UserQualification/Aperty_Icon.png",
 					"Standalone"),
 				new PluginUsageOption(
 					TranslatorExtension.Translate("Lightroom Classic Plugin"),
-					"pack://application:,,,/Common.Plugin;component/Resources/LightroomPlugin_big.png",
+					"pack://application:,,,/Aperty.Parts;component/030_CommonPlugin/src/Resources/LightroomPlugin_big.png",
 					"LrC Plugin"),
 				new PluginUsageOption(
 					TranslatorExtension.Translate("Photoshop Plugin"),
-					"pack://application:,,,/Common.Plugin;component/Resources/PhotoshopPlugin_big.png",
+					"pack://application:,,,/Aperty.Parts;component/030_CommonPlugin/src/Resources/PhotoshopPlugin_big.png",
 					"PS Plugin")
 			};
 		}

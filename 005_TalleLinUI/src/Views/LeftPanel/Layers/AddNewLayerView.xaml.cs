@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using FenteNo.DAM.Library.Mvvm.Base;
 using TalleLin.Core.Templates.Navigation;
 using TalleLin.UI.ViewModels.LeftPanel.Layers;
 
