@@ -57,6 +57,16 @@ public class DialogsTests
         public string GetLutFiles => null;
 
         public string SupportUrl => null;
+
+        public string MenuHelpOnboarding => null;
+
+        public string MenuHelpShortcuts => null;
+
+        public string ProvideFeedback => null;
+
+        public string MembershipPromo => null;
+
+        public string Referral => null;
     }
 
     [Fact]

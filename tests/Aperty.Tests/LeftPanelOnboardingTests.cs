@@ -4,12 +4,15 @@ using Common.Infrastructure.Enums.Migration;
 using Common.Infrastructure.Enums.Plugin;
 using Common.Infrastructure.Events.ChecklistEvents;
 using Common.Infrastructure.Events.EventArgs;
+using Common.Infrastructure.Events.WebEvents;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Models;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Mediators;
+using Common.Login.DataModels;
 using Common.Settings;
+using Common.Web.Helpers;
 using Common.Web.Licensing;
 using FenteNo.DAM.Core.DAMEvents;
 using FenteNo.DAM.Core.DataModels;
@@ -27,6 +30,9 @@ using TalleLin.UI.ViewModels;
 using TalleLin.UI.ViewModels.Checklist;
 using TalleLin.UI.ViewModels.UserQualification;
 using TalleLin.UI.ViewModels.UserQualification.Steps;
+using TalleLin.UI.ViewModels.Help;
+using TalleLin.UI.ViewModels.WebPromo;
+using Common.Core.Interfaces;
 using Xunit;
 
 namespace Aperty.Tests;
@@ -374,5 +380,62 @@ public class LeftPanelOnboardingTests : IDisposable
         Assert.False(shownProgress.IsCompleted);
         done.SetResult();
         await shownProgress;
+    }
+
+    // ---------------------------------------------------------------- web pages
+
+    [Fact]
+    public void PromoPageOpensItsPageAndClosesThroughTheHideEvent()
+    {
+        var urls = SmallPartsTests.Fake<IOnlineUrls>.Create().Returns("MembershipPromo", "https://site.example/membership");
+        var events = new EventAggregator();
+        int hidden = 0;
+        events.GetEvent<HideWebScreen>().Subscribe(() => hidden++);
+        var page = new MembershipViewModel(SmallPartsTests.Fake<IAccountManager>.Create().Object, new EvderiaAPIHelper(urls.Object),
+            SmallPartsTests.Fake<IDialogCreator>.Create().Object, events);
+
+        page.OnNavigateTo();
+        Assert.True(page.IsVisible);
+        Assert.Equal("https://site.example/membership", page.WebViewModel.BrowserUri);
+        Assert.Null(page.ErrorMessage);
+        Assert.Equal(875, page.WebViewModel.Width);
+
+        // The page's own close button goes the way of the close command.
+        ((PromoWebSettings)page.WebBrowserSettings).CefJsObjectCallBack.close();
+
+        Assert.Equal(1, hidden);
+        Assert.False(page.IsVisible);
+    }
+
+    [Fact]
+    public void WebPageWithoutAnAddressShowsTheOfflineMessage()
+    {
+        var urls = SmallPartsTests.Fake<IOnlineUrls>.Create().Returns("Referral", "");
+        var licence = SmallPartsTests.Fake<ILicenseChecker>.Create().Returns("GetUserToken", "token");
+        var page = new ReferralViewModel(SmallPartsTests.Fake<IAccountManager>.Create().Object, new EvderiaAPIHelper(urls.Object),
+            SmallPartsTests.Fake<IDialogCreator>.Create().Object, new EventAggregator(), licence.Object);
+
+        page.OnNavigateTo();
+
+        Assert.NotNull(page.ErrorMessage);
+        Assert.True(string.IsNullOrEmpty(page.WebViewModel.BrowserUri));
+    }
+
+    [Fact]
+    public void OnboardingPageClosesWhenItsPageAsks()
+    {
+        var urls = SmallPartsTests.Fake<IOnlineUrls>.Create().Returns("MenuHelpOnboarding", "https://site.example/onboarding");
+        var events = new EventAggregator();
+        int hidden = 0;
+        events.GetEvent<HideWebScreen>().Subscribe(() => hidden++);
+        var page = new OnboardingPageViewModel(SmallPartsTests.Fake<IAccountManager>.Create().Object, new EvderiaAPIHelper(urls.Object),
+            SmallPartsTests.Fake<IDialogCreator>.Create().Object, events, urls.Object);
+        page.OnNavigateTo();
+        Assert.Equal("https://site.example/onboarding", page.WebViewModel.BrowserUri);
+
+        ((OnboardingWebViewWebSettings)page.WebBrowserSettings).CefJsObjectCallBack.closePopup("{}");
+
+        Assert.Equal(1, hidden);
+        Assert.False(page.IsVisible);
     }
 }

@@ -84,6 +84,16 @@ public class WebViewTests
         public string GetLutFiles => null;
 
         public string SupportUrl => null;
+
+        public string MenuHelpOnboarding => null;
+
+        public string MenuHelpShortcuts => null;
+
+        public string ProvideFeedback => null;
+
+        public string MembershipPromo => null;
+
+        public string Referral => null;
     }
 
     private static WebHelper CreateHelper(Accounts accounts, Action<string> onClosePopup)

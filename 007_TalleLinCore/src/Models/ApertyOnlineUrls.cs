@@ -59,4 +59,14 @@ public class ApertyOnlineUrls : IOnlineUrls
     public string GetLutFiles => Page("shop/luts");
 
     public string SupportUrl => Page("support");
+
+    public string MenuHelpOnboarding => Page("help/onboarding");
+
+    public string MenuHelpShortcuts => Page("help/shortcuts");
+
+    public string ProvideFeedback => Page("feedback");
+
+    public string MembershipPromo => Page("membership");
+
+    public string Referral => Page("referral");
 }

@@ -42,5 +42,15 @@ namespace Common.Infrastructure.Interfaces
         string GetLutFiles { get; }
 
         string SupportUrl { get; }
+
+        string MenuHelpOnboarding { get; }
+
+        string MenuHelpShortcuts { get; }
+
+        string ProvideFeedback { get; }
+
+        string MembershipPromo { get; }
+
+        string Referral { get; }
     }
 }

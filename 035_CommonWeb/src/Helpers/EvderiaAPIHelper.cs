@@ -18,6 +18,19 @@ namespace Common.Web.Helpers
             _onlineUrls = onlineUrls;
         }
 
+        public string GetMembershipPromoUrl()
+        {
+            return _onlineUrls.MembershipPromo;
+        }
+
+        /// <summary>
+        /// The referral page for the user's token; empty when no referral page is set.
+        /// </summary>
+        public string GetReferralPageUrl(string token)
+        {
+            return string.IsNullOrEmpty(_onlineUrls.Referral) ? string.Empty : AddQuery(_onlineUrls.Referral, ("token", token));
+        }
+
         public string GetSurveyViewUrl(string token)
         {
             return AddQuery(_onlineUrls.Survey, ("token", token));

@@ -32,6 +32,11 @@ namespace Common.WebBrowser.ViewModels
 
         public event Action CloseRequested;
 
+        /// <summary>
+        /// Whether the page has a page to go back to, as the browser reports it.
+        /// </summary>
+        public event Action<bool> CanGoBackUpdated;
+
         public IWebBrowserSettings Settings { get; }
 
         public string Title => Settings.Title;
@@ -71,6 +76,20 @@ namespace Common.WebBrowser.ViewModels
 
             Width = width;
             Height = height;
+        }
+
+        /// <summary>
+        /// Opens the address as the main page.
+        /// </summary>
+        public void Navigate(string url)
+        {
+            Settings.BrowserUri = url;
+            RaisePropertyChanged(nameof(BrowserUri));
+        }
+
+        public void UpdateCanGoBack(bool canGoBack)
+        {
+            CanGoBackUpdated?.Invoke(canGoBack);
         }
 
         public void OpenWebview(string url)
