@@ -12,6 +12,11 @@ using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Mediators;
 using Common.Login.DataModels;
 using Common.Settings;
+using Common.Core.Models.History;
+using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.ImageProcessing.Composer;
+using Common.Infrastructure.ImageProcessing.Layers;
+using TalleLin.UI.ViewModels.LeftPanel.Layers;
 using Common.Web.Helpers;
 using Common.Web.Licensing;
 using FenteNo.DAM.Core.DAMEvents;
@@ -161,7 +166,7 @@ public class LeftPanelOnboardingTests : IDisposable
     [Fact]
     public void ChecklistTracksTheEditorsEventsAndKeepsTheStepsInSettings()
     {
-        var events = new EventAggregator();
+        var events = SmallPartsTests.CreateEvents();
         CommonSettings settings = CreateSettings();
         var tracker = new ChecklistProgressTracker(events, settings, Plugin(false).Object);
         var completed = new List<ChecklistStepType>();
@@ -181,7 +186,7 @@ public class LeftPanelOnboardingTests : IDisposable
         Assert.False(tracker.IsChecklistCompleted);
 
         // A new session reads the steps back from the settings file.
-        var reloaded = new ChecklistProgressTracker(new EventAggregator(), CreateSettings(), Plugin(false).Object);
+        var reloaded = new ChecklistProgressTracker(SmallPartsTests.CreateEvents(), CreateSettings(), Plugin(false).Object);
         Assert.True(reloaded.IsStepCompleted(ChecklistStepType.CopyEdits));
         Assert.False(reloaded.IsStepCompleted(ChecklistStepType.Export));
     }
@@ -189,7 +194,7 @@ public class LeftPanelOnboardingTests : IDisposable
     [Fact]
     public void ChecklistIsCompleteOnceEveryStepOfTheModeIsDone()
     {
-        var events = new EventAggregator();
+        var events = SmallPartsTests.CreateEvents();
         CommonSettings settings = CreateSettings();
         var tracker = new ChecklistProgressTracker(events, settings, Plugin(true).Object);
 
@@ -213,7 +218,7 @@ public class LeftPanelOnboardingTests : IDisposable
     {
         CommonSettings settings = CreateSettings();
         settings.SetChecklistCompleted();
-        var events = new EventAggregator();
+        var events = SmallPartsTests.CreateEvents();
         var tracker = new ChecklistProgressTracker(events, settings, Plugin(false).Object);
 
         events.GetEvent<ImageExported>().Publish();
@@ -234,7 +239,7 @@ public class LeftPanelOnboardingTests : IDisposable
         var missing = SmallPartsTests.Fake<IDAMImageModel>.Create().Returns("GetIsPathAccessible", false);
         var unreadable = SmallPartsTests.Fake<IDAMImageModel>.Create().Returns("GetIsPathAccessible", true);
         var storage = new DAMStorage { SelectedModel = missing.Object };
-        var events = new EventAggregator();
+        var events = SmallPartsTests.CreateEvents();
         var viewModel = new UnavailableImageViewModel(storage, events);
 
         viewModel.OnNavigateTo();
@@ -257,7 +262,7 @@ public class LeftPanelOnboardingTests : IDisposable
         CommandMediatorContainer.Instance.RegisterMediatorContainer(mediator);
         int removed = 0;
         mediator.NodeCommands.RemoveImage.ActionExecute = () => removed++;
-        var viewModel = new UnavailableImageViewModel(new DAMStorage(), new EventAggregator());
+        var viewModel = new UnavailableImageViewModel(new DAMStorage(), SmallPartsTests.CreateEvents());
 
         viewModel.RemoveFromProjectCommand.Execute();
 
@@ -382,13 +387,36 @@ public class LeftPanelOnboardingTests : IDisposable
         await shownProgress;
     }
 
+    // ---------------------------------------------------------------- layer flips
+
+    [Fact]
+    public async Task FlippingALayerIsUndoneByFlippingItBack()
+    {
+        var layer = SmallPartsTests.Fake<ILayerModel>.Create().Returns("Id", "layer-1");
+        var composer = SmallPartsTests.Fake<IImageComposer>.Create().Returns("CurrentLayer", layer.Object).Returns("GetLayerById", layer.Object);
+        var storage = SmallPartsTests.Fake<IImageComposerStorage>.Create().Returns("CurrentImageComposer", composer.Object);
+        var history = new ImageOperationManager();
+        var flips = new LayerFlipRotateViewModel(storage.Object, history, null);
+
+        flips.FlipHorizontalCommand.Execute();
+        flips.FlipVerticalCommand.Execute();
+        Assert.Equal(1, layer.Count("FlipHorizontally"));
+        Assert.Equal(1, layer.Count("FlipVertically"));
+        Assert.Equal(2, composer.Count("DumpState"));
+
+        Assert.True(await history.UndoAsync());
+        Assert.Equal(2, layer.Count("FlipVertically"));
+        Assert.Equal(1, layer.Count("FlipHorizontally"));
+        Assert.Equal("layer-1", composer.Last("GetLayerById")[0]);
+    }
+
     // ---------------------------------------------------------------- web pages
 
     [Fact]
     public void PromoPageOpensItsPageAndClosesThroughTheHideEvent()
     {
         var urls = SmallPartsTests.Fake<IOnlineUrls>.Create().Returns("MembershipPromo", "https://site.example/membership");
-        var events = new EventAggregator();
+        var events = SmallPartsTests.CreateEvents();
         int hidden = 0;
         events.GetEvent<HideWebScreen>().Subscribe(() => hidden++);
         var page = new MembershipViewModel(SmallPartsTests.Fake<IAccountManager>.Create().Object, new EvderiaAPIHelper(urls.Object),
@@ -413,7 +441,7 @@ public class LeftPanelOnboardingTests : IDisposable
         var urls = SmallPartsTests.Fake<IOnlineUrls>.Create().Returns("Referral", "");
         var licence = SmallPartsTests.Fake<ILicenseChecker>.Create().Returns("GetUserToken", "token");
         var page = new ReferralViewModel(SmallPartsTests.Fake<IAccountManager>.Create().Object, new EvderiaAPIHelper(urls.Object),
-            SmallPartsTests.Fake<IDialogCreator>.Create().Object, new EventAggregator(), licence.Object);
+            SmallPartsTests.Fake<IDialogCreator>.Create().Object, SmallPartsTests.CreateEvents(), licence.Object);
 
         page.OnNavigateTo();
 
@@ -425,7 +453,7 @@ public class LeftPanelOnboardingTests : IDisposable
     public void OnboardingPageClosesWhenItsPageAsks()
     {
         var urls = SmallPartsTests.Fake<IOnlineUrls>.Create().Returns("MenuHelpOnboarding", "https://site.example/onboarding");
-        var events = new EventAggregator();
+        var events = SmallPartsTests.CreateEvents();
         int hidden = 0;
         events.GetEvent<HideWebScreen>().Subscribe(() => hidden++);
         var page = new OnboardingPageViewModel(SmallPartsTests.Fake<IAccountManager>.Create().Object, new EvderiaAPIHelper(urls.Object),

@@ -134,6 +134,8 @@ namespace TalleLin.Core.ImageProcessing
                 // Cleaning happens after _imageModel is set to the new model, so events still
                 // arriving from the old composer fail the guid checks in the relay handlers.
                 CleanCurrentComposer();
+                // The layers list shows the new image's placeholders while it loads.
+                _renderManager?.StartImageLoading(imageModel.Guid, imageModel.GetImagePath());
                 StateSettings state = _stateManager.GetCurrentImageStateSettings();
                 newComposer = CreateImageComposer(imageModel, state, cancelToken);
             }

@@ -51,5 +51,11 @@ namespace Common.Infrastructure.ImageProcessing
         string CurrentImageDocumentGuid { get; }
 
         event Action<CurrentLayerChangedEventArgs> CurrentLayerChanged;
+
+        event Action<string> LayerDisabled;
+
+        event Action<string> LayerEnabled;
+
+        event Action ImageDetectionChecked;
     }
 }

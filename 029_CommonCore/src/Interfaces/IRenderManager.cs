@@ -33,5 +33,10 @@ namespace Common.Core.Interfaces
         void RenderFinished();
 
         void SetRenderGLView(bool isGLView);
+        /// <summary>
+        /// Raised with the image's guid and file path when an image starts loading.
+        /// </summary>
+        event Action<string, string> StartLoadingImage;
+        void StartImageLoading(string imageGuid, string imageFilePath);
     }
 }

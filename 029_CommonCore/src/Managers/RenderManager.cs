@@ -29,6 +29,13 @@ namespace Common.Core.Managers
 
         public event Action<Point> PositionChanged;
 
+        public event Action<string, string> StartLoadingImage;
+
+        public void StartImageLoading(string imageGuid, string imageFilePath)
+        {
+            StartLoadingImage?.Invoke(imageGuid, imageFilePath);
+        }
+
         public IImageStorage ImageStorage => _imageStorage;
 
         public void InitRender(IntSize imageSize)

@@ -249,5 +249,19 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         void FinishCompareBlindMode();
 
         Task WaitInitCompleteAsync();
+
+        bool HasPersons { get; }
+
+        bool HasSky { get; }
+
+        void DisableLayer(string layerId, string name);
+
+        void EnabledLayer(string layerId, string name);
+
+        void AppendMaskToAdjustmentLayer(string layerId, LayerMaskingType type, bool subtract);
+
+        void AddAdjustmentLayer(string name, LayerMaskingType type);
+
+        void RaiseCheckImageDetection();
     }
 }

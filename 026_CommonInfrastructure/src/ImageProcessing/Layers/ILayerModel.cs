@@ -124,5 +124,25 @@ namespace Common.Infrastructure.ImageProcessing.Layers
         string StoreEdit(string editId);
 
         void Unbind();
+
+        bool IsEnabled { get; }
+
+        event Action PreviewChanged;
+
+        void SetBlendMode(IMiplBlendMode miplBlendMode);
+
+        MatrixData GetTransform();
+
+        void SetTransform(MatrixData matrixData);
+
+        void SetAutoScale(ScaleMode scaleMode);
+
+        void FlipVertically();
+
+        void FlipHorizontally();
+
+        string StoreAdjustmentLayerState();
+
+        void RestoreAdjustmentLayerState(string stateId);
     }
 }

@@ -5,6 +5,11 @@ namespace Common.Infrastructure.Interfaces.Instruments
 {
     public interface IMaskNavigator
     {
+        /// <summary>
+        /// Asks the masking panel to create an AI mask on the current layer.
+        /// </summary>
+        void CreateAIMask();
+
         event Action<NavigationToViewEnum> NavigateToMaskMode;
 
         void NavigateToAllMasksTab();

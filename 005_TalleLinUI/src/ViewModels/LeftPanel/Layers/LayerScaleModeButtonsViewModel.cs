@@ -4,6 +4,7 @@ using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Events.EventArgs;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
+using Common.UI.Extensions;
 using Prism.Commands;
 using FenteNo.Filters.ViewModels.Base;
 using System;
@@ -166,7 +167,7 @@ namespace TalleLin.UI.ViewModels.LeftPanel.Layers
             {
                 return;
             }
-            layer.RaiseTransformChanged(prevoiusTransform.ToMatrix());
+            (layer as TalleLin.Core.Layers.LayerModel)?.RaiseTransformChanged(prevoiusTransform.ToMatrix());
         }
     }
 }

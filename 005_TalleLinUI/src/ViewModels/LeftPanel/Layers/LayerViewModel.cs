@@ -129,11 +129,12 @@ public class LayerViewModel : ObservableItem
         : this(historyService, layerManipulator, composerStorage, instrumentCollapser)
     {
         _layerModel = layerModel;
-        // The base layer takes the preview passed in. Other layers use the model's preview and
+        // The base layer takes the preview passed in. Other layers use the model's preview (the
+        // engine's layers; the interface carries no WPF image) and
         // keep following it through PreviewChanged.
         Preview = layerModel.IsBaseLayer
             ? preview
-            : _layerModel.Preview;
+            : (_layerModel as LayerModel)?.Preview;
         
         Name = _layerModel.IsBaseLayer
             ? _baseLayerName
@@ -818,7 +819,7 @@ public class LayerViewModel : ObservableItem
 
     private void OnPreviewChanged()
     {
-        Preview = _layerModel.Preview;
+        Preview = (_layerModel as LayerModel)?.Preview;
     }
 
     private void ContextMenuOpenCommandExecute()

@@ -20,6 +20,7 @@ using Common.Infrastructure.Logics.Loggers;
 using Common.Infrastructure.Logics.Special;
 using Common.Localizer.Helpers;
 using Common.MVVM;
+using Common.UI.Extensions;
 using Common.Web.Helpers;
 using Prism.Commands;
 using Prism.Events;
