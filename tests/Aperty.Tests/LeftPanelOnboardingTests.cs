@@ -17,6 +17,7 @@ using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
 using TalleLin.UI.ViewModels.LeftPanel.Layers;
+using Common.ImageProcessing.Primitives;
 using Common.Web.Helpers;
 using Common.Web.Licensing;
 using FenteNo.DAM.Core.DAMEvents;
@@ -408,6 +409,22 @@ public class LeftPanelOnboardingTests : IDisposable
         Assert.Equal(2, layer.Count("FlipVertically"));
         Assert.Equal(1, layer.Count("FlipHorizontally"));
         Assert.Equal("layer-1", composer.Last("GetLayerById")[0]);
+    }
+
+    [Fact]
+    public void ScaleModesApplyToTheCurrentLayer()
+    {
+        var layer = SmallPartsTests.Fake<ILayerModel>.Create().Returns("Id", "layer-1").Returns("GetTransform", MatrixData.Identity);
+        var composer = SmallPartsTests.Fake<IImageComposer>.Create().Returns("CurrentLayer", layer.Object).Returns("GetLayerById", layer.Object);
+        var storage = SmallPartsTests.Fake<IImageComposerStorage>.Create().Returns("CurrentImageComposer", composer.Object);
+        var buttons = new LayerScaleModeButtonsViewModel(storage.Object, new ImageOperationManager(), null);
+
+        buttons.AspectFitCommand.Execute();
+        buttons.AspectFillCommand.Execute();
+        buttons.ScaleToFillCommand.Execute();
+
+        Assert.Equal(new object[] { ScaleMode.AspectFit, ScaleMode.AspectFill, ScaleMode.ScaleToFill },
+            layer.Calls.Where(call => call.Member == "SetAutoScale").Select(call => call.Args[0]));
     }
 
     // ---------------------------------------------------------------- web pages
