@@ -91,7 +91,7 @@ namespace Common.Settings
         }
 
         /// <summary>
-        /// The kind of the last export.
+        /// The kind of the last export, which "Export with Previous" repeats.
         /// </summary>
         public ExportType ExportType
         {

@@ -1,3 +1,4 @@
+using Common.Files.Export;
 using Common.Infrastructure.Enums;
 
 namespace Common.Settings
@@ -10,7 +11,7 @@ namespace Common.Settings
 
         int LastRightPanel { get; set; }
 
-        Common.Files.Export.ExportType ExportType { get; set; }
+        ExportType ExportType { get; set; }
 
         void AddCollapsedFilters(FilterType filterType, int tabIndex);
 

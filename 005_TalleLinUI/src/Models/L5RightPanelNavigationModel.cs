@@ -1,4 +1,3 @@
-using FenteNo.DAM.Core.Navigation;
 using FenteNo.Core;
 using Common.Infrastructure.ApplicationEnvironment;
 using Prism.Events;

@@ -16,13 +16,10 @@ using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Logics.Special;
-using Common.Infrastructure.Messengers;
-using Common.Infrastructure.Messengers.Dispatcher;
 using Common.ImageProcessing.Primitives;
 using Common.Localizer.Helpers;
 using Common.UI.DataModels;
 using Common.UI.DataModels.Abstract;
-using Common.UI.Infrastructure.LocationMenu.Helpers;
 using Common.UI.Interfaces.MenuItems;
 using Common.Web.Helpers;
 using Prism.Commands;
@@ -65,7 +62,7 @@ public class MaskingViewModel : TabbedFrameViewModel<BaseMaskingTabContent>
 	/// </summary>
 	private readonly BaseMaskingTabContent _defaultTab;
 	private readonly MaskingTabNavigator _tabNavigator;
-	private readonly IMaskTab _maskNavigator;
+	private readonly IMaskNavigator _maskNavigator;
 	private readonly AllMasksTabViewModel _allMasksTabViewModel;
 	private readonly IBrushHistoryManager _brushHistoryManager;
 	
@@ -299,15 +296,15 @@ public class MaskingViewModel : TabbedFrameViewModel<BaseMaskingTabContent>
 		var isMaskNavigation = true;
 		switch (viewMode)
 		{
-			case NavigationToViewEnum.MaskBrush:
+			case NavigationToViewEnum.BrushMask:
 				_allMasksTabViewModel.ShowBrush(doSubtract);
 				break;
 
-			case NavigationToViewEnum.MaskLinearGradient:
+			case NavigationToViewEnum.LinearGradientMask:
 				_allMasksTabViewModel.ShowLinearGradient(doSubtract);
 				break;
 
-			case NavigationToViewEnum.MaskRadialGradient:
+			case NavigationToViewEnum.RadialGradientMask:
 				_allMasksTabViewModel.ShowRadialGradient(doSubtract);
 				break;
 

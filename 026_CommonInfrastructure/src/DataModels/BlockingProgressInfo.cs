@@ -9,19 +9,19 @@ namespace Common.Infrastructure.DataModels
     /// </summary>
     public class BlockingProgressInfo : ProgressInfo
     {
+        /// <summary>
+        /// Progress with a message only: no percentage and no cancel.
+        /// </summary>
+        public BlockingProgressInfo(string message)
+            : this(message, true, null)
+        {
+        }
+
         public BlockingProgressInfo(string message, bool isIndeterminate, CancellationTokenSource cancellationTokenSource)
         {
             Message = message;
             IsIndeterminate = isIndeterminate;
             CancellationTokenSource = cancellationTokenSource;
-        }
-
-        /// <summary>
-        /// Progress without a percentage that cannot be cancelled.
-        /// </summary>
-        public BlockingProgressInfo(string message)
-            : this(message, true, null)
-        {
         }
 
         public string Message { get; }

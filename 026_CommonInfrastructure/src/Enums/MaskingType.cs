@@ -11,5 +11,6 @@ namespace Common.Infrastructure.Enums
         Human,
         BackgroundRemoval,
         Luminosity,
+        RadialGradient,
     }
 }

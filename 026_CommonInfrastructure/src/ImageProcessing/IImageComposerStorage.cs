@@ -57,5 +57,9 @@ namespace Common.Infrastructure.ImageProcessing
         event Action<string> LayerEnabled;
 
         event Action ImageDetectionChecked;
+        /// <summary>
+        /// Raised with the rendered part of the current image after a zoom or move.
+        /// </summary>
+        event Action<RenderImageArgs> ImageZoomDataChanged;
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using Common.Core.DataModels;
 using Common.Core.Models.Image;
+using Common.Core.Models.Zoom.Points;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Enums;
 
@@ -24,6 +25,16 @@ namespace Common.Core.Interfaces
         /// lays the image out implements it.
         /// </summary>
         IntPoint GetImagePointInPixel(Point point) => throw new NotSupportedException();
+
+        /// <summary>
+        /// The point of the shown image under a point of the view, relative to the image's size.
+        /// </summary>
+        ImagePoint GetImagePoint(Point point) => throw new NotSupportedException();
+
+        /// <summary>
+        /// The reverse of GetImagePoint: where in the view a point relative to the image lies.
+        /// </summary>
+        Point GetPixelPointFromImagePoint(ImagePoint point) => throw new NotSupportedException();
 
         /// <summary>
         /// The part of the image that the view shows, in the image's pixels.

@@ -3,14 +3,13 @@ using System.Windows;
 using System.Windows.Media;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
-using Common.Core.Interfaces.ImageView;
 using Common.Core.Interfaces.Texture;
+using Common.Core.Interfaces.ImageView;
 using Common.Core.Models.Image;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Layers;
-using Common.UI.Extensions;
 
 namespace TalleLin.UI.LayerTransform.Models
 {

@@ -1,3 +1,4 @@
+using Common.Transformation.Control.Events;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -13,9 +14,7 @@ using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Common.MVVM;
-using Common.Transformation.Control.Events;
 using Common.UI.Events.KeyDownEvents;
-using Common.UI.Extensions;
 using Prism.Commands;
 using Prism.Events;
 using TalleLin.UI.LayerTransform.Models;

@@ -1,7 +1,6 @@
 using Common.Core.Models.Instruments;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Filters;
-using Common.Infrastructure.ApplicationPaths;
 using Prism.Events;
 
 namespace TalleLin.UI.Models.Modes

@@ -2,7 +2,6 @@ using Common.Core.Interfaces;
 using Common.Core.Models.Instruments;
 using Common.Core.Models.Instruments.Settings;
 using Common.ImageProcessing.Primitives;
-using Common.Infrastructure.ApplicationPaths;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Filters;
@@ -30,7 +29,7 @@ namespace TalleLin.UI.Models.Modes
         [InjectionConstructor]
         public LayerInstrumentModel(IMaskManager maskManager, INavigationManager navigationManager,
             IFiltersAvailabilityProvider filtersAvailabilityProvider, IEventAggregator eventAggregator,
-            IDescriptionInfoProvider descriptionInfoProvider) : base(FilterType.Layer, filtersAvailabilityProvider,
+            IDescriptionInfoProvider descriptionInfoProvider) : base(FilterType.L5Layers, filtersAvailabilityProvider,
                 eventAggregator, descriptionInfoProvider)
         {
             _navigationManager = navigationManager;
@@ -43,8 +42,8 @@ namespace TalleLin.UI.Models.Modes
 
             // Refinement is reset to NO on collapse so it is not still active the next time the
             // tool opens.
-            if (Settings.RefinementMode != RefinementMode.NO)
-                Settings.SetRefinementMode(RefinementMode.NO);
+            if (Settings.RefinementMode != RefinementMode.None)
+                Settings.SetRefinementMode(RefinementMode.None);
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using Common.Core.Interfaces;
 using Common.Core.Interfaces.ImageView;
 using Common.Core.Models.Instruments;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Enums.Tools;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.Interfaces.Filters;
 using Prism.Events;

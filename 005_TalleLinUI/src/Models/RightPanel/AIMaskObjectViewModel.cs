@@ -15,7 +15,7 @@ public class AIMaskObjectViewModel : BaseMaskObjectViewModel
     private readonly IImageComposerStorage _composerStorage;
 
     public AIMaskObjectViewModel(IImageComposerStorage composerStorage, ICurrentInstrumentStorage instrumentStorage,
-        IUIController uiController, IBrushHistoryManager brushHistoryManager, AIMaskingObject maskingObject) : base(MaskingType.AIMask, composerStorage,
+        IUIController uiController, IBrushHistoryManager brushHistoryManager, AIMaskingObject maskingObject) : base(MaskingType.AI, composerStorage,
         instrumentStorage, uiController, brushHistoryManager, maskingObject)
     {
         _composerStorage = composerStorage;

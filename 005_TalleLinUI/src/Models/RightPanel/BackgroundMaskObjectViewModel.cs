@@ -22,7 +22,7 @@ public class BackgroundMaskObjectViewModel : BaseMaskObjectViewModel
 
     public BackgroundMaskObjectViewModel(IImageComposerStorage composerStorage,
         ICurrentInstrumentStorage instrumentStorage, IUIController uiController, IBrushHistoryManager brushHistoryManager, 
-        AIMaskingObject maskingObject) : base(MaskingType.BackgroundMask, composerStorage, instrumentStorage, uiController, 
+        AIMaskingObject maskingObject) : base(MaskingType.BackgroundRemoval, composerStorage, instrumentStorage, uiController, 
         brushHistoryManager, maskingObject)
     {
         _instrumentStorage = instrumentStorage;

@@ -1,6 +1,5 @@
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Instruments;
-using Common.Core.Interfaces.Log;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;

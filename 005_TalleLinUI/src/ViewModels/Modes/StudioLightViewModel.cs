@@ -1,7 +1,7 @@
+using Common.Core.Models.Zoom.Points;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.ImageView;
 using Common.Core.Models.Image;
-using Common.Core.Models.Zoom.Points;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.EventArgs;
 using Common.Infrastructure.Events.StudioLightEvents;
@@ -163,7 +163,7 @@ namespace TalleLin.UI.ViewModels.Modes
 
         /// <summary>
         /// Only the point is sent, as image-relative coordinates. No local item is created; the
-        /// spot appears when the lighting view answers with Add.
+        /// spot appears when the lighting view answers with Added.
         /// </summary>
         private void OnMouseLeftButtonDownCommandExecute(MouseButtonEventArgs e)
         {
@@ -253,17 +253,17 @@ namespace TalleLin.UI.ViewModels.Modes
 
         private void OnSelectedLightSpotChanged(StudioLightSpotViewModel item)
         {
-            RaiseLightSpotChanged(item, StudioLightSpotActions.Select);
+            RaiseLightSpotChanged(item, StudioLightSpotActions.Selected);
         }
 
         private void OnItemHideCommandExecuted(object sender, EventArgs e)
         {
-            RaiseLightSpotChanged((StudioLightSpotViewModel)sender, StudioLightSpotActions.Hide);
+            RaiseLightSpotChanged((StudioLightSpotViewModel)sender, StudioLightSpotActions.Hided);
         }
 
         private void OnItemRemoveCommandExecuted(object sender, EventArgs e)
         {
-            RaiseLightSpotChanged((StudioLightSpotViewModel)sender, StudioLightSpotActions.Remove);
+            RaiseLightSpotChanged((StudioLightSpotViewModel)sender, StudioLightSpotActions.Removed);
         }
 
         /// <summary>
@@ -338,13 +338,13 @@ namespace TalleLin.UI.ViewModels.Modes
             {
                 case nameof(StudioLightSpotViewModel.IsDragging):
                     UpdateRelativePosition(item);
-                    action = item.IsDragging ? StudioLightSpotActions.StartMoving : StudioLightSpotActions.StopMoving;
+                    action = item.IsDragging ? StudioLightSpotActions.MoveStarted : StudioLightSpotActions.MoveFinished;
                     break;
                 case nameof(StudioLightSpotViewModel.Position):
                     if (item.IsDragging)
                     {
                         UpdateRelativePosition(item);
-                        action = StudioLightSpotActions.Moving;
+                        action = StudioLightSpotActions.Moved;
                     }
 
                     break;
@@ -357,19 +357,19 @@ namespace TalleLin.UI.ViewModels.Modes
 
         /// <summary>
         /// Only events sent by the lighting view are handled. Events this class publishes carry the
-        /// StudioLight sender type and are ignored here, which prevents feedback loops.
+        /// Canvas sender type and are ignored here, which prevents feedback loops.
         /// </summary>
         private void OnLightSpotChanged(StudioLightSpotChangedEventArgs e)
         {
-            if (e.Sender == StudioLightEventSenderTypes.LightView)
+            if (e.Sender == StudioLightEventSenderTypes.Panel)
             {
                 //ищем по совпадению Index - т.к. удалили его ранее, мы создаем новый элемент
                 var lightSpot = LightSpots.FirstOrDefault(ls => ls.Index == e.LightSpot?.Index);
 
                 switch (e.Action)
                 {
-                    case StudioLightSpotActions.Start:
-                    case StudioLightSpotActions.Add:
+                    case StudioLightSpotActions.Showed:
+                    case StudioLightSpotActions.Added:
                         if (lightSpot == null)
                         {
                             lightSpot = new StudioLightSpotViewModel
@@ -392,25 +392,25 @@ namespace TalleLin.UI.ViewModels.Modes
                             SelectedLightSpot = lightSpot;
                         }
 
-                        // Only Add raises the count. Start re-shows an existing spot, for example
+                        // Only Added raises the count. Showed re-shows an existing spot, for example
                         // one that was hidden, which is already counted.
-                        _countLights = e.Action == StudioLightSpotActions.Add ? _countLights + 1 : _countLights;
+                        _countLights = e.Action == StudioLightSpotActions.Added ? _countLights + 1 : _countLights;
                         LightSpotsUpdated();
                         break;
-                    case StudioLightSpotActions.Remove:
-                    case StudioLightSpotActions.Hide:
+                    case StudioLightSpotActions.Removed:
+                    case StudioLightSpotActions.Hided:
                         if (lightSpot == null)
                         {
                             break;
                         }
 
                         LightSpots.Remove(lightSpot);
-                        // Hide takes the item off screen but keeps it in the count. Only Remove
+                        // Hided takes the item off screen but keeps it in the count. Only Removed
                         // lowers it.
-                        _countLights = e.Action == StudioLightSpotActions.Remove ? _countLights - 1 : _countLights;
+                        _countLights = e.Action == StudioLightSpotActions.Removed ? _countLights - 1 : _countLights;
                         LightSpotsUpdated();
                         break;
-                    case StudioLightSpotActions.ChangeCool:
+                    case StudioLightSpotActions.Changed:
                         if (lightSpot == null)
                         {
                             break;
@@ -418,7 +418,7 @@ namespace TalleLin.UI.ViewModels.Modes
 
                         lightSpot.Color = e.LightSpot!.Color;
                         break;
-                    case StudioLightSpotActions.Select:
+                    case StudioLightSpotActions.Selected:
                         // lightSpot may be null here, which clears the selection without
                         // publishing anything.
                         SelectedLightSpot = lightSpot;
@@ -441,7 +441,7 @@ namespace TalleLin.UI.ViewModels.Modes
                 {
                     LightSpot = sender,
                     Action = action,
-                    Sender = StudioLightEventSenderTypes.StudioLight
+                    Sender = StudioLightEventSenderTypes.Canvas
                 };
                 _eventAggregator.GetEvent<LightSpotChanged>().Publish(args);
             }

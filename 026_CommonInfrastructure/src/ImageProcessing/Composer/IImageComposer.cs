@@ -263,5 +263,40 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         void AddAdjustmentLayer(string name, LayerMaskingType type);
 
         void RaiseCheckImageDetection();
+        // The brush tools' strokes, clone and stamp, and the AI object masks and background
+        // removal (ImageComposer carries them).
+        void SetBrushMode(BrushModesEnum mode);
+
+        void Stroke(Offset point, RoundBrushSettings brushSettings);
+
+        void Preview(Offset point, RoundBrushSettings brushSettings);
+
+        void CancelPreview();
+
+        void BeginCloneAndStampModeOnLayer(string layerId, string editId);
+
+        void FinishCloneAndStampMode();
+
+        void SetClonePoint(Offset clonePoint);
+
+        void SetStampPoint(Offset stampPoint);
+
+        string StoreCloneAndStamp();
+
+        void ObtainAiMasking();
+
+        void AddObjectMask(AIMaskingObject maskingObject);
+
+        void TakeAwayObjectMask(AIMaskingObject maskingObject);
+
+        void SetRefinementMode(RefinementMode mode);
+
+        void SetTransparentBackground(bool isTransparent);
+
+        void StartBackgroundRemovalPreview();
+
+        void RemoveBackgroundForMask();
+
+        event Action MaskBackgroundRemoved;
     }
 }

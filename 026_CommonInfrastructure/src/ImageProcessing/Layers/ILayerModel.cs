@@ -131,12 +131,6 @@ namespace Common.Infrastructure.ImageProcessing.Layers
 
         void SetBlendMode(IMiplBlendMode miplBlendMode);
 
-        MatrixData GetTransform();
-
-        void SetTransform(MatrixData matrixData);
-
-        void SetAutoScale(ScaleMode scaleMode);
-
         void FlipVertically();
 
         void FlipHorizontally();
@@ -144,5 +138,31 @@ namespace Common.Infrastructure.ImageProcessing.Layers
         string StoreAdjustmentLayerState();
 
         void RestoreAdjustmentLayerState(string stateId);
+        // Erase mode, and the layer's transform (LayerModel carries them).
+        bool IsErasing { get; }
+
+        void BeginEraseModeOnLayer(string editId);
+
+        void FinishEraseMode();
+
+        event Action<ImageInpaintStatuses, string> EraseDustRequested;
+
+        event Action<ImageInpaintStatuses, string> EraseMaskedRequested;
+
+        event Action<ImageInpaintStatuses, string> EraseWiresRequested;
+
+        IntSize GetSize();
+
+        MatrixData GetTransform();
+
+        MatrixData GetDefaultTransform();
+
+        void SetTransform(MatrixData matrixData);
+
+        event Action Reset;
+
+        ScaleMode GetOriginalScaleMode();
+
+        void SetAutoScale(ScaleMode scaleMode);
     }
 }

@@ -37,5 +37,20 @@ namespace Common.Infrastructure.Interfaces.Models
         /// Opens the develop panel's tab.
         /// </summary>
         void OpenTab(ButtonType tabType);
+
+        event Action<ButtonType> TabNavigationRequested;
+
+        event Action<ButtonType> OpenTabRequested;
+
+        event Action RefineMaskNavigationRequested;
+
+        event Action ToolsTabExitRequested;
+
+        /// <summary>
+        /// The crop tab's requests: open or toggle crop, and leave it.
+        /// </summary>
+        event Action CropNavigationRequested;
+
+        event Action CropTabExitRequested;
     }
 }

@@ -39,5 +39,7 @@ namespace Common.Infrastructure.Logics.Special
         Uncategorized,
         CreateMaskToolPress,
         AI_Try_More_Presets,
+        DoneButtonCloneStamp,
+        EditErase
     }
 }

@@ -1,3 +1,4 @@
+using Common.Core.Models.Zoom.Points;
 using System.Windows;
 using Common.Core;
 using Common.Core.Interfaces;
@@ -5,7 +6,6 @@ using Common.Core.Managers;
 using Common.Core.Models.Brush;
 using Common.Core.Models.Image;
 using Common.Core.Models.Instruments;
-using Common.Core.Models.Zoom.Points;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.EventArgs;
@@ -17,19 +17,15 @@ using Common.Infrastructure.ImageProcessing.Layers.Edits;
 using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics;
-using Common.Core.Logics.Edits.Base;
 using Common.ImageProcessing.Base;
 using Common.ImageProcessing.Base.Parameters;
 using Common.ImageProcessing.Primitives;
 using Prism.Events;
 using FenteNo.Core.Interfaces.Tutorial;
-using FenteNo.UI.Models.Instruments;
 using TalleLin.UI.Models.Modes.Base;
-using SWPhotoEditorAI.Core.Models.Modes;
 using Unity;
 using Common.Infrastructure.Extensions;
 using CyraTo;
-using Common.Core.Models.Zoom.Fit;
 
 namespace TalleLin.UI.Models.Modes.CloneStamp;
 
@@ -292,7 +288,7 @@ public class L5CloneStampModel : BaseStrokesModel
 
         if (layer is not null)
         {
-            _composer.CurrentImageComposer?.CurrentLayer?.ResetEdit(EditId, needSuppresEditEvent: false);
+            _composer.CurrentImageComposer?.CurrentLayer?.ResetEdit(EditId, raiseEvents: false);
             // The state is dumped before AddOperationToUndoRedo stores it, so the stored step
             // reflects the reset layer.
             _composer.CurrentImageComposer?.DumpState(false);

@@ -1,19 +1,13 @@
+using Common.Core.Models.Zoom.Points;
 using Common.Core;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
-using Common.Core.LayersManagement;
-using Common.Core.Logics.EditsGeneralSynchronization;
 using Common.Core.Managers;
-using Common.Core.Models.Zoom.Points;
 using Common.Erase.Models;
-using Common.Filters.Managers;
-using Common.Filters.Models.Filters;
-using Common.Filters.Providers.LocalizeProvider;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
-using Common.Infrastructure.Events.Masks;
 using Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.ImageProcessing;
@@ -24,8 +18,6 @@ using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics;
 using Common.ImageProcessing.Base;
-using Common.ImageProcessing.Base.Attributes;
-using Common.ImageProcessing.Base.Fragmentation;
 using Common.ImageProcessing.Base.Parameters;
 using Common.ImageProcessing.Primitives;
 using CyraTo;
@@ -46,7 +38,6 @@ namespace TalleLin.UI.Models.Modes.Erase
         public bool IsMaskChanged { get; protected set; } = false;
         public override string EditId => CurrentEditsManager?.EditId;
         public event Action<BrushModesEnum> EraseModeChanged;
-        public event Action<ImageVary> PartImageCurrentChanged;
         public event Action<bool> MaskVisibilityChanged;
         public event Action<int> ChangeBrushSizeWithDelta;
         public event Action UpdateBrushSize;
@@ -84,7 +75,7 @@ namespace TalleLin.UI.Models.Modes.Erase
             EraseHistoryManager eraseHistoryManager,
             IEventAggregator eventAggregator,
             IDescriptionInfoProvider descriptionInfoProvider,
-            IProcessingStatusReporter processingStatusReporter) : base(FilterType.ERASE, filtersAvailabilityProvider, eventAggregator, descriptionInfoProvider)
+            IProcessingStatusReporter processingStatusReporter) : base(FilterType.L5Erase, filtersAvailabilityProvider, eventAggregator, descriptionInfoProvider)
         {
             _renderManager = renderManager.OrThrowIfNull(nameof(renderManager));
             // Uses the shared event aggregator rather than the injected one.
@@ -222,7 +213,7 @@ namespace TalleLin.UI.Models.Modes.Erase
             SetMaskVisibility(true);
             IsMaskChanged = true;
 
-            _hintExecutor.InstrumentChanged(FilterType.ERASE);
+            _hintExecutor.InstrumentChanged(FilterType.L5Erase);
 
             _imageComposerStorage.CurrentImageComposer?.StartStroke();
         }

@@ -1,15 +1,14 @@
+using TalleLin.UI.DataModels;
 using System;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Filters.Interfaces;
-using Common.Infrastructure.Common.Exceptions;
 using Common.Infrastructure.Extensions;
 using Common.Localizer.Helpers;
 using Common.MVVM;
 using CyraTo;
 using System.Windows.Media;
 using System.Collections.Generic;
-using TalleLin.UI.DataModels;
 
 namespace TalleLin.UI.Models.RightPanel.Instruments
 {

@@ -13,10 +13,7 @@ using Common.Localizer.Helpers;
 using Common.Settings;
 using Common.Settings.FeaturesDiscoverability;
 using Common.UI.Interfaces.MenuItems;
-using Common.UI.Interfaces.MenuItems.Enums;
-using Common.UI.Primitives.ModernExpander;
 using FenteNo.Filters.Edits;
-using FenteNo.Filters.Events.PeopleEvents;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Models;
 using FenteNo.Filters.ViewModels;
@@ -79,9 +76,8 @@ public class PeopleInstrumentViewModel : InstrumentViewModel, IPeopleInstrumentV
 
     public override void NavigateFromFilterPanel()
     {
-        // Calls base.NavigateToFilterPanel, not NavigateFromFilterPanel, then switches away from
-        // the people layer.
-        base.NavigateToFilterPanel();
+        // Leaves the filter panel, then switches away from the people layer.
+        base.NavigateFromFilterPanel();
         _peopleLayersViewModel.SwitchFromPeopleLayer();
     }
 

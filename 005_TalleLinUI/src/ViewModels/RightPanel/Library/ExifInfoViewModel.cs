@@ -225,7 +225,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Library
 			FileDate = imageModel?.ImageAttributesModel.GetImageDateTime("dd MMM yyyy, HH:mm:ss");
 			// With no image this yields "0 x 0".
 			FileDimensions = $"{imageModel?.Width ?? 0} x {imageModel?.Height ?? 0}";
-			FileSize = FileSizeHelper.ToString(imageModel?.Size);
+			FileSize = FileSizeHelper.ToString(imageModel?.Size ?? 0);
 			var cameraName = imageModel?.ImageAttributesModel.CameraName.Trim();
 			var cameraModel = imageModel?.ImageAttributesModel.CameraModel.Trim();
 

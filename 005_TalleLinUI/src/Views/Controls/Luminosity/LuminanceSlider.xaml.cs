@@ -109,7 +109,7 @@ namespace TalleLin.UI.Views.Controls.Luminosity
             DependencyProperty.RegisterReadOnly(
                 nameof(IsDragging),
                 typeof(bool),
-                typeof(PanoramaVideoStrip),
+                typeof(LuminanceSlider),
                 new PropertyMetadata());
 
         public static readonly DependencyProperty IsDraggingProperty = IsDraggingPropertyKey.DependencyProperty;

@@ -1,7 +1,7 @@
+using TalleLin.UI.Behaviors;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using TalleLin.UI.Behaviors;
 using Microsoft.Xaml.Behaviors;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;

@@ -1,8 +1,6 @@
 #nullable disable
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using FenteNo.DAM.Library.Components.Core.Services.Gallery;
-using FenteNo.DAM.Library.Mvvm.Base;
 
 namespace TalleLin.UI.Views.RightPanel.Edits
 {

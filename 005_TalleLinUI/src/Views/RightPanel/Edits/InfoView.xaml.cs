@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using FenteNo.DAM.Library.Mvvm.Base;
-using FenteNo.DAM.MenuItems.BottomMenu;
 using TalleLin.Core.Templates.Navigation;
 
 namespace TalleLin.UI.Views.RightPanel.Edits

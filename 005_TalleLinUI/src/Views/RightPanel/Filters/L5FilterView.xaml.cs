@@ -2,7 +2,6 @@ using System.Diagnostics;
 using System.Windows;
 using FenteNo.DAM.Infrastructure.ViewModels.Instruments;
 using FenteNo.Filters.Views.Filters;
-using TalleLin.UI.Tools;
 
 namespace TalleLin.UI.Views.RightPanel.Filters
 {

@@ -1,3 +1,4 @@
+using Common.Infrastructure.Modes;
 using System;
 using TalleLin.UI.Models.Modes.CloneStamp;
 using Common.Brush.Models;
@@ -7,7 +8,6 @@ using Common.Infrastructure.Enums;
 using Common.Infrastructure.Enums.Cursors;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Modes;
 using Common.Infrastructure.Mediators;
 using Common.Cursors.DynamicCursors;
 using Common.MVVM;

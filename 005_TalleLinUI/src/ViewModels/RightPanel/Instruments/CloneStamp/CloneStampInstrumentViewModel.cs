@@ -1,3 +1,4 @@
+using TalleLin.UI.DataModels;
 using System;
 using Common.Brush.ViewModels;
 using Common.Filters.Interfaces;
@@ -10,7 +11,6 @@ using Common.Infrastructure.Logics.Special;
 using Common.Localizer.Helpers;
 using Common.MVVM;
 using Common.Web.Helpers;
-using TalleLin.UI.DataModels;
 using TalleLin.UI.Models.Modes.CloneStamp;
 using TalleLin.UI.Models.RightPanel.Instruments;
 using FenteNo.DAM.Infrastructure.ViewModels.Instruments;

@@ -1,3 +1,4 @@
+using TalleLin.UI.DataModels;
 using System;
 using Common.Core.Interfaces.Instruments;
 using Common.Filters.Interfaces;
@@ -21,7 +22,6 @@ using FenteNo.Filters.ViewModels.Base;
 using FenteNo.Filters.ViewModels.BaseEffects;
 using FenteNo.Filters.ViewModels.Buttons;
 using FenteNo.Instruments.ViewModels;
-using TalleLin.UI.DataModels;
 using TalleLin.UI.Models.Modes.Erase;
 using TalleLin.UI.Models.RightPanel.Instruments;
 using Common.Infrastructure.ApplicationEnvironment;
@@ -272,7 +272,7 @@ public class EraseInstrumentViewModel : InstrumentViewModel, ITool
 
     private void OnEraseModeChanged(BrushModesEnum mode)
     {
-        bool isErasing = mode == BrushModesEnum.Erase;
+        bool isErasing = mode == BrushModesEnum.SUBTRACT;
         _tripleRadioButtonsViewModel.SetButtonsState(isErasing);
     }
 

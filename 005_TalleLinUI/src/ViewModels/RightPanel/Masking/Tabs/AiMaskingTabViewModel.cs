@@ -2,7 +2,6 @@ using Common.Core;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Instruments;
 using Common.ImageProcessing.Primitives;
-using Common.Infrastructure.Common.Events.Commands;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing;
@@ -39,7 +38,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Masking.Tabs
             IEventAggregator eventAggregator,
             ICurrentInstrumentStorage instrumentStorage,
             IBrushHistoryManager brushHistoryManager)
-            : base(MaskingType.AIMask, composerStorage, navigationManager, eventAggregator, instrumentStorage)
+            : base(MaskingType.AI, composerStorage, navigationManager, eventAggregator, instrumentStorage)
         {
             _composerStorage = composerStorage;
             _uiController = uiController;

@@ -2,7 +2,6 @@ using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.Interfaces.Managers;
-using Common.SmartObjectBrush.ViewModels;
 using Prism.Events;
 
 namespace TalleLin.UI.ViewModels.RightPanel.Masking.Tabs
@@ -31,7 +30,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Masking.Tabs
             INavigationManager navigationManager,
             IEventAggregator eventAggregator,
             ICurrentInstrumentStorage instrumentStorage)
-            : base(MaskingType.AISmartObject, composerStorage, navigationManager, eventAggregator, instrumentStorage)
+            : base(MaskingType.AISmart, composerStorage, navigationManager, eventAggregator, instrumentStorage)
         {
             SettingsViewModel = brushSettingsViewModel;
             _navigationManager = navigationManager;

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows.Input;
 using Common.Brush.ViewModels;
 using Common.ImageProcessing.Primitives;
-using Common.Infrastructure.Common.Errors;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.LayersEvents;

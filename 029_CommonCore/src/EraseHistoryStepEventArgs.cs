@@ -1,0 +1,16 @@
+namespace Common.Core
+{
+    /// <summary>
+    /// The erase tool's local history moved by a step; tells whether the restored step holds a
+    /// painted mask.
+    /// </summary>
+    public class EraseHistoryStepEventArgs : LocalHistoryStepEventArgs
+    {
+        public EraseHistoryStepEventArgs(bool haskMask)
+        {
+            HaskMask = haskMask;
+        }
+
+        public bool HaskMask { get; }
+    }
+}
