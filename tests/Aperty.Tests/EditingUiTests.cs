@@ -20,6 +20,7 @@ using CyraTo.Custom;
 using FenteNo.Core.Interfaces.Tutorial;
 using FenteNo.Filters.Edits;
 using Prism.Events;
+using TalleLin.UI.Models.Modes;
 using TalleLin.UI.Models.Modes.CloneStamp;
 using TalleLin.UI.Models.Modes.Erase;
 using TalleLin.UI.ViewModels.Modes;
@@ -472,5 +473,30 @@ public class EditingUiTests
         Assert.Equal(NavigationToViewEnum.Luminosity, tool.Navigation.Last("NavigateToModuleAsync")[0]);
         Assert.Equal(MaskingType.Luminosity, settings.MaskingButtonType);
         Assert.Equal(false, tool.Composer.Last("SetShowMask")[0]);
+    }
+
+    [Fact]
+    public void Layer_tool_mask_commands_go_to_the_mask_view_and_collapsing_resets_the_refinement()
+    {
+        var tool = new Tool();
+        var masks = Fake<IMaskManager>.Create();
+        var layer = new LayerInstrumentModel(masks.Object, tool.Navigation.Object, Fake<IFiltersAvailabilityProvider>.Create().Object,
+            tool.Events, Fake<IDescriptionInfoProvider>.Create().Object);
+
+        Assert.Equal(FilterType.L5Layers, layer.FilterType);
+        Assert.IsType<LayerBrushSettings>(layer.BrushSettings);
+
+        layer.InvertLayerMask();
+        layer.ShowHideMask(true);
+        Assert.Equal(NavigationToViewEnum.Mask, tool.Navigation.Last("NavigateToModuleAsync")[0]);
+        Assert.Equal(1, masks.Count("InvertMask"));
+        Assert.Equal(true, masks.Last("SetShowMask")[0]);
+        Assert.True(layer.BrushSettings.IsMaskVisible);
+
+        layer.BrushSettings.SetRefinementMode(RefinementMode.Object);
+        layer.StartCollapse(null);
+
+        Assert.Equal(RefinementMode.None, layer.BrushSettings.RefinementMode);
+        Assert.False(layer.BrushSettings.IsMaskVisible);
     }
 }

@@ -40,7 +40,7 @@ namespace TalleLin.UI.Models.Modes
         {
             HideMask();
 
-            // Refinement is reset to NO on collapse so it is not still active the next time the
+            // Refinement is reset to None on collapse so it is not still active the next time the
             // tool opens.
             if (Settings.RefinementMode != RefinementMode.None)
                 Settings.SetRefinementMode(RefinementMode.None);

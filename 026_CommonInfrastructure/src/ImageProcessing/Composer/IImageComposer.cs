@@ -285,6 +285,10 @@ namespace Common.Infrastructure.ImageProcessing.Composer
 
         void ObtainAiMasking();
 
+        void StartDetectSAMPreview();
+
+        void FinishSAMPreviewMode();
+
         void AddObjectMask(AIMaskingObject maskingObject);
 
         void TakeAwayObjectMask(AIMaskingObject maskingObject);

@@ -1,5 +1,6 @@
 using System;
 using Common.Infrastructure.Enums;
+using Common.ImageProcessing.Primitives;
 using CyraTo;
 
 namespace Common.Core.Models.Instruments.Settings
@@ -17,6 +18,16 @@ namespace Common.Core.Models.Instruments.Settings
         public MaskingType MaskingButtonType { get; set; }
 
         public bool IsMaskVisible { get; set; }
+
+        /// <summary>
+        /// How a mask's edge is refined (background, object, transition...), None when it is not.
+        /// </summary>
+        public RefinementMode RefinementMode { get; private set; }
+
+        public void SetRefinementMode(RefinementMode refinementMode)
+        {
+            RefinementMode = refinementMode;
+        }
 
         public BrushModeEnum SelectedBrushMode
         {

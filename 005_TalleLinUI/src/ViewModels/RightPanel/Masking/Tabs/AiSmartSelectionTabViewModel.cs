@@ -1,4 +1,5 @@
 using Common.Core.Interfaces.Instruments;
+using Common.SmartObjectBrush.ViewModels;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.Interfaces.Managers;
