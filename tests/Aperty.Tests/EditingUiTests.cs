@@ -20,6 +20,7 @@ using CyraTo.Custom;
 using FenteNo.Core.Interfaces.Tutorial;
 using FenteNo.Filters.Edits;
 using Prism.Events;
+using TalleLin.UI.Models;
 using TalleLin.UI.Models.Modes;
 using TalleLin.UI.Models.Modes.CloneStamp;
 using TalleLin.UI.Models.Modes.Erase;
@@ -498,5 +499,31 @@ public class EditingUiTests
 
         Assert.Equal(RefinementMode.None, layer.BrushSettings.RefinementMode);
         Assert.False(layer.BrushSettings.IsMaskVisible);
+    }
+
+    [Fact]
+    public void Right_panel_passes_the_panels_requests_to_the_develop_panel_and_hides_in_the_library()
+    {
+        var tool = new Tool();
+        var panel = new L5RightPanelNavigationModel(null, tool.Events);
+        var requests = new List<string>();
+        panel.ToolsTabExitRequested += () => requests.Add("exit tools");
+        panel.RefineMaskNavigationRequested += () => requests.Add("refine mask");
+        panel.TabNavigationRequested += tab => requests.Add($"navigate {tab}");
+        panel.OpenTabRequested += tab => requests.Add($"open {tab}");
+        panel.DevelopTabChanged += tab => requests.Add($"changed {tab}");
+        var views = 0;
+        panel.CurrentViewChanged += _ => views++;
+
+        panel.ExitToolsTab();
+        panel.NavigateToRefineMaskTab();
+        panel.NavigateToTab(ButtonType.EraseClone);
+        panel.OpenTab(ButtonType.Info);
+        panel.NotifyDevelopTabChanged(ButtonType.Info);
+        tool.Events.GetEvent<Common.Infrastructure.Events.Navigation.NavigationToModuleEvent>().Publish(NavigationToViewEnum.Gallery);
+
+        Assert.Equal(new[] { "exit tools", "refine mask", "navigate EraseClone", "open Info", "changed Info" }, requests);
+        Assert.False(panel.IsRightPanelVisible());
+        Assert.Equal(0, views);
     }
 }

@@ -9,8 +9,8 @@ using Prism.Events;
 namespace FenteNo.DAM.AppBase.Models
 {
     /// <summary>
-    /// The right panel's navigation: it shows the view that the program's subclass gives while a
-    /// single image is open, and none in the library's modules; the panels' requests (tabs, crop,
+    /// The right panel's navigation: it shows the view that the program's subclass gives while an
+    /// image is open (the single image view and Develop), and none in the library's modules; the panels' requests (tabs, crop,
     /// refine mask, leaving the tools) go out as events to the develop panel.
     /// </summary>
     public abstract class BaseRightPanelNavigationModel : IRightPanelNavigationModel
@@ -70,6 +70,9 @@ namespace FenteNo.DAM.AppBase.Models
                 case NavigationToViewEnum.ImageViewer:
                 case NavigationToViewEnum.SingleImageView:
                     StartNavigateToSIV?.Invoke();
+                    InvokeOnDispatcher(() => SetCurrentView(GetView()));
+                    break;
+                case NavigationToViewEnum.Develop:
                     InvokeOnDispatcher(() => SetCurrentView(GetView()));
                     break;
                 case NavigationToViewEnum.Gallery:
