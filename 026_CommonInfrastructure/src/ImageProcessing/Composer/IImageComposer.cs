@@ -124,6 +124,11 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         /// </summary>
         void ApplyWhitePreset(string uuid, PresetSettings settings, string name, IEnumerable<string> lockedTools);
 
+        /// <summary>
+        /// The tools whose edits the image shows without their effect.
+        /// </summary>
+        void SetLockedPaidTools(IEnumerable<string> lockedTools);
+
         void BeginDrawingForLayer(string layerId);
 
         void CancelRender();

@@ -1,0 +1,8 @@
+using Common.ImageProcessing.Base;
+
+namespace ImageProcessing
+{
+    public class FlipRotateHandler : IFlipRotateHandler
+    {
+    }
+}

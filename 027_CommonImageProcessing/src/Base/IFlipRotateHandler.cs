@@ -1,0 +1,9 @@
+namespace Common.ImageProcessing.Base
+{
+    /// <summary>
+    /// One of the image engine's handlers that the start registers; nothing asks it anything yet.
+    /// </summary>
+    public interface IFlipRotateHandler
+    {
+    }
+}
