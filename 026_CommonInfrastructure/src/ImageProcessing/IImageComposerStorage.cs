@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using System.Collections.Generic;
 using Common.ImageProcessing.Primitives;
@@ -61,5 +62,10 @@ namespace Common.Infrastructure.ImageProcessing
         /// Raised with the rendered part of the current image after a zoom or move.
         /// </summary>
         event Action<RenderImageArgs> ImageZoomDataChanged;
+
+        /// <summary>
+        /// Cancels the loading or the work of the open image's composer and lets it go.
+        /// </summary>
+        Task CancelCurrentComposerAsync();
     }
 }

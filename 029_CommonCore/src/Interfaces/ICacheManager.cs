@@ -30,5 +30,10 @@ namespace Common.Core.Interfaces
         /// Forgets what it holds of the catalog that is being closed.
         /// </summary>
         void Reset();
+
+        /// <summary>
+        /// Deletes the copies of the open catalog's files, as a plugin session leaves none.
+        /// </summary>
+        void DeleteCacheFolder();
     }
 }

@@ -90,6 +90,15 @@ namespace Common.Core.Managers
         /// </summary>
         public void Reset() => _files.Clear();
 
+        public void DeleteCacheFolder()
+        {
+            Reset();
+            if (Directory.Exists(Folder))
+            {
+                Directory.Delete(Folder, true);
+            }
+        }
+
         public void Dispose() => Reset();
     }
 }

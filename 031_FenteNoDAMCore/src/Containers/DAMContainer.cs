@@ -50,6 +50,11 @@ namespace FenteNo.DAM.Core.Containers
         /// </summary>
         public DAMStorage Storage { get; private set; }
 
+        /// <summary>
+        /// The copies of the files that the open catalog's edits use; null until InitManagers.
+        /// </summary>
+        public ICacheManager CacheManager { get; private set; }
+
         public override void InitManagers()
         {
             base.InitManagers();
@@ -57,6 +62,7 @@ namespace FenteNo.DAM.Core.Containers
             GalleryManager = IOContainer.Instance.Resolve<GalleryManager>();
             AttributesManager = IOContainer.Instance.Resolve<AttributesManager>();
             Storage = IOContainer.Instance.Resolve<DAMStorage>();
+            CacheManager = IOContainer.Instance.Resolve<ICacheManager>();
             IOContainer.Instance.Resolve<CatalogFilesManager>();
         }
 
@@ -75,6 +81,14 @@ namespace FenteNo.DAM.Core.Containers
 
             await DBManager.OpenCatalogAsync(catalogPath);
             return true;
+        }
+
+        /// <summary>
+        /// Lets go of the cache's knowledge of the closing catalog's files.
+        /// </summary>
+        public void Dispose()
+        {
+            CacheManager?.Dispose();
         }
     }
 }

@@ -129,6 +129,20 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         /// </summary>
         void SetLockedPaidTools(IEnumerable<string> lockedTools);
 
+        /// <summary>
+        /// True once the image is edited after it was opened.
+        /// </summary>
+        bool HasNewChanges { get; }
+
+        bool IsAnyChangesExist();
+
+        /// <summary>
+        /// Renders the image without its crop; DataWithoutCropUpdated brings it.
+        /// </summary>
+        void GenerateDataWithoutCrop();
+
+        event Action<ICommonImageInfo> DataWithoutCropUpdated;
+
         void BeginDrawingForLayer(string layerId);
 
         void CancelRender();
