@@ -22,6 +22,7 @@ namespace Common.Settings
         private bool _isCollapseHistogram;
         private int _lastRightPanel;
         private ExportType _exportType;
+        private bool _needShowAiBgRemoval = true;
         private const int RecentLutFilesLimit = 5;
 
         public CommonSettings(string filePath)
@@ -73,6 +74,16 @@ namespace Common.Settings
         {
             get => _isRawExifDataUpdated;
             set => Set(ref _isRawExifDataUpdated, value);
+        }
+
+        /// <summary>
+        /// True until the layer tool has once opened on the original image's tools to show the AI
+        /// background removal.
+        /// </summary>
+        public bool NeedShowAiBgRemoval
+        {
+            get => _needShowAiBgRemoval;
+            set => Set(ref _needShowAiBgRemoval, value);
         }
 
         public bool IsCollapseHistogram

@@ -67,6 +67,8 @@ public class DialogsTests
         public string MembershipPromo => null;
 
         public string Referral => null;
+
+        public string HowToApertyPlugin => null;
     }
 
     [Fact]

@@ -94,6 +94,8 @@ public class WebViewTests
         public string MembershipPromo => null;
 
         public string Referral => null;
+
+        public string HowToApertyPlugin => null;
     }
 
     private static WebHelper CreateHelper(Accounts accounts, Action<string> onClosePopup)

@@ -1,5 +1,4 @@
 using Common.Core.Interfaces;
-using Common.Core.Logics;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;

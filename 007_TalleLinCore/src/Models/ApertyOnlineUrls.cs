@@ -69,4 +69,6 @@ public class ApertyOnlineUrls : IOnlineUrls
     public string MembershipPromo => Page("membership");
 
     public string Referral => Page("referral");
+
+    public string HowToApertyPlugin => Page("help/plugin");
 }

@@ -52,5 +52,7 @@ namespace Common.Infrastructure.Interfaces
         string MembershipPromo { get; }
 
         string Referral { get; }
+
+        string HowToApertyPlugin { get; }
     }
 }

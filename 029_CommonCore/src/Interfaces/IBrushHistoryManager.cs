@@ -1,4 +1,5 @@
 using System;
+using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing.Composer;
 
@@ -24,6 +25,16 @@ namespace Common.Core.Interfaces
         void AddAction(Action redoAction, Action undoAction);
 
         void AddOperation(MaskingType maskingType);
+
+        /// <summary>
+        /// Records that the object's mask was just taken away from the composer.
+        /// </summary>
+        void AddRemoveMaskingObjectOperation(MaskingType maskingType, AIMaskingObject maskingObject);
+
+        /// <summary>
+        /// The id of the mask kept when the local history was opened.
+        /// </summary>
+        string InitialMaskId { get; }
 
         /// <summary>
         /// Whether the tool session's changes are thrown away when it ends.

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Common.Core.Interfaces;
 using Common.Core.Models.History;
+using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.ImageProcessing.Composer;
@@ -16,13 +17,16 @@ namespace Common.Core.Managers
     /// and the tool's own actions are kept here, each step with its undo. A stroke's step restores
     /// the current edit as it was kept before and after it. When the tool closes, its steps go into
     /// the image's history as one step under the tool's name, or are all undone when its changes
-    /// are discarded.
+    /// are discarded. A step that took away a masking object tells, when undone or redone, which
+    /// objects are masked then.
     /// </summary>
     public class LocalHistoriesManager : ILocalHistoriesManager, IBrushHistoryManager, ILocalOperationManager
     {
         private readonly IImageOperationManager _imageOperationManager;
         private readonly Stack<(Func<Task> Redo, Func<Task> Undo)> _undoSteps = new();
         private readonly Stack<(Func<Task> Redo, Func<Task> Undo)> _redoSteps = new();
+        private readonly Dictionary<MaskingType, List<AIMaskingObject>> _maskingObjects = new();
+        private LocalHistoryStepEventArgs _stepArgs;
         private IImageComposer _composer;
         private Action<string> _updateEdit;
         private string _historyName;
@@ -38,6 +42,8 @@ namespace Common.Core.Managers
 
         public bool IsLocalHistoryStarted { get; private set; }
 
+        public string InitialMaskId { get; private set; }
+
         /// <summary>
         /// Opens a new local history and keeps the current edit as the state before the first
         /// stroke.
@@ -50,6 +56,8 @@ namespace Common.Core.Managers
             _updateEdit = updateEdit;
             _historyName = historyName;
             _discardChanges = false;
+            _maskingObjects.Clear();
+            InitialMaskId = composer?.StoreMask();
             IsLocalHistoryStarted = true;
             AddInitOperation();
         }
@@ -128,6 +136,53 @@ namespace Common.Core.Managers
         public void AddAction(Action redoAction, Action undoAction) => RecordAction(redoAction, undoAction);
 
         /// <summary>
+        /// Records the taking away of an object's mask, already done on the composer: undone, the
+        /// object's mask is added back. The step's event tells the objects masked after it.
+        /// </summary>
+        public void AddRemoveMaskingObjectOperation(MaskingType maskingType, AIMaskingObject maskingObject)
+        {
+            if (!IsLocalHistoryStarted)
+            {
+                return;
+            }
+
+            var composer = _composer;
+            var before = SetMaskingObject(maskingType, maskingObject, true);
+            var after = SetMaskingObject(maskingType, maskingObject, false);
+            Record(
+                ToTask(() =>
+                {
+                    composer.TakeAwayObjectMask(maskingObject);
+                    _stepArgs = after;
+                }),
+                ToTask(() =>
+                {
+                    composer.AddObjectMask(maskingObject);
+                    _stepArgs = before;
+                }));
+        }
+
+        /// <summary>
+        /// Marks the object masked or not and returns the event arguments of the masked objects now.
+        /// </summary>
+        private MaskingLocalHistoryStepEventArgs SetMaskingObject(MaskingType maskingType, AIMaskingObject maskingObject, bool isMasked)
+        {
+            if (!_maskingObjects.TryGetValue(maskingType, out var objects))
+            {
+                _maskingObjects[maskingType] = objects = new List<AIMaskingObject>();
+            }
+
+            objects.Remove(maskingObject);
+            if (isMasked)
+            {
+                objects.Add(maskingObject);
+            }
+
+            return new MaskingLocalHistoryStepEventArgs(_maskingObjects.ToDictionary(
+                pair => pair.Key, pair => (IReadOnlyList<AIMaskingObject>)pair.Value.ToList()));
+        }
+
+        /// <summary>
         /// Records a change already made.
         /// </summary>
         public void RecordAction(Action redoAction, Action undoAction)
@@ -165,8 +220,9 @@ namespace Common.Core.Managers
 
             var step = from.Pop();
             to.Push(step);
+            _stepArgs = null;
             await action(step)();
-            LocalHistoryStepChanged?.Invoke(new LocalHistoryStepEventArgs());
+            LocalHistoryStepChanged?.Invoke(_stepArgs ?? new LocalHistoryStepEventArgs());
             return true;
         }
 

@@ -312,6 +312,13 @@ namespace Common.Infrastructure.ImageProcessing.Composer
 
         void TakeAwayObjectMask(AIMaskingObject maskingObject);
 
+        /// <summary>
+        /// Keeps a copy of the current mask and returns its id for RestoreMask.
+        /// </summary>
+        string StoreMask();
+
+        void RestoreMask(string maskId);
+
         void SetRefinementMode(RefinementMode mode);
 
         void SetTransparentBackground(bool isTransparent);

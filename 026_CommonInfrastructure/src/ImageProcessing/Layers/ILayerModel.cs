@@ -45,6 +45,22 @@ namespace Common.Infrastructure.ImageProcessing.Layers
 
         void SetHasMask(bool hasMask);
 
+        /// <summary>
+        /// Raised with the new value when HasMask changes.
+        /// </summary>
+        event Action<bool> HasMaskChanged;
+
+        IMiplBlendMode GetBlendMode();
+
+        float GetOpacity();
+
+        void SetOpacity(float opacity);
+
+        /// <summary>
+        /// Clears the mask and sets the layer's opacity, blend mode and the like back to default.
+        /// </summary>
+        void ResetLayerProperties();
+
         IEditModel[] GetEdits();
 
         void ClearEditsCache();

@@ -12,6 +12,19 @@ namespace Common.Infrastructure.Interfaces.Instruments
 
         event Action<NavigationToViewEnum> NavigateToMaskMode;
 
+        /// <summary>
+        /// Raised with the mask tab asked for and whether its brush subtracts.
+        /// </summary>
+        event Action<NavigationToViewEnum, bool> NavigateMaskTab;
+
+        event Action NavigateAllMasksTab;
+
+        event Action<NavigationToViewEnum> CreateMaskAction;
+
+        event Action CreateAIMaskAction;
+
+        event Action InvertLayerMaskAction;
+
         void NavigateToAllMasksTab();
 
         void SelectMaskTab(NavigationToViewEnum maskView, bool doSubtract = false);

@@ -40,6 +40,9 @@ namespace Common.Infrastructure.Logics.Special
         CreateMaskToolPress,
         AI_Try_More_Presets,
         DoneButtonCloneStamp,
-        EditErase
+        EditErase,
+        TalkingData_Masking,
+        Entered_Info_submenu,
+        Help_Submenu_item_clicked
     }
 }

@@ -57,7 +57,7 @@ namespace FenteNo.DAM.Core.Models.Projects
             }
         }
 
-        public void AddProject(string catalogPath, string name)
+        public Project AddProject(string catalogPath, string name)
         {
             var project = new Project(catalogPath, name);
             lock (_sync)
@@ -67,6 +67,7 @@ namespace FenteNo.DAM.Core.Models.Projects
             }
 
             ProjectAdded?.Invoke(project);
+            return project;
         }
 
         /// <summary>

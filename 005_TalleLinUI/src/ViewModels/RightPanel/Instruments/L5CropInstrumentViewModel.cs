@@ -102,13 +102,13 @@ namespace TalleLin.UI.ViewModels.RightPanel.Instruments
 
 			// Expanded state is persisted by dropping this filter type from the collapsed list;
 			// collapse adds it back.
-			_commonSettings.DeleteCollapsedFilters(FilterType);
+			_commonSettings.DeleteCollapsedFilters(FilterType, 0);
 		}
 
 		protected override Task FinishCollapseAsync()
 		{
 			_collapser.SetCurrentMaskingInstrument(null);
-			_commonSettings.AddCollapsedFilters(FilterType);
+			_commonSettings.AddCollapsedFilters(FilterType, 0);
 			return base.FinishCollapseAsync();
 		}
 
