@@ -10,6 +10,7 @@ using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Layers;
+using Common.UI.Extensions;
 
 namespace TalleLin.UI.LayerTransform.Models
 {
@@ -38,7 +39,7 @@ namespace TalleLin.UI.LayerTransform.Models
 
 		public IControlSettings GetControlSettings()
 		{
-			return new ControlSettings
+			return new ControlSettings(null)
 			{
 				ControlType = Common.Infrastructure.Enums.NavigationToViewEnum.MoveTextureMode,
 				IsCanQuickCompare = true,

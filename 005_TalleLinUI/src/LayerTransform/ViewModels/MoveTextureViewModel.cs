@@ -18,6 +18,7 @@ using Common.UI.Events.KeyDownEvents;
 using Prism.Commands;
 using Prism.Events;
 using TalleLin.UI.LayerTransform.Models;
+using TalleLin.Core.Layers;
 
 namespace TalleLin.UI.LayerTransform.ViewModels;
 
@@ -271,7 +272,7 @@ internal class MoveTextureViewModel : ObservableItem, INavigateAware
 	{
 		ILayerModel currentLayer = (_subscribedLayer = _composerStorage.CurrentImageComposer.CurrentLayer);
 		currentLayer.Reset += SetDefaultTransform;
-		currentLayer.TransformChanged += OnTransformChanged;
+		((LayerModel)currentLayer).TransformChanged += OnTransformChanged;
 	}
 
 	private void UnsubscribeFromLayerEvents()
@@ -279,7 +280,7 @@ internal class MoveTextureViewModel : ObservableItem, INavigateAware
 		if (_subscribedLayer != null)
 		{
 			_subscribedLayer.Reset -= SetDefaultTransform;
-			_subscribedLayer.TransformChanged -= OnTransformChanged;
+			((LayerModel)_subscribedLayer).TransformChanged -= OnTransformChanged;
 		}
 	}
 
@@ -320,7 +321,7 @@ internal class MoveTextureViewModel : ObservableItem, INavigateAware
 			layerModel.SetTransform(matrixData);
 			// Raising the change makes the frame's matrix follow the undo or redo through
 			// OnTransformChanged.
-			layerModel.RaiseTransformChanged(currentTransform);
+			((LayerModel)layerModel).RaiseTransformChanged(currentTransform);
 		}
 	}
 
@@ -368,7 +369,7 @@ internal class MoveTextureViewModel : ObservableItem, INavigateAware
 	{
 		e.Handled = true;
 		var eventArgs = CreateMouseWheelEvent(e);
-		ImageView.RaiseEvent(eventArgs);
+		((UIElement)ImageView).RaiseEvent(eventArgs);
 	}
 
 	private void OnFrameMouseDoubleClick()

@@ -9,6 +9,7 @@ using Common.Core.Interfaces.ImageView;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Layers;
+using Common.UI.Extensions;
 using TalleLin.UI.LayerTransform.Models;
 using TalleLin.UI.LayerTransform.ViewModels;
 using Unity;

@@ -10,6 +10,7 @@ namespace Common.Core.Models.Image
         // Kept boxed, so that the type holds no WPF field: code that only passes it along (the
         // brush models' size notices) then runs without WPF, as in the tests.
         private object _imagesGridSize;
+        private object _position;
 
         /// <summary>
         /// The size the image takes in the image grid; 0 x 0 until it is set.
@@ -24,6 +25,20 @@ namespace Common.Core.Models.Image
         /// The image's zoom: 1 shows it at its size in pixels.
         /// </summary>
         public double Scale { get; set; } = 1;
+
+        /// <summary>
+        /// The screen's DPI factor that Scale includes: 1 at 96 DPI.
+        /// </summary>
+        public double DpiScale { get; set; } = 1;
+
+        /// <summary>
+        /// Where the image's top left corner is in the view; 0, 0 until it is set.
+        /// </summary>
+        public Point Position
+        {
+            get => _position is Point position ? position : new Point();
+            set => _position = value;
+        }
 
         /// <summary>
         /// The size of the image, in its pixels, that the view shows.
