@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Common.Core;
+using Common.Core.Interfaces;
+using Common.Core.Interfaces.Instruments;
+using Common.Core.Managers;
+using Common.Core.Models.History;
+using Common.Crop.Models;
+using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.CropEvents;
+using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.ImageProcessing.Composer;
+using Common.Infrastructure.ImageProcessing.Layers;
+using Prism.Events;
+using TalleLin.UI.Models.RightPanel;
+using Unity;
+using Xunit;
+using static Aperty.Tests.SmallPartsTests;
+
+namespace Aperty.Tests;
+
+/// <summary>
+/// The masking tool's object masks and their history, the crop instrument's model.
+/// </summary>
+[Collection("IOContainer")]
+public class MaskingLayersTests
+{
+    private readonly EventAggregator _events = CreateEvents();
+
+    public MaskingLayersTests()
+    {
+        var container = new UnityContainer();
+        container.RegisterInstance<IEventAggregator>(_events);
+        IOContainer.Init(container);
+    }
+
+    [Fact]
+    public async Task Taking_away_an_object_mask_is_a_masking_step_that_undo_adds_back()
+    {
+        var composer = Fake<IImageComposer>.Create().Returns("StoreMask", "mask-1");
+        var storage = Fake<IImageComposerStorage>.Create().Returns("CurrentImageComposer", composer.Object);
+        var history = new LocalHistoriesManager(Fake<IImageOperationManager>.Create().Object);
+        var steps = new List<LocalHistoryStepEventArgs>();
+        history.LocalHistoryStepChanged += steps.Add;
+        history.StartLocalHistory(composer.Object);
+        var sky = new AIMaskObjectViewModel(storage.Object, Fake<ICurrentInstrumentStorage>.Create().Object,
+            Fake<IUIController>.Create().Object, history, AIMaskingObject.SKY);
+
+        sky.Command.Execute(true);
+        sky.Command.Execute(false);
+        Assert.True(await history.UndoStepAsync());
+        Assert.True(await history.RedoStepAsync());
+
+        Assert.Equal("mask-1", history.InitialMaskId);
+        Assert.Equal(new object[] { AIMaskingObject.SKY }, composer.Last("AddObjectMask"));
+        Assert.Equal(2, composer.Count("AddObjectMask"));
+        Assert.Equal(2, composer.Count("TakeAwayObjectMask"));
+        var undone = Assert.IsType<MaskingLocalHistoryStepEventArgs>(steps[0]);
+        var redone = Assert.IsType<MaskingLocalHistoryStepEventArgs>(steps[1]);
+        Assert.Equal(new[] { AIMaskingObject.SKY }, undone.MaskingObjects[MaskingType.AI]);
+        Assert.Empty(redone.MaskingObjects[MaskingType.AI]);
+        Assert.False(sky.IsChecked);
+    }
+
+    [Fact]
+    public async Task Other_steps_of_the_masking_history_carry_no_masking_objects()
+    {
+        var composer = Fake<IImageComposer>.Create();
+        var history = new LocalHistoriesManager(Fake<IImageOperationManager>.Create().Object);
+        LocalHistoryStepEventArgs step = null;
+        history.LocalHistoryStepChanged += args => step = args;
+        history.StartLocalHistory(composer.Object);
+        history.AddRemoveMaskingObjectOperation(MaskingType.BackgroundRemoval, AIMaskingObject.MainObject);
+        history.AddAction(() => { }, () => { });
+
+        Assert.True(await history.UndoStepAsync());
+
+        Assert.IsNotType<MaskingLocalHistoryStepEventArgs>(step);
+        Assert.Equal(0, composer.Count("AddObjectMask"));
+    }
+
+    [Fact]
+    public void Outside_a_masking_session_taking_away_an_object_is_not_recorded()
+    {
+        var history = new LocalHistoriesManager(Fake<IImageOperationManager>.Create().Object);
+
+        history.AddRemoveMaskingObjectOperation(MaskingType.AI, AIMaskingObject.CAR);
+
+        Assert.False(history.UndoStepAsync().Result);
+        Assert.Null(history.InitialMaskId);
+    }
+
+    [Fact]
+    public void A_crop_aspect_other_than_the_original_is_a_change_and_reset_goes_back()
+    {
+        var crop = new CropImageModel();
+        var published = new List<CropModeEnum>();
+        _events.GetEvent<CropModeChangedEvent>().Subscribe(mode => published.Add(mode.Mode));
+        int changes = 0;
+        crop.UpdateIsCropChanged += () => changes++;
+        Assert.False(crop.IsCropChanged());
+
+        crop.RaiseCropModeChangingEvent(new CropMode(CropModeEnum.Square, 1, 1));
+        Assert.True(crop.IsCropChanged());
+        crop.Reset();
+
+        Assert.False(crop.IsCropChanged());
+        Assert.Equal(new[] { CropModeEnum.Square, CropModeEnum.Original }, published);
+        Assert.Equal(2, changes);
+        Assert.Equal(FilterType.Crop, ((IInstrumentModel)crop).FilterType);
+    }
+}
