@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Common.Core;
@@ -14,6 +16,21 @@ using Common.Infrastructure.Events.CropEvents;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
+using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Managers;
+using Common.Infrastructure.Mediators;
+using Common.Plugin;
+using Common.Settings;
+using Common.Settings.Application;
+using Common.Settings.Trace;
+using FenteNo.DAM.AppBase.Models;
+using FenteNo.DAM.Core.Logics;
+using FenteNo.DAM.Core.Managers;
+using FenteNo.DAM.Core.Mediators;
+using FenteNo.DAM.Core.Models.Projects;
+using FenteNo.DAM.Core.Settings;
+using TalleLin.Core.Providers;
+using TalleLin.UI.ViewModels;
 using Prism.Events;
 using TalleLin.UI.Models.RightPanel;
 using Unity;
@@ -23,7 +40,8 @@ using static Aperty.Tests.SmallPartsTests;
 namespace Aperty.Tests;
 
 /// <summary>
-/// The masking tool's object masks and their history, the crop instrument's model.
+/// The masking tool's object masks and their history, the crop instrument's model, photos dropped
+/// on the start screen.
 /// </summary>
 [Collection("IOContainer")]
 public class MaskingLayersTests
@@ -111,5 +129,51 @@ public class MaskingLayersTests
         Assert.Equal(new[] { CropModeEnum.Square, CropModeEnum.Original }, published);
         Assert.Equal(2, changes);
         Assert.Equal(FilterType.Crop, ((IInstrumentModel)crop).FilterType);
+    }
+
+    [Fact]
+    public async Task Photos_dropped_with_no_project_open_go_into_a_new_catalogs_project()
+    {
+        string folder = Directory.CreateTempSubdirectory("aperty-drop-").FullName;
+        string appName = "ApertyTests-" + Guid.NewGuid().ToString("N");
+        var paths = new L5PathsProvider(appName);
+        try
+        {
+            var context = new InjectionModelContext(null, _events, null, paths, new DebugSettingsProvider(paths),
+                new ArgumentsProvider(Array.Empty<string>()), new PluginHelper(), false, false);
+            var container = new UnityContainer();
+            new DAMInjectionModel(context, container).InitIOC();
+            container.RegisterInstance<IDAMSettings>(new DAMSettings(Path.Combine(folder, "settings.json")));
+            container.RegisterInstance<ICommonSettings>(new CommonSettings(Path.Combine(folder, "common.json")));
+            CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
+            IOContainer.Init(container);
+            var opened = new List<List<string>>();
+            CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().DamFilesCommands.OpenDraggedImages.ActionExecute = opened.Add;
+            var projects = container.Resolve<ProjectsStorage>();
+            var drop = new DragDropPhotosViewModel(projects,
+                new NavigationProjectsManager(container.Resolve<DBManager>(), Fake<INavigationManager>.Create().Object), null, null);
+            drop.OnNavigateTo();
+            Assert.False(drop.IsProjectExist);
+            var files = new List<string> { Path.Combine(folder, "a.jpg") };
+
+            drop.AddDraggedImagesCommand.Execute(files);
+            for (int wait = 0; opened.Count == 0 && wait < 100; wait++)
+            {
+                await Task.Delay(50);
+            }
+
+            Assert.Equal(new[] { files }, opened);
+            Assert.True(drop.IsProjectExist);
+            Assert.Same(projects.Projects.Single(), drop.Project);
+            Assert.Equal(Path.Combine(paths.GetStateSettingsDirectoryPath(), "Catalogs", "Catalog 1"), Path.GetDirectoryName(drop.Project.FullPath));
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+            if (Directory.Exists(paths.GetStateSettingsDirectoryPath()))
+            {
+                Directory.Delete(paths.GetStateSettingsDirectoryPath(), true);
+            }
+        }
     }
 }
