@@ -34,7 +34,6 @@ using FenteNo.DAM.TopMenu.ViewModels;
 using FenteNo.Core.Interfaces.Tutorial;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Tabs;
-using BravoRix.MainContent.Models;
 using BravoRix.MainContent.Mediators;
 using TalleLin.UI.Models.Factories;
 using TalleLin.UI.Models.Modes;
@@ -193,7 +192,7 @@ public class ChineseUIInjectionModel : BaseInjectionModel
 
         // Registered by concrete type only, so it can be resolved only as
         // SWPhotoEditorNotification and not through an interface.
-        container.RegisterSingleton<FenteNo.DAM.AppBase.Models.SWPhotoEditorNotification>();
+        container.RegisterSingleton<FenteNo.DAM.AppBase.Models.FenteNoNotification>();
 
         container.RegisterSingleton<Core.Templates.Interfaces.IPresetPreviewComposerCreator, Core.ImageProcessing.PresetPreviewComposerCreator>();
 

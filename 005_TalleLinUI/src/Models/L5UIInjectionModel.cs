@@ -20,7 +20,6 @@ using FenteNo.DAM.TopMenu.ViewModels;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Tabs;
 using FenteNo.UI.ViewModels.BottomPanel;
-using BravoRix.MainContent.Models;
 using Unity;
 using FenteNo.DAM.Gallery.Interfaces;
 using Common.Core.Interfaces;
@@ -140,7 +139,7 @@ namespace TalleLin.UI.Models
             container.RegisterSingleton<IOverlayMenuItemsFactory, OverlayMenuItemsFactory>();
             container.RegisterSingleton<IVideoFilesHelper, VideoFilesHelper>();
             container.RegisterSingleton<IHintExecutor, HintExecutor>();
-            container.RegisterSingleton<SWPhotoEditorNotification>();
+            container.RegisterSingleton<FenteNoNotification>();
 
             container.RegisterSingleton<TalleLin.Core.Templates.Interfaces.IPresetPreviewComposerCreator, TalleLin.Core.ImageProcessing.PresetPreviewComposerCreator>();
             container.RegisterSingleton<AdjustmentsProgressViewModel>();

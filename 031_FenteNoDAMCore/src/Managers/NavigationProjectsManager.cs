@@ -38,6 +38,6 @@ namespace FenteNo.DAM.Core.Managers
             return catalog.FilePath;
         }
 
-        public Task NavigateToDragDropPhotosAsync() => _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.DragDropPhoto);
+        public Task NavigateToDragDropPhotosAsync() => _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.NewProject);
     }
 }

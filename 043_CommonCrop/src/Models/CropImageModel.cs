@@ -73,6 +73,11 @@ namespace Common.Crop.Models
             SetCropMode(cropMode);
         }
 
+        public void RaiseCropControlLoaded(bool isLoaded)
+        {
+            CropControlLoaded?.Invoke(isLoaded);
+        }
+
         public void RaiseRotateCrop()
         {
             SetCropMode(new CropMode(CropMode.Mode, CropMode.RatioHeight, CropMode.RatioWidth));

@@ -1,13 +1,10 @@
 using Common.Core.Images.Base;
 using Common.Core.Interfaces;
-using Common.Erase.Views;
 using Common.Brush.Views;
-using Common.Cursors.Views;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Interfaces;
-using Common.Infrastructure.Interfaces.Main;
 using Common.LinearGradient.Views;
 using Common.Luminosity.Views;
 using Common.RadialGradient.Views;
@@ -20,29 +17,18 @@ using Common.HorizonControl.Views;
 using Common.Animation.Views;
 using FenteNo.UI.Navigation;
 using FenteNo.UI.Views.Plugin;
-using FenteNo.UI.ViewModels.Main;
 using FenteNo.UI.Views;
-using FenteNo.UI.Views.BottomToolbar;
-using FenteNo.UI.Views.Main;
-using FenteNo.UI.Views.WelcomeScreen;
-using Common.Core.Models.Images;
-using FenteNo.UI.Controls;
-using FenteNo.UI.Views.Controls;
 using FenteNo.DAM.Infrastructure.Enums;
 using System.Windows;
-using FenteNo.UI.Views.ZoomControl;
 using Prism.Events;
 using TalleLin.UI.Views;
 using TalleLin.UI.Views.Modes;
 using TalleLin.UI.Views.UserQualification;
 using TalleLin.UI.LayerTransform.Views;
 using Common.PlaceCenter.Views;
-using TalleLin.UI.Views.BottomToolbar;
-using TalleLin.UI.Views.Main;
 using FenteNo.DAM.Infrastructure.ViewModels.Locators;
 using FenteNo.DAM.Gallery.Views;
 using FenteNo.UI.ViewModels;
-using Common.Infrastructure.Interfaces.Services;
 
 namespace TalleLin.UI.Models.Factories;
 
@@ -111,27 +97,27 @@ public class L5NavigationFactory : BaseNavigationFactory
                 view = GetTrialView();
                 break;
 
-            case NavigationToViewEnum.LoginView:
+            case NavigationToViewEnum.SignInView:
                 view = GetLoginView();
                 break;
 
-            case NavigationToViewEnum.ChooseLicense:
+            case NavigationToViewEnum.LicenseManagementDeActivatedView:
                 view = GetChooseLicenseView();
                 break;
 
-            case NavigationToViewEnum.SubscriptionOverdue:
+            case NavigationToViewEnum.SubscriptionOverdueView:
                 view = GetSubscriptionOverdueView();
                 break;
 
-            case NavigationToViewEnum.SmartPopupView:
+            case NavigationToViewEnum.UserQualificationView:
                 view = GetUserQualificationView();
                 break;
 
-            case NavigationToViewEnum.PasswordChanged:
+            case NavigationToViewEnum.PasswordChangedView:
                 view = GetPasswordNotificationView();
                 break;
 
-            case NavigationToViewEnum.DragDropPhoto:
+            case NavigationToViewEnum.AdjustView:
                 view = GetSingleImageViewModule();
                 break;
 
@@ -183,7 +169,7 @@ public class L5NavigationFactory : BaseNavigationFactory
                 view = _animation;
                 break;
 
-            case NavigationToViewEnum.CropNRotate:
+            case NavigationToViewEnum.AdjustModeCropView:
                 // Crop is the only tool view created once and reused across visits.
                 view = _cropModule ??= new CropImageView();
                 break;
@@ -200,7 +186,8 @@ public class L5NavigationFactory : BaseNavigationFactory
                 view = _cloneAndStamp;
                 break;
 
-            case NavigationToViewEnum.GalleryView:
+            case NavigationToViewEnum.Gallery:
+            case NavigationToViewEnum.GalleryModule:
                 view = GetGalleryView();
                 break;
 
@@ -228,10 +215,11 @@ public class L5NavigationFactory : BaseNavigationFactory
                 _moveTexture = new MoveTextureView(GetImageView());
                 view = _moveTexture;
                 break;
+            case NavigationToViewEnum.ProjectsList:
             case NavigationToViewEnum.ProjectsView:
                 view = GetProjectsView();
                 break;
-            case NavigationToViewEnum.DragDropAll:
+            case NavigationToViewEnum.NewProject:
                 view = GetDragDropPhotosView();
                 break;
             case NavigationToViewEnum.LostImage:
@@ -240,7 +228,7 @@ public class L5NavigationFactory : BaseNavigationFactory
             case NavigationToViewEnum.VideoView:
                 view = GetVideoView();
                 break;
-            case NavigationToViewEnum.PluginView:
+            case NavigationToViewEnum.PluginOnlyVersionHomePage:
                 view = GetPluginHomeView();
                 break;
         }

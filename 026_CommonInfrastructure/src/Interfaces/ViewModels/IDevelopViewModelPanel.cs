@@ -1,0 +1,9 @@
+namespace Common.Infrastructure.Interfaces.ViewModels
+{
+    /// <summary>
+    /// The develop panel, as the UI injection models register it.
+    /// </summary>
+    public interface IDevelopViewModelPanel
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.ComponentModel;
+
+namespace Common.Crop.ViewModels
+{
+    public interface ICropImageViewModel : INotifyPropertyChanged
+    {
+    }
+}
