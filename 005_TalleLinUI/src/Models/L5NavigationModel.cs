@@ -830,7 +830,7 @@ public class L5NavigationModel: INavigationModel
         {
             WebScreenType.Membership => _navigationFactory.GetMembershipPageView(),
             WebScreenType.Referral => _navigationFactory.GetReferralPageView(),
-            WebScreenType.Feedback or WebScreenType.SubmitFeedback => _navigationFactory.GetFeedbackPageView(),
+            WebScreenType.Feedback => _navigationFactory.GetFeedbackPageView(),
             WebScreenType.Shortcuts => _navigationFactory.GetShortcutsPageView(),
             WebScreenType.Onboarding => _navigationFactory.GetOnboardingPageView(),
             WebScreenType.None => null,

@@ -3,7 +3,7 @@ using Common.Infrastructure.Interfaces.Filters;
 
 namespace Common.Infrastructure.Interfaces.ViewModels
 {
-    public interface IDevelopViewModel
+    public interface IDevelopViewModel : IDevelopViewModelPanel
     {
         void ExpandFilter(FilterType filterType);
 
