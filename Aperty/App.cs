@@ -1,9 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Common.Core.Interfaces;
-using Common.Core.Managers;
-using Common.ImageProcessing.Base;
-using Common.ImageProcessing.Factories;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces;
 using Common.Settings.Application;
@@ -13,9 +9,8 @@ using FenteNo.DAM.Gallery.Models;
 using FenteNo.DAM.Gallery.Storages;
 using FenteNo.DAM.Infrastructure.Common;
 using FenteNo.DAM.Infrastructure.Interfaces.Gallery;
-using ImageProcessing;
-using TalleLin.Core.Extensions;
 using TalleLin.Core.Providers;
+using TalleLin.UI.Extensions;
 using Unity;
 
 namespace Aperty
@@ -41,8 +36,6 @@ namespace Aperty
         {
             var container = new UnityContainer();
             new DAMInjectionModel(context, container).InitIOC();
-            container.RegisterSingleton<IComposerFactory, ComposerFactory>();
-            container.RegisterSingleton<IPresetsHandler, PresetsHandler>();
             container.RegisterInstance<IAppSettings>(new AppSettings(new Uri("pack://application:,,,/Aperty;component/Resources/Aperty.png")));
 
             // The gallery's shared collections of tiles: its tiles are WPF view models, so they are
@@ -51,9 +44,9 @@ namespace Aperty
             container.RegisterSingleton<GalleryImagesCollection>();
             container.RegisterSingleton<ISelectedGalleryImageModelGetter, SelectedGalleryImageModelStorage>();
 
-            // The cache of the files that edits use: no injection model of the parts registers it.
-            container.RegisterSingleton<ICacheManager, CacheManager>();
-            container.RegisterCore(context);
+            // The engine, the web, the update check, the core, the interface and the single image
+            // view, as part 005 fills the container.
+            container.RegisterAllTypes(context);
 
             return container;
         }

@@ -102,8 +102,6 @@ public class NavigationTests
 
             Assert.Equal(new[] { NavigationToViewEnum.GalleryModule }, shown);
             Assert.True(container.Resolve<INavigationManager>().IsCurrentModule(NavigationToViewEnum.GalleryModule));
-            Assert.IsType<OnboardingService>(container.Resolve<IOnboardingService>());
-            Assert.Same(container.Resolve<IOnboardingService>(), container.Resolve<IOnboardingService>());
         }
         finally
         {

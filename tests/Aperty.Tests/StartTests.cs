@@ -40,6 +40,10 @@ using TalleLin.Core.Extensions;
 using TalleLin.Core.Providers;
 using TalleLin.Core.Templates.Factories;
 using TalleLin.Core.Templates.Interfaces;
+using TalleLin.UI.Extensions;
+using Common.Web.Extensions;
+using Common.Update.Extensions;
+using Common.GLImageView.Extensions;
 using Unity;
 using Xunit;
 
@@ -56,6 +60,8 @@ public class StartTests
         var container = new UnityContainer();
 
         new DAMInjectionModel(context, container).InitIOC();
+        container.RegisterWeb();
+        container.RegisterUpdate();
 
         Assert.True(container.IsRegistered<IDAMSettings>());
         Assert.True(container.IsRegistered<IInstallerSettings>());
@@ -63,7 +69,6 @@ public class StartTests
         Assert.True(container.IsRegistered<IPrivacyDialog>());
         Assert.True(container.IsRegistered<IUpdateDialog>());
         Assert.True(container.IsRegistered<IPluginManager>());
-        Assert.True(container.IsRegistered<FenteNoNotification>());
         Assert.True(container.IsRegistered<IUIController>());
         Assert.True(container.IsRegistered<IImageWriterWrapper>());
         Assert.True(container.IsRegistered<IPluginSaver>());
@@ -71,7 +76,6 @@ public class StartTests
         Assert.NotNull(container.Resolve<LuminarDeserializeSpecific>());
         Assert.Same(paths, container.Resolve<IDAMPathsProvider>());
         Assert.Same(context.EventAggregator, container.Resolve<IEventAggregator>());
-        Assert.IsType<FenteNoNotification>(container.Resolve<FenteNoNotification>());
         Assert.False(container.Resolve<IPluginManager>().IsPluginMode);
         Assert.Same(container.Resolve<IInstrumentCollapser>(), container.Resolve<ICurrentInstrumentStorage>());
 
@@ -99,7 +103,7 @@ public class StartTests
     }
 
     /// <summary>
-    /// A container filled as the start fills it, with the core's injection model.
+    /// A container filled as the start fills it, but for part 005's interface injection model.
     /// </summary>
     internal static UnityContainer CreateCoreContainer(L5PathsProvider paths)
     {
@@ -107,17 +111,18 @@ public class StartTests
             new ArgumentsProvider(Array.Empty<string>()), new PluginHelper(), false, false);
         var container = new UnityContainer();
         new DAMInjectionModel(context, container).InitIOC();
-        container.RegisterSingleton<IComposerFactory, ComposerFactory>();
         container.RegisterInstance<IAppSettings>(new AppSettings(new Uri("https://aperty.example/logo.png")));
-        container.RegisterSingleton<IPresetsHandler, PresetsHandler>();
-        container.RegisterSingleton<ICacheManager, CacheManager>();
-        // As part 005's UI injection model registers them.
+        container.RegisterMipl();
+        container.RegisterWeb();
+        container.RegisterUpdate();
+        container.RegisterCore(context);
+        container.RegisterSIV();
+        // As part 005's interface injection model registers them (it names WPF types, which these
+        // tests cannot load).
         container.RegisterInstance(SmallPartsTests.Fake<IPresetDialog>.Create().Object);
         container.RegisterInstance(SmallPartsTests.Fake<IRightPanelNavigationModel>.Create().Object);
         container.RegisterInstance(SmallPartsTests.Fake<IOverlayDialog>.Create().Object);
         container.RegisterSingleton<IPresetPreviewComposerCreator, PresetPreviewComposerCreator>();
-
-        container.RegisterCore(context);
         return container;
     }
 

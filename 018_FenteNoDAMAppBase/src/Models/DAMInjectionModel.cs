@@ -15,6 +15,7 @@ using Common.Core.Storages;
 using Common.Core.Tasks;
 using Common.Core;
 using Common.Files.FileSystem;
+using Common.ImageProcessing.Base;
 using Common.Filters.Interfaces;
 using Common.ImageProcessing;
 using Common.Infrastructure.ApplicationEnvironment;
@@ -103,17 +104,12 @@ namespace FenteNo.DAM.AppBase.Models
 
             container.RegisterInstance(SettingsProvider.DAMSettings);
             container.RegisterSingleton<IInstallerSettings, InstallerSettings>();
-            container.RegisterSingleton<IPushNotificationApiHelper, PushNotificationApiHelper>();
-            container.RegisterSingleton<FenteNoNotification>();
 
             container.RegisterSingleton<IDialogCreator, DialogCreator>();
             container.RegisterSingleton<IPrivacyDialog, PrivacyDialog>();
-            container.RegisterSingleton<IUpdateDialog, UpdateDialog>();
             container.RegisterSingleton<IPluginManager, PluginManager>();
             container.RegisterSingleton<IPluginDialogCreator, PluginDialogCreator>();
             container.RegisterSingleton<IFileSystem, FileSystem>();
-            container.RegisterSingleton<IMSStoreHelper, MSStoreHelper>();
-            container.RegisterSingleton<ISpecialWebHelper, SpecialWebHelper>();
             container.RegisterSingletons<IInstrumentCollapser, ICurrentInstrumentStorage, InstrumentCollapser>();
 
             // One navigation manager serves the whole program: static callers reach it through
@@ -121,7 +117,6 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterInstance(NavigationManager.Instance);
             container.RegisterInstance<INavigationManager>(NavigationManager.Instance);
             container.RegisterInstance<INavigationSynchronizer>(NavigationManager.Instance);
-            container.RegisterSingleton<IOnboardingService, OnboardingService>();
             container.RegisterSingleton<IModeManager, ModeManager>();
             container.RegisterSingleton<IMaskManager, MaskManager>();
             // One local history serves the effect models and the brush tools.
@@ -159,6 +154,10 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<ILuminosityModel, LuminosityModel>();
             container.RegisterSingleton<IFiltersGroupFactory, FiltersGroupFactory<FiltersGroupDTO>>();
             container.RegisterSingleton<IHistogramManager, HistogramManager>();
+            // The cache of the files that edits use, and the tools locker (the engine's locked paid
+            // tools handler).
+            container.RegisterSingleton<ICacheManager, CacheManager>();
+            container.RegisterFactory<IToolsLocker>(c => (IToolsLocker)c.Resolve<ILockedPaidToolsHandler>());
             // The licence: its server is a stand-in that always refuses.
             container.RegisterSingleton<ILicenseChecker, LicenseChecker>();
             container.RegisterSingleton<IPresetsStorage, PresetsStorage>();
@@ -190,7 +189,6 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<CatalogFilesManager>();
             container.RegisterSingleton<IVideoAttributesManager, VideoAttributesManager>();
             container.RegisterSingleton<IRawJpgPairManager, RawJpgPairManager>();
-            container.RegisterSingleton<PreferredItemHeightManager>();
             container.RegisterSingleton<ProjectsStorage>();
             // The projects as the navigation model asks of them.
             container.RegisterSingleton<IProjectsService, ProjectsService>();
@@ -203,8 +201,6 @@ namespace FenteNo.DAM.AppBase.Models
             // The gallery's menus, collections and helpers.
             container.RegisterSingleton<IContextMenuItemsFactory, ContextMenuItemsFactory>();
             container.RegisterSingleton<IImageMenuItemsProvider, ImageMenuItemsProvider>();
-            // Part 005 puts its own accessible image menu (L5AccessibleImageMenuItems) in its place when it joins.
-            container.RegisterSingleton<IAccessibleImageMenuItems, AccessibleImageMenuItems>();
             container.RegisterSingleton<INonAccessibleImageMenuItems, NonAccessibleImageMenuItems>();
             container.RegisterSingleton<FilterMenuItemsCreator, SingleFilterMenuItemsCreator>();
             container.RegisterSingleton<IFilterMenuItemsCollection, SingleFilterSettingsMenuItemsCollection>();
