@@ -26,4 +26,21 @@ public static class ViewModelLocationProvider
             Factories[typeof(T)] = factory;
         }
     }
+
+    /// <summary>
+    /// Gives the view the view model registered for its type; a view with none is left as it is.
+    /// </summary>
+    public static void AutoWireViewModelChanged(object view, Action<object, object> setDataContext)
+    {
+        Func<object> factory;
+        lock (Factories)
+        {
+            Factories.TryGetValue(view.GetType(), out factory);
+        }
+
+        if (factory != null)
+        {
+            setDataContext(view, factory());
+        }
+    }
 }
