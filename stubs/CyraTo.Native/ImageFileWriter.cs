@@ -153,11 +153,24 @@ namespace CyraTo
                 (338, ShortType, 1, Shorts(2))
             };
 
+            using MemoryStream stream = new MemoryStream();
+            using BinaryWriter writer = new BinaryWriter(stream);
+            WriteTiffDirectory(writer, tags);
+            writer.Write(rgba);
+            writer.Flush();
+            return stream.ToArray();
+        }
+
+        /// <summary>
+        /// A little-endian TIFF header and its one directory, each value longer than four bytes
+        /// after the directory; the strip offset (tag 273) points past them, where the caller
+        /// writes the pixels.
+        /// </summary>
+        internal static void WriteTiffDirectory(BinaryWriter writer, IReadOnlyList<(ushort Tag, ushort Type, int Count, byte[] Value)> tags)
+        {
             int extraOffset = 8 + 2 + tags.Count * 12 + 4;
             int extraSize = tags.Where(tag => tag.Value != null && tag.Value.Length > 4).Sum(tag => tag.Value.Length + tag.Value.Length % 2);
             int stripOffset = extraOffset + extraSize;
-            using MemoryStream stream = new MemoryStream(stripOffset + rgba.Length);
-            using BinaryWriter writer = new BinaryWriter(stream);
             writer.Write(Encoding.ASCII.GetBytes("II"));
             writer.Write((ushort)42);
             writer.Write(8);
@@ -190,10 +203,6 @@ namespace CyraTo
                 if (field.Length % 2 != 0)
                     writer.Write((byte)0);
             }
-
-            writer.Write(rgba);
-            writer.Flush();
-            return stream.ToArray();
         }
 
         private static byte[] Shorts(params ushort[] values) => values.SelectMany(BitConverter.GetBytes).ToArray();

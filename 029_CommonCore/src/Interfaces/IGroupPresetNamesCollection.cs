@@ -1,14 +1,10 @@
-using System.Collections.Generic;
-using Common.Core.DataModels;
-
 namespace Common.Core.Interfaces
 {
+    /// <summary>
+    /// The groups of looks of a preset list; the core injection model registers it, and nothing
+    /// asks it anything through this interface yet.
+    /// </summary>
     public interface IGroupPresetNamesCollection
     {
-        GroupPreset GetPresetByName(string groupName);
-
-        GroupPreset GetPresetById(int value);
-
-        IEnumerable<GroupPreset> GetAllGroupPresets();
     }
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Common.ImageProcessing.Primitives;
+using CyraTo;
 
 namespace ImageProcessing
 {
@@ -77,44 +78,9 @@ namespace ImageProcessing
                 (50778, ShortType, 1, Shorts(21))
             };
 
-            int directorySize = 2 + tags.Count * 12 + 4;
-            int extraOffset = 8 + directorySize;
-            int extraSize = tags.Where(tag => tag.Value != null && tag.Value.Length > 4).Sum(tag => tag.Value.Length + tag.Value.Length % 2);
-            int stripOffset = extraOffset + extraSize;
-            using MemoryStream stream = new MemoryStream(stripOffset + sampleBytes);
+            using MemoryStream stream = new MemoryStream();
             using BinaryWriter writer = new BinaryWriter(stream);
-            writer.Write(Encoding.ASCII.GetBytes("II"));
-            writer.Write((ushort)42);
-            writer.Write(8);
-            writer.Write((ushort)tags.Count);
-            List<byte[]> extra = new List<byte[]>();
-            int nextExtra = extraOffset;
-            foreach ((ushort tag, ushort type, int count, byte[] value) in tags)
-            {
-                writer.Write(tag);
-                writer.Write(type);
-                writer.Write(count);
-                byte[] field = tag == 273 ? Int32(stripOffset) : value;
-                if (field.Length > 4)
-                {
-                    writer.Write(nextExtra);
-                    extra.Add(field);
-                    nextExtra += field.Length + field.Length % 2;
-                }
-                else
-                {
-                    writer.Write(field);
-                    writer.Write(new byte[4 - field.Length]);
-                }
-            }
-
-            writer.Write(0);
-            foreach (byte[] field in extra)
-            {
-                writer.Write(field);
-                if (field.Length % 2 != 0)
-                    writer.Write((byte)0);
-            }
+            ImageFileWriter.WriteTiffDirectory(writer, tags);
 
             for (int i = 0; i < image.Width * image.Height; i++)
             {

@@ -5,6 +5,5 @@ namespace Common.Infrastructure.Interfaces.History
     /// </summary>
     public interface IHistoryNameBuilder
     {
-        string GetStepName();
     }
 }

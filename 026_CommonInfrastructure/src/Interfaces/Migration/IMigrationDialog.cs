@@ -10,10 +10,6 @@ namespace Common.Infrastructure.Interfaces.Migration
     {
         Task<MigrationResult> ShowConfirmMigrationAsync(string oldFolderPath);
 
-        Task ShowMigrationSuccessAsync(string catalogFilePath);
-
-        Task ShowProgressAsync(Task migrateTask);
-
         Task<MigrationResult> ShowMigrationFailedAsync();
     }
 }

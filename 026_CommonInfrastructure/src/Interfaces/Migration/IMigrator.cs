@@ -8,13 +8,9 @@ namespace Common.Infrastructure.Interfaces.Migration
     /// </summary>
     public interface IMigrator
     {
-        bool HasMigrationOccurred { get; }
-
         void MigrateSettings();
 
         void MigrateResources();
-
-        Task<MigrationResult> MigrateInitialCatalogAsync();
 
         Task<MigrationResult> MigrateCatalogAsync(string newCatalogFilePath);
     }

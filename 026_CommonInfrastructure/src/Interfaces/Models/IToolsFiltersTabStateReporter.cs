@@ -12,8 +12,6 @@ namespace Common.Infrastructure.Interfaces.Models
 
         bool IsPanelVisible { get; }
 
-        void RaiseTabChanged();
-
         void RaiseTabNavigated(ButtonType type);
 
         void RaiseEditsTabLoaded();

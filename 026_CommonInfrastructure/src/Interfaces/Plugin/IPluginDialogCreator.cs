@@ -5,6 +5,5 @@ namespace Common.Infrastructure.Interfaces.Plugin
     /// </summary>
     public interface IPluginDialogCreator
     {
-        void ShowInstallWindow();
     }
 }

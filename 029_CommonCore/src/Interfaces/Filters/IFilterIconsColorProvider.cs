@@ -4,8 +4,6 @@ namespace Common.Core.Interfaces.Filters
 {
     public interface IFilterIconsColorProvider
     {
-        string DefaultColor { get; }
-
         /// <summary>
         /// The colour, as "#RRGGBB", of the icon at its place in the gradient.
         /// </summary>

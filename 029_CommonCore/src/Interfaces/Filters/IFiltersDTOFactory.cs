@@ -8,7 +8,5 @@ namespace Common.Core.Interfaces.Filters
     public interface IFiltersDTOFactory
     {
         IFilterDTO CreateFilter(FilterType filterType);
-
-        string GetFilterNameOriginal(FilterType filterType);
     }
 }

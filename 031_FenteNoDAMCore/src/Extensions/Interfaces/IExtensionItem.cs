@@ -11,7 +11,5 @@ namespace FenteNo.DAM.Core.Extensions.Interfaces
         string ImagePath { get; set; }
 
         ImageSource Preview { get; set; }
-
-        IDAMImageModel ImageModel { get; set; }
     }
 }

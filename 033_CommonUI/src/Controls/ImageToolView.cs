@@ -2,19 +2,18 @@ using System.Windows;
 using System.Windows.Controls;
 using Common.Core.Interfaces.ImageView;
 
-namespace Common.LinearGradient.Views
+namespace Common.UI.Controls
 {
     /// <summary>
-    /// The screen of the linear gradient tool: it shows the image view the tool works on while the tool is open, and lets it
-    /// go when the tool closes so the next screen can show it.
+    /// The screen of a tool that works on the image: it shows the image view while the tool is
+    /// open, and lets it go when the tool closes so the next screen can show it.
     /// </summary>
-    public partial class LinearGradientView : UserControl
+    public class ImageToolView : UserControl
     {
         private readonly IImageView _imageView;
 
-        public LinearGradientView(IImageView imageView)
+        public ImageToolView(IImageView imageView)
         {
-            InitializeComponent();
             _imageView = imageView;
             Loaded += OnLoaded;
             Unloaded += OnUnloaded;
