@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using BravoRix.MainContent.Mediators;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.ChecklistEvents;
 using Common.Infrastructure.Events.LicenseEvents;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Interfaces;
@@ -349,6 +350,37 @@ public class PhotoManagerTests : IDisposable
         Assert.Same(first.Preview, again.Preview);
         Assert.True(previews.IsPreviewInMemoryCache(images[0], PreviewSizeEnum.Width300Px));
         Assert.False(previews.IsPreviewInMemoryCache(images[0], PreviewSizeEnum.Width600Px));
+    }
+
+    [Fact]
+    public async Task AdjustmentsAreCopiedPastedSyncedAndResetAsEditStatesAndEachBatchIsReported()
+    {
+        List<DAMImageModel> images = await ImportAsync("a.ppm", "b.ppm", "c.ppm");
+        var reports = new List<string>();
+        var reporter = _container.Resolve<IAdjustmentStatesReporter>();
+        reporter.ProcessingStarted += action => reports.Add("start " + action);
+        reporter.ProcessingFinished += action => reports.Add("end " + action);
+        int pasted = 0;
+        _events.GetEvent<AdjustmentPasted>().Subscribe(() => pasted++);
+        GalleryCommandManager commands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().GalleryCommands;
+        images[0].SaveImageState(new ImageState("A"));
+
+        Select(images[0]);
+        Assert.False(commands.PasteAdjustment.CanExecute());
+        commands.CopyAdjustment.Execute();
+        Select(images[1], images[2]);
+        commands.PasteAdjustment.Execute();
+        Assert.Equal(new[] { "A", "A", "A" }, images.Select(image => image.CurrentState.Hash));
+
+        images[1].SaveImageState(new ImageState("B"));
+        Select(images[1], images[0]);
+        commands.SyncAdjustment.Execute();
+        Select(images[2]);
+        commands.ResetAdjustmentSingleImage.Execute();
+
+        Assert.Equal(new[] { "B", "B", "" }, images.Select(image => image.CurrentState.Hash));
+        Assert.Equal(1, pasted);
+        Assert.Equal(new[] { "start Sync", "end Sync", "start Sync", "end Sync", "start Reset", "end Reset" }, reports);
     }
 
     [Fact]

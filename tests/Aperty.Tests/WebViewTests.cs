@@ -36,7 +36,11 @@ public class WebViewTests
     {
         public List<string> Activations = new();
 
-        public void UpdateActivation(string param) => Activations.Add(param);
+        public Task UpdateActivation(string param)
+        {
+            Activations.Add(param);
+            return Task.CompletedTask;
+        }
     }
 
     private sealed class Urls : IOnlineUrls

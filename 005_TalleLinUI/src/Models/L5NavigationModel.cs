@@ -60,7 +60,7 @@ using Prism.Events;
 
 namespace TalleLin.UI.Models;
 
-public class L5NavigationModel: INavigationModel
+public class L5NavigationModel: INavigationModel, IAccountManager
 {
     private readonly IImageReaderWrapper _imageReader;
     private readonly IEventAggregator _eventAggregator;
@@ -678,6 +678,14 @@ public class L5NavigationModel: INavigationModel
         // Any web overlay is cleared before the view changes.
         WebViewChanged?.Invoke(null);
 
+        // Modes that the factory has no view for (the right panel's tabs and tools) keep the
+        // current view and its view model.
+        var requiredView = GetView(navigationToViewMode);
+        if (requiredView == null)
+        {
+            return;
+        }
+
         // The async interface is checked first, so a view model implementing several of these
         // interfaces gets only the async leave call.
         if (_currentView?.DataContext is INavigateAwareAsync prevAsync)
@@ -692,8 +700,6 @@ public class L5NavigationModel: INavigationModel
         {
             prevExtended.OnNavigateFrom(navigationToViewMode);
         }
-
-        var requiredView = GetView(navigationToViewMode);
 
         // The crop view is not entered immediately. It is entered once the composer reports data
         // without crop, in OnDataWithoutCropUpdated.

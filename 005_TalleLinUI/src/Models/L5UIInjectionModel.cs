@@ -106,7 +106,7 @@ namespace TalleLin.UI.Models
             container.RegisterSingletons<IToolBarViewModel, ICompareSettingsViewModel, ImageSettingsViewModel>();
             container.RegisterSingleton<ITemplatesTabNavigator, TemplatesTabNavigator>();
             container.RegisterSingleton<IPresetsButtonsFactory, PresetsButtonsFactory>();
-            container.RegisterSingleton<INavigationModel, L5NavigationModel>();
+            container.RegisterSingletons<INavigationModel, IAccountManager, L5NavigationModel>();
             container.RegisterSingleton<L5EraseModel>();
             container.RegisterSingleton<PickerModel>();
             container.RegisterSingleton<LayerInstrumentModel>();

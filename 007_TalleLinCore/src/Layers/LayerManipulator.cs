@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Common.Core.Interfaces;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ImageProcessing;
@@ -10,7 +11,7 @@ namespace TalleLin.Core.Layers;
 /// <summary>
 /// Класс манипуляции со слоями.
 /// </summary>
-public class LayerManipulator : ILayerManipulator
+public class LayerManipulator : ILayerManipulator, ITextureLoader
 {
     /// <summary>
     /// Every call goes through CurrentImageComposer, so an edit only reaches the image open at that
@@ -55,6 +56,16 @@ public class LayerManipulator : ILayerManipulator
             _composerStorage.CurrentImageComposer?
                 .CreateLayer(cachedPath, opacity, blendMode, scaleMode);
         }
+    }
+
+    /// <summary>
+    /// Opens the file as a new layer of the open image, whole and fitted to it, at full opacity
+    /// in the normal blend mode; the engine reads it, so the image reader takes no part.
+    /// </summary>
+    public void LoadImage(IImageReaderWrapper imageReader, string filePath, bool isAddLayer, bool isSelectLayer, CancellationToken cancellationToken)
+    {
+        cancellationToken.ThrowIfCancellationRequested();
+        CreateLayer(filePath, 1f, null, ScaleMode.AspectFit);
     }
 
     /// <inheritdoc/>

@@ -133,7 +133,7 @@ internal class L5InjectionModel : IInjectionModel
 
         _unityContainer.RegisterSingleton<IOverlaysCacheManager, OverlaysCacheManager>();
 
-        _unityContainer.RegisterSingleton<ILayerManipulator, LayerManipulator>();
+        _unityContainer.RegisterSingletons<ILayerManipulator, ITextureLoader, LayerManipulator>();
 
         _unityContainer.RegisterSingleton<ISurveyWebClient, SurveyWebClient>();
         _unityContainer.RegisterSingleton<INewsScreenWebClient, NewsScreenWebClient>();

@@ -232,7 +232,7 @@ public abstract class ApplicationBase : Application
             }
 
             // 4. Events.
-            unityContainer.RegisterInstance(_hardwareHelper);
+            unityContainer.RegisterInstance<IHardwareHelper>(_hardwareHelper);
             var applicationEvents = unityContainer.Resolve<FenteNoNotification>();
 
             // 5. Command Line.

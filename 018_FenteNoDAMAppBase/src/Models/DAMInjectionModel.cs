@@ -73,6 +73,9 @@ using TalleLin.EducationCenter.Services;
 using Prism.Events;
 using Unity;
 using System.IO.Abstractions;
+using Common.Brush.Models;
+using Common.Core.Interfaces.Brush;
+using Common.Settings.FeaturesDiscoverability;
 
 namespace FenteNo.DAM.AppBase.Models
 {
@@ -93,6 +96,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterInstance(pathsProvider);
             container.RegisterInstance<IPathsProvider>(pathsProvider);
             container.RegisterInstance<IDAMPathsProvider>(pathsProvider);
+            container.RegisterInstance(pathsProvider.CatalogPathsProvider);
             container.RegisterInstance(Context.Dispatcher);
             container.RegisterInstance(Context.EventAggregator);
             container.RegisterInstance(Context.WindowHelper);
@@ -134,7 +138,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterFactory<IImageWriter>(_ => new MiplImageWriter(null), FactoryLifetime.Singleton);
             container.RegisterSingleton<IImageWriterWrapper, ImageWriterWrapper>();
             // The managers that DAMContainer.InitManagers resolves.
-            container.RegisterSingleton<IImageLoader, MiplImageLoader>();
+            container.RegisterSingletons<IImageLoader, IImageReaderWrapper, MiplImageLoader>();
             container.RegisterSingleton<IRenderManager, RenderManager>();
             container.RegisterSingleton<IPluginSaver, PluginSaver>();
             container.RegisterSingletons<ILoadManager<ILuminarImageDocument>, IDocumentStateReporter, SWPhotoEditorLoadManager>();
@@ -152,6 +156,9 @@ namespace FenteNo.DAM.AppBase.Models
             // One tracker for every effect model, so that a tool's use is counted once.
             container.RegisterSingleton<EffectAnalyticsTracker>();
             container.RegisterSingleton<ILuminosityModel, LuminosityModel>();
+            container.RegisterSingleton<IBrushManager, BrushManager>();
+            container.RegisterSingleton<IBrushModel, BrushModel>();
+            container.RegisterSingleton<IFeaturesDiscoverabilityHelper, FeaturesDiscoverabilityHelper>();
             container.RegisterSingleton<IFiltersGroupFactory, FiltersGroupFactory<FiltersGroupDTO>>();
             container.RegisterSingleton<IHistogramManager, HistogramManager>();
             // The cache of the files that edits use, and the tools locker (the engine's locked paid
@@ -184,6 +191,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IPreviewManager, PreviewManager>();
             container.RegisterSingleton<GalleryManager>();
             container.RegisterSingleton<AttributesManager>();
+            container.RegisterSingleton<IAdjustmentStatesReporter, AdjustmentsManager>();
             container.RegisterSingleton<ImageImportingManager>();
             container.RegisterFactory<IImageImportingManager>(c => c.Resolve<ImageImportingManager>());
             container.RegisterSingleton<CatalogFilesManager>();

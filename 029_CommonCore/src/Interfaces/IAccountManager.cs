@@ -1,7 +1,12 @@
+using System.Threading.Tasks;
+
 namespace Common.Core.Interfaces
 {
+    /// <summary>
+    /// Takes the activation result that the account's web page hands back.
+    /// </summary>
     public interface IAccountManager
     {
-        void UpdateActivation(string param);
+        Task UpdateActivation(string param);
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Common.Infrastructure.ApplicationEnvironment;
 using Newtonsoft.Json;
 
 namespace Common.Settings.FeaturesDiscoverability
@@ -12,8 +14,8 @@ namespace Common.Settings.FeaturesDiscoverability
     {
         private readonly object _syncRoot = new();
 
-        public FeaturesDiscoverabilityHelper(string filePath)
-            : base(filePath)
+        public FeaturesDiscoverabilityHelper(IPathsProvider pathsProvider)
+            : base(Path.Combine(pathsProvider.GetAppSettingsFolder(), "FeaturesDiscoverability.json"))
         {
             Load();
         }

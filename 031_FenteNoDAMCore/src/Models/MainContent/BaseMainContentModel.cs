@@ -9,6 +9,7 @@ using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.ChecklistEvents;
 using Common.Infrastructure.Events.LayersEvents;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Events.PanelsVisibility;
@@ -123,7 +124,7 @@ namespace FenteNo.DAM.Core.Models.MainContent
             // the host that started the program as its plugin.
             FilesCommandManager filesCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
             filesCommands.Export.ActionExecute = ExportSelectedImages;
-            filesCommands.ExportToPlugin.ActionExecute = () => ExportToPluginAsync(composerStorage).DontAwaitLogError();
+            filesCommands.ExportToPlugin.ActionExecute = () => ExportToPluginAsync(composerStorage, eventAggregator).DontAwaitLogError();
         }
 
         /// <summary>
@@ -268,9 +269,10 @@ namespace FenteNo.DAM.Core.Models.MainContent
         }
 
         /// <summary>
-        /// Renders the open image whole and hands it to the host.
+        /// Renders the open image whole and hands it to the host, and tells the getting-started
+        /// checklist.
         /// </summary>
-        private static async Task ExportToPluginAsync(IImageComposerStorage composerStorage)
+        private static async Task ExportToPluginAsync(IImageComposerStorage composerStorage, IEventAggregator eventAggregator)
         {
             IImageComposer composer = composerStorage.CurrentImageComposer;
             IDAMImageModel image = IOContainer.Instance.Resolve<DAMStorage>().SelectedModel;
@@ -290,6 +292,7 @@ namespace FenteNo.DAM.Core.Models.MainContent
                 var infoProvider = new ImageExportInformationProvider(image);
                 composer.GenerateDataForExport(new IntSize(infoProvider.OriginalImageWidth, infoProvider.OriginalImageHeight), false);
                 exportDialog.ExportImagePlugin(await rendered.Task.KeepContext(), infoProvider);
+                eventAggregator.GetEvent<ExportedToPsPlugin>().Publish();
             }
             finally
             {
