@@ -22,6 +22,11 @@ namespace Aperty
     {
         public App()
         {
+            // The dialogs' shared look, which their screens take as static resources.
+            Resources.MergedDictionaries.Add(new System.Windows.ResourceDictionary
+            {
+                Source = new Uri("pack://application:,,,/Aperty.Parts;component/053_SWPhotoEditorStyles/src/Styles/DialogStyles.xaml"),
+            });
             Startup += OnStartup;
             Exit += OnExit;
         }
