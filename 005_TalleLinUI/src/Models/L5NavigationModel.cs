@@ -286,7 +286,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
     {
         // Outside the gallery, a newly selected image disables editing until its composer arrives
         // and OnComposerChanged enables it again.
-        if (!_navigationManager.IsCurrentModule(NavigationToViewEnum.GalleryModule))
+        if (!_navigationManager.IsCurrentModule(NavigationToViewEnum.Gallery))
         {
             _uiController.RaiseEditingEnabledChanged(false);
         }
@@ -301,7 +301,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
     {
         // Editing is enabled only when the composer belongs to the image currently selected in
         // storage and the gallery is not the active module.
-        if (IsCurrentImageComposer() && !_navigationManager.IsCurrentModule(NavigationToViewEnum.GalleryModule))
+        if (IsCurrentImageComposer() && !_navigationManager.IsCurrentModule(NavigationToViewEnum.Gallery))
         {
             _uiController.RaiseEditingEnabledChanged(true);
         }
@@ -450,7 +450,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
         EventContainer.EventInstance.EventAggregator.GetEvent<ShowProgress>().Publish(progressInfo);
 
         // In the gallery there is no open editing composer, so there is nothing to wait for.
-        if (!_navigationManager.IsCurrentModule(NavigationToViewEnum.GalleryModule))
+        if (!_navigationManager.IsCurrentModule(NavigationToViewEnum.Gallery))
         {
             // The current composer's state must be up to date before the container is disposed,
             // otherwise unapplied edits would be lost.
@@ -617,12 +617,12 @@ public class L5NavigationModel: INavigationModel, IAccountManager
 
         if (string.IsNullOrEmpty(SettingsProvider.DAMSettings.LastCatalogPath))
         {
-            return NavigationToViewEnum.GalleryModule;
+            return NavigationToViewEnum.Gallery;
         }
 
         if (SettingsProvider.DAMSettings.SelectedViewMode == ViewModesEnum.GalleryView)
         {
-            return NavigationToViewEnum.GalleryModule;
+            return NavigationToViewEnum.Gallery;
         }
 
         if (SettingsProvider.DAMSettings.SelectedViewMode == ViewModesEnum.PluginExport)
@@ -635,7 +635,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
         if (string.IsNullOrEmpty(SettingsProvider.DAMSettings.SelectedDocumentGuid))
         {
             var imagesCount = _nodeManager?.CurrentNode?.GetImagesCount();
-            return imagesCount.GetValueOrDefault() != 0 ? NavigationToViewEnum.GalleryModule : NavigationToViewEnum.NewProject;
+            return imagesCount.GetValueOrDefault() != 0 ? NavigationToViewEnum.Gallery : NavigationToViewEnum.NewProject;
         }
         return NavigationToViewEnum.AdjustView;
     }
@@ -669,7 +669,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
 
     private void RaiseEditingEnabledChanged(NavigationToViewEnum navigationToViewMode)
     {
-        if (navigationToViewMode == NavigationToViewEnum.GalleryModule)
+        if (navigationToViewMode == NavigationToViewEnum.Gallery)
             _uiController.RaiseEditingEnabledChanged(false);
     }
 
@@ -767,7 +767,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
 
     private static bool IsDocumentModule(NavigationToViewEnum navigationToViewMode)
     {
-        return navigationToViewMode != NavigationToViewEnum.GalleryModule;
+        return navigationToViewMode != NavigationToViewEnum.Gallery;
     }
 
     private void UpdateMainContentViewModel(FrameworkElement currentView)
@@ -788,7 +788,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
                 // The project state is updated only for document-type modes, not for the gallery.
                 _projectStateManager.UpdateProjectState();
                 break;
-            case NavigationToViewEnum.GalleryModule:
+            case NavigationToViewEnum.Gallery:
                 SettingsProvider.DAMSettings.SelectedViewMode = ViewModesEnum.GalleryView;
                 break;
             case NavigationToViewEnum.PluginOnlyBatchExport:

@@ -594,7 +594,7 @@ namespace FenteNo.DAM.AppBase.ViewModels
         private bool IsSIV()
 
         {
-            return !_navigationManager.IsCurrentModule(NavigationToViewEnum.LibraryView) && !_navigationManager.IsCurrentModule(NavigationToViewEnum.GalleryView);
+            return !_navigationManager.IsCurrentModule(NavigationToViewEnum.LibraryView) && !_navigationManager.IsCurrentModule(NavigationToViewEnum.Gallery);
         }
 
         private void Zoom100Execute()
@@ -608,7 +608,7 @@ namespace FenteNo.DAM.AppBase.ViewModels
         /// </summary>
         private bool ZoomOutCanExecute()
         {
-            if (_navigationManager.IsCurrentModule(NavigationToViewEnum.GalleryView))
+            if (_navigationManager.IsCurrentModule(NavigationToViewEnum.Gallery))
 
             {
                 return _galleryCommands.ZoomOut.CanExecute();
@@ -625,7 +625,7 @@ namespace FenteNo.DAM.AppBase.ViewModels
         /// </summary>
         private void ZoomOutExecute()
         {
-            if (_navigationManager.IsCurrentModule(NavigationToViewEnum.GalleryView))
+            if (_navigationManager.IsCurrentModule(NavigationToViewEnum.Gallery))
             {
                 _galleryCommands.ZoomOut.Execute();
             }
@@ -637,7 +637,7 @@ namespace FenteNo.DAM.AppBase.ViewModels
 
         private bool ZoomInCanExecute()
         {
-            if (_navigationManager.IsCurrentModule(NavigationToViewEnum.GalleryView))
+            if (_navigationManager.IsCurrentModule(NavigationToViewEnum.Gallery))
             {
                 return _galleryCommands.ZoomIn.CanExecute();
             }
@@ -649,7 +649,7 @@ namespace FenteNo.DAM.AppBase.ViewModels
 
         private void ZoomInExecute()
         {
-            if (_navigationManager.IsCurrentModule(NavigationToViewEnum.GalleryView))
+            if (_navigationManager.IsCurrentModule(NavigationToViewEnum.Gallery))
             {
                 _galleryCommands.ZoomIn.Execute();
             }
