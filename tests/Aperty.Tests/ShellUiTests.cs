@@ -1,6 +1,8 @@
 using Common.Infrastructure.DataModels;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.LayersEvents;
 using Common.Infrastructure.Events.PanelsVisibility;
+using Common.Infrastructure.Logics;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Managers;
@@ -11,7 +13,9 @@ using Common.Infrastructure.Mediators;
 using Common.Web.Interfaces;
 using Common.Web.Licensing;
 using FenteNo.DAM.Core.DAMEvents;
+using FenteNo.DAM.Core.Documents;
 using FenteNo.DAM.Core.Enums;
+using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Logics;
 using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Core.Models.Nodes;
@@ -137,6 +141,42 @@ public class ShellUiTests
         Assert.Equal(new[] { false, true }, filmStrip);
         Assert.Equal(new[] { false, true }, rightPanel);
         Assert.DoesNotContain(NavigationToViewEnum.Develop, new L5PanelsVisibilitySettings().ModesToHidePanels);
+    }
+
+    [Fact]
+    public async Task TheMainViewCommandsSwitchBetweenTheGalleryAndTheEditorWhichOpensTheSelectedImage()
+    {
+        var holder = new EventAggregatorHolder();
+        CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
+        var navigation = new NavigationManager();
+        var creator = Fake<IImageComposerCreator>.Create();
+        var storage = new DAMStorage();
+        var manager = new DAMPanelsVisibilityManager(storage, null, new L5PanelsVisibilitySettings(), navigation, holder.Events,
+            null, null, null, null, null, null, null, new DAMLoader(storage, creator.Object));
+        navigation.NavigationStarted += module =>
+        {
+            manager.OnNavigateToModule(module);
+            return Task.CompletedTask;
+        };
+        var commands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>();
+        var masking = new List<bool>();
+        holder.Events.GetEvent<MaskingVisibilityChanged>().Subscribe(masking.Add);
+
+        Assert.False(commands.PanelsVisibilityCommands.ShowEdit.CanExecute());
+        storage.SelectedModel = Fake<IDAMImageModel>.Create().Object;
+        commands.FilesCommands.Open.Execute();
+        for (int wait = 0; wait < 200 && creator.Count("CreateImageComposer") == 0; wait++)
+        {
+            await Task.Delay(10);
+        }
+
+        Assert.True(navigation.IsCurrentModule(NavigationToViewEnum.AdjustView));
+        Assert.Same(storage.SelectedModel, creator.Last("CreateImageComposer")[0]);
+        commands.PanelsVisibilityCommands.ShowProjectsView.Execute();
+        Assert.True(navigation.IsCurrentModule(NavigationToViewEnum.Gallery));
+        commands.PanelsVisibilityCommands.ShowMasking.Execute();
+        commands.PanelsVisibilityCommands.ShowMasking.Execute();
+        Assert.Equal(new[] { true, false }, masking);
     }
 
     private static IDAMImageModel CreateImage(ImageAttributesModel attributes) =>

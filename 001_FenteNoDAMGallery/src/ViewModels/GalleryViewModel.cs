@@ -236,11 +236,11 @@ namespace FenteNo.DAM.Gallery.ViewModels
             var currentNavigationPanel = NavigationManager.Instance.GetCurrentModule();
 
             // Listed modules keep their current view. Any other module counts as a tool mode, and
-            // picking an image leaves it for Export, or for Purchase when the image is not
+            // picking an image leaves it for the image view, or for Purchase when the image is not
             // accessible.
             switch(currentNavigationPanel)
             {
-                case NavigationToViewEnum.Export:
+                case NavigationToViewEnum.AdjustView:
                 case NavigationToViewEnum.Edit:
                 case NavigationToViewEnum.Gallery:
                 case NavigationToViewEnum.Play:
@@ -250,7 +250,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
                     break;
                 default:
                     var navigationView = selectedItem.IsAccessible
-                        ? NavigationToViewEnum.Export
+                        ? NavigationToViewEnum.AdjustView
                         : NavigationToViewEnum.Purchase;
                     _rightPanelNavigationModel.ExitToolsTab();
                     _maskNavigator.NavigateToAllMasksTab();
@@ -340,9 +340,9 @@ namespace FenteNo.DAM.Gallery.ViewModels
         private static bool CanOpenCurrentImage()
         {
             var current = NavigationManager.Instance.GetCurrentModule();
-            // Opening happens only from Export, Purchase or Play. Otherwise Load triggers the load
+            // Opening happens only from the image view, Purchase or Play. Otherwise Load triggers the load
             // command instead.
-            return current is NavigationToViewEnum.Export or NavigationToViewEnum.Purchase ||
+            return current is NavigationToViewEnum.AdjustView or NavigationToViewEnum.Purchase ||
                 current == NavigationToViewEnum.Play;
         }
 

@@ -134,7 +134,7 @@ namespace FenteNo.RightPanel.ViewModels
 
             // Outside the image viewer the panel is restored as if entering it, because the start
             // event may not have been raised.
-            if (!_navigationManager.IsCurrentModule(NavigationToViewEnum.ImageViewer))
+            if (!_navigationManager.IsCurrentModule(NavigationToViewEnum.AdjustView))
             {
                 OnStartNavigateToSIV();
             }
@@ -243,7 +243,7 @@ namespace FenteNo.RightPanel.ViewModels
         {
             // Leaving the viewer or the loader leaves the panel as it is; only masking is switched
             // off.
-            if (previousModule == NavigationToViewEnum.ImageViewer ||
+            if (previousModule == NavigationToViewEnum.AdjustView ||
                 previousModule == NavigationToViewEnum.Loader)
             {
                 UpdateMaskingAvailability(false);
@@ -365,7 +365,7 @@ namespace FenteNo.RightPanel.ViewModels
 
         private async Task CheckNavigationModeAsync(ITabButton<IEditTabViewModel> button)
         {
-            if (_navigationManager.IsCurrentModule(NavigationToViewEnum.ImageViewer) && !IsInfoTab(button))
+            if (_navigationManager.IsCurrentModule(NavigationToViewEnum.AdjustView) && !IsInfoTab(button))
             {
                 await _damLoader.OpenCurrentImageAsync().FreeContext();
             }

@@ -67,8 +67,7 @@ namespace FenteNo.DAM.AppBase.Models
         {
             switch (module)
             {
-                case NavigationToViewEnum.ImageViewer:
-                case NavigationToViewEnum.SingleImageView:
+                case NavigationToViewEnum.AdjustView:
                     StartNavigateToSIV?.Invoke();
                     InvokeOnDispatcher(() => SetCurrentView(GetView()));
                     break;
@@ -76,8 +75,6 @@ namespace FenteNo.DAM.AppBase.Models
                     InvokeOnDispatcher(() => SetCurrentView(GetView()));
                     break;
                 case NavigationToViewEnum.Gallery:
-                case NavigationToViewEnum.GalleryModule:
-                case NavigationToViewEnum.GalleryView:
                 case NavigationToViewEnum.Projects:
                 case NavigationToViewEnum.ProjectsView:
                     InvokeOnDispatcher(() => SetCurrentView(null));

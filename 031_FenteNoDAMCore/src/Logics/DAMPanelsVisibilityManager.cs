@@ -1,6 +1,8 @@
 using Common.Core.Interfaces;
 using Common.Core.Models.History;
+using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.LayersEvents;
 using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.Interfaces;
@@ -21,10 +23,11 @@ using Prism.Events;
 namespace FenteNo.DAM.Core.Logics
 {
     /// <summary>
-    /// Shows and hides the main screen's panels: the film strip, the right panel, the layers and
-    /// the search. The shared panel commands toggle them and each change is published. In the
-    /// modes that the settings list, the film strip and the right panel are hidden, and the user's
-    /// choice comes back when such a mode is left.
+    /// Shows and hides the main screen's panels: the film strip, the right panel, the layers, the
+    /// search and the masking panel. The shared panel commands toggle them and each change is
+    /// published. In the modes that the settings list, the film strip and the right panel are
+    /// hidden, and the user's choice comes back when such a mode is left. It also switches between
+    /// the gallery and the editor, which opens the selected image when it is entered.
     /// </summary>
     public class DAMPanelsVisibilityManager
     {
@@ -37,6 +40,9 @@ namespace FenteNo.DAM.Core.Logics
         private bool _isRightPanelVisible = true;
         private bool _isLayersVisible = true;
         private bool _isPanelsHiddenByMode;
+        private bool _isMaskingVisible;
+        private readonly INavigationManager _navigationManager;
+        private readonly DAMLoader _damLoader;
 
         public DAMPanelsVisibilityManager(DAMStorage storage,
             ICommonSettings commonSettings,
@@ -60,6 +66,21 @@ namespace FenteNo.DAM.Core.Logics
             _panelsVisibilityCommands.RightPanelVisibilityChange.ActionExecute = () => SetRightPanelVisible(!_isRightPanelVisible);
             _panelsVisibilityCommands.LayersPanelVisibilityChange.ActionExecute = () => SetLayersVisible(!_isLayersVisible);
             _panelsVisibilityCommands.SearchDialogVisibilityChange.ActionExecute = () => SetSearchVisible(!IsSearchVisible);
+
+            // The main views: the library's gallery, and the editor with the selected image (the
+            // gallery's open command too). The masking panel toggles; export opens the export.
+            _navigationManager = navigationManager;
+            _damLoader = damLoader;
+            FilesCommandManager files = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
+            _panelsVisibilityCommands.ShowProjectsView.ActionExecute = ShowGallery;
+            _panelsVisibilityCommands.ShowGallery.ActionExecute = ShowGallery;
+            _panelsVisibilityCommands.ShowEdit.ActionExecute = ShowEditor;
+            _panelsVisibilityCommands.ShowEdit.FunctionCanExecute = () => storage.SelectedModel != null;
+            files.Open.ActionExecute = ShowEditor;
+            files.Open.FunctionCanExecute = () => storage.SelectedModel != null;
+            _panelsVisibilityCommands.ShowExport.ActionExecute = () => files.Export.Execute();
+            _panelsVisibilityCommands.ShowMasking.ActionExecute = () => _eventAggregator.GetEvent<MaskingVisibilityChanged>().Publish(!_isMaskingVisible);
+            _eventAggregator.GetEvent<MaskingVisibilityChanged>().Subscribe(isVisible => _isMaskingVisible = isVisible, ThreadOption.PublisherThread, true);
         }
 
         public bool IsSearchVisible { get; private set; }
@@ -71,6 +92,11 @@ namespace FenteNo.DAM.Core.Logics
         public virtual void OnNavigateToModule(NavigationToViewEnum view)
         {
             _currentModule = view;
+            if (view == NavigationToViewEnum.AdjustView)
+            {
+                _damLoader.OpenCurrentImageAsync().DontAwaitLogError();
+            }
+
             bool isHidden = _panelsVisibilitySettings.ModesToHidePanels.Contains(view);
             if (isHidden != _isPanelsHiddenByMode)
             {
@@ -79,6 +105,10 @@ namespace FenteNo.DAM.Core.Logics
                 _eventAggregator.GetEvent<RightPanelVisibilityChanged>().Publish(_isRightPanelVisible && !isHidden);
             }
         }
+
+        private void ShowGallery() => _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.Gallery).DontAwaitLogError();
+
+        private void ShowEditor() => _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.AdjustView).DontAwaitLogError();
 
         private void SetFilmStripVisible(bool isVisible)
         {

@@ -232,7 +232,7 @@ namespace FenteNo.DAM.Core.Models.MainContent
         /// </summary>
         private void OnNavigationToModule(NavigationToViewEnum view)
         {
-            bool isLibrary = view == NavigationToViewEnum.Gallery || view == NavigationToViewEnum.DAM || view == NavigationToViewEnum.GalleryModule;
+            bool isLibrary = view == NavigationToViewEnum.Gallery || view == NavigationToViewEnum.DAM;
             ImageAttributesPanelVisibilityChanged?.Invoke(isLibrary);
         }
 
