@@ -25,6 +25,7 @@ using FenteNo.DAM.Core.Containers;
 using FenteNo.DAM.Core.Documents;
 using FenteNo.DAM.Core.Interfaces;
 using FenteNo.DAM.Core.Interfaces.Onboarding;
+using FenteNo.DAM.Core.Interfaces.Printing;
 using FenteNo.DAM.Core.Mediators;
 using FenteNo.DAM.Core.Storages;
 using FenteNo.DAM.Infrastructure.Interfaces;
@@ -121,10 +122,11 @@ namespace FenteNo.DAM.Core.Models.MainContent
             composerStorage.ComposerChanged += composer => SetPreviewLoadState(false);
 
             // Exporting: the selected images through the export dialog, or the open image back to
-            // the host that started the program as its plugin.
+            // the host that started the program as its plugin; printing the selected images.
             FilesCommandManager filesCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
             filesCommands.Export.ActionExecute = ExportSelectedImages;
             filesCommands.ExportToPlugin.ActionExecute = () => ExportToPluginAsync(composerStorage, eventAggregator).DontAwaitLogError();
+            filesCommands.Print.ActionExecute = () => IOContainer.Instance.Resolve<IPrintModel>().Print();
         }
 
         /// <summary>
