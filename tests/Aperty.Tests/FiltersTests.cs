@@ -234,11 +234,15 @@ public class FiltersTests
     }
 
     [Fact]
-    public void AMaskIsPastedOnlyAfterOneWasCopied()
+    public void AMaskIsPastedOnlyAfterOneWasCopiedAndEachChangeIsPublished()
     {
         var composer = SmallPartsTests.Fake<IImageComposer>.Create();
         var storage = SmallPartsTests.Fake<IImageComposerStorage>.Create().Returns("CurrentImageComposer", composer.Object);
-        var masks = new MaskManager(storage.Object);
+        var events = SmallPartsTests.CreateEvents();
+        var published = new List<string>();
+        events.GetEvent<Common.Core.Events.DocumentEvents.MaskChanged>().Subscribe(() => published.Add("changed"));
+        events.GetEvent<Common.Core.Events.DocumentEvents.MaskCleared>().Subscribe(() => published.Add("cleared"));
+        var masks = new MaskManager(storage.Object, events);
 
         masks.PasteMask();
         Assert.False(masks.CanPasteMask());
@@ -246,9 +250,13 @@ public class FiltersTests
         masks.CopyMask();
         masks.PasteMask();
         masks.SetShowMask(true);
+        masks.ClearMask();
 
-        Assert.Equal(new[] { "FillMask", "CopyMask", "PasteMask", "SetShowMask" }, composer.Calls.Select(call => call.Member));
+        Assert.Equal(new[] { "FillMask", "CopyMask", "PasteMask", "SetShowMask", "ClearMask" }, composer.Calls.Select(call => call.Member));
+        Assert.Equal(new[] { "changed", "changed", "changed", "cleared" }, published);
         storage.Returns("CurrentImageComposer", null);
         Assert.False(masks.CanPasteMask());
+        masks.ClearMask();
+        Assert.Equal(4, published.Count);
     }
 }

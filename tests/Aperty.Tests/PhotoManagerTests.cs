@@ -360,8 +360,10 @@ public class PhotoManagerTests : IDisposable
         var reporter = _container.Resolve<IAdjustmentStatesReporter>();
         reporter.ProcessingStarted += action => reports.Add("start " + action);
         reporter.ProcessingFinished += action => reports.Add("end " + action);
-        int pasted = 0;
-        _events.GetEvent<AdjustmentPasted>().Subscribe(() => pasted++);
+        var told = new List<string>();
+        _events.GetEvent<AdjustmentPasted>().Subscribe(() => told.Add("pasted"));
+        _events.GetEvent<AdjustmentCopiedStateChanged>().Subscribe(() => told.Add("copied"));
+        _events.GetEvent<AdjustmentReset>().Subscribe(() => told.Add("reset"));
         GalleryCommandManager commands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().GalleryCommands;
         images[0].SaveImageState(new ImageState("A"));
 
@@ -379,7 +381,7 @@ public class PhotoManagerTests : IDisposable
         commands.ResetAdjustmentSingleImage.Execute();
 
         Assert.Equal(new[] { "B", "B", "" }, images.Select(image => image.CurrentState.Hash));
-        Assert.Equal(1, pasted);
+        Assert.Equal(new[] { "copied", "pasted", "reset" }, told);
         Assert.Equal(new[] { "start Sync", "end Sync", "start Sync", "end Sync", "start Reset", "end Reset" }, reports);
     }
 

@@ -280,8 +280,12 @@ public class L5NavigationModel: INavigationModel, IAccountManager
             FilesCommands.
             Close.
             ActionExecute                   = CloseApplication;
-        // Signing out of the account goes back to the sign-in view.
-        _commonFileCommands.AccountSignOut.ActionExecute = () => _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.SignInView).FreeContext();
+        // Signing out of the account is told and goes back to the sign-in view.
+        _commonFileCommands.AccountSignOut.ActionExecute = () =>
+        {
+            _eventAggregator.GetEvent<EvderiaAccountLogout>().Publish();
+            _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.SignInView).FreeContext();
+        };
     }
 
     private void OnSelectedImageModelChanged(SelectedImageChangedParameters parameters)

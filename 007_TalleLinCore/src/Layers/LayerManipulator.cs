@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ImageProcessing;
@@ -118,6 +119,7 @@ public class LayerManipulator : ILayerManipulator, ITextureLoader
             {
                 composer.ClearMask();
             });
+            _eventAggregator.GetEvent<MaskCleared>().Publish();
         }
     }
 
@@ -195,6 +197,7 @@ public class LayerManipulator : ILayerManipulator, ITextureLoader
         // The session is always closed after the action, so each mask action is one complete draw
         // pass. If the action throws, this line is skipped and the session stays open.
         _composerStorage.CurrentImageComposer?.FinishDrawing();
+        _eventAggregator.GetEvent<MaskChanged>().Publish();
     }
 
     #endregion

@@ -5,6 +5,7 @@ using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.ChecklistEvents;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Mediators;
+using FenteNo.DAM.Core.DAMEvents;
 using FenteNo.DAM.Core.Mediators;
 using FenteNo.DAM.Core.Models;
 using Prism.Events;
@@ -30,7 +31,7 @@ namespace FenteNo.DAM.Core.Managers
             _eventAggregator = eventAggregator;
 
             GalleryCommandManager gallery = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().GalleryCommands;
-            gallery.CopyAdjustment.ActionExecute = () => _copiedState = _galleryManager.CurrentSelectedModel?.CurrentState;
+            gallery.CopyAdjustment.ActionExecute = Copy;
             gallery.CopyAdjustment.FunctionCanExecute = () => _galleryManager.CurrentSelectedModel != null;
             gallery.PasteAdjustment.ActionExecute = Paste;
             gallery.PasteAdjustment.FunctionCanExecute = () => _copiedState != null && _galleryManager.GetSelectedImageModels().Count > 0;
@@ -45,6 +46,12 @@ namespace FenteNo.DAM.Core.Managers
         public event Action<AdjustmentActionEnum> ProcessingStarted;
 
         public event Action<AdjustmentActionEnum> ProcessingFinished;
+
+        private void Copy()
+        {
+            _copiedState = _galleryManager.CurrentSelectedModel?.CurrentState;
+            _eventAggregator.GetEvent<AdjustmentCopiedStateChanged>().Publish();
+        }
 
         private void Paste()
         {
@@ -74,6 +81,11 @@ namespace FenteNo.DAM.Core.Managers
             finally
             {
                 ProcessingFinished?.Invoke(action);
+            }
+
+            if (action == AdjustmentActionEnum.Reset)
+            {
+                _eventAggregator.GetEvent<AdjustmentReset>().Publish();
             }
         }
     }

@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using FenteNo.DAM.Core.DAMEvents;
 using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Infrastructure.Interfaces;
+using Prism.Events;
 
 namespace FenteNo.DAM.Core.Managers
 {
@@ -19,11 +21,13 @@ namespace FenteNo.DAM.Core.Managers
         private const int CatalogsHistoryLength = 10;
         private readonly IDAMPathsProvider _pathsProvider;
         private readonly IDAMSettings _settings;
+        private readonly IEventAggregator _eventAggregator;
 
-        public DBManager(IDAMPathsProvider pathsProvider, IDAMSettings settings)
+        public DBManager(IDAMPathsProvider pathsProvider, IDAMSettings settings, IEventAggregator eventAggregator)
         {
             _pathsProvider = pathsProvider;
             _settings = settings;
+            _eventAggregator = eventAggregator;
         }
 
         public event Action<DAMCatalog> CatalogOpened;
@@ -45,6 +49,7 @@ namespace FenteNo.DAM.Core.Managers
             _settings.LastCatalogPath = catalog.FilePath;
             AddToHistory(catalog.FilePath);
             CatalogOpened?.Invoke(catalog);
+            _eventAggregator.GetEvent<CatalogChanged>().Publish(Path.GetFileNameWithoutExtension(catalog.FilePath));
             return catalog;
         }
 
