@@ -49,6 +49,8 @@ namespace FenteNo.DAM.Core.Managers
             attributes.DeleteFromTrash.FunctionCanExecute = IsAnySelected;
             attributes.EmptyTrash.ActionExecute = _nodeManager.EmptyTrash;
             attributes.EmptyLostEdits.ActionExecute = _nodeManager.EmptyLostEdits;
+            attributes.DeleteFromLostEdits.ActionExecute = () => _dbManager.Catalog?.RemoveImages(Selected().Where(image => image.IsLost));
+            attributes.DeleteFromLostEdits.FunctionCanExecute = IsAnySelected;
             attributes.ShowInExplorer.ActionExecute = ShowInExplorer;
             attributes.ShowInExplorer.FunctionCanExecute = () => _galleryManager.CurrentSelectedModel?.GetIsPathAccessible() == true;
 

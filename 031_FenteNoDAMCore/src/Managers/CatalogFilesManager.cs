@@ -51,6 +51,8 @@ namespace FenteNo.DAM.Core.Managers
             files.OpenImages.FunctionCanExecute = IsCatalogOpen;
             files.OpenDraggedImages.ActionExecute = paths => OpenImagesAsync(paths).DontAwaitLogError();
             files.OpenDraggedImages.FunctionCanExecute = IsCatalogOpen;
+            files.OpenDraggedImagesToNonEmptyProject.ActionExecute = paths => OpenImagesAsync(paths).DontAwaitLogError();
+            files.OpenDraggedImagesToNonEmptyProject.FunctionCanExecute = IsCatalogOpen;
             files.OpenImagesFromFolder.ActionExecute = () => AddFolderWithDialogAsync().DontAwaitLogError();
             files.OpenImagesFromFolder.FunctionCanExecute = IsCatalogOpen;
             mediator.NodeCommands.AddRefFolder.ActionExecute = _ => AddFolderWithDialogAsync().DontAwaitLogError();
