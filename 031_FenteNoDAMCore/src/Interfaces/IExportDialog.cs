@@ -15,6 +15,8 @@ namespace FenteNo.DAM.Core.Interfaces
     {
         void Show(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, IExportCallback exportEvents = null);
 
+        void ExportWithParameters(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, IExportCallback exportEvents = null);
+
         void StartExportForPlugin();
 
         void FinishExportForPlugin();

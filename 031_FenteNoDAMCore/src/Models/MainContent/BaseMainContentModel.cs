@@ -20,6 +20,7 @@ using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Mediators.CommandManagers;
+using Common.Settings;
 using Common.Web.Licensing;
 using FenteNo.DAM.Core.Containers;
 using FenteNo.DAM.Core.Documents;
@@ -121,10 +122,13 @@ namespace FenteNo.DAM.Core.Models.MainContent
             composerStorage.ComposerLoading += () => SetPreviewLoadState(true);
             composerStorage.ComposerChanged += composer => SetPreviewLoadState(false);
 
-            // Exporting: the selected images through the export dialog, or the open image back to
-            // the host that started the program as its plugin; printing the selected images.
+            // Exporting: the selected images through the export dialog or with the previous export's
+            // parameters, or the open image back to the host that started the program as its
+            // plugin; printing the selected images.
             FilesCommandManager filesCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
-            filesCommands.Export.ActionExecute = ExportSelectedImages;
+            filesCommands.Export.ActionExecute = () => ExportSelectedImages(false);
+            filesCommands.ExportWithPreviousParameters.ActionExecute = () => ExportSelectedImages(true);
+            filesCommands.ExportWithPreviousParameters.FunctionCanExecute = () => CommonSettings.Instance.ExportParameters != null;
             filesCommands.ExportToPlugin.ActionExecute = () => ExportToPluginAsync(composerStorage, eventAggregator).DontAwaitLogError();
             filesCommands.Print.ActionExecute = () => IOContainer.Instance.Resolve<IPrintModel>().Print();
         }
@@ -256,7 +260,7 @@ namespace FenteNo.DAM.Core.Models.MainContent
         /// <summary>
         /// The images picked in the gallery, or else the selected one.
         /// </summary>
-        private static void ExportSelectedImages()
+        private static void ExportSelectedImages(bool withPreviousParameters)
         {
             DAMStorage storage = IOContainer.Instance.Resolve<DAMStorage>();
             IDAMImageModel[] images = storage.MultiselectedModels?.Count > 0
@@ -267,7 +271,16 @@ namespace FenteNo.DAM.Core.Models.MainContent
                 return;
             }
 
-            IOContainer.Instance.Resolve<IExportDialog>().Show(images.Select(x => new ImageExportInformationProvider(x)).ToArray(), images, ExportParametersType.Export);
+            IExportDialog dialog = IOContainer.Instance.Resolve<IExportDialog>();
+            ImageExportInformationProvider[] providers = images.Select(x => new ImageExportInformationProvider(x)).ToArray();
+            if (withPreviousParameters)
+            {
+                dialog.ExportWithParameters(providers, images, ExportParametersType.Export);
+            }
+            else
+            {
+                dialog.Show(providers, images, ExportParametersType.Export);
+            }
         }
 
         /// <summary>
