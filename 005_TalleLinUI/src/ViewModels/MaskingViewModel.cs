@@ -334,11 +334,11 @@ public class MaskingViewModel : TabbedFrameViewModel<BaseMaskingTabContent>
 	{
 		var items = new ObservableCollection<ICommonMenuItem>
 		{
-			CreateMenuItem("Brush", new BitmapImage(new Uri("pack://application:,,,/SWPhotoEditorAI.UI;component/Resources/brush@2x.png")), ShowBrushCommand),
-			CreateMenuItem("Linear Gradient", new BitmapImage(new Uri("pack://application:,,,/SWPhotoEditorAI.UI;component/Resources/lGradient@2x.png")), ShowLinearGradientCommand),
-			CreateMenuItem("Radial Gradient", new BitmapImage(new Uri("pack://application:,,,/SWPhotoEditorAI.UI;component/Resources/rGradient@2x.png")), ShowRadialGradientCommand),
+			CreateMenuItem("Brush", new BitmapImage(new Uri("pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/brush@2x.png")), ShowBrushCommand),
+			CreateMenuItem("Linear Gradient", new BitmapImage(new Uri("pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/lGradient@2x.png")), ShowLinearGradientCommand),
+			CreateMenuItem("Radial Gradient", new BitmapImage(new Uri("pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/rGradient@2x.png")), ShowRadialGradientCommand),
 			new MenuSeparator(),
-			CreateMenuItem("Luminosity", new BitmapImage(new Uri("pack://application:,,,/SWPhotoEditorAI.UI;component/Resources/luminosity@2x.png")), ShowLuminosityCommand),
+			CreateMenuItem("Luminosity", new BitmapImage(new Uri("pack://application:,,,/Aperty.Parts;component/005_TalleLinUI/src/Resources/luminosity@2x.png")), ShowLuminosityCommand),
 		};
 		// Also stored here, though the MenuItems getter assigns the same value.
 		_menuItems = items;
