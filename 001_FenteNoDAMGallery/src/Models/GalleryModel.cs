@@ -269,11 +269,11 @@ internal class GalleryModel
     
         if (isImageRemoved)
         {
-            // When the last image goes, the app moves to the Welcome screen and the node manager
-            // is told the catalog is empty. ImagesRemoved is raised after that.
+            // When the last image goes, the app moves to the empty project's screen and the node
+            // manager is told the catalog is empty. ImagesRemoved is raised after that.
             if (!_images.HasItems())
             {
-                _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.Welcome);
+                _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.NewProject);
                 _nodeManager.ImagesRemovedFromCatalog();
             }
             ImagesRemoved?.Invoke();

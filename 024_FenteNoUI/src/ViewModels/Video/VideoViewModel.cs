@@ -63,7 +63,7 @@ namespace FenteNo.UI.ViewModels.Video
             // helper gets it.
             _videoHelper.HandleVideoPlaybackError(VideoFilePath);
             // The returned task is not awaited, so this method returns before navigation finishes.
-            _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.DAM);
+            _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.Gallery);
         }
 
         public int GetRotatedAngle()
