@@ -144,7 +144,7 @@ public class ShellUiTests
     }
 
     [Fact]
-    public async Task TheMainViewCommandsSwitchBetweenTheGalleryAndTheEditorWhichOpensTheSelectedImage()
+    public async Task TheMainViewCommandsSwitchBetweenTheGalleryAndTheEditorWhichOpensTheSelectedImageOrTellsItIsUnavailable()
     {
         var holder = new EventAggregatorHolder();
         CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
@@ -163,7 +163,7 @@ public class ShellUiTests
         holder.Events.GetEvent<MaskingVisibilityChanged>().Subscribe(masking.Add);
 
         Assert.False(commands.PanelsVisibilityCommands.ShowEdit.CanExecute());
-        storage.SelectedModel = Fake<IDAMImageModel>.Create().Object;
+        storage.SelectedModel = Fake<IDAMImageModel>.Create().Returns("GetIsPathAccessible", true).Object;
         commands.FilesCommands.Open.Execute();
         for (int wait = 0; wait < 200 && creator.Count("CreateImageComposer") == 0; wait++)
         {
@@ -174,6 +174,9 @@ public class ShellUiTests
         Assert.Same(storage.SelectedModel, creator.Last("CreateImageComposer")[0]);
         commands.PanelsVisibilityCommands.ShowProjectsView.Execute();
         Assert.True(navigation.IsCurrentModule(NavigationToViewEnum.Gallery));
+        storage.SelectedModel = Fake<IDAMImageModel>.Create().Object;
+        commands.PanelsVisibilityCommands.ShowEdit.Execute();
+        Assert.True(navigation.IsCurrentModule(NavigationToViewEnum.LostImage));
         commands.PanelsVisibilityCommands.ShowMasking.Execute();
         commands.PanelsVisibilityCommands.ShowMasking.Execute();
         Assert.Equal(new[] { true, false }, masking);

@@ -236,8 +236,8 @@ namespace FenteNo.DAM.Gallery.ViewModels
             var currentNavigationPanel = NavigationManager.Instance.GetCurrentModule();
 
             // Listed modules keep their current view. Any other module counts as a tool mode, and
-            // picking an image leaves it for the image view, or for Purchase when the image is not
-            // accessible.
+            // picking an image leaves it for the image view, or for the unavailable image's screen
+            // when the image is not accessible.
             switch(currentNavigationPanel)
             {
                 case NavigationToViewEnum.AdjustView:
@@ -251,7 +251,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
                 default:
                     var navigationView = selectedItem.IsAccessible
                         ? NavigationToViewEnum.AdjustView
-                        : NavigationToViewEnum.Purchase;
+                        : NavigationToViewEnum.LostImage;
                     _rightPanelNavigationModel.ExitToolsTab();
                     _maskNavigator.NavigateToAllMasksTab();
                     await NavigationManager.Instance.NavigateToModuleAsync(navigationView).FreeContext();
@@ -340,9 +340,9 @@ namespace FenteNo.DAM.Gallery.ViewModels
         private static bool CanOpenCurrentImage()
         {
             var current = NavigationManager.Instance.GetCurrentModule();
-            // Opening happens only from the image view, Purchase or Play. Otherwise Load triggers the load
-            // command instead.
-            return current is NavigationToViewEnum.AdjustView or NavigationToViewEnum.Purchase ||
+            // Opening happens only from the image view, the unavailable image's screen or Play.
+            // Otherwise Load triggers the load command instead.
+            return current is NavigationToViewEnum.AdjustView or NavigationToViewEnum.LostImage ||
                 current == NavigationToViewEnum.Play;
         }
 

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Controls;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.LicenseEvents;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Extensions;
 using Common.Infrastructure.Interfaces.Dialogs;
@@ -365,7 +366,7 @@ namespace FenteNo.DAM.TopMenu.ViewModels
 
         private void PurchaseCommandExecute()
         {
-            NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.Purchase);
+            EventAggregator.GetEvent<ShowPurchase>().Publish();
         }
 
         private MenuItem CreateMenuItem(CatalogHistoryDataModel historyDataModel)

@@ -43,6 +43,7 @@ namespace FenteNo.DAM.Core.Logics
         private bool _isMaskingVisible;
         private readonly INavigationManager _navigationManager;
         private readonly DAMLoader _damLoader;
+        private readonly DAMStorage _storage;
 
         public DAMPanelsVisibilityManager(DAMStorage storage,
             ICommonSettings commonSettings,
@@ -70,6 +71,7 @@ namespace FenteNo.DAM.Core.Logics
             // The main views: the library's gallery, and the editor with the selected image (the
             // gallery's open command too). The masking panel toggles; export opens the export.
             _navigationManager = navigationManager;
+            _storage = storage;
             _damLoader = damLoader;
             FilesCommandManager files = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
             _panelsVisibilityCommands.ShowProjectsView.ActionExecute = ShowGallery;
@@ -108,7 +110,14 @@ namespace FenteNo.DAM.Core.Logics
 
         private void ShowGallery() => _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.Gallery).DontAwaitLogError();
 
-        private void ShowEditor() => _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.AdjustView).DontAwaitLogError();
+        /// <summary>
+        /// An image whose file cannot be reached shows the unavailable image's screen instead.
+        /// </summary>
+        private void ShowEditor()
+        {
+            NavigationToViewEnum view = _storage.SelectedModel?.GetIsPathAccessible() == false ? NavigationToViewEnum.LostImage : NavigationToViewEnum.AdjustView;
+            _navigationManager.NavigateToModuleAsync(view).DontAwaitLogError();
+        }
 
         private void SetFilmStripVisible(bool isVisible)
         {
