@@ -177,6 +177,9 @@ public class ShellUiTests
         storage.SelectedModel = Fake<IDAMImageModel>.Create().Object;
         commands.PanelsVisibilityCommands.ShowEdit.Execute();
         Assert.True(navigation.IsCurrentModule(NavigationToViewEnum.LostImage));
+        storage.SelectedModel = Fake<IDAMImageModel>.Create().Returns("GetIsPathAccessible", true).Returns("IsVideo", true).Object;
+        commands.PanelsVisibilityCommands.ShowEdit.Execute();
+        Assert.True(navigation.IsCurrentModule(NavigationToViewEnum.VideoView));
         commands.PanelsVisibilityCommands.ShowMasking.Execute();
         commands.PanelsVisibilityCommands.ShowMasking.Execute();
         Assert.Equal(new[] { true, false }, masking);

@@ -17,6 +17,7 @@ using Common.Web.Licensing;
 using FenteNo.DAM.Core.Containers;
 using FenteNo.DAM.Core.DAMEvents;
 using FenteNo.DAM.Core.Documents;
+using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Core.Storages;
 using Prism.Events;
 
@@ -111,11 +112,14 @@ namespace FenteNo.DAM.Core.Logics
         private void ShowGallery() => _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.Gallery).DontAwaitLogError();
 
         /// <summary>
-        /// An image whose file cannot be reached shows the unavailable image's screen instead.
+        /// An image whose file cannot be reached shows the unavailable image's screen instead, and
+        /// a video plays in the video view.
         /// </summary>
         private void ShowEditor()
         {
-            NavigationToViewEnum view = _storage.SelectedModel?.GetIsPathAccessible() == false ? NavigationToViewEnum.LostImage : NavigationToViewEnum.AdjustView;
+            IDAMImageModel image = _storage.SelectedModel;
+            NavigationToViewEnum view = image?.GetIsPathAccessible() == false ? NavigationToViewEnum.LostImage
+                : image?.IsVideo == true ? NavigationToViewEnum.VideoView : NavigationToViewEnum.AdjustView;
             _navigationManager.NavigateToModuleAsync(view).DontAwaitLogError();
         }
 
