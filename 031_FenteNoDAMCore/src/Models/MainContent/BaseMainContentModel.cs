@@ -124,12 +124,24 @@ namespace FenteNo.DAM.Core.Models.MainContent
 
             // Exporting: the selected images through the export dialog or with the previous export's
             // parameters, or the open image back to the host that started the program as its
-            // plugin; printing the selected images.
+            // plugin; printing the selected images. The plugin's save menu hands the shown, the
+            // selected or the edited images back to the host, and its export menu exports them.
             FilesCommandManager filesCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
-            filesCommands.Export.ActionExecute = () => ExportSelectedImages(false);
-            filesCommands.ExportWithPreviousParameters.ActionExecute = () => ExportSelectedImages(true);
+            filesCommands.Export.ActionExecute = () => ExportImages(SelectedImages(), false);
+            filesCommands.ExportWithPreviousParameters.ActionExecute = () => ExportImages(SelectedImages(), true);
             filesCommands.ExportWithPreviousParameters.FunctionCanExecute = () => CommonSettings.Instance.ExportParameters != null;
-            filesCommands.ExportToPlugin.ActionExecute = () => ExportToPluginAsync(composerStorage, eventAggregator).DontAwaitLogError();
+            filesCommands.ExportToPlugin.ActionExecute = () => ExportToPluginAsync(new[] { IOContainer.Instance.Resolve<DAMStorage>().SelectedModel }, composerStorage, eventAggregator).DontAwaitLogError();
+            filesCommands.ExportAllToPlugin.ActionExecute = () => ExportToPluginAsync(ShownImages(), composerStorage, eventAggregator).DontAwaitLogError();
+            filesCommands.ExportSelectedToPlugin.ActionExecute = () => ExportToPluginAsync(SelectedImages(), composerStorage, eventAggregator).DontAwaitLogError();
+            filesCommands.ExportEditedToPlugin.ActionExecute = () => ExportToPluginAsync(EditedImages(), composerStorage, eventAggregator).DontAwaitLogError();
+            filesCommands.ExportEditedToPlugin.FunctionCanExecute = () => EditedImages().Length > 0;
+            filesCommands.LrExportAll.ActionExecute = () => ExportImages(ShownImages(), false);
+            filesCommands.LrExportSelected.ActionExecute = () => ExportImages(SelectedImages(), false);
+            filesCommands.LrExportEdited.ActionExecute = () => ExportImages(EditedImages(), false);
+            filesCommands.LrExportAllWithPrevious.ActionExecute = () => ExportImages(ShownImages(), true);
+            filesCommands.LrExportSelectedWithPrevious.ActionExecute = () => ExportImages(SelectedImages(), true);
+            filesCommands.LrExportEditedWithPrevious.ActionExecute = () => ExportImages(EditedImages(), true);
+            filesCommands.LrExportEditedWithPrevious.FunctionCanExecute = () => CommonSettings.Instance.ExportParameters != null && EditedImages().Length > 0;
             filesCommands.Print.ActionExecute = () => IOContainer.Instance.Resolve<IPrintModel>().Print();
         }
 
@@ -260,12 +272,23 @@ namespace FenteNo.DAM.Core.Models.MainContent
         /// <summary>
         /// The images picked in the gallery, or else the selected one.
         /// </summary>
-        private static void ExportSelectedImages(bool withPreviousParameters)
+        private static IDAMImageModel[] SelectedImages()
         {
             DAMStorage storage = IOContainer.Instance.Resolve<DAMStorage>();
-            IDAMImageModel[] images = storage.MultiselectedModels?.Count > 0
+            return storage.MultiselectedModels?.Count > 0
                 ? storage.MultiselectedModels.ToArray()
                 : new[] { storage.SelectedModel }.Where(x => x != null).ToArray();
+        }
+
+        /// <summary>
+        /// The images of the library's node shown in the gallery.
+        /// </summary>
+        private static IDAMImageModel[] ShownImages() => IOContainer.Instance.Resolve<INodeManager>().CurrentNode?.Images.ToArray() ?? Array.Empty<IDAMImageModel>();
+
+        private static IDAMImageModel[] EditedImages() => ShownImages().Where(image => image.GetImageWasEdited()).ToArray();
+
+        private static void ExportImages(IDAMImageModel[] images, bool withPreviousParameters)
+        {
             if (images.Length == 0)
             {
                 return;
@@ -284,14 +307,14 @@ namespace FenteNo.DAM.Core.Models.MainContent
         }
 
         /// <summary>
-        /// Renders the open image whole and hands it to the host, and tells the getting-started
-        /// checklist.
+        /// Renders each image whole and hands it to the host, and tells the getting-started
+        /// checklist. The open image is rendered by the editor's composer; any other by one made
+        /// for it and let go afterwards.
         /// </summary>
-        private static async Task ExportToPluginAsync(IImageComposerStorage composerStorage, IEventAggregator eventAggregator)
+        private static async Task ExportToPluginAsync(IReadOnlyCollection<IDAMImageModel> images, IImageComposerStorage composerStorage, IEventAggregator eventAggregator)
         {
-            IImageComposer composer = composerStorage.CurrentImageComposer;
-            IDAMImageModel image = IOContainer.Instance.Resolve<DAMStorage>().SelectedModel;
-            if (composer == null || image == null)
+            images = images.Where(image => image != null).ToArray();
+            if (images.Count == 0)
             {
                 return;
             }
@@ -299,19 +322,42 @@ namespace FenteNo.DAM.Core.Models.MainContent
             IExportDialog exportDialog = IOContainer.Instance.Resolve<IExportDialog>();
             await (exportDialog.StartExportComposerAsync() ?? Task.CompletedTask).KeepContext();
             exportDialog.StartExportForPlugin();
-            var rendered = new TaskCompletionSource<IExportImageInfo>();
-            Action<IExportImageInfo> onRendered = info => rendered.TrySetResult(info);
-            composer.ExportRequested += onRendered;
             try
             {
-                var infoProvider = new ImageExportInformationProvider(image);
-                composer.GenerateDataForExport(new IntSize(infoProvider.OriginalImageWidth, infoProvider.OriginalImageHeight), false);
-                exportDialog.ExportImagePlugin(await rendered.Task.KeepContext(), infoProvider);
+                foreach (IDAMImageModel image in images)
+                {
+                    IImageComposer composer = composerStorage.CurrentImageComposer;
+                    bool isOwnComposer = composer?.ImageGuid != image.Guid;
+                    if (isOwnComposer)
+                    {
+                        composer = IOContainer.Instance.Resolve<IImageComposerCreator>().CreateComposerForGalleryImage(image);
+                    }
+
+                    var rendered = new TaskCompletionSource<IExportImageInfo>();
+                    Action<IExportImageInfo> onRendered = info => rendered.TrySetResult(info);
+                    composer.ExportRequested += onRendered;
+                    try
+                    {
+                        var infoProvider = new ImageExportInformationProvider(image);
+                        composer.GenerateDataForExport(new IntSize(infoProvider.OriginalImageWidth, infoProvider.OriginalImageHeight), false);
+                        exportDialog.ExportImagePlugin(await rendered.Task.KeepContext(), infoProvider);
+                    }
+                    finally
+                    {
+                        composer.ExportRequested -= onRendered;
+                        if (isOwnComposer)
+                        {
+                            composer.CleanComposer();
+                            composer.ShutDown();
+                            composer.Dispose();
+                        }
+                    }
+                }
+
                 eventAggregator.GetEvent<ExportedToPsPlugin>().Publish();
             }
             finally
             {
-                composer.ExportRequested -= onRendered;
                 exportDialog.FinishExportForPlugin();
             }
         }
