@@ -48,15 +48,18 @@ public class MainScreenTests
         public void ZoomScaleChange(double scale) => Scales.Add(scale);
         public void SetImageLoadState(ImageLoadState state) { }
         public IntPoint GetFlipRotatePixel(IntPoint pixel) => pixel;
+        public List<ZoomModeEnum> Modes { get; } = new();
+        public bool IsScaleBiggerThanFitToScreen() => ImageStateInfo.Scale > GetFitToScreenScale();
+        public void ZoomModeChange(ZoomModeEnum zoomMode) => Modes.Add(zoomMode);
     }
 
-    private static (ImageSettingsModel Model, ImageState State) CreateImageSettingsModel()
+    private static (ImageSettingsModel Model, ImageState State) CreateImageSettingsModel(DAMCommandMediatorContainer commands = null)
     {
         var state = new ImageState();
         var render = new RenderManager();
         render.SetupRender(SmallPartsTests.Fake<IImageStorage>.Create().Returns("ImageState", state).Object, null, CancellationToken.None);
         var composers = SmallPartsTests.Fake<IImageComposerStorage>.Create();
-        var model = new ImageSettingsModel(new DAMStorage(), render, new DAMCommandMediatorContainer(), composers.Object);
+        var model = new ImageSettingsModel(new DAMStorage(), render, commands ?? new DAMCommandMediatorContainer(), composers.Object);
         return (model, state);
     }
 
@@ -80,6 +83,20 @@ public class MainScreenTests
         menu.ZoomMenuItemSelected = menu.ZoomMenuItemsList.Single(item => item.Name == "50%");
         menu.ZoomCommandExecute();
         Assert.Equal(0.5, Assert.Single(state.Scales));
+    }
+
+    [Fact]
+    public void SwitchingTheZoomModeFitsACloserZoomToTheViewAndShowsAFittedImageAtFullSize()
+    {
+        var commands = new DAMCommandMediatorContainer();
+        var (_, state) = CreateImageSettingsModel(commands);
+
+        state.ImageStateInfo.Scale = 1;
+        commands.ContentCommands.SwitchZoomMode.Execute();
+        state.ImageStateInfo.Scale = 0.4;
+        commands.ContentCommands.SwitchZoomMode.Execute();
+
+        Assert.Equal(new[] { ZoomModeEnum.ToScreen, ZoomModeEnum.Original }, state.Modes);
     }
 
     [Fact]

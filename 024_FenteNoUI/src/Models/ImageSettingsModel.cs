@@ -40,6 +40,7 @@ namespace FenteNo.UI.Models
             // so listeners start in sync.
             _renderManager.ScaleChanged += OnZoomScaleChanged;
             _renderManager.FitToScreenScaleChanged += OnFitToScreenScaleChanged;
+            _mediatorContainer.ContentCommands.SwitchZoomMode.ActionExecute = SwitchZoomMode;
             _mediatorContainer.ContentCommands.SwitchZoomMode.FunctionCanExecute = SwitchZoomModeCanExecute;
             var imageStateInfo = _renderManager.ImageState.ImageStateInfo;
             OnFitToScreenScaleChanged(_renderManager.ImageState.GetFitToScreenScale());
@@ -177,6 +178,15 @@ namespace FenteNo.UI.Models
         private void OnZoomModeChanged(ZoomModeEnum zoomMode)
         {
             ZoomModeChanged?.Invoke(zoomMode);
+        }
+
+        /// <summary>
+        /// Goes back to the whole image fitted to the view from a closer zoom, else shows the
+        /// image's pixels at 100%.
+        /// </summary>
+        private void SwitchZoomMode()
+        {
+            _renderManager.ImageState.ZoomModeChange(IsScaleBiggerThanFitToScreen() ? ZoomModeEnum.ToScreen : ZoomModeEnum.Original);
         }
 
         private bool SwitchZoomModeCanExecute()
