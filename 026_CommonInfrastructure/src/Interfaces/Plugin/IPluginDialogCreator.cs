@@ -5,5 +5,6 @@ namespace Common.Infrastructure.Interfaces.Plugin
     /// </summary>
     public interface IPluginDialogCreator
     {
+        void ShowInstallWindow();
     }
 }

@@ -143,6 +143,9 @@ namespace FenteNo.DAM.Core.Models.MainContent
             filesCommands.LrExportEditedWithPrevious.ActionExecute = () => ExportImages(EditedImages(), true);
             filesCommands.LrExportEditedWithPrevious.FunctionCanExecute = () => CommonSettings.Instance.ExportParameters != null && EditedImages().Length > 0;
             filesCommands.Print.ActionExecute = () => IOContainer.Instance.Resolve<IPrintModel>().Print();
+            // The file menu's plugins item opens the window that installs the program into its hosts.
+            CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().DamFilesCommands.ShowPluginManager.ActionExecute =
+                () => IOContainer.Instance.Resolve<IPluginDialogCreator>().ShowInstallWindow();
         }
 
         /// <summary>
