@@ -1,3 +1,4 @@
+using Common.Infrastructure.DataModels.Export.Enums;
 using System.Windows;
 using Common.Infrastructure.ImageProcessing;
 using Common.Core.Interfaces;
@@ -64,9 +65,15 @@ public class ExportDialog : IExportDialog
         view.ShowDialog();
     }
 
-    public void ExportWithParameters(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, Common.Core.Interfaces.IExportCallback exportEvents = null)
+    public void ExportWithParameters(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, Common.Core.Interfaces.IExportCallback exportEvents = null, FileFormats? format = null, int quality = 0)
     {
         var viewModel = new ExportDialogViewModel(_pluginManager, _pluginHelper, infoProviders, images, _pathValidator, _applicationInfo, _composerStorage, _composerCreator, _damStorage, _imageWriter, exportParametersType, exportEvents);
+        if (format != null)
+        {
+            viewModel.Parameters.SelectedFormat = format.Value;
+            viewModel.Parameters.Quality = quality;
+        }
+
         // ExportImageToPath skips the folder prompt; any other type exports only if the user picks
         // a directory.
         if (exportParametersType == ExportParametersType.ExportImageToPath || viewModel.SelectDirectoryName())

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Common.Core.Interfaces;
 using Common.Files.Export;
 using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.DataModels.Export.Enums;
 using FenteNo.DAM.Core.Models;
 
 namespace FenteNo.DAM.Core.Interfaces
@@ -15,7 +16,11 @@ namespace FenteNo.DAM.Core.Interfaces
     {
         void Show(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, IExportCallback exportEvents = null);
 
-        void ExportWithParameters(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, IExportCallback exportEvents = null);
+        /// <summary>
+        /// Exports with the previous export's settings, in the given format and quality when they
+        /// are given, to a folder the user picks.
+        /// </summary>
+        void ExportWithParameters(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, IExportCallback exportEvents = null, FileFormats? format = null, int quality = 0);
 
         void StartExportForPlugin();
 

@@ -8,6 +8,7 @@ using Common.Files.Export;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Common.Extensions;
+using Common.Infrastructure.DataModels.Export.Enums;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.ChecklistEvents;
 using Common.Infrastructure.Events.LayersEvents;
@@ -130,6 +131,9 @@ namespace FenteNo.DAM.Core.Models.MainContent
             filesCommands.Export.ActionExecute = () => ExportImages(SelectedImages(), false);
             filesCommands.ExportWithPreviousParameters.ActionExecute = () => ExportImages(SelectedImages(), true);
             filesCommands.ExportWithPreviousParameters.FunctionCanExecute = () => CommonSettings.Instance.ExportParameters != null;
+            filesCommands.ExportJPEG100.ActionExecute = () => ExportImages(SelectedImages(), true, FileFormats.JPEG, 100);
+            filesCommands.ExportJPEG80.ActionExecute = () => ExportImages(SelectedImages(), true, FileFormats.JPEG, 80);
+            filesCommands.ExportTIFF8.ActionExecute = () => ExportImages(SelectedImages(), true, FileFormats.TIFF);
             filesCommands.ExportToPlugin.ActionExecute = () => ExportToPluginAsync(new[] { IOContainer.Instance.Resolve<DAMStorage>().SelectedModel }, composerStorage, eventAggregator).DontAwaitLogError();
             filesCommands.ExportAllToPlugin.ActionExecute = () => ExportToPluginAsync(ShownImages(), composerStorage, eventAggregator).DontAwaitLogError();
             filesCommands.ExportSelectedToPlugin.ActionExecute = () => ExportToPluginAsync(SelectedImages(), composerStorage, eventAggregator).DontAwaitLogError();
@@ -290,7 +294,11 @@ namespace FenteNo.DAM.Core.Models.MainContent
 
         private static IDAMImageModel[] EditedImages() => ShownImages().Where(image => image.GetImageWasEdited()).ToArray();
 
-        private static void ExportImages(IDAMImageModel[] images, bool withPreviousParameters)
+        /// <summary>
+        /// Through the export dialog, or straight with the previous export's settings, in the
+        /// given format and quality when they are given (the export menu's fixed formats).
+        /// </summary>
+        private static void ExportImages(IDAMImageModel[] images, bool withPreviousParameters, FileFormats? format = null, int quality = 0)
         {
             if (images.Length == 0)
             {
@@ -301,7 +309,7 @@ namespace FenteNo.DAM.Core.Models.MainContent
             ImageExportInformationProvider[] providers = images.Select(x => new ImageExportInformationProvider(x)).ToArray();
             if (withPreviousParameters)
             {
-                dialog.ExportWithParameters(providers, images, ExportParametersType.Export);
+                dialog.ExportWithParameters(providers, images, ExportParametersType.Export, null, format, quality);
             }
             else
             {
