@@ -221,6 +221,29 @@ public class BravoRixFiltersTests : IDisposable
     }
 
     [Fact]
+    public void ATutorialStepHearsTheUsersChangesOfItsFilterWhileItIsHooked()
+    {
+        var dto = new FilterDTO(FilterType.BodySkin, "Body", "Body", new List<EffectsGroup>(), LayerEnabledEnum.LayerOn, MiplBlendMode.Normal, false, 0);
+        var edits = SmallPartsTests.Fake<IEditsManager>.Create().Returns("GetDtoFromEdit", dto);
+        var filter = new FilterModel(dto, null, edits.Object, null, null, SmallPartsTests.CreateEvents(), null);
+        var effect = new EffectDTO { EffectName = "Smooth", ParamName = "Amount" };
+        var step = new TalleLin.EducationCenter.Models.UserAction();
+        var heard = new List<string>();
+        step.UserChangedEffectParameter += () => heard.Add("parameter");
+        step.UserChangedMask += () => heard.Add("mask");
+
+        filter.SetEffectParameter(effect, 0.2, false, null);
+        filter.SetUserAction(step);
+        filter.SetEffectParameter(effect, 0.5, false, null);
+        filter.SetEffectParameter(effect, 0.5, false, null);
+        filter.PrepareModelForEditMask();
+        filter.SetUserAction(null);
+        filter.SetEffectParameter(effect, 0.8, false, null);
+
+        Assert.Equal(new[] { "parameter", "mask" }, heard);
+    }
+
+    [Fact]
     public async Task ATransactionIsUndoneAsOneStep()
     {
         var history = new ImageOperationManager();

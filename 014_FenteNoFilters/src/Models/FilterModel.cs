@@ -236,6 +236,7 @@ public class FilterModel : BaseInstrumentModel, IFilterModel
             BeforeValueChanged?.Invoke();
             _editsManager.SetEffectParameter(effect.EffectName, effect.ParamName, effect.GetMiplValue(), historyParameter);
             UpdateEffect(effect);
+            _userAction?.EffectParameterChanged();
         }
     }
 
@@ -700,6 +701,15 @@ public class FilterModel : BaseInstrumentModel, IFilterModel
     public override void PrepareModelForEditMask()
     {
         _userAction?.MaskChanged();
+    }
+
+    /// <summary>
+    /// Tells the user's changes of the filter's parameters and mask to the action (a tutorial
+    /// step watching them); null stops telling.
+    /// </summary>
+    public void SetUserAction(IUserAction userAction)
+    {
+        _userAction = userAction;
     }
 
     /// <summary>

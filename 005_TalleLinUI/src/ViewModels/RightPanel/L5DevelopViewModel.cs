@@ -36,10 +36,13 @@ using TalleLin.UI.Models.RightPanel;
 using TalleLin.UI.ViewModels.Checklist;
 using FenteNo.Filters;
 using FenteNo.Filters.Interfaces;
+using FenteNo.Filters.Models;
 using FenteNo.Filters.Tabs;
 using FenteNo.Filters.Tabs.Buttons;
 using FenteNo.Filters.Tabs.Content.Interfaces;
+using FenteNo.Filters.ViewModels;
 using TalleLin.Core.Templates.Navigation;
+using Unity;
 using Prism.Commands;
 using Prism.Events;
 using Microsoft.Xaml.Behaviors.Media;
@@ -420,19 +423,32 @@ namespace TalleLin.UI.ViewModels.RightPanel
         }
 
         /// <summary>
-        /// Removes the deferred handler so it runs only once per ExpandFilter call.
+        /// Removes the deferred handler so it runs only once per ExpandFilter call, and opens the
+        /// filter's panel.
         /// </summary>
         private void Expand(FilterType filterType)
         {
             TabLoaded -= _tabLoadedHandler;
+            _instrumentExpander.TryExpandOrScrollAsync(filterType).DontAwait();
         }
 
         public void HookUserChange(FilterType filterType, IUserAction userAction)
         {
+            GetFilterModel(filterType)?.SetUserAction(userAction);
         }
 
         public void UnHookUserChange(FilterType filterType, IUserAction userAction)
         {
+            GetFilterModel(filterType)?.SetUserAction(null);
+        }
+
+        /// <summary>
+        /// The model of the filter panel of the type, as the tools' expander finds it; null when
+        /// the panels show none.
+        /// </summary>
+        private static FilterModel GetFilterModel(FilterType filterType)
+        {
+            return (IOContainer.Instance.Resolve<TalleLin.Core.Filters.Factories.IInstrumentsStorage>().Get(filterType) as BaseFilterViewModel)?.GetModel();
         }
 
         private async Task OnNavigationStarted(NavigationToViewEnum mode)
