@@ -188,6 +188,9 @@ public class L5NavigationFactory : BaseNavigationFactory
 
             case NavigationToViewEnum.Gallery:
             case NavigationToViewEnum.GalleryModule:
+            // The batch plugin session shows the host's images in the gallery, from which the
+            // plugin's save menu hands them back.
+            case NavigationToViewEnum.PluginOnlyBatchExport:
                 view = GetGalleryView();
                 break;
 
