@@ -100,6 +100,14 @@ public class StartTests
         Assert.True(container.IsRegistered<IFileSystem>());
         Assert.True(container.IsRegistered<IMSStoreHelper>());
         Assert.True(container.IsRegistered<ISpecialWebHelper>());
+
+        // What the navigation model, the main content and the filter panels take.
+        Assert.Same(container.Resolve<IImageLoader>(), container.Resolve<Common.Core.Interfaces.IImageReaderWrapper>());
+        Assert.Same(paths.CatalogPathsProvider, container.Resolve<FenteNo.DAM.Infrastructure.Interfaces.IDAMCatalogPathsProvider>());
+        Assert.NotNull(container.Resolve<Common.Settings.FeaturesDiscoverability.IFeaturesDiscoverabilityHelper>());
+        Assert.NotNull(container.Resolve<Common.Infrastructure.Interfaces.IAdjustmentStatesReporter>());
+        Assert.True(container.IsRegistered<Common.Core.Interfaces.Brush.IBrushManager>());
+        Assert.True(container.IsRegistered<Common.Core.Interfaces.Brush.IBrushModel>());
     }
 
     /// <summary>
@@ -137,6 +145,7 @@ public class StartTests
         Assert.NotNull(container.Resolve<ITemplatesLoader>());
         Assert.NotNull(container.Resolve<ISWPhotoEditorZipArchiveLoader>());
         Assert.Same(container.Resolve<IOverlaysFactory>(), container.Resolve<IOverlaysStorage>());
+        Assert.Same(container.Resolve<TalleLin.Core.Layers.ILayerManipulator>(), container.Resolve<ITextureLoader>());
         // The filters factory takes the tool views and the licence checker of parts 005 and 024.
         Assert.True(container.IsRegistered<IFiltersFactory>());
         Assert.Same(container.Resolve<ITemplateNotifier>(), container.Resolve<TemplateNotifier>());
