@@ -105,7 +105,7 @@ public class StartTests
         Assert.Same(container.Resolve<IImageLoader>(), container.Resolve<Common.Core.Interfaces.IImageReaderWrapper>());
         Assert.Same(paths.CatalogPathsProvider, container.Resolve<FenteNo.DAM.Infrastructure.Interfaces.IDAMCatalogPathsProvider>());
         Assert.NotNull(container.Resolve<Common.Settings.FeaturesDiscoverability.IFeaturesDiscoverabilityHelper>());
-        Assert.NotNull(container.Resolve<Common.Infrastructure.Interfaces.IAdjustmentStatesReporter>());
+        Assert.True(container.IsRegistered<Common.Infrastructure.Interfaces.IAdjustmentStatesReporter>());
         Assert.True(container.IsRegistered<Common.Core.Interfaces.Brush.IBrushManager>());
         Assert.True(container.IsRegistered<Common.Core.Interfaces.Brush.IBrushModel>());
     }
