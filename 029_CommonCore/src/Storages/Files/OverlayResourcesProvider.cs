@@ -7,14 +7,10 @@ namespace Common.Core.Storages.Files
 {
     /// <summary>
     /// Lists the overlay textures: those installed with the program, the user's own, and those of
-    /// bought and membership packs.
+    /// bought and membership packs, each in a folder named for the textures' kind.
     /// </summary>
     public class OverlayResourcesProvider : BaseResourcesProvider
     {
-        private const string PreinstallFolderName = "Overlays";
-
-        private const string UserFolderName = "Overlays";
-
         private const string CustomFolderName = "Custom";
 
         private const string PurchasedFolderName = "Purchased";
@@ -23,29 +19,37 @@ namespace Common.Core.Storages.Files
 
         private static readonly string[] SupportedExtensions = { ".jpg", ".jpeg", ".png" };
 
+        private readonly string _folderName;
+
         public OverlayResourcesProvider(IPathsProvider pathsProvider)
+            : this(pathsProvider, "Overlays")
+        {
+        }
+
+        protected OverlayResourcesProvider(IPathsProvider pathsProvider, string folderName)
             : base(pathsProvider, new FileSystem())
         {
+            _folderName = folderName;
         }
 
         public override string GetPreinstallResourcesDirectoryPath()
         {
-            return Path.Combine(PathsProvider.GetAppResourcePath(), PreinstallFolderName);
+            return Path.Combine(PathsProvider.GetAppResourcePath(), _folderName);
         }
 
         public override string GetCustomResourcesDirectoryPath()
         {
-            return Path.Combine(PathsProvider.GetAppSettingsFolder(), UserFolderName, CustomFolderName);
+            return Path.Combine(PathsProvider.GetAppSettingsFolder(), _folderName, CustomFolderName);
         }
 
         public override string GetPurchasedResourcesDirectoryPath()
         {
-            return Path.Combine(PathsProvider.GetAppSettingsFolder(), UserFolderName, PurchasedFolderName);
+            return Path.Combine(PathsProvider.GetAppSettingsFolder(), _folderName, PurchasedFolderName);
         }
 
         public override string GetXMembershipResourcesDirectoryPath()
         {
-            return Path.Combine(PathsProvider.GetAppSettingsFolder(), UserFolderName, XMembershipFolderName);
+            return Path.Combine(PathsProvider.GetAppSettingsFolder(), _folderName, XMembershipFolderName);
         }
 
         public override IEnumerable<string> GetSupportedTextureExtensions()
