@@ -33,9 +33,7 @@ namespace TalleLin.UI.Dialogs.Templates
             // as a key that includes the name.
             string description = TranslatorExtension.Translate(templateName + " preset already exists. \n\nDo you want to overwrite it?");
 
-            // OkCancel buttons are compared with DialogResult.Yes, so confirming depends on the
-            // message box reporting Yes for its OK button.
-            return _dialogCreator.MessageBox.Show(caption, description, CustomMessageBoxButton.OkCancel) == DialogResult.Yes;
+            return _dialogCreator.MessageBox.Show(caption, description, CustomMessageBoxButton.OkCancel) == DialogResult.Ok;
         }
 
         public bool DeleteDialog(string templateName)
