@@ -12,6 +12,7 @@ using FenteNo.DAM.Dialogs.ViewModels;
 using FenteNo.DAM.TopMenu.ViewModels;
 using FenteNo.DAM.Infrastructure.Enums.Import;
 using Common.Core.Images.Base;
+using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Images;
 using Common.Infrastructure.Mediators;
@@ -345,7 +346,7 @@ public class PhotoManagerTests : IDisposable
         IImagePreviewDataModel first = await previews.GetPreviewAsync(images[0], PreviewSizeEnum.Width300Px, CancellationToken.None);
         IImagePreviewDataModel again = await previews.GetPreviewAsync(images[0], PreviewSizeEnum.Width300Px, CancellationToken.None);
 
-        Assert.Equal(new object[] { images[0].GetImagePath(), 300 }, factory.Last("CreatePreviewFromFile"));
+        Assert.Equal(new object[] { images[0].GetImagePath(), 300, ImageOrientationEnum.TopLeftSide }, factory.Last("CreatePreviewFromFile"));
         Assert.Equal(1, factory.Count("CreatePreviewFromFile"));
         Assert.Same(first.Preview, again.Preview);
         Assert.True(previews.IsPreviewInMemoryCache(images[0], PreviewSizeEnum.Width300Px));

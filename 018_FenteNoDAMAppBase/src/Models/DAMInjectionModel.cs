@@ -191,7 +191,8 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<IPreviewManager, PreviewManager>();
             container.RegisterSingleton<GalleryManager>();
             container.RegisterSingleton<AttributesManager>();
-            container.RegisterSingleton<IAdjustmentStatesReporter, AdjustmentsManager>();
+            container.RegisterSingleton<AdjustmentsManager>();
+            container.RegisterFactory<IAdjustmentStatesReporter>(c => c.Resolve<AdjustmentsManager>());
             container.RegisterSingleton<ImageImportingManager>();
             container.RegisterFactory<IImageImportingManager>(c => c.Resolve<ImageImportingManager>());
             container.RegisterSingleton<CatalogFilesManager>();

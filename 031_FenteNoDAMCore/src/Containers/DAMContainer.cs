@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
+using Common.ImageProcessing.Base;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Plugin;
@@ -17,7 +18,7 @@ namespace FenteNo.DAM.Core.Containers
 {
     /// <summary>
     /// The editor's managers plus those of the photo manager: the black list, the catalog, the
-    /// gallery's selection and the attribute commands.
+    /// gallery's selection, the attribute commands and the rotate and flip commands.
     /// </summary>
     public class DAMContainer : SWPhotoEditorContainer
     {
@@ -64,6 +65,7 @@ namespace FenteNo.DAM.Core.Containers
             Storage = IOContainer.Instance.Resolve<DAMStorage>();
             CacheManager = IOContainer.Instance.Resolve<ICacheManager>();
             IOContainer.Instance.Resolve<CatalogFilesManager>();
+            IOContainer.Instance.Resolve<IFlipRotateHandler>();
         }
 
         /// <summary>

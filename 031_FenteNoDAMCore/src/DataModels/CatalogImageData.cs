@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using Common.ImageProcessing.Primitives;
 using FenteNo.DAM.Infrastructure.Enums;
 
 namespace FenteNo.DAM.Core.DataModels
@@ -50,6 +51,11 @@ namespace FenteNo.DAM.Core.DataModels
         public bool IsMetadataRead { get; set; }
 
         public int TutorialId { get; set; }
+
+        /// <summary>
+        /// How the image is turned and mirrored to be shown and exported.
+        /// </summary>
+        public ImageOrientationEnum Orientation { get; set; }
 
         /// <summary>
         /// The hash of the image's current edit state; empty while the image is as shot.

@@ -70,12 +70,20 @@ namespace FenteNo.DAM.Core.Managers
         /// </summary>
         private void Run(AdjustmentActionEnum action, IEnumerable<IDAMImageModel> images, IDBImageStateWrapper state)
         {
+            ChangeImages(action, images, image => image.SaveImageState(state ?? new ImageState(string.Empty)));
+        }
+
+        /// <summary>
+        /// Changes each image, reporting the batch as the action while it runs.
+        /// </summary>
+        public void ChangeImages(AdjustmentActionEnum action, IEnumerable<IDAMImageModel> images, Action<IDAMImageModel> change)
+        {
             ProcessingStarted?.Invoke(action);
             try
             {
                 foreach (IDAMImageModel image in images.Where(image => image != null).ToList())
                 {
-                    image.SaveImageState(state ?? new ImageState(string.Empty));
+                    change(image);
                 }
             }
             finally

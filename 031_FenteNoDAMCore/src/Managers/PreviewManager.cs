@@ -12,13 +12,13 @@ namespace FenteNo.DAM.Core.Managers
 {
     /// <summary>
     /// Makes the gallery's previews from the image files and keeps the latest ones in memory, by
-    /// image, size and edit state, so that a tile shown again gets its preview at once.
+    /// image, size, edit state and orientation, so that a tile shown again gets its preview at once.
     /// </summary>
     public class PreviewManager : IPreviewManager
     {
         private const int MemoryCacheSize = 1000;
         private readonly IPreviewImageFactory _previewImageFactory;
-        private readonly Dictionary<(string Guid, PreviewSizeEnum Size, string StateHash), LinkedListNode<(string, PreviewSizeEnum, string, IPreviewImage)>> _cache = new();
+        private readonly Dictionary<(string Guid, PreviewSizeEnum Size, string Look), LinkedListNode<(string, PreviewSizeEnum, string, IPreviewImage)>> _cache = new();
         private readonly LinkedList<(string, PreviewSizeEnum, string, IPreviewImage)> _cacheOrder = new();
         private CancellationTokenSource _queueCancellation = new();
 
@@ -30,7 +30,7 @@ namespace FenteNo.DAM.Core.Managers
         public async Task<IImagePreviewDataModel> GetPreviewAsync(IDAMImageModel imageModel, PreviewSizeEnum previewSize, CancellationToken cancellationToken)
         {
             string stateHash = imageModel.CurrentState?.Hash ?? string.Empty;
-            var key = (imageModel.Guid, previewSize, stateHash);
+            var key = (imageModel.Guid, previewSize, GetLook(imageModel));
             IPreviewImage preview = GetFromCache(key);
             if (preview == null)
             {
@@ -39,7 +39,7 @@ namespace FenteNo.DAM.Core.Managers
                 preview = await Task.Run(() =>
                 {
                     token.ThrowIfCancellationRequested();
-                    return _previewImageFactory.CreatePreviewFromFile(imageModel.GetImagePath(), (int)previewSize);
+                    return _previewImageFactory.CreatePreviewFromFile(imageModel.GetImagePath(), (int)previewSize, imageModel.DBImage?.Orientation ?? default);
                 }, token).ConfigureAwait(false);
                 if (preview == null)
                 {
@@ -56,9 +56,14 @@ namespace FenteNo.DAM.Core.Managers
         {
             lock (_cache)
             {
-                return _cache.ContainsKey((imageModel.Guid, previewSize, imageModel.CurrentState?.Hash ?? string.Empty));
+                return _cache.ContainsKey((imageModel.Guid, previewSize, GetLook(imageModel)));
             }
         }
+
+        /// <summary>
+        /// What a preview shows of the image besides its file: its edit state and its orientation.
+        /// </summary>
+        private static string GetLook(IDAMImageModel imageModel) => $"{imageModel.CurrentState?.Hash}/{imageModel.DBImage?.Orientation}";
 
         public void ClearQueue()
         {
@@ -85,7 +90,7 @@ namespace FenteNo.DAM.Core.Managers
         /// Keeps the preview as the latest one; past the cache's size the one used longest ago
         /// goes.
         /// </summary>
-        private void AddToCache((string Guid, PreviewSizeEnum Size, string StateHash) key, IPreviewImage preview)
+        private void AddToCache((string Guid, PreviewSizeEnum Size, string Look) key, IPreviewImage preview)
         {
             lock (_cache)
             {
@@ -94,7 +99,7 @@ namespace FenteNo.DAM.Core.Managers
                     _cacheOrder.Remove(existing);
                 }
 
-                _cache[key] = _cacheOrder.AddFirst((key.Guid, key.Size, key.StateHash, preview));
+                _cache[key] = _cacheOrder.AddFirst((key.Guid, key.Size, key.Look, preview));
                 if (_cacheOrder.Count > MemoryCacheSize)
                 {
                     var last = _cacheOrder.Last.Value;

@@ -164,6 +164,20 @@ namespace FenteNo.DAM.Core.Models
         }
 
         /// <summary>
+        /// Keeps how the image is turned and mirrored.
+        /// </summary>
+        public void SetOrientation(ImageOrientationEnum orientation)
+        {
+            if (Data.Orientation == orientation)
+            {
+                return;
+            }
+
+            Data.Orientation = orientation;
+            _catalog.OnImageChanged(this);
+        }
+
+        /// <summary>
         /// Marks the image as one the user opened by itself, for the Opened shortcut, or takes it
         /// out of them.
         /// </summary>

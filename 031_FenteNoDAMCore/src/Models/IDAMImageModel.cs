@@ -90,6 +90,11 @@ namespace FenteNo.DAM.Core.Models
 
         void SetRating(int rating);
 
+        /// <summary>
+        /// Keeps in the image's catalog record how it is turned and mirrored.
+        /// </summary>
+        void SetOrientation(Common.ImageProcessing.Primitives.ImageOrientationEnum orientation);
+
         void SetBehavior(IDAMImageModelBehavior behavior);
 
         void SetBehaviorPreviewUpdated(IDAMImageModelBehavior behavior);

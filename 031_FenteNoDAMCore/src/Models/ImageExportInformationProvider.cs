@@ -4,8 +4,8 @@ using Common.ImageProcessing.Primitives;
 namespace FenteNo.DAM.Core.Models
 {
     /// <summary>
-    /// What the export knows of a catalog image: its file, its size and its rating. The catalog
-    /// keeps no flip or turn of an image, so the image is exported as its file holds it.
+    /// What the export knows of a catalog image: its file, its size, its orientation and its
+    /// rating, as its catalog record keeps them.
     /// </summary>
     public class ImageExportInformationProvider : IExportInformationProvider
     {
@@ -26,7 +26,7 @@ namespace FenteNo.DAM.Core.Models
 
         public int OriginalImageHeight => _image.DBImage?.Height ?? 0;
 
-        public ImageOrientationEnum FlipRotateInfo => ImageOrientationEnum.TopLeftSide;
+        public ImageOrientationEnum FlipRotateInfo => _image.DBImage?.Orientation ?? ImageOrientationEnum.TopLeftSide;
 
         public int Rating => _image.Rating;
 

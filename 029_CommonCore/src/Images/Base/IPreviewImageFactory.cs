@@ -1,3 +1,4 @@
+using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Images;
 
 namespace Common.Core.Images.Base
@@ -5,9 +6,9 @@ namespace Common.Core.Images.Base
     public interface IPreviewImageFactory
     {
         /// <summary>
-        /// The preview of an image file, decoded to the given width; null when the file gives no
-        /// image.
+        /// The preview of an image file, decoded to the given width and turned as the orientation
+        /// says; null when the file gives no image.
         /// </summary>
-        IPreviewImage CreatePreviewFromFile(string filePath, int width);
+        IPreviewImage CreatePreviewFromFile(string filePath, int width, ImageOrientationEnum orientation = ImageOrientationEnum.TopLeftSide);
     }
 }
