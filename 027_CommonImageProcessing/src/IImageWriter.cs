@@ -9,8 +9,9 @@ namespace Common.ImageProcessing
     {
         /// <summary>
         /// Writes the rendered image to the file in the format its extension names (JPEG, PNG or
-        /// TIFF), turned as the orientation says; quality (1..100) is for JPEG.
+        /// TIFF), turned as the orientation says; quality (1..100) is for JPEG, bitDepth (8 or 16
+        /// bits a sample) for TIFF.
         /// </summary>
-        void WriteImage(ICommonImageInfo image, string filePath, int quality, ImageOrientationEnum orientation, string software);
+        void WriteImage(ICommonImageInfo image, string filePath, int quality, int bitDepth, ImageOrientationEnum orientation, string software);
     }
 }

@@ -17,9 +17,9 @@ namespace Common.Core
             _imageWriter = imageWriter;
         }
 
-        public void WriteImage(ICommonImageInfo image, string filePath, int quality, ImageOrientationEnum orientation, string software)
+        public void WriteImage(ICommonImageInfo image, string filePath, int quality, int bitDepth, ImageOrientationEnum orientation, string software)
         {
-            _imageWriter.WriteImage(image, filePath, quality, orientation, software);
+            _imageWriter.WriteImage(image, filePath, quality, bitDepth, orientation, software);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the image writer of the native image engine "mipl" (not rebuilt here), written
 // from the callers in 009_CyraTo/src/CyraTo (MiplImageWriter).
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -12,35 +13,38 @@ namespace CyraTo
 {
     /// <summary>
     /// Writes a rendered image (four floats a pixel, 0 to 1) as the file its extension names:
-    /// baseline JPEG (laid on white, no subsampling), PNG or uncompressed TIFF, both 8 bits a
-    /// sample with alpha. The image is first turned as its orientation says, so that the file
-    /// shows it upright.
+    /// baseline JPEG (laid on white, no subsampling), PNG or uncompressed TIFF, both with alpha,
+    /// PNG 8 bits a sample, TIFF 8 or 16 as asked. The image is first turned as its orientation
+    /// says, so that the file shows it upright.
     /// </summary>
     internal static class ImageFileWriter
     {
-        internal static void Write(string path, int width, int height, float[] pixels, int quality, ImageOrientationEnum orientation, string software)
+        internal static void Write(string path, int width, int height, float[] pixels, int quality, int bitDepth, ImageOrientationEnum orientation, string software)
         {
-            (int turnedWidth, int turnedHeight, byte[] rgba) = Turn(width, height, pixels, orientation);
-            byte[] file = Path.GetExtension(path).ToLowerInvariant() switch
+            string extension = Path.GetExtension(path).ToLowerInvariant();
+            int bitsPerSample = extension is ".tif" or ".tiff" && bitDepth == 16 ? 16 : 8;
+            (int turnedWidth, int turnedHeight, byte[] rgba) = Turn(width, height, pixels, orientation, bitsPerSample);
+            byte[] file = extension switch
             {
                 ".jpg" or ".jpeg" => ToJpeg(turnedWidth, turnedHeight, rgba, quality),
                 ".png" => ToPng(turnedWidth, turnedHeight, rgba, software),
-                ".tif" or ".tiff" => ToTiff(turnedWidth, turnedHeight, rgba, software),
+                ".tif" or ".tiff" => ToTiff(turnedWidth, turnedHeight, rgba, bitsPerSample, software),
                 _ => throw new NotSupportedException($"The engine writes no '{Path.GetExtension(path)}' files.")
             };
             File.WriteAllBytes(path, file);
         }
 
         /// <summary>
-        /// The pixels as bytes, the image turned upright: each output pixel takes the source pixel
-        /// that the orientation (EXIF 1 to 8 in the enum's order) puts there.
+        /// The pixels as samples of 8 bits, or of 16 (two bytes, little-endian), the image turned
+        /// upright: each output pixel takes the source pixel that the orientation (EXIF 1 to 8 in
+        /// the enum's order) puts there.
         /// </summary>
-        private static (int Width, int Height, byte[] Rgba) Turn(int width, int height, float[] pixels, ImageOrientationEnum orientation)
+        private static (int Width, int Height, byte[] Rgba) Turn(int width, int height, float[] pixels, ImageOrientationEnum orientation, int bitsPerSample)
         {
             bool isTransposed = orientation >= ImageOrientationEnum.LeftSideTop;
             int outWidth = isTransposed ? height : width;
             int outHeight = isTransposed ? width : height;
-            byte[] rgba = new byte[outWidth * outHeight * 4];
+            byte[] rgba = new byte[outWidth * outHeight * 4 * bitsPerSample / 8];
             for (int y = 0; y < outHeight; y++)
             {
                 for (int x = 0; x < outWidth; x++)
@@ -59,7 +63,13 @@ namespace CyraTo
                     int source = (sourceY * width + sourceX) * 4;
                     int target = (y * outWidth + x) * 4;
                     for (int channel = 0; channel < 4; channel++)
-                        rgba[target + channel] = (byte)MathF.Round(Math.Clamp(pixels[source + channel], 0f, 1f) * 255f);
+                    {
+                        float value = Math.Clamp(pixels[source + channel], 0f, 1f);
+                        if (bitsPerSample == 16)
+                            BinaryPrimitives.WriteUInt16LittleEndian(rgba.AsSpan((target + channel) * 2), (ushort)MathF.Round(value * 65535f));
+                        else
+                            rgba[target + channel] = (byte)MathF.Round(value * 255f);
+                    }
                 }
             }
 
@@ -130,10 +140,10 @@ namespace CyraTo
         #region TIFF
 
         /// <summary>
-        /// A little-endian TIFF with one directory: RGB with unassociated alpha, 8 bits a sample,
-        /// uncompressed, in one strip.
+        /// A little-endian TIFF with one directory: RGB with unassociated alpha, 8 or 16 bits a
+        /// sample, uncompressed, in one strip.
         /// </summary>
-        private static byte[] ToTiff(int width, int height, byte[] rgba, string software)
+        private static byte[] ToTiff(int width, int height, byte[] rgba, int bitsPerSample, string software)
         {
             const ushort AsciiType = 2, ShortType = 3, LongType = 4;
             byte[] softwareValue = Encoding.ASCII.GetBytes((software ?? string.Empty) + "\0");
@@ -141,7 +151,7 @@ namespace CyraTo
             {
                 (256, LongType, 1, BitConverter.GetBytes(width)),
                 (257, LongType, 1, BitConverter.GetBytes(height)),
-                (258, ShortType, 4, Shorts(8, 8, 8, 8)),
+                (258, ShortType, 4, Shorts(Enumerable.Repeat((ushort)bitsPerSample, 4).ToArray())),
                 (259, ShortType, 1, Shorts(1)),
                 (262, ShortType, 1, Shorts(2)),
                 (273, LongType, 1, null),

@@ -424,9 +424,9 @@ namespace CyraTo
         /// <summary>
         /// Writes a rendered image as the file its path's extension names (see ImageFileWriter).
         /// </summary>
-        internal static void WriteImageFile(string path, int width, int height, float[] pixels, int quality, Common.ImageProcessing.Primitives.ImageOrientationEnum orientation, string software)
+        internal static void WriteImageFile(string path, int width, int height, float[] pixels, int quality, int bitDepth, Common.ImageProcessing.Primitives.ImageOrientationEnum orientation, string software)
         {
-            ImageFileWriter.Write(path, width, height, pixels, quality, orientation, software);
+            ImageFileWriter.Write(path, width, height, pixels, quality, bitDepth, orientation, software);
         }
 
         /// <summary>

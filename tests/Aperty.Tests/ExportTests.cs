@@ -21,6 +21,7 @@ using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics;
+using Common.Native.Helpers;
 using Common.Plugin;
 using CyraTo;
 using FenteNo.DAM.Core.Interfaces;
@@ -98,11 +99,11 @@ public class ExportTests : IDisposable
             .Returns("OriginalImageHeight", height);
     }
 
-    private ExportDialogModel CreateModel(IPluginManager pluginManager = null, IPluginHelper pluginHelper = null)
+    private ExportDialogModel CreateModel(IPluginManager pluginManager = null, IPluginHelper pluginHelper = null, IExportCallback exportCallback = null)
     {
         return new ExportDialogModel(pluginManager ?? SmallPartsTests.Fake<IPluginManager>.Create().Object,
             pluginHelper ?? SmallPartsTests.Fake<IPluginHelper>.Create().Object, new PathValidator(_dialogs.Object),
-            SmallPartsTests.Fake<IApplicationInfo>.Create().Returns("AppName", "Aperty").Object, new ImageWriterWrapper(new MiplImageWriter(null)));
+            SmallPartsTests.Fake<IApplicationInfo>.Create().Returns("AppName", "Aperty").Object, new ImageWriterWrapper(new MiplImageWriter(null)), exportCallback);
     }
 
     /// <summary>
@@ -453,5 +454,69 @@ public class ExportTests : IDisposable
         Assert.Equal(Path.Combine(_folder, "photo_0.tif"), result);
         Assert.Equal(("TIFF", 6, 4), ReadBack(result));
         Assert.Equal("earlier edit", File.ReadAllText(Path.Combine(_folder, "photo.tif")));
+    }
+
+    /// <summary>
+    /// Renders each image and writes it through the export model, as the export dialog does for
+    /// several images (ExportDialogViewModel.HandleMultiExportAsync).
+    /// </summary>
+    private static void ExportEach(ExportDialogModel model, ParametersViewModel parameters, IEnumerable<IExportInformationProvider> providers)
+    {
+        foreach (FileExportParameters export in parameters.AsExportParameters(providers))
+        {
+            using ImageComposer composer = CreateComposer(export.InfoProvider.OriginalImagePath);
+            composer.ExportRequested += info => model.ExportImages(info, export.InfoProvider, export.Parameters);
+            composer.GenerateDataForExport(new IntSize(export.Parameters.Width, export.Parameters.Height), false);
+        }
+    }
+
+    [Fact]
+    public void Tiff16WritesEachImageWithSixteenBitSamples()
+    {
+        string[] images = { WriteImage("light.ppm", 6, 4, 200), WriteImage("dark.ppm", 6, 4, 64) };
+        var model = CreateModel();
+        StartProgress(model, new CancellationTokenSource(), 2);
+        // What the share menu's "TIFF • 16 bits" sets on the export dialog's parameters.
+        var parameters = new ParametersViewModel(ExportParametersType.ExportImageToPath, 6, 4, true) { FileLocationPath = _folder, SelectedFormat = FileFormats.TIFF };
+        parameters.ExportParameters.BitDepth = 16;
+
+        ExportEach(model, parameters, images.Select(image => CreateProvider(image, 6, 4).Object));
+
+        foreach ((string name, int grey) in new[] { ("light.tif", 200), ("dark.tif", 64) })
+        {
+            byte[] bytes = File.ReadAllBytes(Path.Combine(_folder, name));
+            Assert.Equal(("TIFF", 6, 4), ReadBack(Path.Combine(_folder, name)));
+            // Tag 258 holds four shorts, so its entry names where they stand.
+            int directory = BitConverter.ToInt32(bytes, 4);
+            int entry = Enumerable.Range(0, BitConverter.ToUInt16(bytes, directory)).Select(i => directory + 2 + i * 12).Single(e => BitConverter.ToUInt16(bytes, e) == 258);
+            int bitsPerSample = BitConverter.ToInt32(bytes, entry + 8);
+            Assert.Equal(new[] { 16, 16, 16, 16 }, Enumerable.Range(0, 4).Select(i => (int)BitConverter.ToUInt16(bytes, bitsPerSample + i * 2)));
+            int pixels = TiffTag(bytes, 273);
+            Assert.Equal(new[] { grey * 257, grey * 257, grey * 257, 65535 }, Enumerable.Range(0, 4).Select(i => (int)BitConverter.ToUInt16(bytes, pixels + i * 2)));
+        }
+    }
+
+    [Fact]
+    public void MailGetsTheJpegsWrittenIntoItsTemporaryFolder()
+    {
+        string[] images = { WriteImage("first.ppm", 6, 4), WriteImage("second.ppm", 6, 4) };
+        var mail = new MapiMail();
+        var model = CreateModel(exportCallback: mail);
+        StartProgress(model, new CancellationTokenSource(), 2);
+        // What the share menu's Email sets on the export dialog's parameters.
+        var parameters = new ParametersViewModel(ExportParametersType.ExportImageToPath, 6, 4, true) { FileLocationPath = mail.Folder, SelectedFormat = FileFormats.JPEG };
+        try
+        {
+            ExportEach(model, parameters, images.Select(image => CreateProvider(image, 6, 4).Object));
+
+            Assert.StartsWith(Path.GetTempPath(), mail.Folder);
+            Assert.Equal(new[] { Path.Combine(mail.Folder, "first.jpg"), Path.Combine(mail.Folder, "second.jpg") }, mail.FilePaths);
+            Assert.Equal(mail.FilePaths, Directory.GetFiles(mail.Folder).Order());
+            Assert.All(mail.FilePaths, path => Assert.Equal(("JPEG", 6, 4), ReadBack(path)));
+        }
+        finally
+        {
+            Directory.Delete(mail.Folder, true);
+        }
     }
 }

@@ -17,11 +17,11 @@ namespace CyraTo
             _factory = factory;
         }
 
-        public void WriteImage(ICommonImageInfo image, string filePath, int quality, ImageOrientationEnum orientation, string software)
+        public void WriteImage(ICommonImageInfo image, string filePath, int quality, int bitDepth, ImageOrientationEnum orientation, string software)
         {
             CreatedImageInfo created = image as CreatedImageInfo ?? throw new ArgumentException("Only an image the engine rendered can be written.", nameof(image));
             ArgumentException.ThrowIfNullOrEmpty(filePath);
-            NativeMethods.WriteImageFile(filePath, created.Width, created.Height, created.Pixels, quality, orientation, software);
+            NativeMethods.WriteImageFile(filePath, created.Width, created.Height, created.Pixels, quality, bitDepth, orientation, software);
         }
 
         /// <summary>

@@ -6,7 +6,8 @@ using Common.MVVM;
 namespace FenteNo.UI.DataModels
 {
     /// <summary>
-    /// The file an export writes: its name (for one image), format, quality and transparency.
+    /// The file an export writes: its name (for one image), format, quality, transparency and bit
+    /// depth.
     /// </summary>
     public class ExportParametersViewModel : ObservableItem
     {
@@ -52,6 +53,11 @@ namespace FenteNo.UI.DataModels
             get => _isSaveTransparency;
             set => SetProperty(ref _isSaveTransparency, value);
         }
+
+        /// <summary>
+        /// The bits a sample of a TIFF file; 8 unless the export asks for 16.
+        /// </summary>
+        public int BitDepth { get; set; } = 8;
 
         /// <summary>
         /// Several images keep their own names; one image needs a name a file can have.

@@ -120,6 +120,7 @@ namespace FenteNo.UI.DataModels
                 FileFormat = ExportParameters.FileFormat,
                 Quality = ExportParameters.Quality,
                 IsSaveTransparency = ExportParameters.IsSaveTransparency,
+                BitDepth = ExportParameters.BitDepth,
                 Width = size.Width,
                 Height = size.Height,
             };

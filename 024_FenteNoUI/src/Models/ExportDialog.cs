@@ -65,18 +65,29 @@ public class ExportDialog : IExportDialog
         view.ShowDialog();
     }
 
-    public void ExportWithParameters(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, Common.Core.Interfaces.IExportCallback exportEvents = null, FileFormats? format = null, int quality = 0)
+    public void ExportWithParameters(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, Common.Core.Interfaces.IExportCallback exportEvents = null, FileFormats? format = null, int quality = 0, int bitDepth = 8, string folder = null)
     {
         var viewModel = new ExportDialogViewModel(_pluginManager, _pluginHelper, infoProviders, images, _pathValidator, _applicationInfo, _composerStorage, _composerCreator, _damStorage, _imageWriter, exportParametersType, exportEvents);
         if (format != null)
         {
             viewModel.Parameters.SelectedFormat = format.Value;
+        }
+
+        // A quality of 0 keeps the previous export's.
+        if (quality > 0)
+        {
             viewModel.Parameters.Quality = quality;
         }
 
-        // ExportImageToPath skips the folder prompt; any other type exports only if the user picks
-        // a directory.
-        if (exportParametersType == ExportParametersType.ExportImageToPath || viewModel.SelectDirectoryName())
+        viewModel.Parameters.ExportParameters.BitDepth = bitDepth;
+        if (folder != null)
+        {
+            viewModel.Parameters.FileLocationPath = folder;
+        }
+
+        // ExportImageToPath and a given folder skip the folder prompt; otherwise the export runs
+        // only if the user picks a directory.
+        if (exportParametersType == ExportParametersType.ExportImageToPath || folder != null || viewModel.SelectDirectoryName())
         {
             viewModel?.ExportCommand?.Execute(null);
         }

@@ -17,10 +17,10 @@ namespace FenteNo.DAM.Core.Interfaces
         void Show(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, IExportCallback exportEvents = null);
 
         /// <summary>
-        /// Exports with the previous export's settings, in the given format and quality when they
-        /// are given, to a folder the user picks.
+        /// Exports with the previous export's settings, in the given format, quality and bit depth
+        /// when they are given, to the given folder or else to one the user picks.
         /// </summary>
-        void ExportWithParameters(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, IExportCallback exportEvents = null, FileFormats? format = null, int quality = 0);
+        void ExportWithParameters(IEnumerable<IExportInformationProvider> infoProviders, IEnumerable<IDAMImageModel> images, ExportParametersType exportParametersType, IExportCallback exportEvents = null, FileFormats? format = null, int quality = 0, int bitDepth = 8, string folder = null);
 
         void StartExportForPlugin();
 

@@ -30,6 +30,11 @@ namespace Common.Files.Export
         /// </summary>
         public int Quality { get; set; } = DefaultQuality;
 
+        /// <summary>
+        /// The bits a sample of a TIFF file: 8, or 16 where the export asks for them.
+        /// </summary>
+        public int BitDepth { get; set; } = 8;
+
         public int Width { get; set; }
 
         public int Height { get; set; }

@@ -42,7 +42,7 @@ namespace Common.Core.Models.Export
             token.ThrowIfCancellationRequested();
             ICommonImageInfo image = exportImageInfo.GetExportedImage() ?? throw new InvalidOperationException("The composer rendered no image for the export.");
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(parameters.ExportFilePath)));
-            _imageWriter.WriteImage(image, parameters.ExportFilePath, parameters.Quality, parameters.FlipRotateInfo, _applicationInfo?.AppName);
+            _imageWriter.WriteImage(image, parameters.ExportFilePath, parameters.Quality, parameters.BitDepth, parameters.FlipRotateInfo, _applicationInfo?.AppName);
         }
 
         /// <summary>

@@ -21,6 +21,7 @@ using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Mediators.CommandManagers;
+using Common.Native.Helpers;
 using Common.Settings;
 using Common.Web.Licensing;
 using FenteNo.DAM.Core.Containers;
@@ -125,15 +126,18 @@ namespace FenteNo.DAM.Core.Models.MainContent
 
             // Exporting: the selected images through the export dialog or with the previous export's
             // parameters, or the open image back to the host that started the program as its
-            // plugin; printing the selected images. The plugin's save menu hands the shown, the
-            // selected or the edited images back to the host, and its export menu exports them.
+            // plugin; mailing and printing the selected images. The plugin's save menu hands the
+            // shown, the selected or the edited images back to the host, and its export menu
+            // exports them.
             FilesCommandManager filesCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
             filesCommands.Export.ActionExecute = () => ExportImages(SelectedImages(), false);
             filesCommands.ExportWithPreviousParameters.ActionExecute = () => ExportImages(SelectedImages(), true);
             filesCommands.ExportWithPreviousParameters.FunctionCanExecute = () => CommonSettings.Instance.ExportParameters != null;
             filesCommands.ExportJPEG100.ActionExecute = () => ExportImages(SelectedImages(), true, FileFormats.JPEG, 100);
             filesCommands.ExportJPEG80.ActionExecute = () => ExportImages(SelectedImages(), true, FileFormats.JPEG, 80);
+            filesCommands.ExportTIFF16.ActionExecute = () => ExportImages(SelectedImages(), true, FileFormats.TIFF, bitDepth: 16);
             filesCommands.ExportTIFF8.ActionExecute = () => ExportImages(SelectedImages(), true, FileFormats.TIFF);
+            filesCommands.Email.ActionExecute = () => MailImages(SelectedImages(), eventAggregator);
             filesCommands.ExportToPlugin.ActionExecute = () => ExportToPluginAsync(new[] { IOContainer.Instance.Resolve<DAMStorage>().SelectedModel }, composerStorage, eventAggregator).DontAwaitLogError();
             filesCommands.ExportAllToPlugin.ActionExecute = () => ExportToPluginAsync(ShownImages(), composerStorage, eventAggregator).DontAwaitLogError();
             filesCommands.ExportSelectedToPlugin.ActionExecute = () => ExportToPluginAsync(SelectedImages(), composerStorage, eventAggregator).DontAwaitLogError();
@@ -296,25 +300,53 @@ namespace FenteNo.DAM.Core.Models.MainContent
 
         /// <summary>
         /// Through the export dialog, or straight with the previous export's settings, in the
-        /// given format and quality when they are given (the export menu's fixed formats).
+        /// given format, quality and bit depth when they are given (the export menu's fixed
+        /// formats).
         /// </summary>
-        private static void ExportImages(IDAMImageModel[] images, bool withPreviousParameters, FileFormats? format = null, int quality = 0)
+        private static void ExportImages(IDAMImageModel[] images, bool withPreviousParameters, FileFormats? format = null, int quality = 0, int bitDepth = 8)
         {
             if (images.Length == 0)
             {
                 return;
             }
 
+            CommonSettings.Instance.ExportType = ExportType.Image;
             IExportDialog dialog = IOContainer.Instance.Resolve<IExportDialog>();
             ImageExportInformationProvider[] providers = images.Select(x => new ImageExportInformationProvider(x)).ToArray();
             if (withPreviousParameters)
             {
-                dialog.ExportWithParameters(providers, images, ExportParametersType.Export, null, format, quality);
+                dialog.ExportWithParameters(providers, images, ExportParametersType.Export, null, format, quality, bitDepth);
             }
             else
             {
                 dialog.Show(providers, images, ExportParametersType.Export);
             }
+        }
+
+        /// <summary>
+        /// Exports the images as JPEG, with the previous export's other settings, into a folder of
+        /// their own under the temporary folder, and once the export has ended hands the files
+        /// written to the mail program as the attachments of a new message.
+        /// </summary>
+        private static void MailImages(IDAMImageModel[] images, IEventAggregator eventAggregator)
+        {
+            if (images.Length == 0)
+            {
+                return;
+            }
+
+            CommonSettings.Instance.ExportType = ExportType.Mail;
+            var mail = new MapiMail();
+            ImageExported exported = eventAggregator.GetEvent<ImageExported>();
+            Action send = null;
+            send = () =>
+            {
+                exported.Unsubscribe(send);
+                mail.Send();
+            };
+            exported.Subscribe(send, ThreadOption.UIThread, true);
+            ImageExportInformationProvider[] providers = images.Select(x => new ImageExportInformationProvider(x)).ToArray();
+            IOContainer.Instance.Resolve<IExportDialog>().ExportWithParameters(providers, images, ExportParametersType.Export, mail, FileFormats.JPEG, folder: mail.Folder);
         }
 
         /// <summary>
