@@ -6,8 +6,8 @@ namespace Common.Core
 {
     /// <summary>
     /// Counts the engine states asked for (dumps) and those that came back, so that the image's
-    /// state can be awaited before it is saved or left. Each dump remembers whether its state is
-    /// to be saved.
+    /// state can be awaited before it is saved or left. A dump's state is saved when no later dump
+    /// is pending, or when the dump was asked to be saved.
     /// </summary>
     public class DumpCounter
     {
@@ -31,7 +31,8 @@ namespace Common.Core
         }
 
         /// <summary>
-        /// The oldest dump asked for came back; answers whether its state is to be saved.
+        /// The oldest dump asked for came back; answers whether its state is to be saved: it is the
+        /// last one asked for so far, or it was asked to be saved. A dump not asked for is not.
         /// </summary>
         public bool FinishDumpState()
         {
@@ -45,7 +46,7 @@ namespace Common.Core
                 _finished++;
                 Monitor.PulseAll(_sync);
                 bool isNeedSave = _pending.Dequeue();
-                return isNeedSave;
+                return isNeedSave || _pending.Count == 0;
             }
         }
 
