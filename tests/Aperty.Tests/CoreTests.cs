@@ -258,7 +258,7 @@ public class CoreTests : IDisposable
         Assert.Equal(FilterType.Develop, executor.Last("UnHookUserChange")[0]);
     }
 
-    private sealed class AmountParameter : IMiplParameter
+    internal sealed class AmountParameter : IMiplParameter
     {
         public string GetName() => "Amount";
 

@@ -60,6 +60,7 @@ using FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering;
 using FenteNo.DAM.Gallery.MenuItems.Image;
 using FenteNo.DAM.Gallery.MenuItems.Providers;
 using FenteNo.DAM.Gallery.MenuItems;
+using FenteNo.DAM.History.Manager;
 using FenteNo.DAM.Infrastructure.Common;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using FenteNo.Filters.Models;
@@ -126,6 +127,9 @@ namespace FenteNo.DAM.AppBase.Models
             // One local history serves the effect models and the brush tools.
             container.RegisterSingletons<ILocalHistoriesManager, IBrushHistoryManager, LocalHistoriesManager>();
             container.RegisterFactory<ILocalOperationManager>(c => c.Resolve<LocalHistoriesManager>());
+            // The erase and clone tools' local histories, shared with the undo and redo handler.
+            container.RegisterSingleton<EraseHistoryManager>();
+            container.RegisterSingleton<CloneHistoryManager>();
             container.RegisterSingleton<IEffectsFactory, EffectsFactory>();
             // The editor's container (DAMContainer) loads the filters' effects description and runs
             // its work through the task manager.
@@ -195,6 +199,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<ImageImportingManager>();
             container.RegisterFactory<IImageImportingManager>(c => c.Resolve<ImageImportingManager>());
             container.RegisterSingleton<CatalogFilesManager>();
+            container.RegisterSingleton<DAMHistoryManager>();
             container.RegisterSingleton<IVideoAttributesManager, VideoAttributesManager>();
             container.RegisterSingleton<IRawJpgPairManager, RawJpgPairManager>();
             container.RegisterSingleton<ProjectsStorage>();

@@ -42,6 +42,10 @@ namespace Common.Core.Managers
 
         public bool IsLocalHistoryStarted { get; private set; }
 
+        public bool CanUndo => _undoSteps.Count > 0;
+
+        public bool CanRedo => _redoSteps.Count > 0;
+
         public string InitialMaskId { get; private set; }
 
         /// <summary>

@@ -10,6 +10,7 @@ using FenteNo.DAM.Core.Managers;
 using FenteNo.DAM.Core.Models.Projects;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Core.Storages;
+using FenteNo.DAM.History.Manager;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using Unity;
 
@@ -17,7 +18,7 @@ namespace FenteNo.DAM.Core.Containers
 {
     /// <summary>
     /// The editor's managers plus those of the photo manager: the black list, the catalog, the
-    /// gallery's selection and the attribute commands.
+    /// gallery's selection, the attribute commands, and undo and redo.
     /// </summary>
     public class DAMContainer : SWPhotoEditorContainer
     {
@@ -64,6 +65,7 @@ namespace FenteNo.DAM.Core.Containers
             Storage = IOContainer.Instance.Resolve<DAMStorage>();
             CacheManager = IOContainer.Instance.Resolve<ICacheManager>();
             IOContainer.Instance.Resolve<CatalogFilesManager>();
+            IOContainer.Instance.Resolve<DAMHistoryManager>();
         }
 
         /// <summary>

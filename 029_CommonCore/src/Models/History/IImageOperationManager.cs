@@ -15,6 +15,20 @@ namespace Common.Core.Models.History
 
         void Clear();
 
+        bool CanUndo { get; }
+
+        bool CanRedo { get; }
+
+        /// <summary>
+        /// Undoes the last step; false when there is none.
+        /// </summary>
+        Task<bool> UndoAsync();
+
+        /// <summary>
+        /// Redoes the last undone step; false when there is none.
+        /// </summary>
+        Task<bool> RedoAsync();
+
         /// <summary>
         /// Raised with the step's name when an undo or redo changes the image.
         /// </summary>

@@ -18,6 +18,10 @@ namespace Common.Core.Models.History
 
         public event Action<string> ImageHistoryStepChanged;
 
+        public bool CanUndo => _undoSteps.Count > 0;
+
+        public bool CanRedo => _redoSteps.Count > 0;
+
         /// <summary>
         /// Runs the redo (without waiting for it; a failure is logged), then records the step.
         /// </summary>
