@@ -11,6 +11,7 @@ using FenteNo.DAM.Core.Managers;
 using FenteNo.DAM.Core.Models.Projects;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Core.Storages;
+using FenteNo.DAM.History.Manager;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using Unity;
 
@@ -18,7 +19,8 @@ namespace FenteNo.DAM.Core.Containers
 {
     /// <summary>
     /// The editor's managers plus those of the photo manager: the black list, the catalog, the
-    /// gallery's selection, the attribute commands and the rotate and flip commands.
+    /// gallery's selection, the attribute commands, the rotate and flip commands, and undo and
+    /// redo.
     /// </summary>
     public class DAMContainer : SWPhotoEditorContainer
     {
@@ -66,6 +68,7 @@ namespace FenteNo.DAM.Core.Containers
             CacheManager = IOContainer.Instance.Resolve<ICacheManager>();
             IOContainer.Instance.Resolve<CatalogFilesManager>();
             IOContainer.Instance.Resolve<IFlipRotateHandler>();
+            IOContainer.Instance.Resolve<DAMHistoryManager>();
         }
 
         /// <summary>
