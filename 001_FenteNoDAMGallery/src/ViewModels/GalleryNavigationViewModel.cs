@@ -78,7 +78,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
 
 		private bool NavigateToSingleImageViewCanExecute()
 		{
-			return NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.GalleryImagePageView) && SelectedImage != null &&
+			return NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.Gallery) && SelectedImage != null &&
 			       _images?.CurrentSelectedImage != null;
 		}
 
@@ -102,8 +102,8 @@ namespace FenteNo.DAM.Gallery.ViewModels
 			{
 				switch (module)
 				{
-					case NavigationToViewEnum.ProjectsView:
-					case NavigationToViewEnum.RelatedImages:
+					case NavigationToViewEnum.AdjustView:
+					case NavigationToViewEnum.Develop:
 					case NavigationToViewEnum.Inspector:
 						return !_pluginManager.IsPluginMode;
 				}
@@ -114,7 +114,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
 
 		private void SwitchViewExecute()
 		{
-			if (NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.GalleryImagePageView))
+			if (NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.Gallery))
 			{
 				NavigateToSingleImageViewExecute();
 			}
@@ -128,7 +128,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
 		{
 			// The same key both opens the single-image view from the gallery page and returns to
 			// projects from the other views, so CanExecute follows whichever action applies.
-			var canExecute = NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.GalleryImagePageView) ? NavigateToSingleImageViewCanExecute() : NavigateToProjectsViewCanExecute();
+			var canExecute = NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.Gallery) ? NavigateToSingleImageViewCanExecute() : NavigateToProjectsViewCanExecute();
 
 			return canExecute && !_pluginHelper.IsPluginMode;
 		}

@@ -101,6 +101,7 @@ namespace FenteNo.UI.ViewModels.TopToolBar
         private DelegateCommand _purchaseCommand;
         private DelegateCommand _projectsViewCommand;
         private DelegateCommand _presetsCommand;
+        private DelegateCommand _developCommand;
         private DelegateCommand _galleryCommand;
         private DelegateCommand _singleImageCommand;
         private DelegateCommand _saveCommand;
@@ -471,6 +472,9 @@ namespace FenteNo.UI.ViewModels.TopToolBar
         public DelegateCommand PresetsCommand =>
             _presetsCommand ?? (_presetsCommand = new DelegateCommand(PresetsCommandExecuteAsync, PresetsCommandCanExecute));
 
+        public DelegateCommand DevelopCommand =>
+            _developCommand ?? (_developCommand = new DelegateCommand(DevelopCommandExecuteAsync, DevelopCommandCanExecute));
+
         public DelegateCommand GalleryCommand => 
             _galleryCommand ?? (_galleryCommand = new DelegateCommand(GalleryCommandExecute));
 
@@ -613,13 +617,14 @@ namespace FenteNo.UI.ViewModels.TopToolBar
         }
 
         /// <summary>
-        /// The presets command's CanExecute depends on the edit state, so it is re-queried whenever
-        /// the develop button's availability changes.
+        /// The presets and develop commands' CanExecute depend on the edit state and the selected
+        /// image, so they are re-queried whenever the develop button's availability changes.
         /// </summary>
         private void OnDevelopButtonEnabledChanged(bool isEnabled)
         {
             IsDevelopButtonEnabled = isEnabled;
             PresetsCommand.RaiseCanExecuteChanged();
+            DevelopCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
