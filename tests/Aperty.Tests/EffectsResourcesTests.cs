@@ -92,14 +92,17 @@ public class EffectsResourcesTests
         // The hints are read from the program's Resources/Profiles folder.
         var hints = new DescriptionInfoProvider(new ToolDescriptionDeserializer(new ToolDescriptionProvider(new L5PathsProvider("ApertyTests"))));
 
-        Assert.Equal(new[] { ButtonType.Adjustments, ButtonType.Effects, ButtonType.HealingTab, ButtonType.Shapes, ButtonType.DodgeBurn, ButtonType.Info },
+        Assert.Equal(new[] { ButtonType.Adjustments, ButtonType.Effects, ButtonType.HealingTab, ButtonType.Shapes, ButtonType.Tools, ButtonType.Crop,
+                ButtonType.DodgeBurn, ButtonType.EraseClone, ButtonType.Info },
             buttons.Select(button => button.Identifier));
-        Assert.Equal(new[] { -1, -1, 1, 2, -1, -1 }, buttons.Select(button => button.PeopleEditsGroupIndex));
-        Assert.Equal(new[] { false, false, false, false, true, true }, buttons.Select(button => button.IsToolsTab));
+        Assert.Equal(new[] { -1, -1, 1, 2, -1, -1, -1, -1, -1 }, buttons.Select(button => button.PeopleEditsGroupIndex));
+        Assert.Equal(new[] { false, false, false, false, false, false, true, true, true }, buttons.Select(button => button.IsToolsTab));
         // The checklist opens these three on the healing tab.
         Assert.Superset(new HashSet<FilterType> { FilterType.RemovingBlemishes, FilterType.EnhanceEyes, FilterType.RemovingDarkCircles },
             buttons[2].Items.Select(item => item.Identifier.ToFilterType()).ToHashSet());
-        Assert.All(buttons.SelectMany(button => button.Items).Select(item => item.Identifier.ToFilterType()), filter =>
+        // The tools that part 005's view factory makes have no engine layer, layout or hint.
+        var tools = new[] { FilterType.AIAdjustments, FilterType.People, FilterType.L5Layers, FilterType.Crop, FilterType.L5Erase, FilterType.CloneAndStamp };
+        Assert.All(buttons.SelectMany(button => button.Items).Select(item => item.Identifier.ToFilterType()).Except(tools), filter =>
         {
             Assert.True(layout.ContainsKey(filter), $"{filter} has no layout");
             Assert.NotNull(filtersInfo.GetAdjustmentLayerInfo(filter));

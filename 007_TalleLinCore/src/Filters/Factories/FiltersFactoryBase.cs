@@ -203,8 +203,15 @@ namespace TalleLin.Core.Filters.Factories
             {
                 // DodgeAndBurn is listed here beside the tool types, so it never takes the DTO
                 // path below. CreateToolViewModel builds it through the brush view model path
-                // instead.
+                // instead; the view factory builds the other tools.
                 case FilterType.DodgeAndBurn:
+                case FilterType.Crop:
+                case FilterType.L5Erase:
+                case FilterType.CloneAndStamp:
+                case FilterType.L5Layers:
+                case FilterType.People:
+                case FilterType.AIAdjustments:
+                case FilterType.L5RefineMask:
                 case FilterType.MaskTool:
                 case FilterType.EraserTool:
                 case FilterType.AdjustmentsTool:

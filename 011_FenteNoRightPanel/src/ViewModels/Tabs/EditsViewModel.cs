@@ -301,7 +301,7 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
         {
             // Only the crop tab rebinds on a crop change, and always to the base layer, which is
             // what crop edits apply to.
-            if (Type == ButtonType.CropAndRotate)
+            if (Type == ButtonType.Crop)
             {
                 InitFilterModels(_imageComposerStorage.CurrentImageComposer?.BaseLayer);
             }
@@ -456,7 +456,7 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
             if (_refineMaskEdit == null)
             {
                 // The refine-mask view is created once per tab and reused on later entries.
-                _refineMaskEdit = _filtersFactory.GetOrCreateView(FilterType.RefineMask, _buttonInfo);
+                _refineMaskEdit = _filtersFactory.GetOrCreateView(FilterType.L5RefineMask, _buttonInfo);
             }
             SelectedEdit = _refineMaskEdit;
             // Tool mode is set only if the view is a tool. Otherwise the selection is cleared, so
@@ -602,7 +602,7 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
 
         private bool IsBaseLayerTab()
         {
-            return Type == ButtonType.CropAndRotate ||
+            return Type == ButtonType.Crop ||
                    Type == ButtonType.Adjustments ||
                    Type == ButtonType.BackgroundAndForeground;
         }
