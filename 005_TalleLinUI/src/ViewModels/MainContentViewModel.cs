@@ -2,6 +2,7 @@ using Common.Core.Enums;
 using Common.Infrastructure;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Events;
+using Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Models;
@@ -25,6 +26,7 @@ using FenteNo.UI.ViewModels.BottomPanel;
 using FenteNo.UI.ViewModels.MainContent;
 using TalleLin.UI.Models;
 using TalleLin.UI.ViewModels.RightPanel.Templates;
+using TalleLin.UI.Views.LeftPanel;
 using System.Timers;
 using System.Windows;
 using System.Windows.Media.Animation;
@@ -33,12 +35,13 @@ using System.Windows.Threading;
 namespace TalleLin.UI.ViewModels
 {
     /// <summary>
-    /// Main editing view model. It adds only the presets tab and passes every other service to the
-    /// base class.
+    /// Main editing view model. It adds the presets tab and the layers panel, which View > Show/Hide
+    /// Layers shows and hides, and passes every other service to the base class.
     /// </summary>
     public class MainContentViewModel : BaseMainContentViewModel
     {
         private PresetsTabsViewModel _presetsTabViewModel;
+        private IView _layersPanelView;
 
         public PresetsTabsViewModel PresetsTabViewModel { get => _presetsTabViewModel; set => SetProperty(ref _presetsTabViewModel, value); }
 
@@ -54,6 +57,16 @@ namespace TalleLin.UI.ViewModels
             // Sets the field directly, so no change notice is raised during construction. Later
             // changes should go through the property so the view is updated.
             _presetsTabViewModel = presetsTabViewModel;
+
+            // The layers panel starts shown, as the panels' visibility manager and the View menu
+            // have it.
+            eventAggregator.GetEvent<LayersVisibilityChangedEvent>().Subscribe(OnLayersVisibilityChanged, ThreadOption.UIThread);
+            OnLayersVisibilityChanged(true);
+        }
+
+        private void OnLayersVisibilityChanged(bool isVisible)
+        {
+            OnLeftPanelCurrentViewChanged(isVisible ? _layersPanelView ??= new LeftPanelView() : null);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace FenteNo.RightPanel.ViewModels.Histogram
     {
         /// <summary>
         /// The field is static, so every instance shares one clipping view model. It is built from
-        /// the first instance's dependencies and is created only when first read.
+        /// the first instance's dependencies, when that instance is made.
         /// </summary>
         private static ShowHotAndColdPixelsViewModel _showHotAndColdPixelsViewModel;
         private readonly HistogramModel _histogramModel;
@@ -106,6 +106,9 @@ namespace FenteNo.RightPanel.ViewModels.Histogram
 
             // Assigned last, after every field it could depend on has been set.
             IsCollapsed = commonSettings.IsCollapseHistogram;
+            // The clipping view model plugs the View menu's Show Clipping command, so it is made
+            // with the histogram rather than when a view first reads it.
+            _ = ShowHotAndColdPixelsViewModel;
         }
 
         private void OnHistogramChanged(IImageControl histogram)
