@@ -1,3 +1,6 @@
+// Stand-in for the program's link to its host programs (Photoshop, Lightroom, an external
+// editor): no host is reached, the result is written over the files named on the command line,
+// no plugin is installed into a host, and no Photoshop filter plugin runs.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,3 +1,4 @@
+// Stand-in for the image engine's preset migration: it knows only the current preset format.
 using System;
 using System.IO;
 

@@ -1,3 +1,5 @@
+// Stand-in for the shop's asset loader: this build reaches no shop, so nothing is bought or
+// loaded, and an asset package opened from disk is not installed.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

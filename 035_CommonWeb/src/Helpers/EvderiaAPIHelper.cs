@@ -1,3 +1,6 @@
+// Stand-in for the account server's client (the satisfaction rating, GetShowNps and SendVote):
+// this build reaches no server, so the rating is never asked and nothing is sent; it only makes
+// the addresses of the account's web pages.
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,3 +1,5 @@
+// Stand-in for the licence server's client: the server always refuses, so no user, licence,
+// trial or membership is known and every licence gate stays closed.
 using System;
 using System.Threading.Tasks;
 using Common.Web.Enums;

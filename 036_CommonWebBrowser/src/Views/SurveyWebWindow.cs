@@ -1,3 +1,4 @@
+// Stand-in for the embedded browser's survey window: like WebWindow, it loads no page.
 namespace Common.WebBrowser.Views
 {
     /// <summary>

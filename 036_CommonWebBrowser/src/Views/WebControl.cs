@@ -1,3 +1,5 @@
+// Stand-in for the embedded browser's control: it loads no page and shows the address of the
+// page that would be there.
 using System;
 using System.Windows;
 using System.Windows.Controls;

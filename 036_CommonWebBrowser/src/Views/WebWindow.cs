@@ -1,3 +1,5 @@
+// Stand-in for the embedded browser's window: it loads no page and shows the address of the
+// page that would be there.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;

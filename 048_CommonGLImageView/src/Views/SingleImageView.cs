@@ -1,3 +1,5 @@
+// Stand-in for the image view that the engine renders into: its renderer is not rebuilt, so it
+// draws nothing.
 using System.Windows.Controls;
 using Common.Core.Interfaces.ImageView;
 

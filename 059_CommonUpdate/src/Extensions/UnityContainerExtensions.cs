@@ -1,3 +1,4 @@
+// Registers the stand-in for the update check (024's UpdateDialog): no update server is reached.
 using Common.Infrastructure.Interfaces.Dialogs;
 using FenteNo.UI.Dialogs;
 using Unity;
