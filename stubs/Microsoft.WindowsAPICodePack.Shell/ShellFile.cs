@@ -1,6 +1,7 @@
 // Stand-in for Microsoft.WindowsAPICodePack.Shell's ShellFile, written from the callers. The
-// Windows shell is not asked: a file has no shell thumbnail and no shell properties, so callers
-// fall back to their defaults (the bundled preview, a zero duration, MediaInfo's size).
+// Windows shell is not asked: a file's properties (a video's duration and frame size) are read
+// through MetadataExtractor, as MediaInfoLib's stand-in reads them, and a file has no shell
+// thumbnail (no served package decodes video frames), so callers use the bundled preview.
 using System;
 using System.IO;
 
@@ -14,13 +15,14 @@ public class ShellFile : IDisposable
     private ShellFile(string path)
     {
         Path = path;
+        Properties = new ShellProperties(path);
     }
 
     public string Path { get; }
 
     public ShellThumbnail Thumbnail { get; } = new ShellThumbnail();
 
-    public ShellProperties Properties { get; } = new ShellProperties();
+    public ShellProperties Properties { get; }
 
     /// <summary>
     /// Throws FileNotFoundException for a file that is not there, as the shell does.

@@ -2,9 +2,14 @@
 namespace Microsoft.WindowsAPICodePack.Shell;
 
 /// <summary>
-/// One shell property; its value is the default (null) as the shell is not asked.
+/// One shell property; its value is null when the file does not hold it.
 /// </summary>
 public class ShellProperty<T>
 {
+    internal ShellProperty(T value)
+    {
+        Value = value;
+    }
+
     public T Value { get; }
 }

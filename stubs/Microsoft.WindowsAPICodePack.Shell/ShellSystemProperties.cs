@@ -1,9 +1,17 @@
 // Stand-in for Microsoft.WindowsAPICodePack.Shell's System property group, written from the callers.
+using System.Collections.Generic;
+
 namespace Microsoft.WindowsAPICodePack.Shell;
 
 public class ShellSystemProperties
 {
-    public ShellMediaProperties Media { get; } = new ShellMediaProperties();
+    internal ShellSystemProperties(IReadOnlyList<MetadataExtractor.Directory> directories)
+    {
+        Media = new ShellMediaProperties(directories);
+        Video = new ShellVideoProperties(directories);
+    }
 
-    public ShellVideoProperties Video { get; } = new ShellVideoProperties();
+    public ShellMediaProperties Media { get; }
+
+    public ShellVideoProperties Video { get; }
 }

@@ -1,3 +1,6 @@
+using System.Buffers.Binary;
+using System.Runtime.CompilerServices;
+using System.Text;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Instruments;
 using Common.Infrastructure.ApplicationEnvironment;
@@ -21,6 +24,7 @@ using FenteNo.Filters.Models;
 using FenteNo.RightPanel.ViewModels.Tabs;
 using TalleLin.Core.Effects.EffectsGroups;
 using TalleLin.Core.Filters.Factories;
+using TalleLin.UI.Helpers;
 using TalleLin.UI.Models;
 using TalleLin.UI.ViewModels.Checklist;
 using TalleLin.UI.ViewModels.RightPanel;
@@ -30,7 +34,8 @@ using Xunit;
 namespace Aperty.Tests;
 
 /// <summary>
-/// Jobs whose parts meet under one name: the edit panel's tabs and the tools they hold.
+/// Jobs whose parts meet under one name: the edit panel's tabs and the tools they hold, and a
+/// video's duration.
 /// </summary>
 [Collection("IOContainer")]
 public class JoinsTests
@@ -92,5 +97,56 @@ public class JoinsTests
         Assert.All(new[] { FilterType.L5Layers, FilterType.People, FilterType.AIAdjustments }, tool => Assert.NotNull(instruments.Get(tool)));
         develop.CurrentTab.StartRefineMaskMode();
         Assert.NotNull(instruments.Get(FilterType.L5RefineMask));
+    }
+
+    private static byte[] Box(string type, params byte[][] content)
+    {
+        byte[] box = new byte[8 + content.Sum(part => part.Length)];
+        BinaryPrimitives.WriteInt32BigEndian(box, box.Length);
+        Encoding.ASCII.GetBytes(type).CopyTo(box, 4);
+        int offset = 8;
+        foreach (byte[] part in content)
+        {
+            part.CopyTo(box, offset);
+            offset += part.Length;
+        }
+
+        return box;
+    }
+
+    private static byte[] Words(params uint[] values)
+    {
+        byte[] words = new byte[values.Length * 4];
+        for (int i = 0; i < values.Length; i++)
+        {
+            BinaryPrimitives.WriteUInt32BigEndian(words.AsSpan(i * 4), values[i]);
+        }
+
+        return words;
+    }
+
+    [Fact]
+    public void AVideosDurationIsReadFromItsMovieHeader()
+    {
+        // An MP4 with a 12.5 s movie (time scale 1000) and one 640 x 480 track.
+        byte[] matrix = Words(0x10000, 0, 0, 0, 0x10000, 0, 0, 0, 0x40000000);
+        byte[] movieHeader = Box("mvhd", Words(0, 0, 0, 1000, 12500, 0x10000), new byte[12], matrix, new byte[24], Words(2));
+        byte[] trackHeader = Box("tkhd", Words(3, 0, 0, 1, 0, 12500, 0, 0), new byte[8], matrix, Words(640u << 16, 480u << 16));
+        string path = Path.Combine(Path.GetTempPath(), "aperty-tests-" + Guid.NewGuid().ToString("N") + ".mp4");
+        File.WriteAllBytes(path, Box("ftyp", Encoding.ASCII.GetBytes("isom"), Words(0), Encoding.ASCII.GetBytes("isom"))
+            .Concat(Box("moov", movieHeader, Box("trak", trackHeader))).ToArray());
+        // The helper's constructor loads its WPF preview image; reading the duration does not
+        // need it.
+        var helper = (VideoFilesHelper)RuntimeHelpers.GetUninitializedObject(typeof(VideoFilesHelper));
+        try
+        {
+            // Whole seconds, as the shell's 100 ns units are divided.
+            Assert.Equal(TimeSpan.FromSeconds(12), helper.GetVideoDuration(path));
+            Assert.Equal(TimeSpan.Zero, helper.GetVideoDuration(Path.ChangeExtension(path, ".missing")));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
     }
 }
