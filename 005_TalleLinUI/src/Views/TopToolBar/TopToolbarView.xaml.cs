@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using FenteNo.DAM.TopMenu.ViewModels;
 
 namespace TalleLin.UI.Views.TopToolBar;
 
@@ -13,5 +15,16 @@ public partial class TopToolbarView : UserControl
     public TopToolbarView()
     {
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// Opening a menu of the top menu lets its view model refresh its items' state and headers.
+    /// </summary>
+    private void OnMenuOpened(object sender, RoutedEventArgs e)
+    {
+        if (e.OriginalSource is MenuItem { Parent: Menu, DataContext: MenuViewModelBase menu })
+        {
+            menu.MenuSelectedCommand.Execute();
+        }
     }
 }
