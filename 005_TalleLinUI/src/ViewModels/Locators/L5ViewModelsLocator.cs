@@ -1,4 +1,5 @@
 using Prism.Events;
+using Prism.Mvvm;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Extensions;
@@ -25,7 +26,9 @@ using TalleLin.UI.ViewModels.UserQualification;
 using TalleLin.UI.ViewModels.WebPromo;
 using TalleLin.UI.Views;
 using TalleLin.UI.Views.LeftPanel;
+using TalleLin.UI.Views.LeftPanel.Layers;
 using TalleLin.UI.Views.RightPanel;
+using TalleLin.UI.Views.RightPanel.Library;
 using TalleLin.UI.Views.RightPanel.Masking;
 using TalleLin.UI.Views.UserQualification;
 using FenteNo.DAM.Gallery.ViewModels;
@@ -106,6 +109,7 @@ namespace TalleLin.UI.ViewModels.Locators
             RegisterView<DragDropPhotosView, DragDropPhotosViewModel>(_container);
             RegisterView<ProjectsView, ProjectsViewModel>(_container);
             RegisterView<UnavailableImageView, UnavailableImageViewModel>(_container);
+            RegisterView<LibraryView, LibraryViewModel>(_container);
 
             // The develop screen's view-model is L5DevelopViewModel. InitViewModels resolves that
             // same type, initialises it and announces it.
@@ -129,6 +133,9 @@ namespace TalleLin.UI.ViewModels.Locators
             RegisterView<OverlaysView, OverlaysViewModel>(_container);
             RegisterView<MaskingControl, MaskingViewModel>(_container);
             RegisterView<LeftPanelView, LeftPanelViewModel>(_container);
+            // The layers pages are pages, not user controls: they get the singletons above.
+            ViewModelLocationProvider.Register<LayersView>(() => _container.Resolve<LayersViewModel>());
+            ViewModelLocationProvider.Register<AddNewLayerView>(() => _container.Resolve<AddNewLayerViewModel>());
             RegisterView<OnboardingView, OnboardingPageViewModel>(_container);
 
             RegisterView<PluginVersionHomeView, PluginVersionHomeViewModel>(_container);
