@@ -8,7 +8,7 @@ namespace TalleLin.UI.Views
     public partial class AdjustmentsProgressView : UserControl
     {
         /// <summary>
-        /// Code-behind only loads the XAML; the layout is an empty grid.
+        /// Code-behind only loads the XAML; the bindings are in the markup.
         /// </summary>
         public AdjustmentsProgressView()
         {
