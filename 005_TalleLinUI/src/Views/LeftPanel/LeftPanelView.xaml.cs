@@ -7,6 +7,7 @@ using Common.Infrastructure.Interfaces;
 using TalleLin.Core.Templates.Navigation;
 using TalleLin.UI.Views.RightPanel.Templates;
 using TalleLin.UI.ViewModels.LeftPanel;
+using TalleLin.UI.ViewModels.LeftPanel.Layers;
 
 namespace TalleLin.UI.Views.LeftPanel
 {
@@ -18,6 +19,14 @@ namespace TalleLin.UI.Views.LeftPanel
         public LeftPanelView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Hands the frame that shows the layers pages to the view model, which navigates it back.
+        /// </summary>
+        private void OnFrameLoaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as LeftPanelViewModel)?.LoadedCommand.Execute(MainFrame);
         }
 
         /// <summary>

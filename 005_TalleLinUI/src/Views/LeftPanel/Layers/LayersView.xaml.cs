@@ -1,4 +1,8 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
+using TalleLin.UI.Events.ArrangePanel;
+using TalleLin.UI.ViewModels.LeftPanel.Layers;
 
 namespace TalleLin.UI.Views.LeftPanel.Layers
 {
@@ -13,6 +17,28 @@ namespace TalleLin.UI.Views.LeftPanel.Layers
         public LayersView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// A layer dragged to another place in the list is moved there in the image.
+        /// </summary>
+        private void OnLayersOrderChanged(object sender, RoutedEventArgs e)
+        {
+            if (e is ItemMovedEventArgs moved && DataContext is LayersViewModel layers)
+            {
+                layers.OrderChangedCommand.Execute(moved.Parameters);
+            }
+        }
+
+        /// <summary>
+        /// A double click on a layer starts renaming it.
+        /// </summary>
+        private void OnLayerMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.ClickCount == 2 && ((FrameworkElement)sender).DataContext is LayerViewModel layer)
+            {
+                layer.OnDoubleClickRenameLayerCommand.Execute(e);
+            }
         }
     }
 }
