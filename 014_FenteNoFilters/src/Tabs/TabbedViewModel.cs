@@ -124,8 +124,7 @@ namespace FenteNo.Filters.Tabs
 
         protected virtual void SetFirstTab()
         {
-            // Throws if there are no tab buttons.
-            CheckButton(TabButtons.First());
+            CheckButton(TabButtons.FirstOrDefault());
         }
 
         protected void UpdateTabs(LayerInfo layerInfo)

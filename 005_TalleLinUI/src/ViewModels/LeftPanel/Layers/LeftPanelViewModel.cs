@@ -184,9 +184,12 @@ public class LeftPanelViewModel : TabbedFrameViewModel<BaseLayersTabContent>, IN
         _layersTabNavigator.Navigate(_previousTab);
     }
     
+    /// <summary>
+    /// The layers list, which the frame shows when no other page is open, is the default.
+    /// </summary>
     private bool IsDefaultTab(BaseLayersTabContent tab)
     {
-       return false;
+       return tab == null;
     }
     
     private void OnNewLoadStarted(Task<IImageDocument> obj) => SetDefaultTab();
