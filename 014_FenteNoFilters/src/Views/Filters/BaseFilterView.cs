@@ -23,6 +23,19 @@ namespace FenteNo.Filters.Views.Filters
         {
             this.DataContext = dataContext;
             this.Data = dataContext;
+
+            if (dataContext is ViewModels.Base.CollapsibleViewModel collapsible)
+            {
+                // The panel opens and closes without animation, so it tells the filter at once
+                // that opening or closing has finished; the filter waits for that to change mode.
+                collapsible.PropertyChanged += (_, e) =>
+                {
+                    if (e.PropertyName == nameof(collapsible.IsCollapsed))
+                    {
+                        (collapsible.IsCollapsed ? collapsible.CollapseFinishedCommand : collapsible.ExpandFinishedCommand).Execute();
+                    }
+                };
+            }
         }
 
         /// <summary>
