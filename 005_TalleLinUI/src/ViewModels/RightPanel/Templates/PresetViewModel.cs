@@ -126,6 +126,11 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
 
         public INewPresetModel Model => _model;
 
+        /// <summary>
+        /// The preset's preview, loaded on first use; the view shows it once the load has finished.
+        /// </summary>
+        public Task<Common.Infrastructure.Images.IImageControl> PreviewImage => _model.LazyImage?.GetAsync();
+
         public PresetViewModel(INewPresetModel model)
         {
             _model = model;
