@@ -36,5 +36,13 @@ namespace TalleLin.UI.Views.Modes
             
             (imageView.Content as UIElement)?.RaiseEvent(eventArgs);
         }
+
+        /// <summary>
+        /// A click on the image goes to the view model, which adds a light spot there.
+        /// </summary>
+        private void OnImageMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ((StudioLightViewModel)DataContext).MouseLeftButtonDownCommand.Execute(e);
+        }
     }
 }
