@@ -53,6 +53,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
         private bool _isSelected;
         private bool _isInProcess;
         private bool _isNameEditing;
+        private Common.Infrastructure.Images.IImageControl _preview;
         private bool _isShowSelect;
         private TaskCompletionSource<string> _renameTaskCompletionSource;
 
@@ -127,9 +128,21 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
         public INewPresetModel Model => _model;
 
         /// <summary>
-        /// The preset's preview, loaded on first use; the view shows it once the load has finished.
+        /// The preset's preview; its loading starts at the first read, and it is announced once
+        /// loaded.
         /// </summary>
-        public Task<Common.Infrastructure.Images.IImageControl> PreviewImage => _model.LazyImage?.GetAsync();
+        public Common.Infrastructure.Images.IImageControl Preview
+        {
+            get
+            {
+                if (_preview == null && _model.LazyImage != null)
+                {
+                    _ = LoadPreviewAsync();
+                }
+
+                return _preview;
+            }
+        }
 
         public PresetViewModel(INewPresetModel model)
         {
@@ -240,6 +253,12 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
             IsInProcess = true;
             IsShowSelect = true;
             _progressTimeoutTimer.IsEnabled = false;
+        }
+
+        private async Task LoadPreviewAsync()
+        {
+            _preview = await _model.LazyImage.GetAsync().KeepContext();
+            RaisePropertyChanged(nameof(Preview));
         }
 
         private void OnAmount()
