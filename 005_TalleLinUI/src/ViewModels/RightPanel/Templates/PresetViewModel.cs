@@ -53,6 +53,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
         private bool _isSelected;
         private bool _isInProcess;
         private bool _isNameEditing;
+        private Common.Infrastructure.Images.IImageControl _preview;
         private bool _isShowSelect;
         private TaskCompletionSource<string> _renameTaskCompletionSource;
 
@@ -125,6 +126,23 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
         }
 
         public INewPresetModel Model => _model;
+
+        /// <summary>
+        /// The preset's preview; its loading starts at the first read, and it is announced once
+        /// loaded.
+        /// </summary>
+        public Common.Infrastructure.Images.IImageControl Preview
+        {
+            get
+            {
+                if (_preview == null && _model.LazyImage != null)
+                {
+                    _ = LoadPreviewAsync();
+                }
+
+                return _preview;
+            }
+        }
 
         public PresetViewModel(INewPresetModel model)
         {
@@ -235,6 +253,12 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
             IsInProcess = true;
             IsShowSelect = true;
             _progressTimeoutTimer.IsEnabled = false;
+        }
+
+        private async Task LoadPreviewAsync()
+        {
+            _preview = await _model.LazyImage.GetAsync().KeepContext();
+            RaisePropertyChanged(nameof(Preview));
         }
 
         private void OnAmount()
