@@ -1,4 +1,6 @@
+using Common.Core.Images.Base;
 using Common.Core.Interfaces.Instruments;
+using FenteNo.DAM.Core.Models;
 using Common.Core.Interfaces;
 using Common.Core.Managers;
 using Common.ImageProcessing.Factories;
@@ -115,7 +117,7 @@ public class StartTests
     /// </summary>
     internal static UnityContainer CreateCoreContainer(L5PathsProvider paths)
     {
-        var context = new InjectionModelContext(null, new EventAggregator(), null, paths, new DebugSettingsProvider(paths),
+        var context = new InjectionModelContext(Dispatcher.Create(), new EventAggregator(), null, paths, new DebugSettingsProvider(paths),
             new ArgumentsProvider(Array.Empty<string>()), new PluginHelper(), false, false);
         var container = new UnityContainer();
         new DAMInjectionModel(context, container).InitIOC();
@@ -132,6 +134,46 @@ public class StartTests
         container.RegisterInstance(SmallPartsTests.Fake<IOverlayDialog>.Create().Object);
         container.RegisterSingleton<IPresetPreviewComposerCreator, PresetPreviewComposerCreator>();
         return container;
+    }
+
+    /// <summary>
+    /// The interface thread's dispatcher, as far as the editor's events use it: here they are told
+    /// at once, on the thread that raises them. Made with no WPF dispatcher behind it, which the
+    /// tests cannot load.
+    /// </summary>
+    private sealed class Dispatcher : ApplicationDispatcher, IDispatcher
+    {
+        private Dispatcher()
+            : base(null)
+        {
+        }
+
+        public static IDispatcher Create() => (IDispatcher)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(Dispatcher));
+
+        public new void Invoke(Action action) => action();
+
+        public new T Invoke<T>(Func<T> function) => function();
+    }
+
+    /// <summary>
+    /// Opens a photo (a Netpbm file's bytes) in the editor as the program does: a catalog in the
+    /// folder, the photo imported into it, selected in the gallery and opened by the DAM loader.
+    /// </summary>
+    internal static async Task<IDAMImageModel> OpenImageAsync(UnityContainer container, string folder, byte[] photo)
+    {
+        container.RegisterInstance<IDAMSettings>(new DAMSettings(Path.Combine(folder, "settings.json")));
+        container.RegisterInstance<Common.Settings.ICommonSettings>(new Common.Settings.CommonSettings(Path.Combine(folder, "common.json")));
+        container.RegisterInstance(SmallPartsTests.Fake<IApplicationInfo>.Create().Returns("AppName", "Aperty").Object);
+        // The gallery's previews are decoded with WPF, which these tests cannot load.
+        container.RegisterInstance(SmallPartsTests.Fake<IPreviewImageFactory>.Create().Object);
+        IOContainer.Init(container);
+        string photos = Directory.CreateDirectory(Path.Combine(folder, "photos")).FullName;
+        File.WriteAllBytes(Path.Combine(photos, "photo.ppm"), photo);
+        await container.Resolve<DBManager>().OpenCatalogAsync(Path.Combine(folder, "catalog", "Catalog.json"));
+        IDAMImageModel image = Assert.Single(await ((ImageImportingManager)container.Resolve<IImageImportingManager>()).ImportFolderAsync(photos));
+        container.Resolve<GalleryManager>().SelectImage(image, null);
+        await container.Resolve<FenteNo.DAM.Core.Documents.DAMLoader>().OpenCurrentImageAsync();
+        return image;
     }
 
     [Fact]

@@ -10,6 +10,7 @@ using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.DataModels.History;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics;
@@ -31,58 +32,28 @@ namespace Aperty.Tests;
 
 /// <summary>
 /// Undo and redo as the menu, the shortcuts and the develop panel run them (DamHistoryCommands),
-/// through the history manager the start creates, on an image whose composer is made as the
-/// composer creator makes it.
+/// through the history manager the start creates, on a photo opened in the editor as the program
+/// opens it.
 /// </summary>
 [Collection("IOContainer")]
-public class UndoRedoTests : IDisposable
+public class UndoRedoTests : IAsyncLifetime
 {
     private readonly L5PathsProvider _paths = new("ApertyTests" + Guid.NewGuid().ToString("N"));
+    private readonly string _folder = Directory.CreateTempSubdirectory("aperty-undo-").FullName;
     private readonly UnityContainer _container;
     private readonly DAMHistoryCommandManager _commands;
-    private readonly SmallPartsTests.Fake<IDAMImageModel> _image = SmallPartsTests.Fake<IDAMImageModel>.Create();
-    private readonly ImageComposer _composer;
     private readonly SemaphoreSlim _statesKept = new(0);
-    private readonly ILayerModel _layer;
-    private readonly string _editId;
     private readonly string _effect = "Exposure-" + Guid.NewGuid().ToString("N");
-
-    /// <summary>
-    /// The view's state before the view has a size: nothing of the image is visible yet.
-    /// </summary>
-    private sealed class View : IImageState
-    {
-        public ImageStateInfo ImageStateInfo { get; } = new();
-        public void SetImageLoadState(ImageLoadState state) { }
-        public void ZoomScaleChange(double scale) { }
-        public IntPoint GetFlipRotatePixel(IntPoint pixel) => pixel;
-        public IntRect GetVisibleImageRect() => new(0, 0, 0, 0);
-        public IntSize GetZoomImageSize(IntSize size) => size;
-    }
+    private IDAMImageModel _image;
+    private IImageComposer _composer;
+    private ILayerModel _layer;
+    private string _editId;
 
     public UndoRedoTests()
     {
         _container = StartTests.CreateCoreContainer(_paths);
         _container.RegisterInstance<INavigationManager>(new NavigationManager());
         NativeMethods.AimerRegisterEffect(new MiplEffect(_effect, 0, new[] { new CoreTests.AmountParameter() }, null));
-        string image = Path.Combine(Directory.CreateTempSubdirectory().FullName, "photo.ppm");
-        File.WriteAllBytes(image, [.. "P6\n2 1\n255\n"u8, 9, 9, 9, 9, 9, 9]);
-        IComposer engine = new ComposerFactory().CreateComposer(image, "templates", "sRGB", new List<ToolDescription>(),
-            new List<ToolDescription>(), new List<IEnumerable<ToolDescription>>(), "photo");
-        var render = new RenderManager();
-        render.SetupRender(SmallPartsTests.Fake<IImageStorage>.Create().Returns("ImageState", new View()).Object, null, CancellationToken.None);
-        // The open image's composer, as the composer creator makes it with the program's services.
-        var composer = new ImageComposer(engine, render, _image.Object, _container.Resolve<IImageOperationManager>(),
-            _container.Resolve<IHistoryNavigator>(), _container.Resolve<IEventAggregator>(), _container.Resolve<IStateManager>(),
-            _container.Resolve<ILocalHistoriesManager>(), new ProcessingStatusReporter());
-        composer.StartLoadImage(null, null, false);
-        composer.InitComposer();
-        _composer = composer;
-        _composer.StateChanged += _ => _statesKept.Release();
-        _container.RegisterInstance(SmallPartsTests.Fake<IImageComposerStorage>.Create().Returns("CurrentImageComposer", composer).Object);
-        _layer = _composer.CurrentLayer;
-        _editId = ((LayerModel)_layer).CreateEdit(new ToolDescription("Develop", new[] { _effect })).Id;
-
         var mediator = new DAMCommandMediatorContainer();
         CommandMediatorContainer.Instance.RegisterMediatorContainer(mediator);
         _commands = mediator.DamHistoryCommands;
@@ -90,12 +61,27 @@ public class UndoRedoTests : IDisposable
         _container.Resolve<DAMHistoryManager>();
     }
 
-    public void Dispose()
+    /// <summary>
+    /// A photo opened in the editor as the program opens it, with an edit of the effect.
+    /// </summary>
+    public async Task InitializeAsync()
     {
+        _image = await StartTests.OpenImageAsync(_container, _folder, [.. "P6\n2 1\n255\n"u8, 9, 9, 9, 9, 9, 9]);
+        _composer = _container.Resolve<IImageComposerStorage>().CurrentImageComposer;
+        _composer.StateChanged += _ => _statesKept.Release();
+        _layer = _composer.CurrentLayer;
+        _editId = ((LayerModel)_layer).CreateEdit(new ToolDescription("Develop", new[] { _effect })).Id;
+    }
+
+    public Task DisposeAsync()
+    {
+        Directory.Delete(_folder, true);
         if (Directory.Exists(_paths.GetAppSettingsFolder()))
         {
             Directory.Delete(_paths.GetAppSettingsFolder(), true);
         }
+
+        return Task.CompletedTask;
     }
 
     private float Amount => _layer.GetEditParameters(_editId)[_effect].Single().GetValue();
@@ -113,7 +99,7 @@ public class UndoRedoTests : IDisposable
             Assert.True(await _statesKept.WaitAsync(TimeSpan.FromSeconds(10)));
         }
 
-        return ((IDBImageStateWrapper)_image.Last("SaveImageState")[0]).Hash;
+        return _image.CurrentState.Hash;
     }
 
     [Fact]

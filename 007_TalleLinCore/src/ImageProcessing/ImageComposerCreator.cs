@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
+using Common.Core.DataModels;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.History;
 using Common.Core.Models.History;
@@ -329,6 +331,11 @@ namespace TalleLin.Core.ImageProcessing
                 return null;
             }
 
+            // The view takes the image first (its file and size), then the render is set up with it,
+            // so that the composer finds the view's state.
+            IImageStorage view = _renderManager.ImageStorage;
+            view.SetImageInfo(new ImageInfo(new FileInfo(imageModel.GetImagePath())) { ImageSize = imageModel.GetCurrentSize(), CurrentImageSize = imageModel.GetCurrentSize() });
+            _renderManager.SetupRender(view, null, cancelToken);
             var imageComposer = new ImageComposer(composer, _renderManager, imageModel, _historyService,
                 _historyNavigator, _eventAggregator, _stateManager, _localHistoriesManager, _processingStatusReporter);
 

@@ -11,11 +11,16 @@ namespace Common.Core.Managers
 {
     /// <summary>
     /// Keeps the image that is set up for showing, and tells of its state, where it has one, when it
-    /// is set up.
+    /// is set up. It starts with the view's state, before any image is open.
     /// </summary>
     public class RenderManager : IRenderManager
     {
         private IImageStorage _imageStorage;
+
+        public RenderManager(IImageStorage imageStorage = null)
+        {
+            _imageStorage = imageStorage;
+        }
 
         public IImageState ImageState => _imageStorage?.ImageState;
 
