@@ -123,7 +123,7 @@ public class EffectsResourcesTests
         Assert.Equal(23, active.Count);
         // The engine names each edit after its tool, and the editor reads the edit's filter from that name.
         Assert.All(active.Select(tool => tool.Name).Concat(people.SelectMany(names => names)), name => Assert.NotEqual(FilterType.Base, name.ToFilterType()));
-        Assert.Equal(new[] { "MIPLDevelopCommonEffectID" }, active.Single(tool => tool.Name == "Develop").Effects);
+        Assert.Equal(new[] { "MIPLDevelopCommonEffectID", "MIPLRawDevelopEffect" }, active.Single(tool => tool.Name == "Develop").Effects);
         Assert.Contains("Develop", adjustment);
         Assert.DoesNotContain("Optics", adjustment);
         Assert.Contains("Optics", active.Select(tool => tool.Name));

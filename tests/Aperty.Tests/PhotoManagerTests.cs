@@ -74,6 +74,8 @@ public class PhotoManagerTests : IDisposable
         _container.RegisterInstance(SmallPartsTests.Fake<IApplicationInfo>.Create().Object);
         _container.RegisterInstance(SmallPartsTests.Fake<ILicenseChecker>.Create().Object);
         _container.RegisterInstance(SmallPartsTests.Fake<IDialogCreator>.Create().Object);
+        // No image is open in the editor.
+        _container.RegisterInstance(SmallPartsTests.Fake<Common.Infrastructure.ImageProcessing.IImageComposerStorage>.Create().Object);
         CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
         IOContainer.Init(_container);
         context.EventAggregator.GetEvent<GalleryImagesAdded>().Subscribe(_shown.Add);
@@ -366,7 +368,7 @@ public class PhotoManagerTests : IDisposable
         _events.GetEvent<AdjustmentCopiedStateChanged>().Subscribe(() => told.Add("copied"));
         _events.GetEvent<AdjustmentReset>().Subscribe(() => told.Add("reset"));
         GalleryCommandManager commands = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().GalleryCommands;
-        images[0].SaveImageState(new ImageState("A"));
+        images[0].SetImageState(new ImageState("A"), save: true);
 
         Select(images[0]);
         Assert.False(commands.PasteAdjustment.CanExecute());
@@ -375,7 +377,7 @@ public class PhotoManagerTests : IDisposable
         commands.PasteAdjustment.Execute();
         Assert.Equal(new[] { "A", "A", "A" }, images.Select(image => image.CurrentState.Hash));
 
-        images[1].SaveImageState(new ImageState("B"));
+        images[1].SetImageState(new ImageState("B"), save: true);
         Select(images[1], images[0]);
         commands.SyncAdjustment.Execute();
         Select(images[2]);

@@ -25,6 +25,7 @@ using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Gallery.Helpers;
 using FenteNo.DAM.Gallery.Interfaces;
 using FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering;
+using FenteNo.DAM.Infrastructure.Common;
 using FenteNo.DAM.Infrastructure.Interfaces;
 using FenteNo.Filters.Interfaces;
 using ImageProcessing;
@@ -167,6 +168,11 @@ public class StartTests
         // The gallery's previews are decoded with WPF, which these tests cannot load.
         container.RegisterInstance(SmallPartsTests.Fake<IPreviewImageFactory>.Create().Object);
         IOContainer.Init(container);
+        // As the start starts the engine, which then knows the described effects, and the main
+        // window the editor's container (the tutorial's hints are part 005's).
+        new AppInitializerModel().InitMipl((DAMPathsProvider)container.Resolve<IDAMPathsProvider>(), Common.Infrastructure.Enums.ApplicationIDEnum.L7, (_, _, _) => { });
+        container.RegisterInstance(SmallPartsTests.Fake<FenteNo.Core.Interfaces.Tutorial.IHintExecutor>.Create().Object);
+        container.Resolve<FenteNo.DAM.Core.Containers.DAMContainer>().InitManagers();
         string photos = Directory.CreateDirectory(Path.Combine(folder, "photos")).FullName;
         File.WriteAllBytes(Path.Combine(photos, "photo.ppm"), photo);
         await container.Resolve<DBManager>().OpenCatalogAsync(Path.Combine(folder, "catalog", "Catalog.json"));

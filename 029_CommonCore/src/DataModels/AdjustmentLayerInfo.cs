@@ -90,19 +90,19 @@ namespace Common.Core.DataModels
         public List<AdjustmentLayerInfo> Child { get; }
 
         /// <summary>
-        /// The groups of the ordinary and image-layer parameters, as GetAllEffects lists them.
+        /// The groups of the ordinary and RAW parameters, as GetAllEffects lists them.
         /// </summary>
         public List<EffectsGroup> GetEffectsGroups()
         {
-            return EffectsGroups;
+            return EffectsGroups.Concat(RawEffectsGroups).ToList();
         }
 
         /// <summary>
-        /// The ordinary parameters followed by the image-layer ones.
+        /// The ordinary parameters followed by the image-layer and the RAW ones.
         /// </summary>
         public List<IEffectDTO> GetAllEffects()
         {
-            return EffectDTOList.Concat(EffectImgDTOList).ToList();
+            return EffectDTOList.Concat(EffectImgDTOList).Concat(EffectRawDTOList).ToList();
         }
     }
 }

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.ChecklistEvents;
+using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Mediators;
 using FenteNo.DAM.Core.DAMEvents;
@@ -23,12 +26,14 @@ namespace FenteNo.DAM.Core.Managers
     {
         private readonly GalleryManager _galleryManager;
         private readonly IEventAggregator _eventAggregator;
+        private readonly IImageComposerStorage _composerStorage;
         private IDBImageStateWrapper _copiedState;
 
-        public AdjustmentsManager(GalleryManager galleryManager, IEventAggregator eventAggregator)
+        public AdjustmentsManager(GalleryManager galleryManager, IEventAggregator eventAggregator, IImageComposerStorage composerStorage)
         {
             _galleryManager = galleryManager;
             _eventAggregator = eventAggregator;
+            _composerStorage = composerStorage;
 
             GalleryCommandManager gallery = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().GalleryCommands;
             gallery.CopyAdjustment.ActionExecute = Copy;
@@ -39,7 +44,7 @@ namespace FenteNo.DAM.Core.Managers
             gallery.SyncAdjustment.FunctionCanExecute = () => _galleryManager.CurrentSelectedModel != null && _galleryManager.GetSelectedImageModels().Count > 1;
             gallery.ResetAdjustment.ActionExecute = () => Run(AdjustmentActionEnum.Reset, _galleryManager.GetSelectedImageModels(), null);
             gallery.ResetAdjustment.FunctionCanExecute = () => _galleryManager.GetSelectedImageModels().Any(image => !image.IsOriginalState);
-            gallery.ResetAdjustmentSingleImage.ActionExecute = () => Run(AdjustmentActionEnum.Reset, new[] { _galleryManager.CurrentSelectedModel }, null);
+            gallery.ResetAdjustmentSingleImage.ActionExecute = ResetSingleImage;
             gallery.ResetAdjustmentSingleImage.FunctionCanExecute = () => _galleryManager.CurrentSelectedModel?.IsOriginalState == false;
         }
 
@@ -70,7 +75,27 @@ namespace FenteNo.DAM.Core.Managers
         /// </summary>
         private void Run(AdjustmentActionEnum action, IEnumerable<IDAMImageModel> images, IDBImageStateWrapper state)
         {
-            ChangeImages(action, images, image => image.SaveImageState(state ?? new ImageState(string.Empty)));
+            ChangeImages(action, images, image => image.SetImageState(state ?? new ImageState(string.Empty), save: true));
+        }
+
+        /// <summary>
+        /// Takes the current image back to its original: the image open in the editor is reverted
+        /// there, as a step of its history, so that the editor and the record agree.
+        /// </summary>
+        private void ResetSingleImage()
+        {
+            IImageComposer composer = _composerStorage.CurrentImageComposer;
+            ChangeImages(AdjustmentActionEnum.Reset, new[] { _galleryManager.CurrentSelectedModel }, image =>
+            {
+                if (composer != null && composer.ImageGuid == image.Guid)
+                {
+                    composer.RevertToOriginalAsync().DontAwaitLogError();
+                }
+                else
+                {
+                    image.SetImageState(new ImageState(string.Empty), save: true);
+                }
+            });
         }
 
         /// <summary>

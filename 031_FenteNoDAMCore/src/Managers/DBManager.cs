@@ -62,6 +62,7 @@ namespace FenteNo.DAM.Core.Managers
             }
 
             Catalog = null;
+            catalog.Close();
             _pathsProvider.CatalogPathsProvider.SetCatalogFilePath(null);
             CatalogClosed?.Invoke(catalog);
             return Task.CompletedTask;

@@ -14,7 +14,8 @@ namespace FenteNo.DAM.Core.Managers
 {
     /// <summary>
     /// Keeps the engine states of the catalog's images as files in the settings folder's
-    /// "States", each named by the hash of the state, which the image keeps as its current state.
+    /// "States", each named by the hash of the state, which the image keeps as its current state
+    /// (written to the catalog when the editor keeps its changes).
     /// </summary>
     public class StateManager : IStateManager
     {
@@ -47,14 +48,14 @@ namespace FenteNo.DAM.Core.Managers
 
             if (!hasChanges || string.IsNullOrEmpty(state?.State))
             {
-                imageModel.SaveImageState(new ImageState(string.Empty));
+                imageModel.SetImageState(new ImageState(string.Empty), save: false);
                 return;
             }
 
             var hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(state.State)));
             Directory.CreateDirectory(_folder);
             await File.WriteAllTextAsync(GetStatePath(hash), state.State).ConfigureAwait(false);
-            imageModel.SaveImageState(new ImageState(hash));
+            imageModel.SetImageState(new ImageState(hash), save: false);
         }
 
         public StateSettings GetCurrentImageStateSettings() => GetImageStateSettings(_storage.SelectedModel);

@@ -31,6 +31,7 @@ namespace FenteNo.DAM.Core.Models
         };
 
         private readonly object _sync = new();
+        private bool _isClosed;
         private readonly CatalogData _data;
         private readonly List<DAMImageModel> _images;
 
@@ -127,16 +128,33 @@ namespace FenteNo.DAM.Core.Models
 
         /// <summary>
         /// Writes the catalog to its file, through a temporary file so that a failed write leaves
-        /// the last good one.
+        /// the last good one. A closed catalog writes nothing more.
         /// </summary>
         public void Save()
         {
             lock (_sync)
             {
+                if (_isClosed)
+                {
+                    return;
+                }
+
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
                 string tempPath = FilePath + ".tmp";
                 File.WriteAllText(tempPath, JsonConvert.SerializeObject(_data, Formatting.Indented));
                 File.Move(tempPath, FilePath, true);
+            }
+        }
+
+        /// <summary>
+        /// Writes what is not written yet (an open image's edit state), and nothing after.
+        /// </summary>
+        internal void Close()
+        {
+            lock (_sync)
+            {
+                Save();
+                _isClosed = true;
             }
         }
 

@@ -22,6 +22,7 @@ namespace FenteNo.DAM.Core.Models
         private RawJpgType _rawJpgType;
 
         private ImageAttributesModel _imageAttributes;
+        private IDBImageStateWrapper _currentState;
 
         public DAMImageModel(CatalogImageData data, DAMCatalog catalog)
         {
@@ -84,7 +85,7 @@ namespace FenteNo.DAM.Core.Models
 
         public bool IsOpened => Data.IsOpened;
 
-        public IDBImageStateWrapper CurrentState => new ImageState(Data.StateHash);
+        public IDBImageStateWrapper CurrentState => _currentState ??= new ImageState(Data.StateHash);
 
         public bool IsOriginalState => string.IsNullOrEmpty(Data.StateHash);
 
@@ -94,11 +95,29 @@ namespace FenteNo.DAM.Core.Models
 
         public IntSize GetCurrentSize() => new IntSize(Data.Width, Data.Height);
 
-        public void SaveImageState(IDBImageStateWrapper state)
+        public void SetImageState(IDBImageStateWrapper state, bool save)
         {
-            Data.StateHash = state?.Hash ?? string.Empty;
-            Data.EditTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            _catalog.OnImageChanged(this);
+            if (CurrentState.Hash != state.Hash)
+            {
+                _currentState = state;
+                Data.StateHash = state.Hash;
+            }
+
+            if (save)
+            {
+                Data.EditTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            }
+
+            _catalog.OnImageChanged(this, save);
+        }
+
+        public void SaveImageState(IDBImageStateWrapper previousState)
+        {
+            if (previousState?.Hash != Data.StateHash)
+            {
+                Data.EditTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                _catalog.OnImageChanged(this);
+            }
         }
 
         public string GetFileName() => Path.GetFileName(Data.Path);

@@ -53,7 +53,17 @@ namespace FenteNo.DAM.Core.Models
         /// </summary>
         int TutorialId { get; }
 
+        /// <summary>
+        /// The image's edit state: one object for one state set, so that the editor can tell
+        /// whether it changed.
+        /// </summary>
         IDBImageStateWrapper CurrentState { get; }
+
+        /// <summary>
+        /// Takes the edit state as the image's current one, writing it to the catalog at once where
+        /// save is asked; the editor's changes are written when it keeps them (SaveImageState).
+        /// </summary>
+        void SetImageState(IDBImageStateWrapper state, bool save);
 
         /// <summary>
         /// The files that the image's edit state uses (textures, masks), which go with it.
@@ -65,9 +75,12 @@ namespace FenteNo.DAM.Core.Models
         Common.ImageProcessing.Primitives.IntSize GetCurrentSize();
 
         /// <summary>
-        /// Keeps the edit state as the image's, marking the image edited now.
+        /// Keeps the editor's changes of the image: its current state is written to the catalog,
+        /// the image marked edited now. The state given is the one the changes replaced (the
+        /// state before the editing or before a revert to original): where the image ends on it,
+        /// nothing is written.
         /// </summary>
-        void SaveImageState(IDBImageStateWrapper state);
+        void SaveImageState(IDBImageStateWrapper previousState);
 
         bool IsOriginalState { get; }
 

@@ -50,7 +50,8 @@ namespace ImageProcessing
 
         /// <summary>
         /// Puts a new adjustment layer (no image, the base image's size) on top of the stack, with
-        /// an edit for each of the given tools, and returns its id.
+        /// an edit for each of the given tools (with none given, those the composer was handed for
+        /// adjustment layers), and returns its id.
         /// </summary>
         public string AddAdjustmentLayer(IEnumerable<ToolDescription> activeTools, string name, LayerMaskingType type)
         {
@@ -64,7 +65,8 @@ namespace ImageProcessing
                 Width = baseLayer.Width,
                 Height = baseLayer.Height
             };
-            foreach (ToolDescription tool in activeTools ?? Enumerable.Empty<ToolDescription>())
+            List<ToolDescription> tools = activeTools?.ToList() ?? new List<ToolDescription>();
+            foreach (ToolDescription tool in tools.Count > 0 ? tools : AdjustmentLayerTools)
                 AddEdit(layer, tool);
 
             _state.Layers.Add(layer);

@@ -108,8 +108,9 @@ namespace ImageProcessing
         #region Loading
 
         /// <summary>
-        /// Reads the image the composer was made for into the base layer, then loads the saved
-        /// state, if any, over it. An image the engine cannot read leaves the composer without
+        /// Reads the image the composer was made for into the base layer, with an edit of each
+        /// active tool at its defaults, then loads the saved state, if any, over it (the state
+        /// keeps its own edits). An image the engine cannot read leaves the composer without
         /// layers. The original state (for ResetState) is the image without the saved state.
         /// </summary>
         public void LoadImage(StateSettings stateSettings, IEnumerable<string> lockedTools, bool skipDump)
@@ -123,6 +124,9 @@ namespace ImageProcessing
 
             EngineLayer baseLayer = NewLayer(Path.GetFileName(ImagePath), ImagePath, image, ScaleMode.AspectFit);
             baseLayer.IsBase = true;
+            foreach (ToolDescription tool in ActiveTools)
+                AddEdit(baseLayer, tool);
+
             _state.Layers.Add(baseLayer);
             UpdateNativeComposer();
             _originalState = _state.Clone();

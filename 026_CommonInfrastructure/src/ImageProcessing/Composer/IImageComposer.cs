@@ -66,6 +66,11 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         string ImageGuid { get; }
 
         /// <summary>
+        /// Takes the image back to its original, as one step of its history.
+        /// </summary>
+        Task RevertToOriginalAsync();
+
+        /// <summary>
         /// Raised with the image rendered for export.
         /// </summary>
         event Action<IExportImageInfo> ExportRequested;

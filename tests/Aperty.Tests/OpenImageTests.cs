@@ -1,0 +1,140 @@
+using Common.Core.Interfaces;
+using Common.Core.Interfaces.Filters;
+using Common.Core.Models.History;
+using Common.Infrastructure.DataModels.History;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.ImageProcessing.Composer;
+using Common.Infrastructure.ImageProcessing.Layers;
+using Common.Infrastructure.Interfaces.Managers;
+using Common.Infrastructure.Logics;
+using Common.Infrastructure.Mediators;
+using FenteNo.DAM.Core.Documents;
+using FenteNo.DAM.Core.Logics;
+using FenteNo.DAM.Core.Models;
+using FenteNo.DAM.History.Manager;
+using TalleLin.Core.Edits;
+using TalleLin.Core.Providers;
+using Unity;
+using Xunit;
+
+namespace Aperty.Tests;
+
+/// <summary>
+/// A photo opened in the single image view as the program opens it: its edits reach the image
+/// and the catalog, and what leaving it keeps.
+/// </summary>
+[Collection("IOContainer")]
+public class OpenImageTests : IAsyncLifetime
+{
+    private const string Develop = "MIPLDevelopCommonEffectID";
+    private readonly L5PathsProvider _paths = new("ApertyTests" + Guid.NewGuid().ToString("N"));
+    private readonly string _folder = Directory.CreateTempSubdirectory("aperty-open-").FullName;
+    private readonly UnityContainer _container;
+    private readonly DAMCommandMediatorContainer _commands = new();
+    private IDAMImageModel _image;
+
+    public OpenImageTests()
+    {
+        _container = StartTests.CreateCoreContainer(_paths);
+        _container.RegisterInstance<INavigationManager>(new NavigationManager());
+        CommandMediatorContainer.Instance.RegisterMediatorContainer(_commands);
+        // As DAMContainer.InitManagers starts them.
+        _container.Resolve<DAMHistoryManager>();
+        _container.Resolve<FenteNo.DAM.Core.Managers.AdjustmentsManager>();
+    }
+
+    public async Task InitializeAsync()
+    {
+        _image = await StartTests.OpenImageAsync(_container, _folder, [.. "P6\n2 1\n255\n"u8, 9, 9, 9, 9, 9, 9]);
+    }
+
+    public Task DisposeAsync()
+    {
+        Directory.Delete(_folder, true);
+        if (Directory.Exists(_paths.GetAppSettingsFolder()))
+        {
+            Directory.Delete(_paths.GetAppSettingsFolder(), true);
+        }
+
+        return Task.CompletedTask;
+    }
+
+    private IImageComposerStorage Storage => _container.Resolve<IImageComposerStorage>();
+
+    private string CatalogFile => File.ReadAllText(Path.Combine(_folder, "catalog", "Catalog.json"));
+
+    /// <summary>
+    /// Waits for the image's edit state, which the editor keeps in the background, to be kept so.
+    /// </summary>
+    private async Task StateKeptAsync(bool isOriginal)
+    {
+        for (int wait = 0; wait < 500 && _image.IsOriginalState != isOriginal; wait++)
+        {
+            await Task.Delay(20);
+        }
+
+        Assert.Equal(isOriginal, _image.IsOriginalState);
+    }
+
+    /// <summary>
+    /// The Develop filter's edits manager, as the filters factory makes one for the filter's
+    /// model, given the open layer's Develop edit as the edits tab gives it.
+    /// </summary>
+    private EditsManager DevelopEdits()
+    {
+        ILayerModel layer = Storage.CurrentImageComposer.CurrentLayer;
+        var edits = new EditsManager(_container.Resolve<IFiltersDTOFactory>(), Storage, _container.Resolve<ICacheManager>());
+        edits.SetEditModel(layer.GetEdits().Single(edit => edit.FilterType == FilterType.Develop), layer);
+        return edits;
+    }
+
+    private static float Exposure(EditsManager edits) => edits.GetParameters()[Develop].Single(parameter => parameter.GetName() == "Exposure").GetValue();
+
+    private Task OpenAgainAsync() => _container.Resolve<DAMLoader>().OpenCurrentImageAsync();
+
+    [Fact]
+    public async Task TheDevelopExposureReachesTheImageIsKeptOnLeavingItAndResetTakesItBack()
+    {
+        EditsManager edits = DevelopEdits();
+        // Both white balance pickers find their effects: the RAW one too.
+        Assert.Contains(edits.GetDtoFromEdit(FilterType.Develop).Effects, effect => (effect.EffectName, effect.ParamName) == ("MIPLRawDevelopEffect", "Temperature"));
+
+        edits.SetEffectParameter(Develop, "Exposure", 1.5f, new HistoryEffectParameter(0, 1.5, 0f, "Exposure", null));
+        await StateKeptAsync(isOriginal: false);
+        Assert.Equal(1.5f, Exposure(edits));
+
+        await Storage.CancelCurrentComposerAsync();
+        Assert.Contains(_image.CurrentState.Hash, CatalogFile);
+        await OpenAgainAsync();
+        edits = DevelopEdits();
+        Assert.Equal(1.5f, Exposure(edits));
+
+        // The develop panel's Reset reverts the open image, as a step of its history.
+        _commands.GalleryCommands.ResetAdjustmentSingleImage.Execute();
+        await StateKeptAsync(isOriginal: true);
+        Assert.Equal(0f, Exposure(edits));
+        Assert.True(_container.Resolve<IImageOperationManager>().CanUndo);
+    }
+
+    [Fact]
+    public async Task LeavingAnUnchangedImageWritesNothingAndLeavingAfterARevertKeepsItOriginal()
+    {
+        string written = CatalogFile;
+        await Storage.CancelCurrentComposerAsync();
+        Assert.Equal(written, CatalogFile);
+
+        // Edited, left, opened again and reverted to its original, then left.
+        await OpenAgainAsync();
+        DevelopEdits().SetEffectParameter(Develop, "Exposure", 1f, new HistoryEffectParameter(0, 1, 0f, "Exposure", null));
+        await StateKeptAsync(isOriginal: false);
+        await Storage.CancelCurrentComposerAsync();
+        await OpenAgainAsync();
+        await Storage.CurrentImageComposer.RevertToOriginalAsync();
+        await StateKeptAsync(isOriginal: true);
+        await Storage.CancelCurrentComposerAsync();
+
+        Assert.True(_image.IsOriginalState);
+        Assert.Contains("\"StateHash\": \"\"", CatalogFile);
+    }
+}
