@@ -77,27 +77,14 @@ public class CoreTests : IDisposable
     }
 
     /// <summary>
-    /// The program's presets: a category of one collection, and one preset of the user's.
+    /// The program's presets: its built-in category of one collection, and one preset of the
+    /// user's.
     /// </summary>
     private async Task<IPresetsProvider> LoadPresetsAsync()
     {
-        string presets = _paths.GetTemplatesCollectionsFolderPath();
-        string category = Guid.NewGuid().ToString();
-        WriteCollection(Path.Combine(presets, _collection), _collection, "Mountains", "mountain", "Alpine");
-        File.WriteAllText(_paths.GetDefaultCategoriesConfigFilePath(),
-            $$"""{ "version": 1, "categories": [ { "identifier": "{{category}}", "name": "Landscapes", "collections": ["{{_collection}}"] } ] }""");
         WritePreset(Path.Combine(_paths.GetUserTemplatesFolderPath(), Guid.NewGuid().ToString()), "Mine", Guid.NewGuid().ToString());
-
         var provider = _container.Resolve<IPresetsProvider>();
-        try
-        {
-            await provider.InitAsync();
-        }
-        finally
-        {
-            Directory.Delete(presets, true);
-        }
-
+        await provider.InitAsync();
         return provider;
     }
 
@@ -107,9 +94,10 @@ public class CoreTests : IDisposable
         IPresetsProvider provider = await LoadPresetsAsync();
 
         INewTemplateCategoryModel category = Assert.Single(provider.GetAllCategories());
+        Assert.Equal("Color", Assert.Single(provider.CategoriesCollection, config => config.Identifier == category.Identifier).Name);
         INewTemplateCollectionModel collection = Assert.Single(category.Children);
-        Assert.Equal("Mountains", collection.Name);
-        Assert.Equal("Alpine", Assert.Single(collection.Children).Name);
+        Assert.Equal("Essentials", collection.Name);
+        Assert.Equal(new[] { "Warm", "Bright" }, collection.Children.Select(preset => preset.Name));
         INewPresetModel mine = Assert.Single(provider.GetUserTemplates());
         Assert.Equal("Mine", mine.Name);
         Assert.True(mine.GetIs(PresetType.User));
@@ -122,7 +110,7 @@ public class CoreTests : IDisposable
         var finder = _container.Resolve<ISuggestedItemsFinder<INewTemplateCollectionModel>>();
         INewTemplateCategoryModel category = provider.GetAllCategories().Single();
 
-        Assert.Equal(_collection, finder.GetMarketplaceSuggestedItem(category, new Dictionary<string, float> { ["mountain"] = 0.9f }).Guid);
+        Assert.Equal(category.Children.Single().Guid, finder.GetMarketplaceSuggestedItem(category, new Dictionary<string, float> { ["color"] = 0.9f }).Guid);
         Assert.Null(finder.GetMarketplaceSuggestedItem(category, new Dictionary<string, float> { ["portrait"] = 0.9f }));
     }
 
@@ -263,36 +251,6 @@ public class CoreTests : IDisposable
         public string GetName() => "Amount";
 
         public float GetDefaultValue() => 0f;
-    }
-
-    [Fact]
-    public async Task EditSavedAsAUserPresetIsAppliedAgain()
-    {
-        string effect = "Exposure-" + Guid.NewGuid().ToString("N");
-        NativeMethods.AimerRegisterEffect(new MiplEffect(effect, 0, new[] { new AmountParameter() }, null));
-        string image = Path.Combine(Directory.CreateTempSubdirectory().FullName, "photo.ppm");
-        File.WriteAllBytes(image, [.. "P6\n2 1\n255\n"u8, 9, 9, 9, 9, 9, 9]);
-        IComposer composer = new ComposerFactory().CreateComposer(image, "templates", "sRGB", new List<ToolDescription>(),
-            new List<ToolDescription>(), new List<IEnumerable<ToolDescription>>(), "image");
-        composer.StartLoadImage(null, null, false);
-        Common.ImageProcessing.Base.ILayer layer = composer.GetLayersInfo().Single().Layer;
-        IEdit edit = layer.CreateEdit(new ToolDescription("Develop", new[] { effect }));
-        layer.SetEffectParameter(edit.Id, effect, "Amount", 0.7f, null);
-        var imageComposer = new ImageComposer(composer, null, null, new ImageOperationManager(), SmallPartsTests.Fake<IHistoryNavigator>.Create().Object,
-            new EventAggregator(), SmallPartsTests.Fake<IStateManager>.Create().Object, SmallPartsTests.Fake<ILocalHistoriesManager>.Create().Object,
-            new ProcessingStatusReporter());
-        _container.RegisterInstance(SmallPartsTests.Fake<IImageComposerStorage>.Create().Returns("CurrentImageComposer", imageComposer).Object);
-        _container.RegisterInstance(SmallPartsTests.Fake<INavigationManager>.Create().Returns("ExitBrushModeAsync", Task.CompletedTask).Object);
-        _container.Resolve<IPresetsProvider>();
-
-        INewPresetModel preset = await _container.Resolve<IPresetSaver>().SaveNewUserTemplateAsync("Warm", null);
-        layer.SetEffectParameter(edit.Id, effect, "Amount", 0.1f, null);
-        preset.UpdateAmount(1f);
-
-        Assert.Equal("Warm", preset.Name);
-        Assert.True(preset.GetIs(PresetType.User));
-        Assert.True(File.Exists(Path.Combine(preset.Directory.FullName, "preset.json")));
-        Assert.Equal(0.7f, layer.GetEditParameters(edit.Id)[effect].Single().GetValue());
     }
 
     [Fact]

@@ -15,6 +15,8 @@ using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.History.Manager;
 using TalleLin.Core.Edits;
 using TalleLin.Core.Providers;
+using TalleLin.Core.Templates.Interfaces;
+using TalleLin.Core.Templates.Models;
 using Unity;
 using Xunit;
 
@@ -136,5 +138,42 @@ public class OpenImageTests : IAsyncLifetime
 
         Assert.True(_image.IsOriginalState);
         Assert.Contains("\"StateHash\": \"\"", CatalogFile);
+    }
+
+    private float Parameter(string name) =>
+        DevelopEdits().GetParameters()[Develop].Single(parameter => parameter.GetName() == name).GetValue();
+
+    [Fact]
+    public async Task AClickOnABuiltInPresetAppliesItToTheOpenImage()
+    {
+        var presets = _container.Resolve<IPresetsProvider>();
+        // As the start loads them.
+        await presets.InitAsync();
+        INewPresetModel warm = presets.GetAllCategories().Single().Children.Single().Children.First();
+
+        // As the preset's click applies it, at full strength.
+        warm.Select(1f);
+
+        Assert.Equal((25f, 5f), (Parameter("Temperature"), Parameter("Tint")));
+    }
+
+    [Fact]
+    public async Task TheImageSavedAsAUserPresetIsAppliedAgainAndRenamedUnderOneName()
+    {
+        await _container.Resolve<IPresetsProvider>().InitAsync();
+        DevelopEdits().SetEffectParameter(Develop, "Exposure", 0.7f, new HistoryEffectParameter(0, 0.7, 0f, "Exposure", null));
+
+        INewPresetModel preset = await _container.Resolve<IPresetSaver>().SaveNewUserTemplateAsync("Warm", null);
+        DevelopEdits().SetEffectParameter(Develop, "Exposure", 0.1f, new HistoryEffectParameter(0.7, 0.1, 0.7f, "Exposure", null));
+        preset.UpdateAmount(1f);
+        Assert.Equal(0.7f, Parameter("Exposure"));
+
+        // Named apart from the built-in Warm.
+        Assert.NotEqual("Warm", preset.Name);
+        Assert.True(preset.GetIs(PresetType.User));
+        preset.UpdateName("Sunny");
+        var file = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(preset.Directory.FullName, "preset.json")));
+        Assert.Equal("Sunny", (string)file["name"]);
+        Assert.Null(file["Name"]);
     }
 }

@@ -16,7 +16,7 @@ namespace ImageProcessing
         {
             string path = Directory.Exists(presetSettings.Path) ? Path.Combine(presetSettings.Path, PresetFileName) : presetSettings.Path;
             JObject preset = JObject.Parse(File.ReadAllText(path));
-            preset["Name"] = name;
+            preset["name"] = name;
             File.WriteAllText(path, preset.ToString());
         }
     }
