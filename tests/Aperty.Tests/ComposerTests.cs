@@ -23,6 +23,8 @@ public class ComposerTests
     private sealed class Crop : ICropAdjustment
     {
         public double CropAngle { get; set; }
+
+        public IntRect CropRect { get; set; }
     }
 
     /// <summary>

@@ -77,7 +77,7 @@ public class FlipRotateTests : IDisposable
     /// <summary>
     /// The size and the pixels (four bytes each) of a PNG file the engine wrote.
     /// </summary>
-    private static (int Width, int Height, byte[] Rgba) ReadPng(string path)
+    internal static (int Width, int Height, byte[] Rgba) ReadPng(string path)
     {
         byte[] bytes = File.ReadAllBytes(path);
         int BigEndian(int at) => bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3];

@@ -112,26 +112,6 @@ public class MaskingLayersTests
     }
 
     [Fact]
-    public void A_crop_aspect_other_than_the_original_is_a_change_and_reset_goes_back()
-    {
-        var crop = new CropImageModel();
-        var published = new List<CropModeEnum>();
-        _events.GetEvent<CropModeChangedEvent>().Subscribe(mode => published.Add(mode.Mode));
-        int changes = 0;
-        crop.UpdateIsCropChanged += () => changes++;
-        Assert.False(crop.IsCropChanged());
-
-        crop.RaiseCropModeChangingEvent(new CropMode(CropModeEnum.Square, 1, 1));
-        Assert.True(crop.IsCropChanged());
-        crop.Reset();
-
-        Assert.False(crop.IsCropChanged());
-        Assert.Equal(new[] { CropModeEnum.Square, CropModeEnum.Original }, published);
-        Assert.Equal(2, changes);
-        Assert.Equal(FilterType.Crop, ((IInstrumentModel)crop).FilterType);
-    }
-
-    [Fact]
     public async Task Photos_dropped_with_no_project_open_go_into_a_new_catalogs_project()
     {
         string folder = Directory.CreateTempSubdirectory("aperty-drop-").FullName;

@@ -709,7 +709,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
 
         // The crop view is not entered immediately. It is entered once the composer reports data
         // without crop, in OnDataWithoutCropUpdated.
-        if (navigationToViewMode != NavigationToViewEnum.AdjustModeCropView)
+        if (navigationToViewMode != NavigationToViewEnum.Crop)
         {
             // Leaving for any other view removes the crop handler, so a late crop update cannot
             // switch the view back.
@@ -752,7 +752,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
 
     private void OnDataWithoutCropUpdated(ICommonImageInfo obj)
     {
-        var mode = NavigationToViewEnum.AdjustModeCropView;
+        var mode = NavigationToViewEnum.Crop;
 
         var requiredView = GetView(mode);
 

@@ -1017,7 +1017,8 @@ namespace TalleLin.Core.ImageProcessing
             // First throws on an empty layer list, unlike IsAnyChangesExist, which tolerates an
             // empty list.
             var activeLayer = layers.First();
-            return activeLayer.GetEdits().Any(edit => !edit.IsReseted) || !activeLayer.HasDefaultProperties() || HasPeopleChanges();
+            return activeLayer.GetEdits().Any(edit => !edit.IsReseted) || !activeLayer.HasDefaultProperties() || HasPeopleChanges()
+                || GetFinalCropDescription() is { } crop && (crop.CropAngle != 0 || !crop.CropRect.Size.IsEmpty);
         }
 
         private bool HasPeopleChanges()

@@ -201,7 +201,7 @@ namespace ImageProcessing
         /// </summary>
         public ICropAdjustment GetCropDescription()
         {
-            var result = new CropDescription(_miplApi.GetCropAngle());
+            var result = new CropDescription(_miplApi.GetCropAngle(), _miplApi.GetCropRect());
             GC.KeepAlive(this);
             return result;
         }
@@ -210,6 +210,7 @@ namespace ImageProcessing
         {
             ArgumentNullException.ThrowIfNull(cropAdjustment);
             _miplApi.SetCropAngle(cropAdjustment.CropAngle);
+            _miplApi.SetCropRect(cropAdjustment.CropRect);
             GC.KeepAlive(this);
         }
 

@@ -360,6 +360,9 @@ namespace FenteNo.DAM.AppBase.ViewModels
             ShowProjectsViewCommand = _panelsVisibilityCommandManager.ShowProjectsView.ToDelegateCommand();
             PresetsCommand = _panelsVisibilityCommandManager.ShowPresets.ToDelegateCommand();
             MaskingCommand = _panelsVisibilityCommandManager.ShowMasking.ToDelegateCommand();
+            CropCommand = _modesCommandManager.Crop.ToDelegateCommand();
+            ApplyCropCommand = _modesCommandManager.ApplyCrop.ToDelegateCommand();
+            DiscardCropCommand = _modesCommandManager.DiscardCrop.ToDelegateCommand();
 
             // Rating, colour label and flag keys pass a fixed value to the attribute commands.
             DelegateCommand With<T>(MediatorCommand<T> command, T value) => new DelegateCommand(() => command.Execute(value), command.CanExecute);

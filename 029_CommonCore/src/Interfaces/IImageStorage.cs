@@ -11,7 +11,7 @@ namespace Common.Core.Interfaces
         /// <summary>
         /// The crop that the view shows the image with.
         /// </summary>
-        Common.ImageProcessing.Primitives.ICropAdjustment CropAdjustment { get; }
+        Common.ImageProcessing.Primitives.ICropAdjustment CropAdjustment { get; set; }
 
         /// <summary>
         /// Takes the image's current size (after a crop or a turn).

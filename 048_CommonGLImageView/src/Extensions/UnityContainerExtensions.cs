@@ -8,11 +8,13 @@ namespace Common.GLImageView.Extensions
     public static class UnityContainerExtensions
     {
         /// <summary>
-        /// The single image view's services and its state, which the render manager holds.
+        /// The single image view's services, its state, which the render manager holds, and the
+        /// crop tool's model, which the crop panel and the crop screen share.
         /// </summary>
         public static void RegisterSIV(this IUnityContainer container)
         {
             container.RegisterSingleton<IImageStorage, ImageViewState>();
+            container.RegisterSingleton<Common.Crop.Models.CropImageModel>();
             container.RegisterSingleton<ISingleImageViewFactory, SingleImageViewFactory>();
         }
     }

@@ -11,7 +11,7 @@ namespace ImageProcessing
     /// <summary>
     /// Everything the engine keeps of one image that a saved state restores: the layer stack
     /// (the base layer first), the layers removed from it that may come back, the preset and the
-    /// crop angle.
+    /// crop (its angle and the part of the image kept, empty for the whole image).
     /// </summary>
     internal sealed class EngineState
     {
@@ -25,6 +25,8 @@ namespace ImageProcessing
 
         public double CropAngle { get; set; }
 
+        public IntRect CropRect { get; set; }
+
         public EngineState Clone()
         {
             return new EngineState
@@ -33,7 +35,8 @@ namespace ImageProcessing
                 RemovedLayers = RemovedLayers.Select(layer => layer.Clone()).ToList(),
                 PresetUuid = PresetUuid,
                 PresetAmount = PresetAmount,
-                CropAngle = CropAngle
+                CropAngle = CropAngle,
+                CropRect = CropRect
             };
         }
     }

@@ -95,7 +95,7 @@ namespace ImageProcessing
             PresetFile preset = ReadPreset(settings);
             EngineState state = _state.Clone();
             ApplyPreset(state, preset, settings.Amount, _lockedTools);
-            IntRect whole = new IntRect(0, 0, baseLayer.Width, baseLayer.Height);
+            IntRect whole = GetShownRect(state);
             return Render(state, whole, Fit(whole.Size, size), cropAngle, IsTransparentBackground);
         }
 

@@ -359,7 +359,8 @@ namespace ImageProcessing
         #region Crop
 
         /// <summary>
-        /// The crop the engine keeps is its angle (degrees clockwise), part of the image's state.
+        /// The crop the engine keeps is its angle (degrees clockwise) and the part of the image it
+        /// keeps (empty for the whole image), part of the image's state.
         /// </summary>
         public double GetCropAngle()
         {
@@ -374,6 +375,36 @@ namespace ImageProcessing
                 throw new ArgumentOutOfRangeException(nameof(angle), angle, "The crop angle is not a number of degrees.");
 
             _state.CropAngle = angle;
+        }
+
+        public IntRect GetCropRect()
+        {
+            EnsureRunning();
+            return _state.CropRect;
+        }
+
+        public void SetCropRect(IntRect rect)
+        {
+            EngineLayer baseLayer = GetBaseLayer();
+            if (rect.Size.IsEmpty)
+            {
+                _state.CropRect = default;
+                return;
+            }
+
+            if (rect.X < 0 || rect.Y < 0 || rect.X + rect.Width > baseLayer.Width || rect.Y + rect.Height > baseLayer.Height)
+                throw new ArgumentOutOfRangeException(nameof(rect), $"({rect.X}, {rect.Y}, {rect.Width}x{rect.Height}) lies outside the {baseLayer.Width}x{baseLayer.Height} image.");
+
+            _state.CropRect = rect;
+        }
+
+        /// <summary>
+        /// The part of the image the state shows: its crop, or the whole base image.
+        /// </summary>
+        private static IntRect GetShownRect(EngineState state)
+        {
+            EngineLayer baseLayer = state.Layers.First(layer => layer.IsBase);
+            return state.CropRect.Size.IsEmpty ? new IntRect(0, 0, baseLayer.Width, baseLayer.Height) : state.CropRect;
         }
 
         #endregion

@@ -169,7 +169,7 @@ public class L5NavigationFactory : BaseNavigationFactory
                 view = _animation;
                 break;
 
-            case NavigationToViewEnum.AdjustModeCropView:
+            case NavigationToViewEnum.Crop:
                 // Crop is the only tool view created once and reused across visits.
                 view = _cropModule ??= new CropImageView();
                 break;

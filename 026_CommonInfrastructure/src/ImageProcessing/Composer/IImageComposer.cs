@@ -148,6 +148,37 @@ namespace Common.Infrastructure.ImageProcessing.Composer
 
         event Action<ICommonImageInfo> DataWithoutCropUpdated;
 
+        /// <summary>
+        /// Ends the crop tool's rendering without the crop; CropResultReceived follows.
+        /// </summary>
+        void FinishGenerateDataWithoutCrop();
+
+        /// <summary>
+        /// Sets the image's crop, which the composer renders, dumps and tells of (CropChanged).
+        /// </summary>
+        void SetCropDescription(ICropAdjustment cropAdjustment);
+
+        /// <summary>
+        /// Applies a crop (or, with isDiscardChanges, goes back to the old one) as one step of the
+        /// image's history: cropImageAction sets the crop given first, from the other one.
+        /// </summary>
+        void RecordCropApply(Action<ICropAdjustment, ICropAdjustment, double, int, int> cropImageAction,
+            ICropAdjustment newCropAdjustment, ICropAdjustment oldCropAdjustment, string layerId, string editId, string oldState,
+            int newAngle, int oldAngle, double newPixelToUnitRatio, double initialPixelToUnitRatio, bool isDiscardChanges);
+
+        /// <summary>
+        /// Asks for the largest crop of the aspect within the original size, centred on the
+        /// layer's subject; AutoCropRectChanged brings it.
+        /// </summary>
+        void GetAutoCropRect(string layerId, float aspectX, float aspectY, IntSize originalSize);
+
+        event Action<IntRect> AutoCropRectChanged;
+
+        /// <summary>
+        /// The image's size without its crop.
+        /// </summary>
+        IntSize GetImageSize();
+
         void BeginDrawingForLayer(string layerId);
 
         void CancelRender();

@@ -2,10 +2,16 @@ namespace Common.Infrastructure.Mediators.CommandManagers
 {
     /// <summary>
     /// Shared commands of the editing modes: brush size and softness of clone and stamp and of
-    /// erase, erase mode, crop rotation.
+    /// erase, erase mode, the crop tool (open, apply, discard) and its rotation.
     /// </summary>
     public class ModesCommandManager
     {
+        public MediatorCommand ApplyCrop { get; } = new MediatorCommand();
+
+        public MediatorCommand Crop { get; } = new MediatorCommand();
+
+        public MediatorCommand DiscardCrop { get; } = new MediatorCommand();
+
         public MediatorCommand ChangeEraseMode { get; } = new MediatorCommand();
 
         public MediatorCommand CloneStampDone { get; } = new MediatorCommand();

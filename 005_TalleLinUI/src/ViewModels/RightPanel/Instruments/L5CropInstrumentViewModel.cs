@@ -15,6 +15,7 @@ using Common.Crop.Models;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Interfaces.Instruments;
 using Common.Infrastructure.Interfaces.Managers;
+using Common.Infrastructure.Mediators;
 using Common.Core.Interfaces.Instruments;
 using Common.Localizer.Helpers;
 using Common.Settings;
@@ -85,6 +86,14 @@ namespace TalleLin.UI.ViewModels.RightPanel.Instruments
 			}));
 			_flipRotateButtonsViewModel = new FlipRotateButtonsViewModel(hintExecutor, _cropModel);
 			InitItems(cropImageModel);
+
+			// The crop shortcuts: C opens the crop tool, Enter applies and Esc discards its frame.
+			var modes = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().ModesCommands;
+			modes.Crop.ActionExecute = () => _hintExecutor.NavigateToFilter(FilterType);
+			modes.ApplyCrop.ActionExecute = ApplyCrop;
+			modes.ApplyCrop.FunctionCanExecute = () => _navigationManager.IsCurrentModule(Mode);
+			modes.DiscardCrop.ActionExecute = DiscardCrop;
+			modes.DiscardCrop.FunctionCanExecute = () => _navigationManager.IsCurrentModule(Mode);
 		}
 
 
@@ -105,8 +114,12 @@ namespace TalleLin.UI.ViewModels.RightPanel.Instruments
 			_commonSettings.DeleteCollapsedFilters(FilterType, 0);
 		}
 
+		/// <summary>
+		/// Done: the collapse applies the crop frame.
+		/// </summary>
 		protected override Task FinishCollapseAsync()
 		{
+			_cropModel.ApplyCrop();
 			_collapser.SetCurrentMaskingInstrument(null);
 			_commonSettings.AddCollapsedFilters(FilterType, 0);
 			return base.FinishCollapseAsync();
@@ -132,6 +145,12 @@ namespace TalleLin.UI.ViewModels.RightPanel.Instruments
 		private async void ApplyCrop()
 		{
 			await CollapseAsync();
+		}
+
+		private void DiscardCrop()
+		{
+			_cropModel.DiscardCrop();
+			ApplyCrop();
 		}
 
 		public override void NavigateToFilterPanel()
