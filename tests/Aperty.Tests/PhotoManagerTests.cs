@@ -499,4 +499,50 @@ public class PhotoManagerTests : IDisposable
         Assert.Equal(images[1].CaptureTime.Date.ToLongDateString(), Nodes.CurrentNode.Title);
         Assert.True(Nodes.CurrentNode.IsSelected);
     }
+
+    [Fact]
+    public async Task CatalogBackupsAreWrittenOnceAnIntervalAndTheOldestDropPastTheRoomAllowed()
+    {
+        var settings = _container.Resolve<IDAMSettings>();
+        settings.BackupFrequency = BackupFrequencyEnum.Often;
+        // Beside the catalog, two older backups of 10,000 bytes; there is room for 15,000.
+        string backups = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(CatalogPath)!, "Backups")).FullName;
+        File.WriteAllText(Path.Combine(backups, "older.bak"), new string('x', 10000));
+        File.WriteAllText(Path.Combine(backups, "old.bak"), new string('x', 10000));
+        File.SetLastWriteTimeUtc(Path.Combine(backups, "older.bak"), DateTime.UtcNow.AddHours(-2));
+        File.SetLastWriteTimeUtc(Path.Combine(backups, "old.bak"), DateTime.UtcNow.AddHours(-1));
+        settings.MaxCacheBackupsSizeInBytes = 15000;
+        // As the start creates it.
+        _container.Resolve<CatalogBackupManager>();
+
+        List<DAMImageModel> images = await ImportAsync("a.ppm");
+        images[0].SetRating(3);
+
+        // The import's writes and the rating's: one backup, and the oldest backup dropped.
+        string backup = Assert.Single(Directory.GetFiles(backups), file => Path.GetFileName(file) != "old.bak");
+        Assert.StartsWith("Catalog ", Path.GetFileName(backup));
+        Assert.Equal(".bak", Path.GetExtension(backup));
+        Assert.Equal(2, Directory.GetFiles(backups).Length);
+    }
+
+    [Fact]
+    public async Task ADamagedCatalogOpenedAgainIsRestoredFromTheBackupChosen()
+    {
+        // The dialog is answered Restore with the catalog's one backup.
+        string backup = Path.Combine(Path.GetDirectoryName(CatalogPath)!, "Backups", "Catalog.bak");
+        var dialog = SmallPartsTests.Fake<IRestoreFromBackupDialog>.Create();
+        dialog.Replies["ShowDialog"] = args => new Common.Infrastructure.Structures.Dialog.RestoreFromBackupDialogResult((string)args[0], backup, Common.Infrastructure.Enums.Dialogs.RestoreFromBackupDialogButton.Restore);
+        _container.RegisterInstance(dialog.Object);
+        await ImportAsync("a.ppm");
+        await Db.CloseCatalogAsync();
+        Directory.CreateDirectory(Path.GetDirectoryName(backup)!);
+        File.Copy(CatalogPath, backup);
+        File.WriteAllText(CatalogPath, "{ damaged");
+
+        // As File > Open Catalog opens it.
+        await _container.Resolve<CatalogFilesManager>().OpenCatalogAsync(CatalogPath);
+
+        Assert.Equal(CatalogPath, dialog.Last("ShowDialog")[0]);
+        Assert.Equal("a.ppm", Assert.Single(Db.Catalog.Images).GetFileName());
+    }
 }

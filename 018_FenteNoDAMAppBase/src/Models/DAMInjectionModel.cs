@@ -187,6 +187,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterInstance<ICommonSettings>(CommonSettings.Instance);
             container.RegisterSingleton<IEventMediatorContainer, EventMediatorContainer>();
             container.RegisterSingleton<DBManager>();
+            container.RegisterSingleton<CatalogBackupManager>();
             container.RegisterSingleton<DAMStorage>();
             container.RegisterSingleton<NodeManager>();
             container.RegisterFactory<INodeManager>(c => c.Resolve<NodeManager>());
@@ -211,6 +212,7 @@ namespace FenteNo.DAM.AppBase.Models
             container.RegisterSingleton<CatalogOperationsManager>();
             // Asked at the start when the catalog used last is gone.
             container.RegisterSingleton<ICatalogDialog, CatalogDialog>();
+            container.RegisterSingleton<IRestoreFromBackupDialog, RestoreFromBackupDialog>();
 
             // The gallery's menus, collections and helpers.
             container.RegisterSingleton<IContextMenuItemsFactory, ContextMenuItemsFactory>();

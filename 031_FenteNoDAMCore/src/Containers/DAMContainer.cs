@@ -1,9 +1,11 @@
+using System.IO;
 using System.Threading.Tasks;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.ImageProcessing.Base;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Interfaces;
+using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Plugin;
 using FenteNo.Core.Containers;
 using FenteNo.Core.Interfaces.Tutorial;
@@ -27,17 +29,19 @@ namespace FenteNo.DAM.Core.Containers
         private readonly IDAMPathsProvider _pathsProvider;
         private readonly IDAMSettings _settings;
         private readonly ProjectsStorage _projectsStorage;
+        private readonly ICatalogDialog _catalogDialog;
 
         [InjectionConstructor]
         public DAMContainer(IUIController uiController, IDispatcher dispatcher, ITaskManager taskManager, IFiltersInfo filtersInfo,
             IPluginManager pluginManager, IPluginHelper pluginHelper, IHintExecutor hintExecutor, IImageWriterWrapper imageWriter,
-            IDAMPathsProvider pathsProvider, IDAMSettings settings, DBManager dbManager, ProjectsStorage projectsStorage)
+            IDAMPathsProvider pathsProvider, IDAMSettings settings, DBManager dbManager, ProjectsStorage projectsStorage, ICatalogDialog catalogDialog)
             : base(uiController, dispatcher, taskManager, filtersInfo, pluginManager, pluginHelper, hintExecutor, imageWriter)
         {
             _pathsProvider = pathsProvider;
             _settings = settings;
             DBManager = dbManager;
             _projectsStorage = projectsStorage;
+            _catalogDialog = catalogDialog;
         }
 
         public BlackListManager BlackListManager { get; private set; }
@@ -67,13 +71,15 @@ namespace FenteNo.DAM.Core.Containers
             Storage = IOContainer.Instance.Resolve<DAMStorage>();
             CacheManager = IOContainer.Instance.Resolve<ICacheManager>();
             IOContainer.Instance.Resolve<CatalogFilesManager>();
+            IOContainer.Instance.Resolve<CatalogBackupManager>();
             IOContainer.Instance.Resolve<IFlipRotateHandler>();
             IOContainer.Instance.Resolve<DAMHistoryManager>();
         }
 
         /// <summary>
         /// Opens the catalog used last; at the first start a new catalog is made and kept as the
-        /// first project.
+        /// first project. A catalog used last that is gone, or that can be neither opened nor
+        /// restored from a backup, gives way to a new or another catalog (the catalog dialog).
         /// </summary>
         public async Task<bool> InitDBManagerAsync()
         {
@@ -83,8 +89,22 @@ namespace FenteNo.DAM.Core.Containers
                 catalogPath = DBManager.GetNextCatalogPath();
                 _projectsStorage.AddProject(catalogPath, _projectsStorage.GetNextAvailableName());
             }
+            else if (!File.Exists(catalogPath))
+            {
+                await _catalogDialog.ShowCatalogNotFoundDialogAsync(catalogPath);
+                catalogPath = _settings.LastCatalogPath;
+            }
 
-            await DBManager.OpenCatalogAsync(catalogPath);
+            try
+            {
+                await DBManager.OpenCatalogAsync(catalogPath);
+            }
+            catch (Newtonsoft.Json.JsonException)
+            {
+                await _catalogDialog.ShowCatalogNotFoundDialogAsync(catalogPath);
+                await DBManager.OpenCatalogAsync(_settings.LastCatalogPath);
+            }
+
             return true;
         }
 

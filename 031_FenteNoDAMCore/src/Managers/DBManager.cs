@@ -3,10 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Common.Infrastructure.Enums.Dialogs;
+using Common.Infrastructure.Interfaces.Dialogs;
+using Common.Infrastructure.Structures.Dialog;
 using FenteNo.DAM.Core.DAMEvents;
 using FenteNo.DAM.Core.Models;
 using FenteNo.DAM.Core.Settings;
 using FenteNo.DAM.Infrastructure.Interfaces;
+using Newtonsoft.Json;
 using Prism.Events;
 
 namespace FenteNo.DAM.Core.Managers
@@ -22,12 +26,14 @@ namespace FenteNo.DAM.Core.Managers
         private readonly IDAMPathsProvider _pathsProvider;
         private readonly IDAMSettings _settings;
         private readonly IEventAggregator _eventAggregator;
+        private readonly IRestoreFromBackupDialog _restoreDialog;
 
-        public DBManager(IDAMPathsProvider pathsProvider, IDAMSettings settings, IEventAggregator eventAggregator)
+        public DBManager(IDAMPathsProvider pathsProvider, IDAMSettings settings, IEventAggregator eventAggregator, IRestoreFromBackupDialog restoreDialog)
         {
             _pathsProvider = pathsProvider;
             _settings = settings;
             _eventAggregator = eventAggregator;
+            _restoreDialog = restoreDialog;
         }
 
         public event Action<DAMCatalog> CatalogOpened;
@@ -43,7 +49,7 @@ namespace FenteNo.DAM.Core.Managers
         public async Task<DAMCatalog> OpenCatalogAsync(string catalogPath)
         {
             await CloseCatalogAsync();
-            DAMCatalog catalog = await Task.Run(() => DAMCatalog.Open(catalogPath));
+            DAMCatalog catalog = await OpenOrRestoreAsync(catalogPath);
             Catalog = catalog;
             _pathsProvider.CatalogPathsProvider.SetCatalogFilePath(catalog.FilePath);
             _settings.LastCatalogPath = catalog.FilePath;
@@ -51,6 +57,33 @@ namespace FenteNo.DAM.Core.Managers
             CatalogOpened?.Invoke(catalog);
             _eventAggregator.GetEvent<CatalogChanged>().Publish(Path.GetFileNameWithoutExtension(catalog.FilePath));
             return catalog;
+        }
+
+        /// <summary>
+        /// A catalog file that cannot be read goes to the restore-from-backup dialog: Restore
+        /// copies the chosen backup over it, Open tries it as it is again, and closing the dialog
+        /// lets the failure through.
+        /// </summary>
+        private async Task<DAMCatalog> OpenOrRestoreAsync(string catalogPath)
+        {
+            try
+            {
+                return await Task.Run(() => DAMCatalog.Open(catalogPath));
+            }
+            catch (JsonException)
+            {
+                RestoreFromBackupDialogResult result = _restoreDialog.ShowDialog(catalogPath);
+                if (result.Button == RestoreFromBackupDialogButton.Restore)
+                {
+                    File.Copy(result.BackupPath, catalogPath, true);
+                }
+                else if (result.Button != RestoreFromBackupDialogButton.Open)
+                {
+                    throw;
+                }
+
+                return await OpenOrRestoreAsync(catalogPath);
+            }
         }
 
         public Task CloseCatalogAsync()

@@ -127,6 +127,11 @@ namespace FenteNo.DAM.Core.Models
         }
 
         /// <summary>
+        /// Raised when the catalog has been written to its file.
+        /// </summary>
+        public event Action<DAMCatalog> Saved;
+
+        /// <summary>
         /// Writes the catalog to its file, through a temporary file so that a failed write leaves
         /// the last good one. A closed catalog writes nothing more.
         /// </summary>
@@ -143,6 +148,7 @@ namespace FenteNo.DAM.Core.Models
                 string tempPath = FilePath + ".tmp";
                 File.WriteAllText(tempPath, JsonConvert.SerializeObject(_data, Formatting.Indented));
                 File.Move(tempPath, FilePath, true);
+                Saved?.Invoke(this);
             }
         }
 

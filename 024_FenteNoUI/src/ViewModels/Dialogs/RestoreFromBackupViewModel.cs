@@ -58,7 +58,11 @@ namespace FenteNo.UI.ViewModels.Dialogs
         public IBackupModel SelectedBackupFile
         {
             get { return _selectedBackupFile; }
-            set { SetProperty(ref _selectedBackupFile, value); }
+            set
+            {
+                SetProperty(ref _selectedBackupFile, value);
+                RestoreCommand.RaiseCanExecuteChanged();
+            }
         }
 
         public DelegateCommand OpenCatalogCommand
@@ -73,7 +77,7 @@ namespace FenteNo.UI.ViewModels.Dialogs
         {
             get
             {
-                return _restoreCommand ?? (_restoreCommand = new DelegateCommand(OnRestoreFromBackupExecute));
+                return _restoreCommand ?? (_restoreCommand = new DelegateCommand(OnRestoreFromBackupExecute, () => SelectedBackupFile != null));
             }
         }
 
@@ -109,8 +113,7 @@ namespace FenteNo.UI.ViewModels.Dialogs
 
         private void OnRestoreFromBackupExecute()
         {
-            // Requires a selected backup; with none chosen SelectedBackupFile is null and this
-            // line throws.
+            // The command runs only with a backup chosen.
             RestoreFromBackupDialogResult = new RestoreFromBackupDialogResult(PathToFile, SelectedBackupFile.FullPath, RestoreFromBackupDialogButton.Restore);
 
             Close?.Invoke();
