@@ -30,18 +30,14 @@ namespace Aperty.Tests;
 /// over the crop model the program shares between the panel and the crop screen.
 /// </summary>
 [Collection("IOContainer")]
-public class CropTests : IAsyncLifetime
+public class CropTests : EditorTestsBase
 {
-    private readonly L5PathsProvider _paths = new("ApertyTests" + Guid.NewGuid().ToString("N"));
-    private readonly string _folder = Directory.CreateTempSubdirectory("aperty-crop-").FullName;
-    private readonly UnityContainer _container;
     private readonly DAMCommandMediatorContainer _commands = new();
     private CropImageModel _crop;
     private IDAMImageModel _image;
 
     public CropTests()
     {
-        _container = StartTests.CreateCoreContainer(_paths);
         _container.RegisterInstance<INavigationManager>(NavigationManager.Instance);
         CommandMediatorContainer.Instance.RegisterMediatorContainer(_commands);
     }
@@ -49,7 +45,7 @@ public class CropTests : IAsyncLifetime
     /// <summary>
     /// The photo's pixels are 10 to 60 in its red, row by row.
     /// </summary>
-    public async Task InitializeAsync()
+    public override async Task InitializeAsync()
     {
         // As the filter views' factory takes it at the start.
         _crop = _container.Resolve<CropImageModel>();
@@ -57,16 +53,6 @@ public class CropTests : IAsyncLifetime
         _image = await StartTests.OpenImageAsync(_container, _folder, [.. "P6\n3 2\n255\n"u8, .. pixels]);
     }
 
-    public Task DisposeAsync()
-    {
-        Directory.Delete(_folder, true);
-        if (Directory.Exists(_paths.GetAppSettingsFolder()))
-        {
-            Directory.Delete(_paths.GetAppSettingsFolder(), true);
-        }
-
-        return Task.CompletedTask;
-    }
 
     private IntSize CurrentSize => _container.Resolve<IRenderManager>().ImageStorage.ImageInfo.CurrentImageSize;
 

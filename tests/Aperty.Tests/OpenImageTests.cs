@@ -12,7 +12,6 @@ using Common.Infrastructure.Mediators;
 using FenteNo.DAM.Core.Documents;
 using FenteNo.DAM.Core.Logics;
 using FenteNo.DAM.Core.Models;
-using FenteNo.DAM.History.Manager;
 using TalleLin.Core.Edits;
 using TalleLin.Core.Providers;
 using TalleLin.Core.Templates.Interfaces;
@@ -27,40 +26,23 @@ namespace Aperty.Tests;
 /// and the catalog, and what leaving it keeps.
 /// </summary>
 [Collection("IOContainer")]
-public class OpenImageTests : IAsyncLifetime
+public class OpenImageTests : EditorTestsBase
 {
     private const string Develop = "MIPLDevelopCommonEffectID";
-    private readonly L5PathsProvider _paths = new("ApertyTests" + Guid.NewGuid().ToString("N"));
-    private readonly string _folder = Directory.CreateTempSubdirectory("aperty-open-").FullName;
-    private readonly UnityContainer _container;
     private readonly DAMCommandMediatorContainer _commands = new();
     private IDAMImageModel _image;
 
     public OpenImageTests()
     {
-        _container = StartTests.CreateCoreContainer(_paths);
         _container.RegisterInstance<INavigationManager>(new NavigationManager());
         CommandMediatorContainer.Instance.RegisterMediatorContainer(_commands);
-        // As DAMContainer.InitManagers starts them.
-        _container.Resolve<DAMHistoryManager>();
-        _container.Resolve<FenteNo.DAM.Core.Managers.AdjustmentsManager>();
     }
 
-    public async Task InitializeAsync()
+    public override async Task InitializeAsync()
     {
         _image = await StartTests.OpenImageAsync(_container, _folder, [.. "P6\n2 1\n255\n"u8, 9, 9, 9, 9, 9, 9]);
     }
 
-    public Task DisposeAsync()
-    {
-        Directory.Delete(_folder, true);
-        if (Directory.Exists(_paths.GetAppSettingsFolder()))
-        {
-            Directory.Delete(_paths.GetAppSettingsFolder(), true);
-        }
-
-        return Task.CompletedTask;
-    }
 
     private IImageComposerStorage Storage => _container.Resolve<IImageComposerStorage>();
 

@@ -200,3 +200,32 @@ public class StartTests
         Assert.IsType<NonCustDevBuild>(container.Resolve<ICustDev>());
     }
 }
+
+/// <summary>
+/// A test on the start's container, with a folder of its own for a photo to open as the program
+/// opens it.
+/// </summary>
+public abstract class EditorTestsBase : IAsyncLifetime
+{
+    protected readonly L5PathsProvider _paths = new("ApertyTests" + Guid.NewGuid().ToString("N"));
+    protected readonly string _folder = Directory.CreateTempSubdirectory("aperty-editor-").FullName;
+    protected readonly UnityContainer _container;
+
+    protected EditorTestsBase()
+    {
+        _container = StartTests.CreateCoreContainer(_paths);
+    }
+
+    public abstract Task InitializeAsync();
+
+    public Task DisposeAsync()
+    {
+        Directory.Delete(_folder, true);
+        if (Directory.Exists(_paths.GetAppSettingsFolder()))
+        {
+            Directory.Delete(_paths.GetAppSettingsFolder(), true);
+        }
+
+        return Task.CompletedTask;
+    }
+}

@@ -1,14 +1,7 @@
-using Common.Core.DataModels;
-using Common.Core.Interfaces;
-using Common.Core.Interfaces.History;
 using Common.Core.Managers;
 using Common.Core.Models.History;
-using Common.Core.Models.Image;
-using Common.ImageProcessing.Base;
 using Common.ImageProcessing.Base.Edits;
-using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.DataModels.History;
-using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
@@ -19,12 +12,7 @@ using CyraTo;
 using FenteNo.DAM.Core.Logics;
 using FenteNo.DAM.Core.Mediators;
 using FenteNo.DAM.Core.Models;
-using FenteNo.DAM.History.Manager;
-using ImageProcessing;
-using Prism.Events;
-using TalleLin.Core.ImageProcessing;
 using TalleLin.Core.Layers;
-using TalleLin.Core.Providers;
 using Unity;
 using Xunit;
 
@@ -36,11 +24,8 @@ namespace Aperty.Tests;
 /// opens it.
 /// </summary>
 [Collection("IOContainer")]
-public class UndoRedoTests : IAsyncLifetime
+public class UndoRedoTests : EditorTestsBase
 {
-    private readonly L5PathsProvider _paths = new("ApertyTests" + Guid.NewGuid().ToString("N"));
-    private readonly string _folder = Directory.CreateTempSubdirectory("aperty-undo-").FullName;
-    private readonly UnityContainer _container;
     private readonly DAMHistoryCommandManager _commands;
     private readonly SemaphoreSlim _statesKept = new(0);
     private readonly string _effect = "Exposure-" + Guid.NewGuid().ToString("N");
@@ -51,20 +36,18 @@ public class UndoRedoTests : IAsyncLifetime
 
     public UndoRedoTests()
     {
-        _container = StartTests.CreateCoreContainer(_paths);
         _container.RegisterInstance<INavigationManager>(new NavigationManager());
         NativeMethods.AimerRegisterEffect(new MiplEffect(_effect, 0, new[] { new CoreTests.AmountParameter() }, null));
         var mediator = new DAMCommandMediatorContainer();
         CommandMediatorContainer.Instance.RegisterMediatorContainer(mediator);
+        // The history manager that the start creates plugs them.
         _commands = mediator.DamHistoryCommands;
-        // As DAMContainer.InitManagers starts it.
-        _container.Resolve<DAMHistoryManager>();
     }
 
     /// <summary>
     /// A photo opened in the editor as the program opens it, with an edit of the effect.
     /// </summary>
-    public async Task InitializeAsync()
+    public override async Task InitializeAsync()
     {
         _image = await StartTests.OpenImageAsync(_container, _folder, [.. "P6\n2 1\n255\n"u8, 9, 9, 9, 9, 9, 9]);
         _composer = _container.Resolve<IImageComposerStorage>().CurrentImageComposer;
@@ -73,16 +56,6 @@ public class UndoRedoTests : IAsyncLifetime
         _editId = ((LayerModel)_layer).CreateEdit(new ToolDescription("Develop", new[] { _effect })).Id;
     }
 
-    public Task DisposeAsync()
-    {
-        Directory.Delete(_folder, true);
-        if (Directory.Exists(_paths.GetAppSettingsFolder()))
-        {
-            Directory.Delete(_paths.GetAppSettingsFolder(), true);
-        }
-
-        return Task.CompletedTask;
-    }
 
     private float Amount => _layer.GetEditParameters(_editId)[_effect].Single().GetValue();
 
