@@ -32,6 +32,8 @@ public class BravoRixCoreTests
 
         public List<IMiplParameter> GetEffectParameters(string effectIdentifier) =>
             effectIdentifier != null && Effects.TryGetValue(effectIdentifier, out var parameters) ? parameters : null;
+
+        public object GetOptionalData(string nameEffect, string nameParameter) => null;
     }
 
     private sealed class Filter : FilterDTO

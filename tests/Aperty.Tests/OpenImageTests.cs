@@ -65,11 +65,13 @@ public class OpenImageTests : EditorTestsBase
     /// The Develop filter's edits manager, as the filters factory makes one for the filter's
     /// model, given the open layer's Develop edit as the edits tab gives it.
     /// </summary>
-    private EditsManager DevelopEdits()
+    private EditsManager DevelopEdits() => Edits(FilterType.Develop);
+
+    private EditsManager Edits(FilterType filter)
     {
         ILayerModel layer = Storage.CurrentImageComposer.CurrentLayer;
         var edits = new EditsManager(_container.Resolve<IFiltersDTOFactory>(), Storage, _container.Resolve<ICacheManager>());
-        edits.SetEditModel(layer.GetEdits().Single(edit => edit.FilterType == FilterType.Develop), layer);
+        edits.SetEditModel(layer.GetEdits().Single(edit => edit.FilterType == filter), layer);
         return edits;
     }
 
@@ -157,5 +159,50 @@ public class OpenImageTests : EditorTestsBase
         var file = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(preset.Directory.FullName, "preset.json")));
         Assert.Equal("Sunny", (string)file["name"]);
         Assert.Null(file["Name"]);
+    }
+
+    /// <summary>
+    /// The filter's effects as the filters factory hands them to a filter's model: the effects
+    /// description's DTO and the effects factory. A curve and the studio light's order are list
+    /// models from the start, a texture a texture model. (The models of the whole filters, with
+    /// their sliders, build WPF brushes.)
+    /// </summary>
+    [Fact]
+    public void AnExtraDataEffectIsModelledByTheEnginesOptionalData()
+    {
+        var filters = _container.Resolve<IFiltersDTOFactory>();
+        var effects = _container.Resolve<Common.Filters.Interfaces.IEffectsFactory>();
+        Common.Filters.Interfaces.IEffectModel Model(FilterType filter, string parameter) =>
+            effects.CreateEffect(filters.CreateFilter(filter).Effects.Single(effect => effect.ParamName == parameter), null);
+
+        Assert.IsType<BravoRix.Filters.DataModels.CurvesDataModel>(Model(FilterType.Develop, "Curve"));
+        Assert.IsType<BravoRix.Filters.DataModels.CurvesDataModel>(Model(FilterType.AiFaceDepth, "Order"));
+        Assert.IsType<FenteNo.Filters.Models.Effects.TextureDataModel>(Model(FilterType.AiFaceDepth, "Texture_0"));
+    }
+
+    /// <summary>
+    /// The Dodge & Burn tool on the open image, as its filter's model runs it (its sliders' models
+    /// build WPF brushes): the panel's expand opens the tool's history, the Amount slider sets
+    /// its value there, and the tool's close hands its steps to the image's history as one step.
+    /// </summary>
+    [Fact]
+    public async Task TheDodgeAndBurnToolsChangesAreOneStepOfTheImagesHistory()
+    {
+        const string DodgeBurn = "MIPLDodgeBurnEffect";
+        var tool = _container.Resolve<IBrushHistoryManager>();
+        var history = _container.Resolve<IImageOperationManager>();
+        EditsManager edits = Edits(FilterType.DodgeAndBurn);
+        float Amount() => edits.GetParameters()[DodgeBurn].Single(parameter => parameter.GetName() == "Amount").GetValue();
+        void SetAmount(double value) => edits.SetEffectParameter(DodgeBurn, "Amount", (float)value, null);
+
+        tool.StartLocalHistory(Storage.CurrentImageComposer, null, "Dodge & Burn");
+        _container.Resolve<ILocalHistoriesManager>().AddSetParam(40, 0, SetAmount);
+        SetAmount(40);
+        Assert.False(history.CanUndo);
+        tool.FinishLocalHistory();
+
+        Assert.Equal(40f, Amount());
+        Assert.True(await history.UndoAsync());
+        Assert.Equal((0f, false), (Amount(), history.CanUndo));
     }
 }

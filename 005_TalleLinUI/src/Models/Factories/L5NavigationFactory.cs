@@ -118,6 +118,7 @@ public class L5NavigationFactory : BaseNavigationFactory
                 break;
 
             case NavigationToViewEnum.AdjustView:
+            case NavigationToViewEnum.ProCrop:
                 view = GetSingleImageViewModule();
                 break;
 

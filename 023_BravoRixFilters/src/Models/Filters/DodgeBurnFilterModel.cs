@@ -139,6 +139,11 @@ public class DodgeBurnFilterModel : FilterModel
         _brushStateReporter.MouseLeave -= OnBrushMouseLeave;
     }
 
+    public override void OnFinishedCollapse()
+    {
+        _brushHistoryManager.FinishLocalHistory();
+    }
+
     private void UpdateEdit(string editId)
     {
         if (editId == EditId)
