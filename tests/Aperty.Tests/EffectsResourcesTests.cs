@@ -1,6 +1,7 @@
 using BravoRix.Core.Filters;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Storages;
+using Common.Core.Storages.Files;
 using Common.Infrastructure.Enums;
 using CyraTo;
 using FenteNo.RightPanel.Filters;
@@ -153,5 +154,16 @@ public class EffectsResourcesTests
             initializer.MiplTearDown();
             Directory.Delete(paths.GetAppSettingsFolder(), true);
         }
+    }
+
+    [Fact]
+    public void TheBuiltInSkiesLutsAndLightTexturesAreListedFromBesideTheProgram()
+    {
+        var paths = new L5PathsProvider("ApertyTests");
+
+        var sky = Assert.Single(new SkyReplacementResourcesProvider(paths).GetResources());
+        Assert.Equal(("Blank sky.png", "Blank"), (Path.GetFileName(sky.FilePath), sky.Category));
+        Assert.Equal("Identity.cube", Path.GetFileName(Assert.Single(new LutResourcesProvider(paths).GetResources()).FilePath));
+        Assert.Equal("Blank light.png", Path.GetFileName(Assert.Single(new LightResourcesProvider(paths).GetResources()).FilePath));
     }
 }
