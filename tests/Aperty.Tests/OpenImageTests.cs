@@ -1,6 +1,7 @@
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Models.History;
+using Common.Core.Storages;
 using Common.Infrastructure.DataModels.History;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing;
@@ -178,6 +179,28 @@ public class OpenImageTests : EditorTestsBase
         Assert.IsType<BravoRix.Filters.DataModels.CurvesDataModel>(Model(FilterType.Develop, "Curve"));
         Assert.IsType<BravoRix.Filters.DataModels.CurvesDataModel>(Model(FilterType.AiFaceDepth, "Order"));
         Assert.IsType<FenteNo.Filters.Models.Effects.TextureDataModel>(Model(FilterType.AiFaceDepth, "Texture_0"));
+    }
+
+    /// <summary>
+    /// What the edit panel's filters read from the effects description as the program loaded it:
+    /// the names of an option control's values (the item factory makes a level's buttons of three
+    /// names or more), every parameter that the Blue hour's presets name, and the Effects tab offers
+    /// no filter whose model takes no edit (Overlay, Texture).
+    /// </summary>
+    [Fact]
+    public void TheEditPanelsFiltersFindWhatTheyReadInTheEffectsDescription()
+    {
+        var filters = _container.Resolve<IFiltersDTOFactory>();
+        object Names(FilterType filter, string parameter) => FilterExpandedCollection.GetFilterExpandedData(
+            Common.Core.DataModels.Layers.DefaultLayerInfo.JpgLayerInfo, filter, parameter);
+
+        Assert.True(Assert.IsType<List<string>>(Names(FilterType.DenoiseAI, "Level")).Count >= 3);
+        Assert.Equal(4, Assert.IsType<List<string>>(Names(FilterType.Blur, "BlurType")).Count);
+        Assert.Subset(filters.CreateFilter(FilterType.BlueHourEffect).Effects.Select(effect => effect.ParamName).ToHashSet(), new HashSet<string>
+            { "Amount", "SkyExposure", "Temperature", "Tint", "DawnAmount", "DawnSize", "DawnTemperature", "DawnTint", "DawnExpAmount", "SceneShade",
+              "Relighting Saturation", "Relight Human", "Feathering" });
+        var tabs = _container.Resolve<FenteNo.Filters.Interfaces.IEditPanelLayoutDeserializer>().GetButtonsInfo();
+        Assert.DoesNotContain(tabs.SelectMany(tab => tab.Items), item => item.Identifier.ToFilterType() is FilterType.Overlay or FilterType.Texture);
     }
 
     /// <summary>

@@ -250,6 +250,14 @@ namespace BravoRix.Core.Filters
                 return effect;
             }
 
+            // An option control's value names are stored in the expanded data under the parameter
+            // name too, for the filter's items to read; its value stays the chosen index.
+            if (effect.EffectType is EffectType.ComboBox or EffectType.ImageComboBox or EffectType.TitledComboBox
+                or EffectType.TripleButton or EffectType.RadioButton)
+            {
+                AddToExpanded(effect.ParamName, PListParseHelper.GetListStringNode(PListParseHelper.GetArrayNode(node, "DiscreteValues")));
+            }
+
             double defaultValue;
             //For filters without numbers field, need create converter to convert:
             //ui value 1.23 -> ios value 1.23 * multiplier -> mipl value (ios value * coefDiscreteValues)

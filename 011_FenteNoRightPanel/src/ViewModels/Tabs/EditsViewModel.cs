@@ -29,6 +29,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using FenteNo.Filters.DataModels.PanelItems;
 using FenteNo.Filters.Models;
+using FenteNo.Filters.ViewModels.Base;
 using IButtonInfo = FenteNo.Filters.DataModels.PanelItems.IButtonInfo;
 using IEventAggregator = Prism.Events.IEventAggregator;
 
@@ -252,6 +253,9 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
         {
             if (instrument != null)
             {
+                // A filter's items are made before its model takes an edit, shown or not: the
+                // models read them when their edit is set.
+                _ = (instrument as BaseInstrumentViewModel)?.Items;
                 instrument.InstrumentModel?.SetEditModel(FindEditModelByFilterType(currentEditModels, instrument.FilterType), layerModel);
             }
         }
