@@ -78,8 +78,8 @@ public class MaskingViewModel : TabbedFrameViewModel<BaseMaskingTabContent>
 	private ObservableCollection<ICommonMenuItem> _menuItems;
 	private bool _isMaskingAvailable;
 	/// <summary>
-	/// True only after AddMaskingLayer created a layer; it decides whether discard removes the
-	/// layer or restores its mask.
+	/// True from AddMaskingLayer creating a layer until a mask tab opens on an existing layer or a
+	/// discard; it decides whether discard removes the layer or restores its mask.
 	/// </summary>
 	private bool _isNewLayer;
 	private bool _hasMask;
@@ -422,6 +422,8 @@ public class MaskingViewModel : TabbedFrameViewModel<BaseMaskingTabContent>
 		UnsubscribeCurrentLayerEvents();
 		if (_isNewLayer)
 		{
+			// The new layer is done with, so a later discard restores the layer then current.
+			_isNewLayer = false;
 			DiscardNewLayer();
 			return;
 		}
@@ -466,8 +468,8 @@ public class MaskingViewModel : TabbedFrameViewModel<BaseMaskingTabContent>
 		if (imageComposer is not null)
 		{
 			var layer = imageComposer.CurrentLayer;
-			// The tab is reset before removal, and a new layer is removed only if it has a mask; a
-			// layer without one stays.
+			// The tab is reset before removal: leaving it ends its drawing, which takes away a new
+			// layer with no mask, so only one with a mask is removed here.
 			SetDefaultTab();
 
 			if (layer is not null && layer.HasMask)

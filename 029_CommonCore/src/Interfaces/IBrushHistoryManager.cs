@@ -24,7 +24,17 @@ namespace Common.Core.Interfaces
 
         void AddAction(Action redoAction, Action undoAction);
 
+        /// <summary>
+        /// Records a mask step: within a local history, the stroke just made on the current edit;
+        /// outside one, the mask made in the masking panel, as one step of the image's history.
+        /// </summary>
         void AddOperation(MaskingType maskingType);
+
+        /// <summary>
+        /// Begins masking the composer's current layer in the masking panel: its mask is kept as
+        /// InitialMaskId, and the layer as the state that the next mask step starts from.
+        /// </summary>
+        void StartMasking(IImageComposer composer);
 
         /// <summary>
         /// Records that the object's mask was just taken away from the composer.
@@ -32,7 +42,7 @@ namespace Common.Core.Interfaces
         void AddRemoveMaskingObjectOperation(MaskingType maskingType, AIMaskingObject maskingObject);
 
         /// <summary>
-        /// The id of the mask kept when the local history was opened.
+        /// The id of the mask kept when the local history was opened or masking began.
         /// </summary>
         string InitialMaskId { get; }
 

@@ -18,7 +18,8 @@ namespace Common.Core.Managers
     /// the current edit as it was kept before and after it. When the tool closes, its steps go into
     /// the image's history as one step under the tool's name, or are all undone when its changes
     /// are discarded. A step that took away a masking object tells, when undone or redone, which
-    /// objects are masked then.
+    /// objects are masked then. A mask made in the masking panel, outside a local history, is one
+    /// step of the image's history.
     /// </summary>
     public class LocalHistoriesManager : ILocalHistoriesManager, IBrushHistoryManager, ILocalOperationManager
     {
@@ -32,6 +33,9 @@ namespace Common.Core.Managers
         private string _historyName;
         private bool _discardChanges;
         private (string EditId, string StateId)? _lastEditState;
+        private IImageComposer _maskingComposer;
+        private string _maskingLayerId;
+        private string _maskingStateId;
 
         public LocalHistoriesManager(IImageOperationManager imageOperationManager)
         {
@@ -123,9 +127,16 @@ namespace Common.Core.Managers
 
         /// <summary>
         /// Records the stroke just made on the current edit: from the state kept last to now.
+        /// Outside a local history, records the mask made in the masking panel instead.
         /// </summary>
         public void AddOperation(MaskingType maskingType)
         {
+            if (!IsLocalHistoryStarted)
+            {
+                AddMaskingOperation(maskingType);
+                return;
+            }
+
             var before = _lastEditState;
             var after = StoreCurrentEdit();
             _lastEditState = after;
@@ -138,6 +149,41 @@ namespace Common.Core.Managers
         }
 
         public void AddAction(Action redoAction, Action undoAction) => RecordAction(redoAction, undoAction);
+
+        /// <summary>
+        /// Keeps the current layer's mask (the engine keeps the mask drawn on, so the layer is
+        /// drawn on) for a discard, and the layer's state, its mask with it, for the next mask step.
+        /// </summary>
+        public void StartMasking(IImageComposer composer)
+        {
+            var layer = composer?.CurrentLayer;
+            _maskingComposer = composer;
+            _maskingLayerId = layer?.Id;
+            _maskingStateId = layer?.StoreAdjustmentLayerState();
+            InitialMaskId = composer?.StoreMask();
+        }
+
+        /// <summary>
+        /// One step of the image's history from the masked layer's state kept last to its state
+        /// now; before masking began nothing is recorded.
+        /// </summary>
+        private void AddMaskingOperation(MaskingType maskingType)
+        {
+            var composer = _maskingComposer;
+            var layerId = _maskingLayerId;
+            var before = _maskingStateId;
+            var after = composer?.GetLayerById(layerId)?.StoreAdjustmentLayerState();
+            if (before == null || after == null)
+            {
+                return;
+            }
+
+            _maskingStateId = after;
+            _imageOperationManager.RecordActionWithoutExecute(
+                ToTask(() => composer.GetLayerById(layerId)?.RestoreAdjustmentLayerState(after)),
+                ToTask(() => composer.GetLayerById(layerId)?.RestoreAdjustmentLayerState(before)),
+                maskingType.GetDescription());
+        }
 
         /// <summary>
         /// Records the taking away of an object's mask, already done on the composer: undone, the

@@ -234,13 +234,13 @@ namespace ImageProcessing
         public void ResetLayerProperties(string layerId) => ResetLayerProperties(FindLayer(layerId));
 
         /// <summary>
-        /// Opacity 1, normal blending and the transform of the layer's original scale mode.
+        /// Opacity 1, normal blending, the transform of the layer's original scale mode and no mask.
         /// </summary>
         public bool HasDefaultProperties(string layerId)
         {
             EngineLayer layer = FindLayer(layerId);
             return layer.Opacity == 1f && layer.BlendMode == MiplBlendMode.Normal && layer.ScaleMode == layer.OriginalScaleMode
-                && layer.Transform.Equals(layer.DefaultTransform);
+                && layer.Transform.Equals(layer.DefaultTransform) && !IsMasked(layer.Mask);
         }
 
         public string StoreLayerProperties(string layerId)

@@ -60,6 +60,10 @@ namespace TalleLin.UI.ViewModels.RightPanel.Masking
             // Leaving any masking tab hides the overlay; subclasses that override this must call
             // the base to keep it hidden.
             _composerStorage.CurrentImageComposer?.SetShowMask(false);
+            // Leaving a mask tab ends the drawing begun on its layer as it opened (the all-masks
+            // tab, which opens them, keeps it), which takes away a new layer left with no mask.
+            if (Type != MaskingType.All)
+                _composerStorage.CurrentImageComposer?.FinishDrawing();
         }
 
         /// <summary>

@@ -173,8 +173,19 @@ namespace TalleLin.UI.ViewModels.RightPanel.Masking.Tabs
             ShowRadialGradient();
         }
 
+        /// <summary>
+        /// The tab opens on the current layer: a drawing begins on it, which the tab's masks are
+        /// made on and which ends as the tab is left, and its mask is kept for a discard.
+        /// </summary>
         private void Navigate()
         {
+            var composer = _composerStorage.CurrentImageComposer;
+            if (composer?.CurrentLayer != null)
+            {
+                composer.BeginDrawingForLayer(composer.CurrentLayer.Id);
+                _brushHistoryManager.StartMasking(composer);
+            }
+
             _tabNavigator.Navigate(_details);
         }
     }

@@ -1,0 +1,97 @@
+using System.Reflection;
+using Common.Core.Interfaces;
+using Common.Core.Interfaces.Instruments;
+using Common.Core.Models.History;
+using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.ImageProcessing.Composer;
+using Common.Infrastructure.ImageProcessing.Layers;
+using Common.Infrastructure.Interfaces.Filters;
+using Common.Infrastructure.Interfaces.Managers;
+using Common.Infrastructure.Logics;
+using Common.Infrastructure.Mediators;
+using FenteNo.DAM.Core.Logics;
+using ImageProcessing;
+using Prism.Events;
+using TalleLin.Core.ImageProcessing;
+using TalleLin.UI.ViewModels.RightPanel.Masking;
+using TalleLin.UI.ViewModels.RightPanel.Masking.Tabs;
+using Unity;
+using Xunit;
+
+namespace Aperty.Tests;
+
+/// <summary>
+/// The masking panel's mask tabs on a photo opened as the program opens it, a dark pixel and a
+/// light one: what they keep for a discard and the steps of the image's history they make.
+/// </summary>
+[Collection("IOContainer")]
+public class MaskingPanelTests : EditorTestsBase
+{
+    private IImageComposer _composer;
+    private AllMasksTabViewModel _allMasks;
+
+    public MaskingPanelTests()
+    {
+        _container.RegisterInstance<INavigationManager>(new NavigationManager());
+        CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
+    }
+
+    public override async Task InitializeAsync()
+    {
+        await StartTests.OpenImageAsync(_container, _folder, [.. "P6\n2 1\n255\n"u8, 40, 30, 20, 200, 200, 200]);
+        _composer = _container.Resolve<IImageComposerStorage>().CurrentImageComposer;
+        // The masking panel's all-masks tab, which the Add Mask items and the layers' mask items
+        // open the mask tabs through.
+        _allMasks = new AllMasksTabViewModel(new MaskingTabNavigator(), null, null, null, _container.Resolve<INavigationManager>(),
+            _container.Resolve<IImageComposerStorage>(), _container.Resolve<IEventAggregator>(), _container.Resolve<ICurrentInstrumentStorage>(),
+            _container.Resolve<IBrushHistoryManager>(), null);
+    }
+
+    /// <summary>
+    /// A copy of the layer's mask in the engine, one value a pixel (null for none).
+    /// </summary>
+    private float[] MaskOf(ILayerModel layer)
+    {
+        object engine = typeof(Composer).GetField("_miplApi", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(((ImageComposer)_composer).GetComposer());
+        return ((EngineLayer)typeof(MiplApi).GetMethod("FindLayer", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(engine, [layer.Id])).Mask?.ToArray();
+    }
+
+    [Fact]
+    public async Task AMaskTabKeepsItsLayersMaskForADiscardAndAMaskStepIsUndoneAndRedone()
+    {
+        var masks = _container.Resolve<IMaskManager>();
+        var history = _container.Resolve<IBrushHistoryManager>();
+        var image = _container.Resolve<IImageOperationManager>();
+        ILayerModel photo = _composer.CurrentLayer;
+        _composer.AddAdjustmentLayer("Mask 1", LayerMaskingType.None);
+        ILayerModel layer = _composer.CurrentLayer;
+
+        // Brush opened on the layer, filled by the layer tool, then opened again (as its menu's
+        // Add > Brush does) and cleared; the discard puts back the mask it opened with.
+        _allMasks.ShowBrush();
+        masks.FillMask();
+        bool hasMask = !layer.HasDefaultProperties();
+        _allMasks.ShowBrush();
+        masks.ClearMask();
+        _composer.RestoreMask(history.InitialMaskId);
+        float[] restored = MaskOf(layer);
+        masks.ClearMask();
+        history.AddOperation(MaskingType.Brush);
+        Assert.True(await image.UndoAsync());
+        float[] undone = MaskOf(layer);
+        Assert.True(await image.RedoAsync());
+        // On the photo's layer, an invert and its undo (another invert).
+        _composer.SetCurrentLayer(photo);
+        _allMasks.ShowBrush();
+        masks.InvertMask();
+        masks.InvertMask();
+
+        Assert.True(hasMask);
+        Assert.Equal([1f, 1f], restored);
+        Assert.Equal([1f, 1f], undone);
+        Assert.Equal([0f, 0f], MaskOf(layer));
+        Assert.Equal([1f, 1f], MaskOf(photo));
+    }
+}
