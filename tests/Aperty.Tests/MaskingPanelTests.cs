@@ -1,5 +1,6 @@
 using System.Reflection;
 using Common.Core.Interfaces;
+using Common.Core.Interfaces.ImageView;
 using Common.Core.Interfaces.Instruments;
 using Common.Core.Models.History;
 using Common.ImageProcessing.Primitives;
@@ -11,6 +12,8 @@ using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
+using Common.Luminosity.Models;
+using Common.Luminosity.ViewModels;
 using FenteNo.DAM.Core.Logics;
 using ImageProcessing;
 using Prism.Events;
@@ -36,6 +39,8 @@ public class MaskingPanelTests : EditorTestsBase
     {
         _container.RegisterInstance<INavigationManager>(new NavigationManager());
         CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
+        // As the view models' locator registers the image view's brush, which reports the pointer.
+        _container.RegisterInstance(SmallPartsTests.Fake<IBrushStateReporter>.Create().Object);
     }
 
     public override async Task InitializeAsync()
@@ -93,5 +98,30 @@ public class MaskingPanelTests : EditorTestsBase
         Assert.Equal([1f, 1f], undone);
         Assert.Equal([0f, 0f], MaskOf(layer));
         Assert.Equal([1f, 1f], MaskOf(photo));
+    }
+
+    [Fact]
+    public async Task ALuminosityRangeMasksItsTonesAndLeavingTheTabMakesItAStepOfTheImagesHistory()
+    {
+        var image = _container.Resolve<IImageOperationManager>();
+        var model = _container.Resolve<ILuminosityModel>();
+        var settings = _container.Resolve<LuminositySettingsViewModel>();
+        // Add Mask > Luminosity: the layer, then its tab and its module.
+        _composer.AddAdjustmentLayer("Luminosity 1", LayerMaskingType.Luminosity);
+        ILayerModel layer = _composer.CurrentLayer;
+        _allMasks.ShowLuminosityCommandExecute();
+        model.OnNavigateTo();
+
+        // The range slider dragged to the light tones.
+        settings.BeginDragCommand.Execute();
+        (settings.SelectionStart, settings.SelectionEnd) = (50, 100);
+        settings.EndDragCommand.Execute();
+        float[] masked = MaskOf(layer);
+        model.OnNavigateFrom(NavigationToViewEnum.AllMasks);
+        Assert.True(await image.UndoAsync());
+
+        Assert.Equal([0f, 1f], masked);
+        Assert.Null(MaskOf(layer));
+        Assert.Contains(layer, _composer.GetLayers());
     }
 }
