@@ -13,6 +13,8 @@ using FenteNo.DAM.Core.Documents;
 using FenteNo.DAM.Core.Logics;
 using FenteNo.DAM.Core.Models;
 using TalleLin.Core.Edits;
+using TalleLin.Core.Effects.EffectsLayout;
+using TalleLin.Core.Effects.EffectsLayout.DataModels.LayoutItems;
 using TalleLin.Core.Providers;
 using TalleLin.Core.Templates.Interfaces;
 using TalleLin.Core.Templates.Models;
@@ -181,6 +183,33 @@ public class OpenImageTests : EditorTestsBase
     }
 
     /// <summary>
+    /// The studio light's panel as the items factory reads it from the layout, with the effects the
+    /// description gives its filter: each light has its Hue and Saturation sliders ahead of its
+    /// texture switch (the light takes the first items so named, and its colour from them), and
+    /// the switch holds the light's two texture angles, named as its filter's model finds them to
+    /// make the texture's position. (The panel itself is not made: its sliders build WPF brushes.)
+    /// </summary>
+    [Fact]
+    public void EachStudioLightHasItsColourAndATextureSwitchWithTheTexturesAngles()
+    {
+        var layout = new EffectsLayoutDeserializer(new EffectsLayoutProvider()).GetEffectsLayout().EffectsLayout;
+        var effects = _container.Resolve<IFiltersDTOFactory>().CreateFilter(FilterType.AiFaceDepth).Effects.ToDictionary(effect => effect.ParamName);
+        var lights = layout[FilterType.AiFaceDepth].SelectMany(group => group.Children.SelectMany(row => row)).OfType<LightTabs>().Single().TabGroups;
+
+        Assert.Equal(5, lights.Count);
+        foreach (var (light, n) in lights.Select((light, n) => (light, n)))
+        {
+            var textureSwitch = Assert.IsType<ItemsEnablingSwitch>(light.Children[^1]);
+            Assert.Equal(new[] { $"Amount_{n}", $"Hue_{n}", $"Saturation_{n}" }, light.Children.SkipLast(1).Cast<Effect>().Select(item => item.ParameterName));
+            Assert.Equal(new[] { $"TextureAngleV_{n}", $"TextureAngleH_{n}" }, textureSwitch.Children.Cast<Effect>().Select(item => item.ParameterName));
+            Assert.Equal(EffectType.CheckBox, effects[textureSwitch.ParameterName].EffectType);
+            Assert.Equal(new[] { ($"Hue_{n}", 0.0, 360.0), ($"Saturation_{n}", 0, 100), ($"TextureAngleV_{n}", -180, 180), ($"TextureAngleH_{n}", -180, 180) },
+                new[] { $"Hue_{n}", $"Saturation_{n}", $"TextureAngleV_{n}", $"TextureAngleH_{n}" }.Select(name => effects[name])
+                    .Where(effect => effect.EffectType == EffectType.Slider && effect.EffectName == "MIPLAIFaceDepthEffect").Select(effect => (effect.Name, effect.MinValue, effect.MaxValue)));
+        }
+    }
+
+    /// <summary>
     /// The Dodge & Burn tool on the open image, as its filter's model runs it (its sliders' models
     /// build WPF brushes): the panel's expand opens the tool's history, the Amount slider sets
     /// its value there, and the tool's close hands its steps to the image's history as one step.
@@ -204,5 +233,35 @@ public class OpenImageTests : EditorTestsBase
         Assert.Equal(40f, Amount());
         Assert.True(await history.UndoAsync());
         Assert.Equal((0f, false), (Amount(), history.CanUndo));
+    }
+
+    /// <summary>
+    /// LUTs picked in the LUT filter's loader, as its model hands them to the edits manager of the
+    /// open layer's LUT edit: the cache manager answers, for the copy that the edit holds, the path
+    /// that the loader's menu item holds (the item it checks), and so for the LUT that Undo hands
+    /// back to the model, as the model kept it. (The filter's model, whose slider builds WPF
+    /// brushes, and its loader are not made.)
+    /// </summary>
+    [Fact]
+    public async Task TheCacheNamesTheLutWhoseCopyTheEditHoldsAndTheOneUndoHandsBack()
+    {
+        const string Lut = "MIPLLutMappingEffect";
+        string folder = Directory.CreateDirectory(_paths.GetCustomLutsFolderPath()).FullName;
+        string warm = Path.Combine(folder, "Warm.cube"), cold = Path.Combine(folder, "Cold.cube");
+        File.WriteAllText(warm, "LUT_3D_SIZE 2\n");
+        File.WriteAllText(cold, "LUT_3D_SIZE 2\n");
+        var cache = _container.Resolve<ICacheManager>();
+        EditsManager edits = Edits(FilterType.LutMapping);
+        string undone = null;
+
+        edits.SetEffectOptionalDataParameter(Lut, "Texture", 0, warm, new HistoryEffectOptionalParameter(warm, null, "Warm", null, null, "LUT"));
+        edits.SetEffectOptionalDataParameter(Lut, "Texture", 0, cold,
+            new HistoryEffectOptionalParameter(cold, warm, "Cold", "Warm", (_, value, _) => undone = (string)value, "LUT"));
+        string held = (string)edits.GetDtoFromEdit(FilterType.LutMapping).Effects.Single(effect => effect.ParamName == "Texture").OptionalData;
+        Assert.NotEqual(cold, held);
+        Assert.Equal(cold, cache.GetKeyByResourceName(Path.GetFileName(held)));
+        Assert.True(await _container.Resolve<IImageOperationManager>().UndoAsync());
+
+        Assert.Equal(warm, cache.GetKeyByResourceName(Path.GetFileName(undone)));
     }
 }

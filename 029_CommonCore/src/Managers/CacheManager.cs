@@ -82,8 +82,15 @@ namespace Common.Core.Managers
 
         public string GetSkyTextureNameByKey(string key) => Path.GetFileNameWithoutExtension(GetNameByKey(key));
 
+        /// <summary>
+        /// The path of the file that a copy stands for, as the lists of resources hold it, from the
+        /// name of the copy (what an edit holds) or of that file (what a step of the history
+        /// hands back); null for a name of no copy.
+        /// </summary>
         public string GetKeyByResourceName(string resourceName) =>
-            _files.FirstOrDefault(x => string.Equals(Path.GetFileName(x.Value.OriginalPath), resourceName, StringComparison.OrdinalIgnoreCase)).Key;
+            string.IsNullOrEmpty(resourceName) ? null
+            : _files.TryGetValue(resourceName, out var file) ? file.OriginalPath
+            : _files.Values.FirstOrDefault(x => string.Equals(Path.GetFileName(x.OriginalPath), resourceName, StringComparison.OrdinalIgnoreCase)).OriginalPath;
 
         /// <summary>
         /// Forgets which files the copies stand for; the copies stay for the edits that name them.

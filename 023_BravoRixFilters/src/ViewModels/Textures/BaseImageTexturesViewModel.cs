@@ -80,9 +80,13 @@ namespace BravoRix.Filters.ViewModels.Textures
             TextureItemsCollection?.UpdateModel();
         }
 
+        /// <summary>
+        /// Lists the items, then loads the thumbnails of those that have none yet.
+        /// </summary>
         private void OnDropDownOpen()
         {
             InitializeItems();
+            PreloadThumbnails();
         }
 
         /// <summary>
