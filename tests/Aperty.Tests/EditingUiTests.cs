@@ -62,9 +62,8 @@ public class EditingUiTests
             Composer.Returns("CurrentLayer", Layer.Object);
             Storage.Returns("CurrentImageComposer", Composer.Object);
             // Each stored state gets a new id, as the engine's do.
-            Layer.Replies["StoreEditFully"] = _ => $"state-{++_state}";
+            Composer.Replies["StoreErase"] = _ => $"state-{++_state}";
             Composer.Replies["StoreCloneAndStamp"] = _ => $"clone-{++_state}";
-            Layer.Returns("RestoreEditFullyAsync", Task.FromResult(true));
 
             var container = new UnityContainer();
             container.RegisterInstance<IEventAggregator>(Events);
@@ -85,7 +84,7 @@ public class EditingUiTests
             return model;
         }
 
-        public List<string> Restored() => Layer.Calls.Where(call => call.Member == "RestoreEditFullyAsync").Select(call => (string)call.Args[1]).ToList();
+        public List<string> Restored() => Composer.Calls.Where(call => call.Member is "RestoreErase" or "RestoreCloneAndStamp").Select(call => (string)call.Args[0]).ToList();
 
         public (Func<Task> Redo, Func<Task> Undo) RecordedStep()
         {

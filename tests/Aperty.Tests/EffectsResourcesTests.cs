@@ -100,7 +100,7 @@ public class EffectsResourcesTests
         // The checklist opens these three on the healing tab.
         Assert.Superset(new HashSet<FilterType> { FilterType.RemovingBlemishes, FilterType.EnhanceEyes, FilterType.RemovingDarkCircles },
             buttons[2].Items.Select(item => item.Identifier.ToFilterType()).ToHashSet());
-        // The tools that part 005's view factory makes have no engine layer, layout or hint.
+        // The tools that part 005's view factory makes have no layout or hint.
         var tools = new[] { FilterType.AIAdjustments, FilterType.People, FilterType.L5Layers, FilterType.Crop, FilterType.L5Erase, FilterType.CloneAndStamp };
         Assert.All(buttons.SelectMany(button => button.Items).Select(item => item.Identifier.ToFilterType()).Except(tools), filter =>
         {
@@ -120,7 +120,7 @@ public class EffectsResourcesTests
         var people = edits.GetPeopleLayersTools().Select(tools => tools.Select(tool => tool.Name).ToList()).ToList();
 
         // Base and adjustment edits, none skipped for want of a filter.
-        Assert.Equal(23, active.Count);
+        Assert.Equal(25, active.Count);
         // The engine names each edit after its tool, and the editor reads the edit's filter from that name.
         Assert.All(active.Select(tool => tool.Name).Concat(people.SelectMany(names => names)), name => Assert.NotEqual(FilterType.Base, name.ToFilterType()));
         Assert.Equal(new[] { "MIPLDevelopCommonEffectID", "MIPLRawDevelopEffect" }, active.Single(tool => tool.Name == "Develop").Effects);

@@ -1,7 +1,13 @@
+using Common.Core;
+using Common.Core.Interfaces;
+using Common.Core.Interfaces.Filters;
 using Common.Core.Managers;
 using Common.Core.Models.History;
+using Common.Core.Models.Zoom.Points;
 using Common.ImageProcessing.Base.Edits;
+using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.DataModels.History;
+using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
@@ -12,7 +18,11 @@ using CyraTo;
 using FenteNo.DAM.Core.Logics;
 using FenteNo.DAM.Core.Mediators;
 using FenteNo.DAM.Core.Models;
+using ImageProcessing;
+using TalleLin.Core.Edits;
 using TalleLin.Core.Layers;
+using TalleLin.UI.Models.Modes.Erase;
+using TalleLin.UI.ViewModels.Modes;
 using Unity;
 using Xunit;
 
@@ -49,7 +59,7 @@ public class UndoRedoTests : EditorTestsBase
     /// </summary>
     public override async Task InitializeAsync()
     {
-        _image = await StartTests.OpenImageAsync(_container, _folder, [.. "P6\n2 1\n255\n"u8, 9, 9, 9, 9, 9, 9]);
+        _image = await StartTests.OpenImageAsync(_container, _folder, [.. "P6\n3 1\n255\n"u8, 9, 9, 9, 200, 200, 200, 9, 9, 9]);
         _composer = _container.Resolve<IImageComposerStorage>().CurrentImageComposer;
         _composer.StateChanged += _ => _statesKept.Release();
         _layer = _composer.CurrentLayer;
@@ -97,24 +107,118 @@ public class UndoRedoTests : EditorTestsBase
         Assert.Equal(changed, await SavedStateAsync(2));
     }
 
-    [Fact]
-    public async Task WithTheEraseToolOpenUndoTakesItsStepAndLeavesTheImagesHistory()
+    /// <summary>
+    /// The interface thread as far as the engine's answers go: what is posted to it runs once the
+    /// action on it has returned.
+    /// </summary>
+    private sealed class InterfaceThread : SynchronizationContext
     {
+        private readonly Queue<(SendOrPostCallback Callback, object State)> _posted = new();
+
+        public override void Post(SendOrPostCallback d, object state) => _posted.Enqueue((d, state));
+
+        public void Run(Action action)
+        {
+            SynchronizationContext previous = Current;
+            SetSynchronizationContext(this);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                SetSynchronizationContext(previous);
+            }
+
+            while (_posted.TryDequeue(out var posted))
+            {
+                posted.Callback(posted.State);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The red (0 to 255) of a pixel of the image as it is rendered.
+    /// </summary>
+    private double RedAt(int x)
+    {
+        ICommonImageInfo rendered = null;
+        Action<IExportImageInfo> take = info => rendered = info.GetExportedImage();
+        _composer.ExportRequested += take;
+        _composer.GenerateDataForExport(new IntSize(3, 1), false);
+        _composer.ExportRequested -= take;
+        return Math.Round(((CreatedImageInfo)rendered).Pixels[x * 4] * 255);
+    }
+
+    /// <summary>
+    /// The erase tool as its panel runs it (its sliders' models build WPF brushes): the edits tab
+    /// gives its model the layer's edit of its filter, and entering the tool navigates to its
+    /// mode, which the main screen shows as the erase view over the image; the panel's collapse
+    /// (Done) navigates back to the image.
+    /// </summary>
+    [Fact]
+    public async Task AMarkedSpotIsErasedAndDoneMakesItOneStepThatUndoTakesBack()
+    {
+        var erase = _container.Resolve<L5EraseModel>();
+        var view = new L5EraseViewModel(erase);
+        erase.SetEditManager(new EditsManager(_container.Resolve<IFiltersDTOFactory>(), _container.Resolve<IImageComposerStorage>(), _container.Resolve<ICacheManager>()));
+        erase.SetEditModel(_layer.GetEdits().Single(edit => edit.FilterType == erase.FilterType), _layer);
+        Assert.Contains("ERASE_MASKED", erase.GetModeCurrentEdit()["ERASE"].Select(parameter => parameter.GetName()));
+        erase.SetBrushSettings(null);
+        Task Show(NavigationToViewEnum mode) => mode == NavigationToViewEnum.Erase ? view.OnNavigateToAsync()
+            : mode == NavigationToViewEnum.ProCrop ? view.OnNavigateFromAsync() : Task.CompletedTask;
+        NavigationManager.Instance.NavigationStarted += Show;
+        try
+        {
+            await NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.EditErase);
+            view.StartStroke(new ImagePoint(0.5, 0.5));
+            view.StopStroke();
+            // The Erase button, on the interface thread, which the engine then tells of the end.
+            new InterfaceThread().Run(erase.Erase);
+            Assert.Equal((9.0, 9.0, true), (RedAt(1), RedAt(0), view.IsDrawingAllowed));
+            // While the tool is open, undo and redo take its steps.
+            _commands.Undo.Execute();
+            double undone = RedAt(1);
+            _commands.Redo.Execute();
+            Assert.Equal((200.0, 9.0), (undone, RedAt(1)));
+            await NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.ProCrop);
+        }
+        finally
+        {
+            NavigationManager.Instance.NavigationStarted -= Show;
+        }
+
         var image = _container.Resolve<IImageOperationManager>();
-        var erase = _container.Resolve<EraseHistoryManager>();
-        _composer.SetEffectParameter(_editId, _effect, "Amount", 0.7f, new HistoryEffectParameter(0, 70, 0f, "Exposure", null));
-
-        // As the erase tool opens on the edit, and a stroke changes it.
-        erase.StoreInitialEditState(_editId);
-        erase.StartLocalHistory(_editId);
-        _layer.SetEffectParameter(_editId, _effect, "Amount", 0.2f);
-        erase.AddMaskOperationToUndoRedo(true);
+        Assert.True(image.CanUndo);
         _commands.Undo.Execute();
+        Assert.Equal((200.0, false), (RedAt(1), image.CanUndo));
+    }
 
-        Assert.Equal(0.7f, Amount);
-        Assert.Equal((false, true), CanExecute);
-        Assert.Equal((true, false), (image.CanUndo, image.CanRedo));
-        // The tool's step is kept with the image too.
-        await SavedStateAsync(2);
+    /// <summary>
+    /// Clone and stamp, as its model drives the engine (the model holds WPF sizes and points): a
+    /// press with the source key sets the source, a press beside it the stamp point, and the
+    /// stroke copies the source; each state is kept in the tool's history.
+    /// </summary>
+    [Fact]
+    public void AStampTakesTheSourcePixelAndUndoTakesItBack()
+    {
+        var clone = _container.Resolve<CloneHistoryManager>();
+        string editId = _layer.GetEdits().Single(edit => edit.FilterType == FilterType.CloneAndStamp).Id;
+        var target = new Offset(1.5 / 3, 0.5);
+        void Keep() => clone.AddOperationToUndoRedo(new CloneHistoryInfo(editId, _composer.StoreCloneAndStamp(), default, default));
+
+        clone.StartLocalHistory(editId, 5, null);
+        _composer.BeginCloneAndStampModeOnLayer(_layer.Id, editId);
+        _composer.SetClonePoint(new Offset(0.5 / 3, 0.5));
+        _composer.SetStampPoint(target);
+        Keep();
+        _composer.StartStroke();
+        _composer.Stroke(target, new RoundBrushSettings(0.03f, 1f, 0f));
+        _composer.FinishStroke();
+        Keep();
+        Assert.Equal(9, RedAt(1));
+
+        _commands.Undo.Execute();
+        Assert.Equal(200, RedAt(1));
     }
 }

@@ -59,7 +59,6 @@ namespace Common.Infrastructure.Enums
         CinemagraphBackground,
         CinemagraphForeground,
         CloneAndStamp,
-        CloneStamp,
         Collection,
         ColorModule,
         ColorPickerContainerView,
@@ -82,7 +81,6 @@ namespace Common.Infrastructure.Enums
         DragDropAll,
         DragDropPhoto,
         Edit,
-        EditErase,
         Editor,
         EditPresetMode,
         EditRefineMask,
@@ -241,5 +239,9 @@ namespace Common.Infrastructure.Enums
         WebViewAdditional,
         Welcome,
         WhitePickerView,
+
+        // The erase and clone and stamp modes go by two names each.
+        EditErase = Erase,
+        CloneStamp = CloneAndStamp,
     }
 }

@@ -163,8 +163,9 @@ namespace Common.Core.Managers
 
         private Task<bool> RestoreAsync(CloneHistoryInfo step)
         {
-            var layer = _composerStorage.CurrentImageComposer?.CurrentLayer;
-            return layer == null ? Task.FromResult(false) : layer.RestoreEditFullyAsync(step.EditId, step.LayerState);
+            var composer = _composerStorage.CurrentImageComposer;
+            composer?.RestoreCloneAndStamp(step.LayerState);
+            return Task.FromResult(composer != null);
         }
     }
 }

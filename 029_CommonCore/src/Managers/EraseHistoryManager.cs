@@ -7,7 +7,7 @@ using Common.Infrastructure.ImageProcessing;
 namespace Common.Core.Managers
 {
     /// <summary>
-    /// The erase tool's local history: each step is the layer's stored state of the edit and
+    /// The erase tool's local history: each step is the layer's stored pixels and marks and
     /// whether a painted mask goes with it (a stroke painted by hand leaves a mask, an erase
     /// consumes it). Undo and redo restore a state. When the tool is left, the session goes into
     /// the image's history as one step from the state kept on entry to the last one, or is undone
@@ -175,14 +175,15 @@ namespace Common.Core.Managers
 
         private string StoreState(string editId)
         {
-            var layer = _composerStorage.CurrentImageComposer?.CurrentLayer;
-            return layer == null || string.IsNullOrEmpty(editId) ? null : layer.StoreEditFully(editId);
+            var composer = _composerStorage.CurrentImageComposer;
+            return composer?.CurrentLayer == null || string.IsNullOrEmpty(editId) ? null : composer.StoreErase();
         }
 
         private Task<bool> RestoreAsync(string editId, string stateId)
         {
-            var layer = _composerStorage.CurrentImageComposer?.CurrentLayer;
-            return layer == null ? Task.FromResult(false) : layer.RestoreEditFullyAsync(editId, stateId);
+            var composer = _composerStorage.CurrentImageComposer;
+            composer?.RestoreErase(stateId);
+            return Task.FromResult(composer != null);
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the image view's state (the view's renderer is not rebuilt): the view draws
 // nothing and shows the whole open image at its own size, so it never zooms or moves.
+using System.Windows;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
 using Common.Core.Models.Image;
+using Common.Core.Models.Zoom.Points;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Enums;
 
@@ -85,6 +87,13 @@ namespace Common.GLImageView.Models
         }
 
         public IntPoint GetFlipRotatePixel(IntPoint pixel) => pixel;
+
+        /// <summary>
+        /// The image lies at the view's corner at its own size, so a point relative to it lies
+        /// at that share of its pixels.
+        /// </summary>
+        public Point GetPixelPointFromImagePoint(ImagePoint point) =>
+            new Point(point.X * ImageStateInfo.ImagePixelSize.Width, point.Y * ImageStateInfo.ImagePixelSize.Height);
 
         public IntRect GetVisibleImageRect() => new IntRect(0, 0, ImageStateInfo.ImagePixelSize.Width, ImageStateInfo.ImagePixelSize.Height);
 

@@ -119,6 +119,7 @@ public class L5NavigationFactory : BaseNavigationFactory
 
             case NavigationToViewEnum.AdjustView:
             case NavigationToViewEnum.ProCrop:
+            case NavigationToViewEnum.ImageEditing:
                 view = GetSingleImageViewModule();
                 break;
 

@@ -338,6 +338,13 @@ namespace Common.Infrastructure.ImageProcessing.Composer
 
         string StoreCloneAndStamp();
 
+        void RestoreCloneAndStamp(string cloneId);
+
+        // The erase tool's pixels and marks, kept and put back.
+        string StoreErase();
+
+        void RestoreErase(string eraseId);
+
         void ObtainAiMasking();
 
         void StartDetectSAMPreview();

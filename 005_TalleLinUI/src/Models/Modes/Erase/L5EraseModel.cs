@@ -75,7 +75,7 @@ namespace TalleLin.UI.Models.Modes.Erase
             EraseHistoryManager eraseHistoryManager,
             IEventAggregator eventAggregator,
             IDescriptionInfoProvider descriptionInfoProvider,
-            IProcessingStatusReporter processingStatusReporter) : base(FilterType.L5Erase, filtersAvailabilityProvider, eventAggregator, descriptionInfoProvider)
+            IProcessingStatusReporter processingStatusReporter) : base(FilterType.ERASE, filtersAvailabilityProvider, eventAggregator, descriptionInfoProvider)
         {
             _renderManager = renderManager.OrThrowIfNull(nameof(renderManager));
             // Uses the shared event aggregator rather than the injected one.
@@ -127,14 +127,14 @@ namespace TalleLin.UI.Models.Modes.Erase
 
             RaiseUpdateBrushSize();
 
-            // The starting state is stored before local history begins so that leaving the mode
-            // can go back to it.
-            _eraseHistoryManager.StoreInitialEditState(EditId);
-
             if (!string.IsNullOrEmpty(EditId))
             {
                 _currentLayer.BeginEraseModeOnLayer(EditId);
             }
+
+            // The starting state is stored before local history begins so that leaving the mode
+            // can go back to it; the layer's erase state is kept once erase mode has begun.
+            _eraseHistoryManager.StoreInitialEditState(EditId);
 
             // Drawing is enabled only after history has started, so the first stroke is recorded.
             _eraseHistoryManager.StartLocalHistory(EditId, action: UpdateEdit);
@@ -213,7 +213,7 @@ namespace TalleLin.UI.Models.Modes.Erase
             SetMaskVisibility(true);
             IsMaskChanged = true;
 
-            _hintExecutor.InstrumentChanged(FilterType.L5Erase);
+            _hintExecutor.InstrumentChanged(FilterType.ERASE);
 
             _imageComposerStorage.CurrentImageComposer?.StartStroke();
         }

@@ -272,7 +272,7 @@ public class EraseInstrumentViewModel : InstrumentViewModel, ITool
 
     private void OnEraseModeChanged(BrushModesEnum mode)
     {
-        bool isErasing = mode == BrushModesEnum.SUBTRACT;
+        bool isErasing = mode == BrushModesEnum.ADD;
         _tripleRadioButtonsViewModel.SetButtonsState(isErasing);
     }
 
