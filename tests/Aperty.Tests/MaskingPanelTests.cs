@@ -18,6 +18,8 @@ using FenteNo.DAM.Core.Logics;
 using ImageProcessing;
 using Prism.Events;
 using TalleLin.Core.ImageProcessing;
+using TalleLin.Core.Layers;
+using TalleLin.UI.ViewModels;
 using TalleLin.UI.ViewModels.RightPanel.Masking;
 using TalleLin.UI.ViewModels.RightPanel.Masking.Tabs;
 using Unity;
@@ -34,6 +36,8 @@ public class MaskingPanelTests : EditorTestsBase
 {
     private IImageComposer _composer;
     private AllMasksTabViewModel _allMasks;
+    private readonly MaskingTabNavigator _tabs = new();
+    private readonly MaskNavigator _maskNavigator = new();
 
     public MaskingPanelTests()
     {
@@ -47,12 +51,21 @@ public class MaskingPanelTests : EditorTestsBase
     {
         await StartTests.OpenImageAsync(_container, _folder, [.. "P6\n2 1\n255\n"u8, 40, 30, 20, 200, 200, 200]);
         _composer = _container.Resolve<IImageComposerStorage>().CurrentImageComposer;
+        // The layers' mask previews are WPF images, which these tests cannot load: none are made.
+        ((ImageComposer)_composer).GetComposer().SetMaskPreviewSize(default);
         // The masking panel's all-masks tab, which the Add Mask items and the layers' mask items
         // open the mask tabs through.
-        _allMasks = new AllMasksTabViewModel(new MaskingTabNavigator(), null, null, null, _container.Resolve<INavigationManager>(),
+        _allMasks = new AllMasksTabViewModel(_tabs, null, null, null, _container.Resolve<INavigationManager>(),
             _container.Resolve<IImageComposerStorage>(), _container.Resolve<IEventAggregator>(), _container.Resolve<ICurrentInstrumentStorage>(),
             _container.Resolve<IBrushHistoryManager>(), null);
     }
+
+    /// <summary>
+    /// The masking panel over the all-masks tab, its Discard and Back, as the program makes it.
+    /// </summary>
+    private MaskingViewModel OpenPanel() => new(_container.Resolve<IEventAggregator>(), null, _tabs, _maskNavigator,
+        _container.Resolve<IImageComposerStorage>(), _allMasks, new BrushTabViewModel(null, _container.Resolve<INavigationManager>(),
+            _container.Resolve<IImageComposerStorage>(), _container.Resolve<ICurrentInstrumentStorage>()), _container.Resolve<IBrushHistoryManager>());
 
     /// <summary>
     /// A copy of the layer's mask in the engine, one value a pixel (null for none).
@@ -123,5 +136,82 @@ public class MaskingPanelTests : EditorTestsBase
         Assert.Equal([0f, 1f], masked);
         Assert.Null(MaskOf(layer));
         Assert.Contains(layer, _composer.GetLayers());
+    }
+
+    [Fact]
+    public void ADiscardEndsItsSessionSoALaterDiscardPutsBackNoMask()
+    {
+        MaskingViewModel panel = OpenPanel();
+        ILayerModel photo = _composer.CurrentLayer;
+
+        // The photo layer's menu Add > Brush, a fill, Discard: its mask is none again. Then the
+        // layer menu's Fill on the all-masks page, and Discard once more.
+        _maskNavigator.SelectMaskTab(NavigationToViewEnum.BrushMask);
+        _container.Resolve<IMaskManager>().FillMask();
+        panel.DiscardCommand.Execute();
+        float[] discarded = MaskOf(photo);
+        _container.Resolve<ILayerManipulator>().FillLayer(photo.Id);
+        Exception error = Record.Exception(() => panel.DiscardCommand.Execute());
+
+        Assert.Null(discarded);
+        Assert.Null(error);
+        Assert.Equal([1f, 1f], MaskOf(photo));
+    }
+
+    [Fact]
+    public async Task FillOnANewMaskLayerKeepsItFullyMaskedAsOneStep()
+    {
+        var image = _container.Resolve<IImageOperationManager>();
+        // Add Mask > Brush, then the new layer's menu Fill, recorded as its view model records it.
+        _composer.AddAdjustmentLayer("Mask 1", LayerMaskingType.None);
+        ILayerModel layer = _composer.CurrentLayer;
+        _allMasks.ShowBrush();
+        string before = layer.StoreAdjustmentLayerState();
+        image.RecordAction(() =>
+        {
+            _container.Resolve<ILayerManipulator>().FillLayer(layer.Id);
+            return Task.CompletedTask;
+        }, () =>
+        {
+            layer.RestoreAdjustmentLayerState(before);
+            return Task.CompletedTask;
+        }, "Modify Mask 1");
+        float[] filled = MaskOf(layer);
+        Assert.True(await image.UndoAsync());
+        float[] undone = MaskOf(layer);
+        Assert.True(await image.RedoAsync());
+
+        Assert.Equal([1f, 1f], filled);
+        Assert.Null(undone);
+        Assert.Equal([1f, 1f], MaskOf(layer));
+        Assert.Contains(layer, _composer.GetLayers());
+    }
+
+    [Fact]
+    public async Task LeavingTheLuminosityPageForAllMasksMakesItsMaskOneStep()
+    {
+        var image = _container.Resolve<IImageOperationManager>();
+        var model = _container.Resolve<ILuminosityModel>();
+        MaskingViewModel panel = OpenPanel();
+        var undone = new List<string>();
+        image.ImageHistoryStepChanged += undone.Add;
+
+        // Add Mask > Luminosity, a tone picked, Back; then the navigation model tells the luminosity
+        // screen that it is left for the all-masks page.
+        _composer.AddAdjustmentLayer("Luminosity 1", LayerMaskingType.Luminosity);
+        ILayerModel layer = _composer.CurrentLayer;
+        _allMasks.ShowLuminosityCommandExecute();
+        model.OnNavigateTo();
+        model.CalculateLuminositySettings(new IntPoint(1, 0));
+        panel.BackCommand.Execute();
+        model.OnNavigateFrom(NavigationToViewEnum.AllMasks);
+        Assert.True(await image.UndoAsync());
+        float[] mask = MaskOf(layer);
+        bool kept = _composer.GetLayers().Contains(layer);
+        Assert.True(await image.UndoAsync());
+
+        Assert.Equal(["Luminosity", "Create Luminosity 1"], undone);
+        Assert.Null(mask);
+        Assert.True(kept);
     }
 }

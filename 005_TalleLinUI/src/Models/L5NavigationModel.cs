@@ -684,14 +684,6 @@ public class L5NavigationModel: INavigationModel, IAccountManager
         // Any web overlay is cleared before the view changes.
         WebViewChanged?.Invoke(null);
 
-        // Modes that the factory has no view for (the right panel's tabs and tools) keep the
-        // current view and its view model.
-        var requiredView = GetView(navigationToViewMode);
-        if (requiredView == null)
-        {
-            return;
-        }
-
         // The async interface is checked first, so a view model implementing several of these
         // interfaces gets only the async leave call.
         if (_currentView?.DataContext is INavigateAwareAsync prevAsync)
@@ -705,6 +697,15 @@ public class L5NavigationModel: INavigationModel, IAccountManager
         else if (_currentView?.DataContext is INavigateAwareExtended prevExtended)
         {
             prevExtended.OnNavigateFrom(navigationToViewMode);
+        }
+
+        // Modes that the factory has no view for (the right panel's tabs and tools) keep the
+        // current view shown, though it is left: it is not left again by the next navigation.
+        var requiredView = GetView(navigationToViewMode);
+        if (requiredView == null)
+        {
+            _currentView = null;
+            return;
         }
 
         // The crop view is not entered immediately. It is entered once the composer reports data

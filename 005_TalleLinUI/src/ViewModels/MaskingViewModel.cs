@@ -422,7 +422,7 @@ public class MaskingViewModel : TabbedFrameViewModel<BaseMaskingTabContent>
 		UnsubscribeCurrentLayerEvents();
 		if (_isNewLayer)
 		{
-			// The new layer is done with, so a later discard restores the layer then current.
+			// The new layer is done with, so a later discard does not remove the layer then current.
 			_isNewLayer = false;
 			DiscardNewLayer();
 			return;

@@ -99,6 +99,9 @@ public class LayerManipulator : ILayerManipulator, ITextureLoader
         var composer = _composerStorage.CurrentImageComposer;
         if (composer is not null)
         {
+            // The layer has a mask from now on, so ending a drawing left open on it (a new layer's
+            // mask tab) does not take it away as an empty new layer.
+            composer.GetLayerById(layerId).SetHasMask(true);
             // Fill, clear and invert all run inside one drawing session opened on the target
             // layer. This way a mask action never lands on the layer another session was drawing
             // on.
@@ -129,6 +132,7 @@ public class LayerManipulator : ILayerManipulator, ITextureLoader
         var composer = _composerStorage.CurrentImageComposer;
         if (composer is not null)
         {
+            composer.GetLayerById(layerId).SetHasMask(true);
             PerformLayerMaskAction(layerId, () =>
             {
                 composer.InvertMask();

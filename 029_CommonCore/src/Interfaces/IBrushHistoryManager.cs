@@ -37,12 +37,18 @@ namespace Common.Core.Interfaces
         void StartMasking(IImageComposer composer);
 
         /// <summary>
+        /// Ends the masking begun by StartMasking: its kept mask is no longer InitialMaskId.
+        /// </summary>
+        void FinishMasking();
+
+        /// <summary>
         /// Records that the object's mask was just taken away from the composer.
         /// </summary>
         void AddRemoveMaskingObjectOperation(MaskingType maskingType, AIMaskingObject maskingObject);
 
         /// <summary>
-        /// The id of the mask kept when the local history was opened or masking began.
+        /// The id of the mask kept when the local history was opened or masking began; none once
+        /// masking is finished.
         /// </summary>
         string InitialMaskId { get; }
 

@@ -164,6 +164,12 @@ namespace Common.Core.Managers
         }
 
         /// <summary>
+        /// The layer's state stays the start of its next mask step, which a mask tab may record as
+        /// it is left.
+        /// </summary>
+        public void FinishMasking() => InitialMaskId = null;
+
+        /// <summary>
         /// One step of the image's history from the masked layer's state kept last to its state
         /// now; before masking began nothing is recorded.
         /// </summary>

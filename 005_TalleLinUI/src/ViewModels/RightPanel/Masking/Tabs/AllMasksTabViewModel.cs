@@ -97,6 +97,8 @@ namespace TalleLin.UI.ViewModels.RightPanel.Masking.Tabs
 
         public override void OnNavigateTo()
         {
+            // Back on this page, the mask tab's session is over: a later discard restores nothing.
+            _brushHistoryManager.FinishMasking();
             // Moving to the all-masks module is skipped while the eraser module is current, which
             // keeps an erase session open.
             if (!_navigationManager.IsCurrentModule(NavigationToViewEnum.Erase))
