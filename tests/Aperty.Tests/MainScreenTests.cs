@@ -1,4 +1,20 @@
 using Common.Core.DataModels;
+using Common.Infrastructure.ApplicationEnvironment;
+using Common.Infrastructure.Interfaces.Dialogs;
+using Common.Infrastructure.Interfaces.Plugin;
+using Common.Infrastructure.Logics;
+using Common.Settings;
+using Common.Web.Helpers;
+using FenteNo.DAM.AppBase.Models;
+using FenteNo.DAM.Core.Documents;
+using FenteNo.DAM.Core.Interfaces.Onboarding;
+using FenteNo.DAM.Core.Settings;
+using FenteNo.UI.ViewModels.MainContent;
+using TalleLin.UI.Helpers;
+using TalleLin.UI.Models;
+using TalleLin.UI.ViewModels.Checklist;
+using TalleLin.UI.ViewModels.Help;
+using Unity;
 using Common.Core.Interfaces;
 using Common.Core.Managers;
 using Common.Core.Models.Image;
@@ -270,5 +286,146 @@ public class MainScreenTests
         {
             carousel.FinishShow();
         }
+    }
+
+    /// <summary>
+    /// The edit panel, as the right panel's navigation shows it for an open image.
+    /// </summary>
+    private sealed class RightPanel : BaseRightPanelNavigationModel
+    {
+        private readonly IView _develop = SmallPartsTests.Fake<IView>.Create().Returns("OnNavigateToAsync", Task.CompletedTask).Object;
+
+        public RightPanel(IEventAggregator events)
+            : base(events, null)
+        {
+        }
+
+        protected override IView GetView() => _develop;
+    }
+
+    private sealed class MainContent : BaseMainContentViewModel
+    {
+        public MainContent(L5MainContentModel model, INavigationModel navigation, IEventAggregator events, IOnboardingService onboarding,
+            ProjectsStorage projects, IChecklistService checklist)
+            : base(model, navigation, SmallPartsTests.Fake<Common.Infrastructure.Interfaces.ViewModels.ITopToolbarViewModel>.Create().Object,
+                null, null, null, null, new RightPanel(events), onboarding, SmallPartsTests.Fake<IPluginManager>.Create().Object,
+                SmallPartsTests.Fake<IWindowHelper>.Create().Object, events, new EvderiaAPIHelper(null), null,
+                SmallPartsTests.Fake<IImageComposerStorage>.Create().Object, new DAMStorage(), projects, null, null, checklist)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The main screen's view model as the start joins it: its model, the right panel's navigation,
+    /// the panels' visibility manager and the checklist on the program's event aggregator. The
+    /// module's own views are WPF's, which cannot load here.
+    /// </summary>
+    private sealed class MainScreen : IDisposable
+    {
+        public readonly EventAggregator Events = SmallPartsTests.CreateEvents();
+        public readonly SmallPartsTests.Fake<INavigationModel> Navigation = SmallPartsTests.Fake<INavigationModel>.Create();
+        public readonly ChecklistProgressTracker Checklist;
+        public readonly MainContent ViewModel;
+        private readonly DAMPanelsVisibilityManager _panels;
+        private readonly string _folder = Directory.CreateTempSubdirectory("aperty-main-").FullName;
+
+        public MainScreen()
+        {
+            CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
+            var container = new UnityContainer();
+            container.RegisterInstance<IEventAggregator>(Events);
+            container.RegisterInstance(SmallPartsTests.Fake<IImageComposerStorage>.Create().Object);
+            IOContainer.Init(container);
+            var settings = new CommonSettings(Path.Combine(_folder, "common.json"));
+            settings.Load();
+            Checklist = new ChecklistProgressTracker(Events, settings, SmallPartsTests.Fake<IPluginHelper>.Create().Object);
+            var storage = new DAMStorage();
+            _panels = new DAMPanelsVisibilityManager(storage, null, new L5PanelsVisibilitySettings(), null, Events, null, null, null, null,
+                null, null, null, new DAMLoader(storage, SmallPartsTests.Fake<IImageComposerCreator>.Create().Object));
+            var paths = SmallPartsTests.Fake<IDAMPathsProvider>.Create().Returns("GetStateSettingsDirectoryPath", _folder);
+            ViewModel = new MainContent(new L5MainContentModel(null, null, null, null, null, null, null, null, null, null, null),
+                Navigation.Object, Events, new FenteNo.DAM.Core.Onboarding.OnboardingService(), new ProjectsStorage(paths.Object), new ChecklistService(settings, Checklist));
+        }
+
+        /// <summary>
+        /// Shows the module as the main navigation model does: the module event, the view, then the
+        /// panels.
+        /// </summary>
+        public async Task NavigateAsync(NavigationToViewEnum module)
+        {
+            await NavigationManager.Instance.NavigateToModuleAsync(module);
+            Events.GetEvent<NavigationToModuleEvent>().Publish(module);
+            Navigation.Raise("CurrentViewChanged", new object());
+            _panels.OnNavigateToModule(module);
+        }
+
+        public void Dispose() => Directory.Delete(_folder, true);
+    }
+
+    [Fact]
+    public async Task TheEditPanelAndFilmStripShowWhenTheFirstImageOpensAndTheCatalogPanelInTheLibrary()
+    {
+        using var screen = new MainScreen();
+        await screen.ViewModel.Init();
+
+        await screen.NavigateAsync(NavigationToViewEnum.Gallery);
+        Assert.True(screen.ViewModel.CatalogPanelIsVisible);
+        await screen.NavigateAsync(NavigationToViewEnum.AdjustView);
+
+        Assert.True(screen.ViewModel.RightPanelIsVisible);
+        Assert.True(screen.ViewModel.StripePanelIsVisible);
+        Assert.False(screen.ViewModel.CatalogPanelIsVisible);
+    }
+
+    [Fact]
+    public async Task TheHelpPagesCloseButtonTakesThePageAwayFromTheMainContent()
+    {
+        using var screen = new MainScreen();
+        await screen.ViewModel.Init();
+        var urls = SmallPartsTests.Fake<IOnlineUrls>.Create().Returns("MenuHelpShortcuts", "https://site.example/shortcuts");
+        var page = new ShortcutsPageViewModel(SmallPartsTests.Fake<Common.Core.Interfaces.IAccountManager>.Create().Object,
+            new EvderiaAPIHelper(urls.Object), SmallPartsTests.Fake<IDialogCreator>.Create().Object, screen.Events, urls.Object);
+        // The help view's stand-in: the page is its data context, and it enters and leaves the page.
+        var view = SmallPartsTests.Fake<IView>.Create().Returns("DataContext", page);
+        view.Replies["OnNavigateToAsync"] = _ =>
+        {
+            page.OnNavigateTo();
+            return Task.CompletedTask;
+        };
+        view.Replies["OnNavigateFrom"] = _ =>
+        {
+            page.OnNavigateFrom();
+            return null;
+        };
+
+        screen.Navigation.Raise("WebViewChanged", view.Object);
+        Assert.Same(view.Object, screen.ViewModel.WebView);
+        // The address that the page's web control shows.
+        Assert.Equal("https://site.example/shortcuts", page.WebViewModel.BrowserUri);
+        page.CloseCommand.Execute();
+
+        Assert.Null(screen.ViewModel.WebView);
+        Assert.Equal(1, view.Count("OnNavigateFrom"));
+        Assert.False(page.IsVisible);
+    }
+
+    [Fact]
+    public async Task TheFirstVisitToTheLibraryShowsTheOnboardingAndItsEndTicksTheImportStep()
+    {
+        using var screen = new MainScreen();
+        await screen.ViewModel.Init();
+        SettingsProvider.DAMSettings.IsNeedShowOnboardingOnStart = true;
+
+        await screen.NavigateAsync(NavigationToViewEnum.Gallery);
+        Assert.True(screen.ViewModel.IsOnboardingStartPage);
+        Assert.False(screen.Checklist.IsStepCompleted(ChecklistStepType.ImportFirstImage));
+        screen.ViewModel.CloseOnboardingCommand.Execute();
+        Assert.True(screen.Checklist.IsStepCompleted(ChecklistStepType.ImportFirstImage));
+
+        // Later visits open the checklist at once.
+        using var later = new MainScreen();
+        await later.ViewModel.Init();
+        await later.NavigateAsync(NavigationToViewEnum.Gallery);
+        Assert.True(later.Checklist.IsStepCompleted(ChecklistStepType.ImportFirstImage));
     }
 }

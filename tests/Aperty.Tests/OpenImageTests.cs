@@ -8,17 +8,22 @@ using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Common.Infrastructure.Interfaces.Managers;
+using Common.Infrastructure.Interfaces.Plugin;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using FenteNo.DAM.Core.Documents;
 using FenteNo.DAM.Core.Logics;
+using FenteNo.DAM.Core.Managers;
 using FenteNo.DAM.Core.Models;
+using FenteNo.DAM.Core.Storages;
+using Prism.Events;
 using TalleLin.Core.Edits;
 using TalleLin.Core.Effects.EffectsLayout;
 using TalleLin.Core.Effects.EffectsLayout.DataModels.LayoutItems;
 using TalleLin.Core.Providers;
 using TalleLin.Core.Templates.Interfaces;
 using TalleLin.Core.Templates.Models;
+using TalleLin.UI.ViewModels.RightPanel.Library;
 using Unity;
 using Xunit;
 
@@ -286,5 +291,16 @@ public class OpenImageTests : EditorTestsBase
         Assert.True(await _container.Resolve<IImageOperationManager>().UndoAsync());
 
         Assert.Equal(warm, cache.GetKeyByResourceName(Path.GetFileName(undone)));
+    }
+
+    [Fact]
+    public void TheInfoPanelShowsTheImageThatTheGallerySelects()
+    {
+        var info = new ExifInfoViewModel(_container.Resolve<DAMStorage>(), _container.Resolve<IEventAggregator>(), _container.Resolve<IPluginManager>());
+
+        _container.Resolve<GalleryManager>().SelectImage(_image, null);
+
+        Assert.Same(_image, info.SelectedImage);
+        Assert.Equal(("photo.ppm", "2 x 1", "ISO -"), (info.FileName, info.FileDimensions, info.ISO));
     }
 }

@@ -138,8 +138,8 @@ public class ShellUiTests
         manager.OnNavigateToModule(NavigationToViewEnum.EditPresetMode);
         manager.OnNavigateToModule(NavigationToViewEnum.Develop);
 
-        Assert.Equal(new[] { false, true }, filmStrip);
-        Assert.Equal(new[] { false, true }, rightPanel);
+        Assert.Equal(new[] { true, false, false, true }, filmStrip);
+        Assert.Equal(new[] { true, false, false, true }, rightPanel);
         Assert.DoesNotContain(NavigationToViewEnum.Develop, new L5PanelsVisibilitySettings().ModesToHidePanels);
     }
 
@@ -335,5 +335,31 @@ public class ShellUiTests
         Assert.Equal("Layer", NextNameHelper.GetNextName(Array.Empty<string>(), "Layer"));
         Assert.Equal("Layer 1", NextNameHelper.GetNextName(new[] { "Background" }, "Layer"));
         Assert.Equal("Layer 3", NextNameHelper.GetNextName(new[] { "Layer 1", "Layer 2", "Layer 4" }, "Layer"));
+    }
+
+    [Fact]
+    public void TheMetadataReaderGivesTheWhiteBalanceIconOfTheLightSource()
+    {
+        // A JPEG whose EXIF tells the light source 10, cloudy: the TIFF header, the first directory
+        // with the EXIF directory's place, and the EXIF directory.
+        byte[] tiff =
+        {
+            (byte)'I', (byte)'I', 42, 0, 8, 0, 0, 0,
+            1, 0, 0x69, 0x87, 4, 0, 1, 0, 0, 0, 26, 0, 0, 0, 0, 0, 0, 0,
+            1, 0, 0x08, 0x92, 3, 0, 1, 0, 0, 0, 10, 0, 0, 0, 0, 0, 0, 0,
+        };
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
+        File.WriteAllBytes(path, [0xFF, 0xD8, 0xFF, 0xE1, 0, (byte)(8 + tiff.Length), .. "Exif\0\0"u8, .. tiff, 0xFF, 0xD9]);
+        try
+        {
+            ImageAttributesModel attributes = FenteNo.DAM.Core.Helpers.ImageFileMetadataReader.ReadAttributes(path, DateTime.Now);
+
+            Assert.Equal(10, attributes.WhiteBalance);
+            Assert.Equal(FenteNo.DAM.Core.Enums.WhiteBalanceIconTypeEnum.Cloudy, attributes.WhiteBalanceIconType);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
     }
 }

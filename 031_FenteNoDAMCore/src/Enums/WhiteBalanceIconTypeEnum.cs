@@ -5,6 +5,12 @@ namespace FenteNo.DAM.Core.Enums
     /// </summary>
     public enum WhiteBalanceIconTypeEnum
     {
-        UndefinedLightSource
+        UndefinedLightSource,
+        Daylight,
+        Fluorescent,
+        Tungsten,
+        Flash,
+        Cloudy,
+        Shade
     }
 }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using MetadataExtractor;
 using MetadataExtractor.Formats.Exif;
+using FenteNo.DAM.Core.Enums;
 using FenteNo.DAM.Core.Models;
 
 namespace FenteNo.DAM.Core.Helpers
@@ -40,6 +41,7 @@ namespace FenteNo.DAM.Core.Helpers
             ExifIfd0Directory ifd0 = directories.OfType<ExifIfd0Directory>().FirstOrDefault();
             ExifSubIfdDirectory exif = directories.OfType<ExifSubIfdDirectory>().FirstOrDefault();
             Rational[] lensSpecification = exif?.GetRationalArray(ExifDirectoryBase.TagLensSpecification);
+            int lightSource = (int)GetFloat(exif, ExifDirectoryBase.TagWhiteBalance, 0);
             return new ImageAttributesModel
             {
                 CaptureTime = captureTime,
@@ -54,10 +56,26 @@ namespace FenteNo.DAM.Core.Helpers
                 Aperture = GetFloat(exif, ExifDirectoryBase.TagFNumber, 0),
                 ShutterSpeed = GetFloat(exif, ExifDirectoryBase.TagExposureTime, 0),
                 ExposureValue = GetFloat(exif, ExifDirectoryBase.TagExposureBias, ImageAttributesModel.NoExposureValue),
-                WhiteBalance = (int)GetFloat(exif, ExifDirectoryBase.TagWhiteBalance, 0),
+                WhiteBalance = lightSource,
                 MeteringMode = (int)GetFloat(exif, ExifDirectoryBase.TagMeteringMode, 0),
+                WhiteBalanceIconType = GetWhiteBalanceIconType(lightSource),
             };
         }
+
+        /// <summary>
+        /// The icon of the EXIF light source code: the daylight, fluorescent and tungsten kinds
+        /// share their icon; an unknown or other source has none of its own.
+        /// </summary>
+        private static WhiteBalanceIconTypeEnum GetWhiteBalanceIconType(int lightSource) => lightSource switch
+        {
+            1 or 9 or (>= 18 and <= 23) => WhiteBalanceIconTypeEnum.Daylight,
+            2 or (>= 12 and <= 16) => WhiteBalanceIconTypeEnum.Fluorescent,
+            3 or 17 or 24 => WhiteBalanceIconTypeEnum.Tungsten,
+            4 => WhiteBalanceIconTypeEnum.Flash,
+            10 => WhiteBalanceIconTypeEnum.Cloudy,
+            11 => WhiteBalanceIconTypeEnum.Shade,
+            _ => WhiteBalanceIconTypeEnum.UndefinedLightSource,
+        };
 
         private static float GetFloat(MetadataExtractor.Directory directory, int tag, float missing)
         {

@@ -89,8 +89,8 @@ namespace FenteNo.DAM.Core.Logics
         public bool IsSearchVisible { get; private set; }
 
         /// <summary>
-        /// Hides the side panels on entering a mode that the settings list, and brings back the
-        /// user's choice on leaving it.
+        /// Hides the side panels on entering a mode that the settings list, and else shows them as
+        /// the user last set them.
         /// </summary>
         public virtual void OnNavigateToModule(NavigationToViewEnum view)
         {
@@ -100,13 +100,12 @@ namespace FenteNo.DAM.Core.Logics
                 _damLoader.OpenCurrentImageAsync().DontAwaitLogError();
             }
 
+            // Told on every navigation, so the main screen places its panels for the module
+            // entered (the edit panel outside the library, the catalog panel in it).
             bool isHidden = _panelsVisibilitySettings.ModesToHidePanels.Contains(view);
-            if (isHidden != _isPanelsHiddenByMode)
-            {
-                _isPanelsHiddenByMode = isHidden;
-                _eventAggregator.GetEvent<FilmStripVisibilityChanged>().Publish(_isFilmStripVisible && !isHidden);
-                _eventAggregator.GetEvent<RightPanelVisibilityChanged>().Publish(_isRightPanelVisible && !isHidden);
-            }
+            _isPanelsHiddenByMode = isHidden;
+            _eventAggregator.GetEvent<FilmStripVisibilityChanged>().Publish(_isFilmStripVisible && !isHidden);
+            _eventAggregator.GetEvent<RightPanelVisibilityChanged>().Publish(_isRightPanelVisible && !isHidden);
         }
 
         private void ShowGallery() => _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.Gallery).DontAwaitLogError();

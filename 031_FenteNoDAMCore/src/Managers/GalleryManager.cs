@@ -93,7 +93,8 @@ namespace FenteNo.DAM.Core.Managers
         public PreviewSizeEnum PreferredPreviewSize { get; private set; }
 
         /// <summary>
-        /// Makes the image the current one and tells the program.
+        /// Makes the image the current one and tells the program, and the panels that show its
+        /// information.
         /// </summary>
         public void SelectImage(IDAMImageModel imageModel, IPreviewImage previewImage)
         {
@@ -101,6 +102,8 @@ namespace FenteNo.DAM.Core.Managers
             CurrentSelectedPreview = previewImage;
             _storage.SelectedModel = imageModel;
             _eventAggregator.GetEvent<SelectedImageModelChanged>().Publish(new SelectedImageChangedParameters(imageModel));
+            // The Info tab and the library's EXIF panel show the image's information from this.
+            _eventAggregator.GetEvent<SelectedImageModelUpdated>().Publish(imageModel);
         }
 
         /// <summary>

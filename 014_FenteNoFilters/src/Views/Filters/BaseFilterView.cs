@@ -28,10 +28,13 @@ namespace FenteNo.Filters.Views.Filters
             {
                 // The panel opens and closes without animation, so it tells the filter at once
                 // that opening or closing has finished; the filter waits for that to change mode.
+                // A refresh that raises IsCollapsed without changing it finishes nothing.
+                bool isCollapsed = collapsible.IsCollapsed;
                 collapsible.PropertyChanged += (_, e) =>
                 {
-                    if (e.PropertyName == nameof(collapsible.IsCollapsed))
+                    if (e.PropertyName == nameof(collapsible.IsCollapsed) && collapsible.IsCollapsed != isCollapsed)
                     {
+                        isCollapsed = collapsible.IsCollapsed;
                         (collapsible.IsCollapsed ? collapsible.CollapseFinishedCommand : collapsible.ExpandFinishedCommand).Execute();
                     }
                 };

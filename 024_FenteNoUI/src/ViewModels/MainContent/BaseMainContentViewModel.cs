@@ -432,6 +432,8 @@ namespace FenteNo.UI.ViewModels.MainContent
             _eventAggregator.GetEvent<AdjustmentCopiedStateChanged>().Subscribe(OnAdjustmentCopiedStateChanged);
             _eventAggregator.GetEvent<ShowOnboarding>().Subscribe(OnShowOnboarding);
             _eventAggregator.GetEvent<SelectedImageModelChanged>().Subscribe(OnSelectedImageChanged);
+            // A web page's close (the help pages, the promo pages) takes it away.
+            _eventAggregator.GetEvent<HideWebScreen>().Subscribe(() => WebView = null);
 
         }
 
@@ -699,9 +701,9 @@ namespace FenteNo.UI.ViewModels.MainContent
             IsAnimationVisible = NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.Cards);
             IsPanelsAnimationVisible = !NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.Cards) && !NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.AIPortraits);
 
-            // In Organize, the first visit after install shows onboarding, and otherwise the
+            // In the library, the first visit after install shows onboarding, and otherwise the
             // checklist is shown. Any other module closes the web view.
-            if (NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.Organize))
+            if (NavigationManager.Instance.IsCurrentModule(NavigationToViewEnum.Gallery))
             {
                 HandleMoveModuleNavigation();
             }
