@@ -272,6 +272,8 @@ public class ComposerTests
         composer.SetContextStatusChanged += statuses.Add;
 
         composer.SetContext(new ImageContext(new IntSize(16, 12), new IntRect(2, 2, 4, 3)));
+        // Reported after the call, as the engine does.
+        Assert.True(SpinWait.SpinUntil(() => statuses.Contains(ProcessingStatusEnum.Finished), 5000));
 
         Assert.Equal(new[] { ("low", new IntRect(0, 0, 8, 6), 4), ("view", new IntRect(2, 2, 4, 3), 16) }, renders);
         Assert.Equal(new[] { ProcessingStatusEnum.Processing, ProcessingStatusEnum.Finished }, statuses);

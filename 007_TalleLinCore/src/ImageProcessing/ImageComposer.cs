@@ -332,6 +332,30 @@ namespace TalleLin.Core.ImageProcessing
             _historyService.RecordAction(redoAction, undoAction, Common.Localizer.Helpers.TranslatorExtension.Translate("Revert to Original"));
         }
 
+        public async Task ApplyStateAsync(StateSettings stateSettings)
+        {
+            // As a revert to the original: the state before is stored for undo, and the image is
+            // loaded again with the state given, its layers rebuilt and listeners told.
+            await _historyNavigator.NavigateToMoveModeAsync().FreeContext();
+            await WaitUpdateStateAsync();
+            string stateId = _composer.StoreState();
+            var previousSize = _renderManager?.ImageStorage?.ImageInfo?.CurrentImageSize ?? GetImageSize();
+            Func<Task> redoAction = async () =>
+            {
+                await _historyNavigator.NavigateToMoveModeAsync();
+                _composer.StartLoadImage(stateSettings, null, false);
+                UpdateStateAndRaiseEvents(GetImageSize());
+            };
+            Func<Task> undoAction = async () =>
+            {
+                await _historyNavigator.NavigateToMoveModeAsync();
+                _composer.RestoreState(stateId);
+                UpdateStateAndRaiseEvents(previousSize);
+            };
+            SetHasChanged();
+            _historyService.RecordAction(redoAction, undoAction, Common.Localizer.Helpers.TranslatorExtension.Translate("Paste Edits"));
+        }
+
         public void CreatePreset(SavePresetSettings settings)
         {
             _composer.CreatePreset(settings);

@@ -363,6 +363,23 @@ namespace FenteNo.DAM.AppBase.ViewModels
             CropCommand = _modesCommandManager.Crop.ToDelegateCommand();
             ApplyCropCommand = _modesCommandManager.ApplyCrop.ToDelegateCommand();
             DiscardCropCommand = _modesCommandManager.DiscardCrop.ToDelegateCommand();
+            OpenImageCommand = _damFilesCommandManager.OpenImages.ToDelegateCommand();
+            RemoveFromCatalogCommand = _nodeCommandManager.RemoveImage.ToDelegateCommand();
+            DecreaseBrushSoftnessCommand = _modesCommandManager.DecreaseBrushSoftnessCnS.ToDelegateCommand();
+            IncreaseBrushSoftnessCommand = _modesCommandManager.IncreaseBrushSoftnessCnS.ToDelegateCommand();
+
+            // [ and ] size the brush of the tool in use: the eraser's in Erase, else the clone stamp's.
+            MediatorCommand BrushSize(bool isIncrease) => _navigationManager.IsCurrentModule(NavigationToViewEnum.Erase)
+                ? (isIncrease ? _modesCommandManager.IncreaseBrushSizeErase : _modesCommandManager.DecreaseBrushSizeErase)
+                : (isIncrease ? _modesCommandManager.IncreaseBrushSizeCnS : _modesCommandManager.DecreaseBrushSizeCnS);
+            IncreaseCommand = new DelegateCommand(() => BrushSize(true).Execute(), () => BrushSize(true).CanExecute());
+            DecreaseCommand = new DelegateCommand(() => BrushSize(false).Execute(), () => BrushSize(false).CanExecute());
+
+            // The masking panel makes a brush or a linear gradient mask, or inverts the layer's mask.
+            IMaskNavigator maskNavigator = IOContainer.Instance.Resolve<IMaskNavigator>();
+            CreateLinearGradientMaskCommand = new DelegateCommand(() => maskNavigator.CreateMask(NavigationToViewEnum.MaskLinearGradient));
+            CreateBrushMaskCommand = new DelegateCommand(() => maskNavigator.CreateMask(NavigationToViewEnum.MaskBrush));
+            InvertLayerMaskCommand = new DelegateCommand(maskNavigator.InvertLayerMask);
 
             // Rating, colour label and flag keys pass a fixed value to the attribute commands.
             DelegateCommand With<T>(MediatorCommand<T> command, T value) => new DelegateCommand(() => command.Execute(value), command.CanExecute);
@@ -395,6 +412,8 @@ namespace FenteNo.DAM.AppBase.ViewModels
             SelectAll = new DelegateCommand(galleryManager.SelectAllImages);
             DeselectAll = new DelegateCommand(galleryManager.DeselectAllImages);
 
+            // Keys work from the start; a progress display turns them off until it hides.
+            IsKeyBindingsEnabled = true;
             InitializeKeyBindings();
         }
 

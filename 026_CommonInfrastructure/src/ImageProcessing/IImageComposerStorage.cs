@@ -59,6 +59,12 @@ namespace Common.Infrastructure.ImageProcessing
 
         event Action ImageDetectionChecked;
         /// <summary>
+        /// Raised with the low resolution render of the whole current image, each time the engine
+        /// renders it.
+        /// </summary>
+        event Action<RenderImageArgs> ImageDataChanged;
+
+        /// <summary>
         /// Raised with the rendered part of the current image after a zoom or move.
         /// </summary>
         event Action<RenderImageArgs> ImageZoomDataChanged;

@@ -27,5 +27,10 @@ namespace Common.Core.Interfaces
         StateSettings GetCurrentImageStateSettings();
 
         StateSettings GetImageStateSettings(IDAMImageModel imageModel);
+
+        /// <summary>
+        /// The saved state to load, as an image that has it opens with it.
+        /// </summary>
+        StateSettings GetStateSettings(IDBImageStateWrapper state);
     }
 }

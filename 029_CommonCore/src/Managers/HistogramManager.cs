@@ -1,26 +1,23 @@
 using System;
 using System.Threading;
-using Common.ImageProcessing.Base;
 using Common.ImageProcessing.Primitives;
+using Common.Infrastructure.Events.EventArgs;
 using Common.Infrastructure.ImageProcessing;
-using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.Interfaces.Managers;
 using ImageProcessing;
 
 namespace Common.Core.Managers
 {
     /// <summary>
-    /// Follows the editor's current composer and, each time the engine renders the whole image at
+    /// Follows the editor's current image and, each time the engine renders the whole image at
     /// low resolution, makes a histogram generator of that render and hands it on, on the thread
-    /// the manager was made on. A new image being loaded clears the generator.
+    /// the manager was made on. The renders come through the composer storage, which listens to
+    /// each composer before its first render. A new image being loaded clears the generator.
     /// </summary>
     public class HistogramManager : IHistogramManager
     {
         private readonly SynchronizationContext _context;
         private readonly int _threadId;
-        private readonly object _sync = new object();
-        private IComposer _composer;
-        private Action<ICommonImageInfo, ICommonImageInfo> _lowImageHandler;
 
         public HistogramManager(IImageComposerStorage composerStorage)
         {
@@ -28,8 +25,7 @@ namespace Common.Core.Managers
             _context = SynchronizationContext.Current;
             _threadId = Environment.CurrentManagedThreadId;
             composerStorage.ComposerLoading += OnComposerLoading;
-            composerStorage.ComposerChanged += OnComposerChanged;
-            Attach(composerStorage.CurrentImageComposer);
+            composerStorage.ImageDataChanged += OnLowImageDataChanged;
         }
 
         public IHistogramGenerator HistogramGenerator { get; private set; }
@@ -38,45 +34,12 @@ namespace Common.Core.Managers
 
         private void OnComposerLoading()
         {
-            Attach(null);
             RunOnContext(() => SetHistogramGenerator(null));
         }
 
-        private void OnComposerChanged(IImageComposer imageComposer)
+        private void OnLowImageDataChanged(RenderImageArgs render)
         {
-            Attach(imageComposer);
-        }
-
-        private void Attach(IImageComposer imageComposer)
-        {
-            IComposer composer = (imageComposer as IBaseImageComposer)?.GetComposer();
-            lock (_sync)
-            {
-                if (ReferenceEquals(composer, _composer))
-                    return;
-
-                if (_composer != null)
-                    _composer.LowImageDataChanged -= _lowImageHandler;
-
-                _composer = composer;
-                _lowImageHandler = null;
-                if (composer != null)
-                {
-                    _lowImageHandler = (image, compareImage) => OnLowImageDataChanged(composer, image);
-                    composer.LowImageDataChanged += _lowImageHandler;
-                }
-            }
-        }
-
-        private bool IsCurrent(IComposer composer)
-        {
-            lock (_sync)
-                return ReferenceEquals(composer, _composer);
-        }
-
-        private void OnLowImageDataChanged(IComposer composer, ICommonImageInfo image)
-        {
-            if (image is not CreatedImageInfo createdImage)
+            if (render.MiplImage is not CreatedImageInfo createdImage)
                 return;
 
             float[] pixels;
@@ -90,11 +53,7 @@ namespace Common.Core.Managers
             }
 
             var generator = new HistogramGenerator(pixels);
-            RunOnContext(() =>
-            {
-                if (IsCurrent(composer))
-                    SetHistogramGenerator(generator);
-            });
+            RunOnContext(() => SetHistogramGenerator(generator));
         }
 
         private void SetHistogramGenerator(IHistogramGenerator generator)

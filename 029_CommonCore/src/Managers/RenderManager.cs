@@ -10,8 +10,8 @@ using Common.Core.Models.Image;
 namespace Common.Core.Managers
 {
     /// <summary>
-    /// Keeps the image that is set up for showing, and tells of its state, where it has one, when it
-    /// is set up. It starts with the view's state, before any image is open.
+    /// Keeps the image that is set up for showing, and tells of its state and its scales, where it
+    /// has one, when it is set up. It starts with the view's state, before any image is open.
     /// </summary>
     public class RenderManager : IRenderManager
     {
@@ -71,6 +71,10 @@ namespace Common.Core.Managers
             if (ImageState?.ImageStateInfo is { } imageStateInfo)
             {
                 ImageStateInfoChanged?.Invoke(imageStateInfo);
+                // The view keeps its zoom between renders, so its scales change when an image is
+                // set up: the zoom shown and the one that fits the image.
+                ScaleChanged?.Invoke(imageStateInfo.Scale);
+                FitToScreenScaleChanged?.Invoke(ImageState.GetFitToScreenScale());
             }
         }
     }

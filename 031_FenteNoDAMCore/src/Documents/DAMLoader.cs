@@ -22,11 +22,16 @@ namespace FenteNo.DAM.Core.Documents
             _composerCreator = composerCreator;
         }
 
+        /// <summary>
+        /// The image opened is kept in the settings as the one edited last.
+        /// </summary>
         public Task OpenCurrentImageAsync()
         {
-            return _damStorage.SelectedModel == null
-                ? Task.CompletedTask
-                : Task.Run(() => _composerCreator.CreateImageComposer(_damStorage.SelectedModel, CancellationToken.None, false));
+            if (_damStorage.SelectedModel == null)
+                return Task.CompletedTask;
+
+            SettingsProvider.DAMSettings.SelectedDocumentGuid = _damStorage.SelectedModel.Guid;
+            return Task.Run(() => _composerCreator.CreateImageComposer(_damStorage.SelectedModel, CancellationToken.None, false));
         }
 
         /// <summary>

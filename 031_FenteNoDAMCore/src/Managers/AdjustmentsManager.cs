@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common.Core.Interfaces;
 using Common.Infrastructure.Common.Extensions;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.ChecklistEvents;
@@ -27,13 +28,15 @@ namespace FenteNo.DAM.Core.Managers
         private readonly GalleryManager _galleryManager;
         private readonly IEventAggregator _eventAggregator;
         private readonly IImageComposerStorage _composerStorage;
+        private readonly IStateManager _stateManager;
         private IDBImageStateWrapper _copiedState;
 
-        public AdjustmentsManager(GalleryManager galleryManager, IEventAggregator eventAggregator, IImageComposerStorage composerStorage)
+        public AdjustmentsManager(GalleryManager galleryManager, IEventAggregator eventAggregator, IImageComposerStorage composerStorage, IStateManager stateManager)
         {
             _galleryManager = galleryManager;
             _eventAggregator = eventAggregator;
             _composerStorage = composerStorage;
+            _stateManager = stateManager;
 
             GalleryCommandManager gallery = CommandMediatorContainer.Instance.GetMediator<IDAMCommandMediatorContainer>().GalleryCommands;
             gallery.CopyAdjustment.ActionExecute = Copy;
@@ -71,31 +74,32 @@ namespace FenteNo.DAM.Core.Managers
         }
 
         /// <summary>
-        /// Gives each image the state; no state takes it back to its original.
+        /// Gives each image the state; no state takes it back to its original. The image open in
+        /// the editor is changed there, as a step of its history, so that the editor and the
+        /// record agree.
         /// </summary>
         private void Run(AdjustmentActionEnum action, IEnumerable<IDAMImageModel> images, IDBImageStateWrapper state)
         {
-            ChangeImages(action, images, image => image.SetImageState(state ?? new ImageState(string.Empty), save: true));
-        }
-
-        /// <summary>
-        /// Takes the current image back to its original: the image open in the editor is reverted
-        /// there, as a step of its history, so that the editor and the record agree.
-        /// </summary>
-        private void ResetSingleImage()
-        {
             IImageComposer composer = _composerStorage.CurrentImageComposer;
-            ChangeImages(AdjustmentActionEnum.Reset, new[] { _galleryManager.CurrentSelectedModel }, image =>
+            ChangeImages(action, images, image =>
             {
                 if (composer != null && composer.ImageGuid == image.Guid)
                 {
-                    composer.RevertToOriginalAsync().DontAwaitLogError();
+                    (state == null ? composer.RevertToOriginalAsync() : composer.ApplyStateAsync(_stateManager.GetStateSettings(state))).DontAwaitLogError();
                 }
                 else
                 {
-                    image.SetImageState(new ImageState(string.Empty), save: true);
+                    image.SetImageState(state ?? new ImageState(string.Empty), save: true);
                 }
             });
+        }
+
+        /// <summary>
+        /// Takes the current image back to its original.
+        /// </summary>
+        private void ResetSingleImage()
+        {
+            Run(AdjustmentActionEnum.Reset, new[] { _galleryManager.CurrentSelectedModel }, null);
         }
 
         /// <summary>

@@ -63,9 +63,10 @@ namespace FenteNo.DAM.Core.Managers
         /// <summary>
         /// The original image, or one whose state file is gone, opens with no state.
         /// </summary>
-        public StateSettings GetImageStateSettings(IDAMImageModel imageModel)
+        public StateSettings GetImageStateSettings(IDAMImageModel imageModel) => GetStateSettings(imageModel?.CurrentState);
+
+        public StateSettings GetStateSettings(IDBImageStateWrapper state)
         {
-            var state = imageModel?.CurrentState;
             if (state == null || state.IsOriginal || !File.Exists(GetStatePath(state.Hash)))
             {
                 return new StateSettings(null);

@@ -187,8 +187,8 @@ namespace ImageProcessing
         #region Parameters
 
         /// <summary>
-        /// Sets one parameter of one effect of the edit and reports the edit's tool as rendered.
-        /// The edit must have that effect and parameter.
+        /// Sets one parameter of one effect of the edit, reports the edit's tool as rendered and
+        /// renders the view again. The edit must have that effect and parameter.
         /// </summary>
         public void SetEffectParameter(string layerId, string editId, string effectName, string paramName, float value, object optionalData)
         {
@@ -198,6 +198,7 @@ namespace ImageProcessing
             parameter.Value = value;
             parameter.OptionalData = optionalData;
             ReportTool(layerId, c => c.ToolRender, edit.Name);
+            RenderAgain();
         }
 
         /// <summary>
@@ -214,6 +215,7 @@ namespace ImageProcessing
                 parameter.Value = value;
 
             ReportTool(layerId, c => c.ToolRender, edit.Name);
+            RenderAgain();
         }
 
         /// <summary>

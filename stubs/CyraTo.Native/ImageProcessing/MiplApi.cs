@@ -111,7 +111,8 @@ namespace ImageProcessing
         /// Reads the image the composer was made for into the base layer, with an edit of each
         /// active tool at its defaults, then loads the saved state, if any, over it (the state
         /// keeps its own edits). An image the engine cannot read leaves the composer without
-        /// layers. The original state (for ResetState) is the image without the saved state.
+        /// layers. The original state (for ResetState) is the image without the saved state. The
+        /// locked tools are set when given, else kept (none for a new composer).
         /// </summary>
         public void LoadImage(StateSettings stateSettings, IEnumerable<string> lockedTools, bool skipDump)
         {
@@ -133,7 +134,9 @@ namespace ImageProcessing
             if (!string.IsNullOrEmpty(stateSettings?.State))
                 LoadState(stateSettings.State);
 
-            SetLockedPaidTools(lockedTools ?? Enumerable.Empty<string>());
+            if (lockedTools != null)
+                SetLockedPaidTools(lockedTools);
+            RenderAgain();
         }
 
         /// <summary>
@@ -231,6 +234,7 @@ namespace ImageProcessing
             _state = state.Clone();
             UpdateNativeComposer();
             Call(_callbacks.StateRestored, (int)ProcessingStatusEnum.Finished);
+            RenderAgain();
         }
 
         /// <summary>
@@ -245,6 +249,7 @@ namespace ImageProcessing
             _state = _originalState.Clone();
             UpdateNativeComposer();
             Call(_callbacks.StateReseted);
+            RenderAgain();
         }
 
         /// <summary>
@@ -493,7 +498,8 @@ namespace ImageProcessing
 
         public void Dispose()
         {
-            _isShutDown = true;
+            lock (_reporting)
+                _isShutDown = true;
             if (_miplComposer != null)
             {
                 NativeMemory.Free(_miplComposer);

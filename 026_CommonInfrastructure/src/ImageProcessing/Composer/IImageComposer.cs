@@ -71,6 +71,11 @@ namespace Common.Infrastructure.ImageProcessing.Composer
         Task RevertToOriginalAsync();
 
         /// <summary>
+        /// Gives the image a saved state (edits pasted onto it), as one step of its history.
+        /// </summary>
+        Task ApplyStateAsync(StateSettings stateSettings);
+
+        /// <summary>
         /// Raised with the image rendered for export.
         /// </summary>
         event Action<IExportImageInfo> ExportRequested;

@@ -27,6 +27,16 @@ namespace Common.Infrastructure.Interfaces.Instruments
 
         void NavigateToAllMasksTab();
 
+        /// <summary>
+        /// Asks the masking panel to make a mask of the type (brush or linear gradient).
+        /// </summary>
+        void CreateMask(NavigationToViewEnum navigationToViewEnum);
+
+        /// <summary>
+        /// Asks the masking panel to invert the current layer's mask.
+        /// </summary>
+        void InvertLayerMask();
+
         void SelectMaskTab(NavigationToViewEnum maskView, bool doSubtract = false);
     }
 }
