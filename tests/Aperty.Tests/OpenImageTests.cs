@@ -1,5 +1,6 @@
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
+using Common.Core.Managers;
 using Common.Core.Models.History;
 using Common.Core.Storages;
 using Common.Infrastructure.DataModels.History;
@@ -13,6 +14,7 @@ using Common.Infrastructure.Mediators;
 using FenteNo.DAM.Core.Documents;
 using FenteNo.DAM.Core.Logics;
 using FenteNo.DAM.Core.Models;
+using FenteNo.DAM.Core.Settings;
 using TalleLin.Core.Edits;
 using TalleLin.Core.Effects.EffectsLayout;
 using TalleLin.Core.Effects.EffectsLayout.DataModels.LayoutItems;
@@ -286,5 +288,58 @@ public class OpenImageTests : EditorTestsBase
         Assert.True(await _container.Resolve<IImageOperationManager>().UndoAsync());
 
         Assert.Equal(warm, cache.GetKeyByResourceName(Path.GetFileName(undone)));
+    }
+
+    /// <summary>
+    /// The develop panel's histogram, as the start makes it before any image opens: it shows the
+    /// image as soon as it opens (its one grey level), and takes the render that an edit brings.
+    /// </summary>
+    [Fact]
+    public async Task TheHistogramShowsTheOpenedImageAndTheRenderOfEachEdit()
+    {
+        await Storage.CancelCurrentComposerAsync();
+        var histogram = _container.Resolve<IHistogramManager>();
+        async Task<HistogramGenerator> RenderedAsync(IHistogramGenerator before)
+        {
+            for (int wait = 0; wait < 500 && (histogram.HistogramGenerator ?? before) == before; wait++)
+            {
+                await Task.Delay(20);
+            }
+
+            Assert.NotSame(before, histogram.HistogramGenerator);
+            return Assert.IsType<HistogramGenerator>(histogram.HistogramGenerator);
+        }
+
+        await OpenAgainAsync();
+        var opened = await RenderedAsync(null);
+        Assert.Equal(1, opened.GetCounts(HistogramEnum.Red)[9]);
+
+        DevelopEdits().SetEffectParameter(Develop, "Exposure", -2f, new HistoryEffectParameter(0, -2, 0f, "Exposure", null));
+        await RenderedAsync(opened);
+    }
+
+    /// <summary>
+    /// Image > Reset Edits (the bottom bar's Reset and Ctrl+Shift+R too) on the image open in the
+    /// editor reverts it there, as a step of its history.
+    /// </summary>
+    [Fact]
+    public async Task ResetEditsRevertsTheOpenImageInTheEditorAndUndoBringsTheEditBack()
+    {
+        DevelopEdits().SetEffectParameter(Develop, "Exposure", 1f, new HistoryEffectParameter(0, 1, 0f, "Exposure", null));
+        await StateKeptAsync(isOriginal: false);
+
+        _commands.GalleryCommands.ResetAdjustment.Execute();
+        await StateKeptAsync(isOriginal: true);
+        Assert.Equal(0f, Exposure(DevelopEdits()));
+
+        Assert.True(await _container.Resolve<IImageOperationManager>().UndoAsync());
+        await StateKeptAsync(isOriginal: false);
+        Assert.Equal(1f, Exposure(DevelopEdits()));
+    }
+
+    [Fact]
+    public void TheImageOpenedInTheEditorIsKeptAsTheSelectedDocument()
+    {
+        Assert.Equal(_image.Guid, SettingsProvider.DAMSettings.SelectedDocumentGuid);
     }
 }
