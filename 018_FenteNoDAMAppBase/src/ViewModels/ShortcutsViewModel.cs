@@ -368,12 +368,15 @@ namespace FenteNo.DAM.AppBase.ViewModels
             DecreaseBrushSoftnessCommand = _modesCommandManager.DecreaseBrushSoftnessCnS.ToDelegateCommand();
             IncreaseBrushSoftnessCommand = _modesCommandManager.IncreaseBrushSoftnessCnS.ToDelegateCommand();
 
-            // [ and ] size the brush of the tool in use: the eraser's in Erase, else the clone stamp's.
-            MediatorCommand BrushSize(bool isIncrease) => _navigationManager.IsCurrentModule(NavigationToViewEnum.Erase)
-                ? (isIncrease ? _modesCommandManager.IncreaseBrushSizeErase : _modesCommandManager.DecreaseBrushSizeErase)
-                : (isIncrease ? _modesCommandManager.IncreaseBrushSizeCnS : _modesCommandManager.DecreaseBrushSizeCnS);
-            IncreaseCommand = new DelegateCommand(() => BrushSize(true).Execute(), () => BrushSize(true).CanExecute());
-            DecreaseCommand = new DelegateCommand(() => BrushSize(false).Execute(), () => BrushSize(false).CanExecute());
+            // [ and ] size the brush of the tool in use: the eraser's or the clone stamp's.
+            MediatorCommand BrushSize(bool isIncrease) => _navigationManager.GetCurrentModule() switch
+            {
+                NavigationToViewEnum.Erase => isIncrease ? _modesCommandManager.IncreaseBrushSizeErase : _modesCommandManager.DecreaseBrushSizeErase,
+                NavigationToViewEnum.CloneAndStamp => isIncrease ? _modesCommandManager.IncreaseBrushSizeCnS : _modesCommandManager.DecreaseBrushSizeCnS,
+                _ => null,
+            };
+            IncreaseCommand = new DelegateCommand(() => BrushSize(true)?.Execute(), () => BrushSize(true)?.CanExecute() == true);
+            DecreaseCommand = new DelegateCommand(() => BrushSize(false)?.Execute(), () => BrushSize(false)?.CanExecute() == true);
 
             // The masking panel makes a brush or a linear gradient mask, or inverts the layer's mask.
             IMaskNavigator maskNavigator = IOContainer.Instance.Resolve<IMaskNavigator>();
