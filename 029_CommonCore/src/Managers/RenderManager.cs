@@ -1,6 +1,7 @@
 // Stand-in for the view's renderer (not rebuilt here), written from the callers in
 // 017_FenteNoCore and 007_TalleLinCore: it draws nothing, so the view never zooms, moves or resizes.
 using System;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows;
 using Common.ImageProcessing.Primitives;
@@ -26,7 +27,14 @@ namespace Common.Core.Managers
 
         public event Action<ImageStateInfo> ImageStateInfoChanged;
 
-        public event Action<Size> ImagesGridSizeChanged;
+        // Held as a plain delegate, so that only a listener's call touches the WPF size type.
+        private Delegate _imagesGridSizeChanged;
+
+        public event Action<Size> ImagesGridSizeChanged
+        {
+            add => _imagesGridSizeChanged = Delegate.Combine(_imagesGridSizeChanged, value);
+            remove => _imagesGridSizeChanged = Delegate.Remove(_imagesGridSizeChanged, value);
+        }
 
         public event Action<double> ScaleChanged;
 
@@ -71,7 +79,17 @@ namespace Common.Core.Managers
             if (ImageState?.ImageStateInfo is { } imageStateInfo)
             {
                 ImageStateInfoChanged?.Invoke(imageStateInfo);
+                if (_imagesGridSizeChanged != null)
+                {
+                    RaiseImagesGridSizeChanged(imageStateInfo);
+                }
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RaiseImagesGridSizeChanged(ImageStateInfo imageStateInfo)
+        {
+            ((Action<Size>)_imagesGridSizeChanged)(imageStateInfo.ImagesGridSize);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using Common.Core.Interfaces;
 using Common.Core.Models.Image;
 using CyraTo;
@@ -23,7 +22,8 @@ namespace Common.Brush.Models
 
         /// <summary>
         /// The engine takes the radius as a share of the image's longest side, and softness and
-        /// opacity from 0 to 1. The size is measured on the image as the image grid shows it.
+        /// opacity from 0 to 1. The size is measured on the image as the image grid shows it: its
+        /// pixels at the view's scale, as ImageStateInfo.ImagesGridSize gives it.
         /// </summary>
         public BrushSettingWrapper ToMiplType(IRenderManager renderManager)
         {
@@ -38,12 +38,11 @@ namespace Common.Brush.Models
             };
         }
 
-        // Kept apart so that only this method touches the WPF size type.
-        [MethodImpl(MethodImplOptions.NoInlining)]
+        // Measured from the numbers, not the WPF size type, so that the stroke models run without WPF.
         private static double GetLongestSide(ImageStateInfo imageStateInfo)
         {
-            var size = imageStateInfo.ImagesGridSize;
-            return Math.Max(size.Width, size.Height);
+            var size = imageStateInfo.ImagePixelSize;
+            return Math.Max(size.Width, size.Height) * imageStateInfo.Scale / imageStateInfo.DpiScale;
         }
     }
 }

@@ -85,7 +85,8 @@ namespace ImageProcessing
 
         /// <summary>
         /// The pixels are never changed in place, so clones share them; a saved state keeps the
-        /// path and the flips instead, and the pixels are read again when it is loaded.
+        /// path and the flips instead, and the pixels are read again when it is loaded, with
+        /// what the edits erased or cloned added.
         /// </summary>
         [JsonIgnore]
         public EngineImage Image { get; set; }
@@ -131,6 +132,13 @@ namespace ImageProcessing
         public float[] Mask { get; set; }
 
         public Dictionary<int, float[]> EffectMasks { get; set; } = new Dictionary<int, float[]>();
+
+        /// <summary>
+        /// What the edit's erasing or cloning changed in its layer's pixels (three floats a pixel,
+        /// added to the layer's image); null for nothing. It is never changed in place, so clones
+        /// share it.
+        /// </summary>
+        public float[] PixelChange { get; set; }
 
         /// <summary>
         /// True while every parameter is at its default.

@@ -94,9 +94,9 @@ namespace ImageProcessing
                 layer.CurrentEditId = layer.Edits.LastOrDefault()?.Id;
         }
 
-        public void ResetCurrentEdit(string layerId) => ResetEdit(GetCurrentEdit(FindLayer(layerId)));
+        public void ResetCurrentEdit(string layerId) => ResetEdit(FindLayer(layerId), GetCurrentEdit(FindLayer(layerId)));
 
-        public void ResetEdit(string layerId, string editId) => ResetEdit(FindEdit(FindLayer(layerId), editId));
+        public void ResetEdit(string layerId, string editId) => ResetEdit(FindLayer(layerId), FindEdit(FindLayer(layerId), editId));
 
         public void EnableCurrentEdit(string layerId) => GetCurrentEdit(FindLayer(layerId)).IsEnabled = true;
 
@@ -322,13 +322,16 @@ namespace ImageProcessing
             return edit;
         }
 
-        private static void ResetEdit(EngineEdit edit)
+        private static void ResetEdit(EngineLayer layer, EngineEdit edit)
         {
             foreach (EngineParameter parameter in edit.Effects.SelectMany(effect => effect.Parameters))
                 parameter.Value = parameter.DefaultValue;
 
             edit.Mask = null;
             edit.EffectMasks.Clear();
+            // What the edit erased or cloned goes from the layer's pixels.
+            layer.Image = WithChange(layer.Image, edit.PixelChange, -1);
+            edit.PixelChange = null;
         }
 
         private static EngineEdit FindEdit(EngineLayer layer, string editId)

@@ -172,7 +172,7 @@ namespace ImageProcessing
         {
             EngineLayer layer = FindLayer(layerId);
             foreach (EngineEdit edit in layer.Edits)
-                ResetEdit(edit);
+                ResetEdit(layer, edit);
 
             layer.Mask = null;
             layer.EraseMask = null;
@@ -427,6 +427,8 @@ namespace ImageProcessing
                 edit.Mask = Flip(edit.Mask, layer.Width, layer.Height, horizontally);
                 foreach (int key in edit.EffectMasks.Keys.ToList())
                     edit.EffectMasks[key] = Flip(edit.EffectMasks[key], layer.Width, layer.Height, horizontally);
+                if (edit.PixelChange != null)
+                    edit.PixelChange = Flip(new EngineImage(layer.Width, layer.Height, edit.PixelChange, false), horizontally).Pixels;
             }
 
             if (horizontally)

@@ -297,7 +297,7 @@ namespace ImageProcessing
 
         /// <summary>
         /// Loads a dumped state over the loaded image: the layers' pixels are read again from
-        /// their paths and flipped as the state says.
+        /// their paths, flipped as the state says, and changed as their edits erased or cloned.
         /// </summary>
         private void LoadState(string text)
         {
@@ -313,7 +313,7 @@ namespace ImageProcessing
                     image = Flip(image, horizontally: true);
                 if (layer.FlippedVertically)
                     image = Flip(image, horizontally: false);
-                layer.Image = image;
+                layer.Image = layer.Edits.Aggregate(image, (worked, edit) => WithChange(worked, edit.PixelChange, 1));
             }
 
             foreach (string id in state.Layers.Concat(state.RemovedLayers).SelectMany(layer => new[] { layer.Id }.Concat(layer.Edits.Concat(layer.RemovedEdits).Select(edit => edit.Id))))

@@ -63,6 +63,9 @@ namespace TalleLin.UI.ViewModels.Modes
             StopStroke();
             ControlsViewModel?.OnNavigateFrom();
             _model.CompleteCloneAndStamp();
+            // Finishing the mode drops the engine's points, so the next visit asks for a source.
+            _model.ResetCloneStampPoints();
+            OnEditReseted();
             await _model.OnNavigateFromAsync();
         }
 

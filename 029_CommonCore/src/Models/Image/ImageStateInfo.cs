@@ -13,11 +13,12 @@ namespace Common.Core.Models.Image
         private object _position;
 
         /// <summary>
-        /// The size the image takes in the image grid; 0 x 0 until it is set.
+        /// The size the image takes in the image grid: until the view sets it, the image's pixels
+        /// at the view's scale (0 x 0 before an image is shown).
         /// </summary>
         public Size ImagesGridSize
         {
-            get => _imagesGridSize is Size size ? size : new Size();
+            get => _imagesGridSize is Size size ? size : new Size(ImagePixelSize.Width * Scale / DpiScale, ImagePixelSize.Height * Scale / DpiScale);
             set => _imagesGridSize = value;
         }
 
