@@ -15,6 +15,7 @@ using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using CyraTo;
+using FenteNo.DAM.Core.Documents;
 using FenteNo.DAM.Core.Logics;
 using FenteNo.DAM.Core.Mediators;
 using FenteNo.DAM.Core.Models;
@@ -156,14 +157,13 @@ public class UndoRedoTests : EditorTestsBase
     /// mode, which the main screen shows as the erase view over the image; the panel's collapse
     /// (Done) navigates back to the image.
     /// </summary>
-    [Fact]
-    public async Task AMarkedSpotIsErasedAndDoneMakesItOneStepThatUndoTakesBack()
+    private async Task InEraseToolAsync(Action<L5EraseModel, L5EraseViewModel> use)
     {
         var erase = _container.Resolve<L5EraseModel>();
         var view = new L5EraseViewModel(erase);
+        ILayerModel layer = _composer.CurrentLayer;
         erase.SetEditManager(new EditsManager(_container.Resolve<IFiltersDTOFactory>(), _container.Resolve<IImageComposerStorage>(), _container.Resolve<ICacheManager>()));
-        erase.SetEditModel(_layer.GetEdits().Single(edit => edit.FilterType == erase.FilterType), _layer);
-        Assert.Contains("ERASE_MASKED", erase.GetModeCurrentEdit()["ERASE"].Select(parameter => parameter.GetName()));
+        erase.SetEditModel(layer.GetEdits().Single(edit => edit.FilterType == erase.FilterType), layer);
         erase.SetBrushSettings(null);
         Task Show(NavigationToViewEnum mode) => mode == NavigationToViewEnum.Erase ? view.OnNavigateToAsync()
             : mode == NavigationToViewEnum.ProCrop ? view.OnNavigateFromAsync() : Task.CompletedTask;
@@ -171,22 +171,40 @@ public class UndoRedoTests : EditorTestsBase
         try
         {
             await NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.EditErase);
-            view.StartStroke(new ImagePoint(0.5, 0.5));
-            view.StopStroke();
-            // The Erase button, on the interface thread, which the engine then tells of the end.
-            new InterfaceThread().Run(erase.Erase);
-            Assert.Equal((9.0, 9.0, true), (RedAt(1), RedAt(0), view.IsDrawingAllowed));
-            // While the tool is open, undo and redo take its steps.
-            _commands.Undo.Execute();
-            double undone = RedAt(1);
-            _commands.Redo.Execute();
-            Assert.Equal((200.0, 9.0), (undone, RedAt(1)));
+            use(erase, view);
             await NavigationManager.Instance.NavigateToModuleAsync(NavigationToViewEnum.ProCrop);
         }
         finally
         {
             NavigationManager.Instance.NavigationStarted -= Show;
         }
+    }
+
+    /// <summary>
+    /// A stroke on the pixel, then the Erase button, on the interface thread, which the engine
+    /// then tells of the end.
+    /// </summary>
+    private static void EraseAt(L5EraseModel erase, L5EraseViewModel view, int x)
+    {
+        view.StartStroke(new ImagePoint((x + 0.5) / 3, 0.5));
+        view.StopStroke();
+        new InterfaceThread().Run(erase.Erase);
+    }
+
+    [Fact]
+    public async Task AMarkedSpotIsErasedAndDoneMakesItOneStepThatUndoTakesBack()
+    {
+        await InEraseToolAsync((erase, view) =>
+        {
+            Assert.Contains("ERASE_MASKED", erase.GetModeCurrentEdit()["ERASE"].Select(parameter => parameter.GetName()));
+            EraseAt(erase, view, 1);
+            Assert.Equal((9.0, 9.0, true), (RedAt(1), RedAt(0), view.IsDrawingAllowed));
+            // While the tool is open, undo and redo take its steps.
+            _commands.Undo.Execute();
+            double undone = RedAt(1);
+            _commands.Redo.Execute();
+            Assert.Equal((200.0, 9.0), (undone, RedAt(1)));
+        });
 
         var image = _container.Resolve<IImageOperationManager>();
         Assert.True(image.CanUndo);
@@ -220,5 +238,46 @@ public class UndoRedoTests : EditorTestsBase
 
         _commands.Undo.Execute();
         Assert.Equal(200, RedAt(1));
+    }
+
+    /// <summary>
+    /// The brush Size, measured on the image as the view shows it (3 pixels wide): the larger
+    /// size reaches the next pixel.
+    /// </summary>
+    [Fact]
+    public async Task ALargerBrushSizeErasesFarther()
+    {
+        var reached = new List<double>();
+        await InEraseToolAsync((erase, view) =>
+        {
+            foreach (int size in new[] { 1, 3 })
+            {
+                erase.SetBrushSize(size);
+                EraseAt(erase, view, 0);
+                reached.Add(RedAt(1));
+            }
+        });
+
+        Assert.Equal(new[] { 200.0, 9.0 }, reached);
+    }
+
+    /// <summary>
+    /// An erased pixel is kept with the image's state: the image left and opened again shows it
+    /// erased, until the tool's reset gives it back.
+    /// </summary>
+    [Fact]
+    public async Task AnErasedPixelIsKeptWhenTheImageOpensAgainUntilTheToolIsReset()
+    {
+        // The panel dumps the state when the engine tells of the erase's end.
+        await InEraseToolAsync((erase, view) => { EraseAt(erase, view, 1); _composer.DumpState(); });
+        await SavedStateAsync(1);
+        var storage = _container.Resolve<IImageComposerStorage>();
+        await storage.CancelCurrentComposerAsync();
+        await _container.Resolve<DAMLoader>().OpenCurrentImageAsync();
+        _composer = storage.CurrentImageComposer;
+        double reopened = RedAt(1);
+
+        await InEraseToolAsync((erase, _) => erase.Reset(erase.EditId));
+        Assert.Equal((9.0, 200.0), (reopened, RedAt(1)));
     }
 }

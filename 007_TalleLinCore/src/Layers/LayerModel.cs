@@ -710,6 +710,8 @@ public class LayerModel : ILayerModel, IDisposable
     private void OnEraseMaskedRequested(ImageInpaintStatuses status)
     {
         IsErasing = false;
+        // The erase changed the layer's edit.
+        ClearEditsCache();
         EraseMaskedRequested?.Invoke(status, Id);
     }
 

@@ -141,10 +141,10 @@ namespace ImageProcessing
         public float[] PixelChange { get; set; }
 
         /// <summary>
-        /// True while every parameter is at its default.
+        /// True while every parameter is at its default and the edit has erased or cloned nothing.
         /// </summary>
         [JsonIgnore]
-        public bool IsReseted => Effects.All(effect => effect.Parameters.All(parameter => parameter.Value == parameter.DefaultValue));
+        public bool IsReseted => PixelChange == null && Effects.All(effect => effect.Parameters.All(parameter => parameter.Value == parameter.DefaultValue));
 
         /// <summary>
         /// True when the edit's mask or one of its effect masks masks any pixel.
