@@ -38,7 +38,7 @@ namespace Common.Brush.Models
             };
         }
 
-        // Measured from the numbers, not the WPF size type, so that the stroke models run without WPF.
+        // Measured from numbers rather than the WPF size type, so the stroke models run without WPF.
         private static double GetLongestSide(ImageStateInfo imageStateInfo)
         {
             var size = imageStateInfo.ImagePixelSize;
