@@ -85,7 +85,8 @@ namespace ImageProcessing
 
         /// <summary>
         /// The pixels are never changed in place, so clones share them; a saved state keeps the
-        /// path and the flips instead, and the pixels are read again when it is loaded.
+        /// path and the flips instead, and the pixels are read again when it is loaded, with
+        /// what the edits erased or cloned added.
         /// </summary>
         [JsonIgnore]
         public EngineImage Image { get; set; }
@@ -133,10 +134,17 @@ namespace ImageProcessing
         public Dictionary<int, float[]> EffectMasks { get; set; } = new Dictionary<int, float[]>();
 
         /// <summary>
-        /// True while every parameter is at its default.
+        /// What the edit's erasing or cloning changed in its layer's pixels (three floats a pixel,
+        /// added to the layer's image); null for nothing. It is never changed in place, so clones
+        /// share it.
+        /// </summary>
+        public float[] PixelChange { get; set; }
+
+        /// <summary>
+        /// True while every parameter is at its default and the edit has erased or cloned nothing.
         /// </summary>
         [JsonIgnore]
-        public bool IsReseted => Effects.All(effect => effect.Parameters.All(parameter => parameter.Value == parameter.DefaultValue));
+        public bool IsReseted => PixelChange == null && Effects.All(effect => effect.Parameters.All(parameter => parameter.Value == parameter.DefaultValue));
 
         /// <summary>
         /// True when the edit's mask or one of its effect masks masks any pixel.
