@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Windows.Input;
 using Common.UI.Helpers;
 using FenteNo.DAM.AppBase.Models;
 using FenteNo.DAM.AppBase.ViewModels;
@@ -17,11 +19,20 @@ namespace Aperty
             Height = 800;
             SetBinding(ContentProperty, nameof(MainWindowViewModel.MainWindowContent));
 
-            // The shortcuts' keys are the window's bindings; each key down and up goes to the
-            // shortcuts first, before the focused control takes it.
+            // Each key down and up goes to the shortcuts first, before the focused control takes it.
             var shortcuts = (ShortcutsViewModel)viewModel.ShortcutsViewModel;
-            InputBindings.AddRange(shortcuts.KeyBindings);
             PreviewKeyDown += (_, e) => shortcuts.LastKeyDownChangedCommand.Execute(e);
+            // A key that no control took runs the shortcut's binding as a window's binding would,
+            // while shortcuts are on and no text box, menu item or web control has the focus.
+            KeyDown += (_, e) =>
+            {
+                InputBinding binding = shortcuts.KeyBindings.OfType<InputBinding>().FirstOrDefault(x => x.Gesture.Matches(this, e));
+                if (binding != null && shortcuts.IsShortcutsEnabled && !shortcuts.ShouldSkipKeyProcessing(e) && binding.Command.CanExecute(binding.CommandParameter))
+                {
+                    binding.Command.Execute(binding.CommandParameter);
+                    e.Handled = true;
+                }
+            };
             PreviewKeyUp += (_, e) => shortcuts.LastKeyUpChangedCommand.Execute(e);
         }
     }

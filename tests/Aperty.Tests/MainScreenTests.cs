@@ -17,6 +17,7 @@ using TalleLin.UI.ViewModels.Help;
 using Unity;
 using Common.Core.Interfaces;
 using Common.Core.Managers;
+using Common.GLImageView.Models;
 using Common.Core.Models.Image;
 using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.Enums;
@@ -132,6 +133,23 @@ public class MainScreenTests
         menu.ZoomScaleChanged(0.4);
         Assert.True(menu.IsFitToScreen(0.4));
         Assert.Equal("Fit to Screen", menu.ZoomMenuItemSelected.Name);
+    }
+
+    [Fact]
+    public void AnImageSetUpAtItsFitScaleSelectsFitToScreenInTheZoomMenu()
+    {
+        // The program's render manager and view state, the bottom bar's model and menu joined after
+        // the model is made, as the bar joins them.
+        var view = new ImageViewState();
+        var render = new RenderManager(view);
+        var model = new ImageSettingsModel(new DAMStorage(), render, new DAMCommandMediatorContainer(), SmallPartsTests.Fake<IImageComposerStorage>.Create().Object);
+        var menu = new ZoomMenuValuesViewModel();
+        model.FitToScreenScaleChanged = menu.SetFitToScreenValue;
+        model.ZoomScaleChanged = menu.ZoomScaleChanged;
+
+        render.SetupRender(view, null, CancellationToken.None);
+
+        Assert.Equal("Fit to Screen", menu.ZoomMenuItemSelected?.Name);
     }
 
     [Fact]

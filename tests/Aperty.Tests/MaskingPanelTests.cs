@@ -158,32 +158,77 @@ public class MaskingPanelTests : EditorTestsBase
         Assert.Equal([1f, 1f], MaskOf(photo));
     }
 
-    [Fact]
-    public async Task FillOnANewMaskLayerKeepsItFullyMaskedAsOneStep()
+    /// <summary>
+    /// A layer menu's mask action (Fill, Clear), recorded as the layer's view model records it.
+    /// </summary>
+    private void RecordLayerMenuAction(ILayerModel layer, Action<string> action)
     {
-        var image = _container.Resolve<IImageOperationManager>();
-        // Add Mask > Brush, then the new layer's menu Fill, recorded as its view model records it.
-        _composer.AddAdjustmentLayer("Mask 1", LayerMaskingType.None);
-        ILayerModel layer = _composer.CurrentLayer;
-        _allMasks.ShowBrush();
         string before = layer.StoreAdjustmentLayerState();
-        image.RecordAction(() =>
+        _container.Resolve<IImageOperationManager>().RecordAction(() =>
         {
-            _container.Resolve<ILayerManipulator>().FillLayer(layer.Id);
+            action(layer.Id);
             return Task.CompletedTask;
         }, () =>
         {
             layer.RestoreAdjustmentLayerState(before);
             return Task.CompletedTask;
-        }, "Modify Mask 1");
+        }, "Modify " + layer.Name);
+    }
+
+    [Fact]
+    public async Task ANewMaskLayerWithAMaskIsRecordedAsMadeAndALaterOneLeftWithNoMaskIsRemoved()
+    {
+        var image = _container.Resolve<IImageOperationManager>();
+        MaskingViewModel panel = OpenPanel();
+        var steps = new List<string>();
+        image.ImageHistoryStepChanged += steps.Add;
+        // An image layer added before, which is made at once.
+        string picture = Path.Combine(_folder, "layer.ppm");
+        File.WriteAllBytes(picture, [.. "P6\n2 1\n255\n"u8, 0, 0, 0, 9, 9, 9]);
+        _composer.CreateLayer(picture, 1f, CyraTo.MiplBlendMode.Normal, ScaleMode.AspectFit);
+        ILayerModel imageLayer = _composer.CurrentLayer;
+        // Add Mask > Brush, the new layer's menu Fill, Back; then undone step by step, and redone.
+        _composer.AddAdjustmentLayer("Mask 1", LayerMaskingType.None);
+        ILayerModel layer = _composer.CurrentLayer;
+        _allMasks.ShowBrush();
+        RecordLayerMenuAction(layer, _container.Resolve<ILayerManipulator>().FillLayer);
+        panel.BackCommand.Execute();
         float[] filled = MaskOf(layer);
         Assert.True(await image.UndoAsync());
-        float[] undone = MaskOf(layer);
+        float[] emptied = MaskOf(layer);
+        Assert.True(await image.UndoAsync());
+        bool gone = !_composer.GetLayers().Contains(layer);
         Assert.True(await image.RedoAsync());
+        Assert.True(await image.RedoAsync());
+        // Add Mask > Brush again, and Back with no mask.
+        _composer.AddAdjustmentLayer("Mask 2", LayerMaskingType.None);
+        ILayerModel second = _composer.CurrentLayer;
+        _allMasks.ShowBrush();
+        panel.BackCommand.Execute();
 
         Assert.Equal([1f, 1f], filled);
-        Assert.Null(undone);
+        Assert.Null(emptied);
+        Assert.Equal(["Modify Mask 1", "Create Mask 1", "Create Mask 1", "Modify Mask 1"], steps);
+        Assert.True(gone);
         Assert.Equal([1f, 1f], MaskOf(layer));
+        Assert.Contains(layer, _composer.GetLayers());
+        Assert.DoesNotContain(second, _composer.GetLayers());
+        Assert.Contains(imageLayer, _composer.GetLayers());
+    }
+
+    [Fact]
+    public async Task ClearOnANewMaskLayerKeepsItWithAnEmptyMask()
+    {
+        var image = _container.Resolve<IImageOperationManager>();
+        _composer.AddAdjustmentLayer("Mask 1", LayerMaskingType.None);
+        ILayerModel layer = _composer.CurrentLayer;
+        _allMasks.ShowBrush();
+        Exception error = Record.Exception(() => RecordLayerMenuAction(layer, _container.Resolve<ILayerManipulator>().ClearLayer));
+        float[] cleared = MaskOf(layer);
+        Assert.True(await image.UndoAsync());
+
+        Assert.Null(error);
+        Assert.Equal([0f, 0f], cleared);
         Assert.Contains(layer, _composer.GetLayers());
     }
 

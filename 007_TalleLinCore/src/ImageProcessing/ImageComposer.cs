@@ -483,7 +483,9 @@ namespace TalleLin.Core.ImageProcessing
         {
             var layer = _composer.CreateLayer(filePath, opacity, miplBlendMode, scaleMode);
             string layerId = layer?.Id;
-            var layerModel = new Layers.LayerModel(layer, filePath, _processingStatusReporter);
+            // An image layer is recorded as made at once, so it is not new: ending a drawing never
+            // takes it away.
+            var layerModel = new Layers.LayerModel(layer, filePath, _processingStatusReporter) { IsNewLayer = false };
             _layers?.Add(layerModel);
             // The position is taken after adding, so redo reinserts the layer where it was
             // created.
@@ -495,7 +497,7 @@ namespace TalleLin.Core.ImageProcessing
             {
                 // Redo wraps the same engine layer in a new model, because undo removed the old
                 // model from the list.
-                var newLayer = new Layers.LayerModel(layer, filePath, _processingStatusReporter);
+                var newLayer = new Layers.LayerModel(layer, filePath, _processingStatusReporter) { IsNewLayer = false };
                 _composer.ResurrectLayer(newLayer.Id, layerIndex);
                 _layers?.Insert(layerIndex, newLayer);
                 DumpState();
@@ -532,7 +534,7 @@ namespace TalleLin.Core.ImageProcessing
             SetCurrentLayer(layerModel);
             DumpState();
             // Only these mask types go into history at creation. Other types are recorded later,
-            // through SaveAdjustmentLayerToHistory.
+            // through SaveAdjustmentLayerToHistory, when their drawing ends with a mask.
             switch (type)
             {
                 case LayerMaskingType.Luminosity:
@@ -1468,6 +1470,12 @@ namespace TalleLin.Core.ImageProcessing
                     // a discard action. This keeps empty layers out of the stack and out of
                     // history.
                     RemoveLayer(newLayer.Id, newLayer.Name, true);
+                }
+                else if (newLayer != null)
+                {
+                    // A new layer that ends drawing with a mask is recorded as made, and is new no
+                    // more.
+                    SaveAdjustmentLayerToHistory(newLayer.Id);
                 }
             }
         }

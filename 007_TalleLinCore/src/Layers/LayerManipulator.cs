@@ -118,6 +118,8 @@ public class LayerManipulator : ILayerManipulator, ITextureLoader
         var composer = _composerStorage.CurrentImageComposer;
         if (composer is not null)
         {
+            // A cleared mask is an empty mask, which a new layer keeps as Fill's full one.
+            composer.GetLayerById(layerId).SetHasMask(true);
             PerformLayerMaskAction(layerId, () =>
             {
                 composer.ClearMask();

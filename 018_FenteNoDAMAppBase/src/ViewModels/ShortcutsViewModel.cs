@@ -365,8 +365,11 @@ namespace FenteNo.DAM.AppBase.ViewModels
             DiscardCropCommand = _modesCommandManager.DiscardCrop.ToDelegateCommand();
             OpenImageCommand = _damFilesCommandManager.OpenImages.ToDelegateCommand();
             RemoveFromCatalogCommand = _nodeCommandManager.RemoveImage.ToDelegateCommand();
-            DecreaseBrushSoftnessCommand = _modesCommandManager.DecreaseBrushSoftnessCnS.ToDelegateCommand();
-            IncreaseBrushSoftnessCommand = _modesCommandManager.IncreaseBrushSoftnessCnS.ToDelegateCommand();
+            // Shift+[ and ] soften the clone stamp's brush in Clone & Stamp, and do nothing elsewhere.
+            DelegateCommand InCloneAndStamp(MediatorCommand command) => new DelegateCommand(command.Execute,
+                () => _navigationManager.IsCurrentModule(NavigationToViewEnum.CloneAndStamp) && command.CanExecute());
+            DecreaseBrushSoftnessCommand = InCloneAndStamp(_modesCommandManager.DecreaseBrushSoftnessCnS);
+            IncreaseBrushSoftnessCommand = InCloneAndStamp(_modesCommandManager.IncreaseBrushSoftnessCnS);
 
             // [ and ] size the brush of the tool in use: the eraser's or the clone stamp's.
             MediatorCommand BrushSize(bool isIncrease) => _navigationManager.GetCurrentModule() switch
@@ -874,7 +877,7 @@ namespace FenteNo.DAM.AppBase.ViewModels
         /// or browser control has focus, processing is skipped without setting Handled, so the key
         /// still reaches that control.
         /// </summary>
-        private bool ShouldSkipKeyProcessing(KeyEventArgs e)
+        public bool ShouldSkipKeyProcessing(KeyEventArgs e)
         {
             if (_isOnboardingActive)
             {

@@ -80,9 +80,9 @@ namespace Common.Core.Managers
             {
                 ImageStateInfoChanged?.Invoke(imageStateInfo);
                 // The view keeps its zoom between renders, so its scales change when an image is
-                // set up: the zoom shown and the one that fits the image.
-                ScaleChanged?.Invoke(imageStateInfo.Scale);
+                // set up: the one that fits the image, then the zoom shown, as the toolbar takes them.
                 FitToScreenScaleChanged?.Invoke(ImageState.GetFitToScreenScale());
+                ScaleChanged?.Invoke(imageStateInfo.Scale);
                 if (_imagesGridSizeChanged != null)
                 {
                     RaiseImagesGridSizeChanged(imageStateInfo);

@@ -27,8 +27,8 @@ namespace Common.Core.Models.History
         /// </summary>
         public void RecordAction(Func<Task> redoAction, Func<Task> undoAction, string actionName = null)
         {
-            RecordActionWithoutExecute(redoAction, undoAction, actionName);
             redoAction().DontAwaitLogError();
+            RecordActionWithoutExecute(redoAction, undoAction, actionName);
         }
 
         public void RecordActionWithoutExecute(Func<Task> redoAction, Func<Task> undoAction, string actionName = null)
