@@ -16,8 +16,8 @@ namespace FenteNo.DAM.Gallery.Behaviors;
 public class GalleryDragAndDropBehavior : Behavior<FrameworkElement>
 {
     /// <summary>
-    /// IsDragging is set to true on every DragOver that passes CanDrag and back to false only on
-    /// DragLeave, so a completed drop leaves it true.
+    /// IsDragging is set to true on every DragOver that passes CanDrag and back to false on
+    /// DragLeave or Drop.
     /// </summary>
     private static readonly DependencyProperty IsDraggingProperty =
     DependencyProperty.Register(nameof(IsDragging), typeof(bool), typeof(GalleryDragAndDropBehavior));
@@ -97,8 +97,9 @@ public class GalleryDragAndDropBehavior : Behavior<FrameworkElement>
 
     private void OnDrop(object sender, DragEventArgs e)
     {
-        // Drop resets the visual state without clearing IsDragging.
+        // Drop resets the visual state and clears IsDragging, since no DragLeave follows a drop.
         VisualStateManager.GoToElementState(GetElement(sender), "Normal", true);
+        IsDragging = false;
     }
 
     private void OnDragLeave(object sender, DragEventArgs e)
