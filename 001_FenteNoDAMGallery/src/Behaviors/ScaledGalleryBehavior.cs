@@ -160,7 +160,9 @@ internal class ScaledGalleryBehavior : Behavior<FrameworkElement>
     /// </summary>
     private void AnimateScale()
     {
-        if (ShouldPreserveOriginalScale())
+        // A gallery no wider than the panel (or not laid out yet, width 0) stays at scale 1, as
+        // in OnParentSizeChanged.
+        if (ShouldPreserveOriginalScale() || AssociatedObject.ActualWidth <= LibraryRightPanelWidth)
         {
             _doubleAnimation.To = 1;
         }
@@ -195,8 +197,14 @@ internal class ScaledGalleryBehavior : Behavior<FrameworkElement>
             else
             {
                 // The element is narrowed by the panel width and then scaled back out to fill the
-                // parent, so items are laid out as if the panel were open. A parent narrower than
-                // 281 gives a negative Width and throws.
+                // parent, so items are laid out as if the panel were open. A parent no wider than
+                // 281 keeps the full parent width at scale 1.
+                if (_parent.ActualWidth <= LibraryRightPanelWidth)
+                {
+                    AssociatedObject.Width = _parent.ActualWidth;
+                    _scaleTransform.ScaleX = 1;
+                    return;
+                }
                 AssociatedObject.Width = _parent.ActualWidth - LibraryRightPanelWidth;
                 _scaleTransform.ScaleX = (AssociatedObject.Width + LibraryRightPanelWidth) / AssociatedObject.Width;
             }
