@@ -344,7 +344,10 @@ public class GalleryImagesCollection
     {
         // Guid is read before removal while the item is still at index.
         var guid = Items[index].Model.Guid;
-        _cache.Remove(guid);
+        if (guid != null)
+        {
+            _cache.Remove(guid);
+        }
         base.RemoveItem(index);
     }
 
