@@ -45,6 +45,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
         private readonly IContextMenuItemsFactory _menuItemsFactory;
         private readonly IDAMSettings _settings;
         private readonly IPluginHelper _pluginHelper;
+        private readonly IDAMImageModel _damImageModel;
         private IGalleryImageViewModelBehavior<GalleryImageViewModel> _galleryImageViewModelBehavior;
         private IGalleryImageViewModelUIBehavior _galleryImageViewModelUIBehavior;
         private bool _isMultiSelected = false;
@@ -317,8 +318,9 @@ namespace FenteNo.DAM.Gallery.ViewModels
             _settings = settings;
             _pluginHelper = pluginHelper;
 
-            // These handlers keep damImageModel holding a reference to this view model, and
-            // nothing shown removes them, not even Dispose.
+            // These handlers keep damImageModel holding a reference to this view model until
+            // Dispose removes them.
+            _damImageModel = damImageModel;
             damImageModel.StartNavigateToImage += OnNavigateToImage;
             damImageModel.StartNavigateToGallery += OnNavigateToGallery;
 
@@ -341,7 +343,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
         /// </summary>
         ~GalleryImageViewModel()
         {
-            // The finalizer path skips clearing the behavior references but still disposes the
+            // The finalizer path skips clearing the behavior references and disposing the
             // attributes view model and the model.
             Dispose(false);
         }
@@ -428,12 +430,15 @@ namespace FenteNo.DAM.Gallery.ViewModels
             {
                 _galleryImageViewModelBehavior = null;
                 _galleryImageViewModelUIBehavior = null;
+                _damImageModel.StartNavigateToImage -= OnNavigateToImage;
+                _damImageModel.StartNavigateToGallery -= OnNavigateToGallery;
+
+                // Runs before Model is disposed because the attributes view
+                // model wraps the model.
+                AttributesViewModel.Dispose();
+                Model.Dispose();
             }
 
-            // Runs on both dispose paths, and before Model is disposed because the attributes view
-            // model wraps the model.
-            AttributesViewModel.Dispose();
-            Model.Dispose();
             _disposed = true;
         }
 
