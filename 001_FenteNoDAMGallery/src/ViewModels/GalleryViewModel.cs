@@ -254,7 +254,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
                         : NavigationToViewEnum.LostImage;
                     _rightPanelNavigationModel.ExitToolsTab();
                     _maskNavigator.NavigateToAllMasksTab();
-                    await NavigationManager.Instance.NavigateToModuleAsync(navigationView).FreeContext();
+                    await NavigationManager.Instance.NavigateToModuleAsync(navigationView);
                     // Pumps pending window messages so the module switch is processed before
                     // selection continues.
                     System.Windows.Forms.Application.DoEvents();
@@ -272,7 +272,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
             {
                 _isImageChanging = true;
 
-                await ExitFromImageEditingMode(selectedItem).FreeContext();
+                await ExitFromImageEditingMode(selectedItem);
 
                 // Set here so later relayouts restore this user's choice. A node change clears it
                 // again.
