@@ -131,6 +131,7 @@ namespace FenteNo.DAM.Gallery.ViewModels
             {
                 Previews = null;
             }
+            RaisePropertyChanged(nameof(Previews));
         }
 
         private void NameChangedCommandExecute(EditableTextChangedEventArgs args)
