@@ -56,8 +56,8 @@ namespace FenteNo.DAM.Gallery.VirtualCanvas
         protected bool _keyPressed;
 
         /// <summary>
-        /// Zero-width or zero-height bounds exclude an item from the index, from the extent and
-        /// from realization.
+        /// Zero-width or zero-height bounds exclude an item from the quadtree and from the extent,
+        /// so such an item never widens the visible band.
         /// </summary>
         protected abstract Rect GetChildBounds(IVirtualChild child);
 
@@ -114,8 +114,8 @@ namespace FenteNo.DAM.Gallery.VirtualCanvas
         }
 
         /// <summary>
-        /// Numbers only the items with a positive size, so Index counts laid-out items, not
-        /// positions in Items, and rebuilds the quadtree to cover the union of their bounds.
+        /// Numbers every item by its position in Items, and rebuilds the quadtree to cover the
+        /// union of the bounds of the items with a positive size.
         /// </summary>
         private Size CalculateExtent(ItemsControl itemsControl)
         {
@@ -126,11 +126,10 @@ namespace FenteNo.DAM.Gallery.VirtualCanvas
             foreach (IVirtualChild virtualChild in itemsControl.Items)
             {
                 var bounds = GetChildBounds(virtualChild);
+                virtualChild.Index = index++;
 
                 if (bounds.Width > 0 && bounds.Height > 0)
                 {
-                    virtualChild.Index = index++;
-
                     // The union starts at an empty Rect, so the extent is measured from the union
                     // of item bounds; Width and Height give its size.
                     extent = Rect.Union(extent, bounds);
@@ -251,7 +250,7 @@ namespace FenteNo.DAM.Gallery.VirtualCanvas
 
                     if (generator.GenerateNext(out newlyRealized) is FrameworkElement child)
                     {
-                        if (newlyRealized)
+                        if (newlyRealized || !InternalChildren.Contains(child))
                         {
                             // Appends when the slot lies past the children counted before
                             // recycling; otherwise inserts to keep children in item order.
@@ -313,6 +312,7 @@ namespace FenteNo.DAM.Gallery.VirtualCanvas
                     {
                         vm.DisappearFromVisibleRange();
                         generator.Recycle(childGeneratorPos, 1);
+                        RemoveInternalChildRange(i, 1);
                         removeIndex++;
                     }
                 }
@@ -345,7 +345,7 @@ namespace FenteNo.DAM.Gallery.VirtualCanvas
                 }
             }
 
-            // Index counts only sized items, so this clamp keeps last within the count of Items.
+            // Index follows positions in Items, so this clamp keeps last within the count of Items.
             if (lastVisibleItemIndex >= maxItemIndex)
             {
                 lastVisibleItemIndex = maxItemIndex;
