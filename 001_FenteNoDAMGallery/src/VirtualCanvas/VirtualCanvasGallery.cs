@@ -32,6 +32,8 @@ namespace FenteNo.DAM.Gallery.VirtualCanvas
 
             Loaded += OnLoaded;
             PreviewKeyUp += OnPreviewKeyUp;
+
+            base.OnInitialized(e);
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)
