@@ -61,8 +61,14 @@ internal class SystemInfoViewModel : ObservableItem
 		if (dialog.ShowDialog() == DialogResult.Ok)
 		{
 			IsBusy = true;
-			await _model.SaveAllInfoToZipAsync(Info, dialog.FileName);
-			IsBusy = false;
+			try
+			{
+				await _model.SaveAllInfoToZipAsync(Info, dialog.FileName);
+			}
+			finally
+			{
+				IsBusy = false;
+			}
 		}
 	}
 }
