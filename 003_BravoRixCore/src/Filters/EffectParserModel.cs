@@ -154,7 +154,7 @@ namespace BravoRix.Core.Filters
             // Identifier appears there is marked advanced.
             var advancedParameters = advancedGroupNodes != null
                 ? advancedGroupNodes.OfType<DictionaryNode>()
-                    .SelectMany(x => x.GetValue<ArrayNode>("Parameters"))
+                    .SelectMany(x => x.GetValue<ArrayNode>("Parameters") ?? new ArrayNode())
                     .OfType<StringNode>().ToList()
                 : null;
 
@@ -286,7 +286,7 @@ namespace BravoRix.Core.Filters
 
                 effect.ConverterToModel = (miplValue, effectDto) =>
                 {
-                    return (miplValue * multiplier) / coefDiscreteValues;
+                    return (miplValue / multiplier) / coefDiscreteValues;
                 };
             }
             else
