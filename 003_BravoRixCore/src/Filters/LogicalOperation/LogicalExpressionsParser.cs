@@ -80,7 +80,7 @@ public static class LogicalExpressionsParser
         // are not listed; the set drops duplicates.
         plistCondition = PreparePlistCondition(plistCondition);
 
-        return _valueRegex.Matches(plistCondition).Select(match => match.Value).ToHashSet();
+        return _valueRegex.Matches(plistCondition).Select(match => match.Groups[1].Value).ToHashSet();
     }
 
     private static string PreparePlistCondition(string plistCondition)
