@@ -180,7 +180,7 @@ namespace TalleLin.UI.Behaviors
 
         private void HighlightButtons()
         {
-            if (AssociatedObject.IsVisible && Higlighted.HasItems())
+            if (AssociatedObject != null && AssociatedObject.IsVisible && Higlighted.HasItems())
             {
                 ButtonHighlighter.HighlightElements(Higlighted.Select(element => element.Identifier));
             }
