@@ -16,6 +16,7 @@ namespace TalleLin.UI.Behavors
     public class CenterSelectedTabBehavior : Behavior<ScrollViewer>
     {
         private ItemsControl _itemsControl;
+        private TabbedViewModel<ICollectionsTabViewModel> _tabbedViewModel;
 
         protected override void OnAttached()
         {
@@ -23,6 +24,7 @@ namespace TalleLin.UI.Behavors
 
             AssociatedObject.PreviewMouseWheel += OnPreviewMouseWheel;
             AssociatedObject.Loaded += OnLoaded;
+            AssociatedObject.Unloaded += OnUnloaded;
         }
 
         protected override void OnDetaching()
@@ -30,6 +32,8 @@ namespace TalleLin.UI.Behavors
             base.OnDetaching();
 
             AssociatedObject.Loaded -= OnLoaded;
+            AssociatedObject.Unloaded -= OnUnloaded;
+            UnhookTabbedViewModel();
             AssociatedObject.PreviewMouseWheel -= OnPreviewMouseWheel;
         }
 
@@ -38,14 +42,30 @@ namespace TalleLin.UI.Behavors
             if (sender is ScrollViewer scrollViewer)
             {
                 _itemsControl = UIHelper.FindChild<ItemsControl>(scrollViewer);
+                UnhookTabbedViewModel();
 
                 if (_itemsControl != null && _itemsControl.DataContext is TabbedViewModel<ICollectionsTabViewModel> tabbedViewModel)
                 {
                     // Only hooked when the items' DataContext is exactly
                     // TabbedViewModel<ICollectionsTabViewModel>; otherwise selection changes do
                     // nothing.
+                    _tabbedViewModel = tabbedViewModel;
                     tabbedViewModel.SelectedTabChanged += OnSelectedTabChanged;
                 }
+            }
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            UnhookTabbedViewModel();
+        }
+
+        private void UnhookTabbedViewModel()
+        {
+            if (_tabbedViewModel != null)
+            {
+                _tabbedViewModel.SelectedTabChanged -= OnSelectedTabChanged;
+                _tabbedViewModel = null;
             }
         }
 
