@@ -5,8 +5,8 @@ using System.Windows;
 namespace TalleLin.UI.Behavors;
 
 /// <summary>
-/// Starts or stops the Lottie animation as IsPlayAnimation toggles. Only a change triggers
-/// playback; the initial false value does nothing.
+/// Starts or stops the Lottie animation as IsPlayAnimation toggles, and starts it on attach if
+/// the value is already true; the initial false value does nothing.
 /// </summary>
 public class IsPlayingAnimationBehavior : Behavior<LottieAnimationView>
 {
@@ -25,7 +25,16 @@ public class IsPlayingAnimationBehavior : Behavior<LottieAnimationView>
 
     private void PlayAnimation()
     {
-        AssociatedObject.PlayAnimation();
+        AssociatedObject?.PlayAnimation();
+    }
+
+    protected override void OnAttached()
+    {
+        base.OnAttached();
+        if (IsPlayAnimation)
+        {
+            PlayAnimation();
+        }
     }
 
     private void StopAnimation()
