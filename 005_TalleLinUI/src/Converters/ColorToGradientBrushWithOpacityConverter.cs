@@ -19,11 +19,14 @@ namespace TalleLin.UI.Converters
 
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            var colorString = (string)values[0];
-            var tagValue = (bool)values[1];
+            var colorString = values[0] as string;
+            if (values[1] is not bool tagValue || (!tagValue && colorString == null))
+            {
+                return DependencyProperty.UnsetValue;
+            }
 
-            // A null or unparsable colour string makes ColorConverter throw, so the first binding
-            // must hold a valid colour whenever the tag is false.
+            // A missing colour gives UnsetValue above, but an unparsable colour string still makes
+            // ColorConverter throw, so the first binding must hold a valid colour when the tag is false.
             var baseColor = tagValue ? (Color)ColorConverter.ConvertFromString("#FFD242") : (Color)ColorConverter.ConvertFromString(colorString);
             var deltaHueColor = tagValue ?
                 (Color)ColorConverter.ConvertFromString("#FF6F41") : GetNewColor(baseColor);
