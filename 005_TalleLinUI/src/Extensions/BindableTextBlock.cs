@@ -35,11 +35,16 @@ namespace TalleLin.UI.Extensions
         {
             if (sender is BindableTextBlock textBlock)
             {
+                if (e.OldValue is ObservableCollection<Inline> oldCollection)
+                {
+                    oldCollection.CollectionChanged -= textBlock.InlineCollectionChanged;
+                    textBlock.Inlines.Clear();
+                }
                 if (e.NewValue is ObservableCollection<Inline> collection)
                 {
                     textBlock.Inlines.AddRange(collection);
-                    // The handler is never detached here, so a collection that is replaced stays
-                    // subscribed and keeps adding to this block.
+                    // The previous collection is unsubscribed above, so only the current one
+                    // keeps adding to this block.
                     collection.CollectionChanged += textBlock.InlineCollectionChanged;
                 }
             }
