@@ -62,9 +62,9 @@ namespace TalleLin.UI.RightPanel
 
         private void FadedScrollViewerScrollChanged(object sender, ScrollChangedEventArgs e)
         {
-            // Offsets are rebuilt only when the content width changes, since item width and count
-            // affect every stop.
-            if (e.ExtentWidthChange != 0 && _itemsControl.IsInitialized)
+            // Offsets are rebuilt only when the content or viewport width changes, since item width,
+            // count and viewport width affect every stop.
+            if ((e.ExtentWidthChange != 0 || e.ViewportWidthChange != 0) && _itemsControl.IsInitialized)
             {
                 _itemWidth = GetItemWidth();
                 GetOffsets();
