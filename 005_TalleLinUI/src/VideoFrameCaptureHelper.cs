@@ -16,7 +16,7 @@ namespace TalleLin.UI
 {
 	/// <summary>
 	/// Holds one clip at a time; thumbnails are cached per requested timestamp and the cache is
-	/// never cleared when another file is captured.
+	/// cleared when another file is captured.
 	/// </summary>
 	public class VideoFrameCaptureHelper
 	{
@@ -29,6 +29,7 @@ namespace TalleLin.UI
 			_clip = await MediaClip.CreateFromFileAsync(file);
 			_composition = new MediaComposition();
 			_composition.Clips.Add(_clip);
+			_cache.Clear();
 		}
 
 		public TimeSpan GetVideoDuration() => _clip?.OriginalDuration ?? TimeSpan.Zero;
