@@ -123,7 +123,14 @@ public class AddNewLayerViewModel : BaseLayersTabContent
             // change to the bound collection is queued to the dispatcher.
             _dispatcher.BeginInvoke(() =>
             {
-                Categories[index] = category;
+                if (Categories != null)
+                {
+                    Categories[index] = category;
+                }
+                else
+                {
+                    category.Dispose();
+                }
             });
         }
         else
@@ -132,7 +139,14 @@ public class AddNewLayerViewModel : BaseLayersTabContent
 
             _dispatcher.BeginInvoke(() => 
             {
-                Categories.Add(category);	
+                if (Categories != null)
+                {
+                    Categories.Add(category);
+                }
+                else
+                {
+                    category.Dispose();
+                }
             });
         }
     }
