@@ -37,9 +37,9 @@ namespace TalleLin.UI.ViewModels.LeftPanel.Layers
 
         public void FlipHorizontalCommandExecute()
         {
-            // Only the second null-conditional guards the storage; a null CurrentImageComposer
-            // throws here rather than skipping the flip.
-            var layer = _composerStorage?.CurrentImageComposer.CurrentLayer;
+            // The null-conditionals guard the storage and CurrentImageComposer; if either is null
+            // the flip is skipped.
+            var layer = _composerStorage?.CurrentImageComposer?.CurrentLayer;
             if (layer != null)
             {
                 // The same delegate serves as both do and undo, because flipping twice on the same
@@ -57,7 +57,7 @@ namespace TalleLin.UI.ViewModels.LeftPanel.Layers
 
         public void FlipVerticalCommandExecute()
         {
-            var layer = _composerStorage?.CurrentImageComposer.CurrentLayer;
+            var layer = _composerStorage?.CurrentImageComposer?.CurrentLayer;
             if (layer != null)
             {
                 // Flip is its own inverse, so one delegate is passed for both directions, as in
