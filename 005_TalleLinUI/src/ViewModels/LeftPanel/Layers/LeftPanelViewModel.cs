@@ -81,9 +81,8 @@ public class LeftPanelViewModel : TabbedFrameViewModel<BaseLayersTabContent>, IN
         _tabButtons = [];
         _layersTabNavigator = navigator;
 
-        // Init subscribes to LayerAdded once per instance, but OnNavigateFrom unsubscribes it and
-        // OnNavigateTo does not resubscribe, so after the first navigation away new layers no
-        // longer reset the tab.
+        // Init subscribes to LayerAdded; OnNavigateFrom unsubscribes it and OnNavigateTo
+        // resubscribes it, so new layers reset the tab whenever the panel is shown.
         Init();
     }
 
@@ -92,6 +91,8 @@ public class LeftPanelViewModel : TabbedFrameViewModel<BaseLayersTabContent>, IN
         // Subscribed on every navigation to and removed on every navigation from, so the two calls
         // must stay paired or the handler fires more than once per load.
         _documentStateReporter.NewLoadStarted += OnNewLoadStarted;
+        _eventAggregator.GetEvent<LayerAdded>().Unsubscribe(_newLayerSubscription);
+        _newLayerSubscription = _eventAggregator.GetEvent<LayerAdded>().Subscribe(OnLayerAdded);
         base.OnNavigateTo();
         
         SetDefaultTab();
