@@ -157,24 +157,24 @@ namespace TalleLin.UI.ViewModels.LeftPanel.Layers
         }
 
         /// <summary>
-        /// _blendMode is updated even when the layer is no longer found, but the menu check mark is
-        /// then left unchanged.
+        /// _blendMode and the menu check mark follow only when that layer is current.
         /// </summary>
         private void SetBlendMode(MiplBlendMode mode, string layerId)
         {
-            _blendMode = mode;
-
             var layer = _imageComposerStorage?.CurrentImageComposer?.GetLayerById(layerId);
 
             if (layer != null)
             {
-                _blendMode = mode;
                 layer.SetBlendMode(mode);
                 // The composer's state is dumped after every committed change, including undo.
                 // Preview does not do this.
                 _imageComposerStorage.CurrentImageComposer?.DumpState();
-                
-                UpdateSelectionBlendMode();
+
+                if (_imageComposerStorage.CurrentImageComposer?.CurrentLayer?.Id == layerId)
+                {
+                    _blendMode = mode;
+                    UpdateSelectionBlendMode();
+                }
             }
         }
 

@@ -399,18 +399,20 @@ namespace TalleLin.UI.ViewModels.RightPanel.Instruments
 		}
 
 		/// <summary>
-		/// Updates _currentOpacity even if the layer no longer exists, and saves composer state
-		/// only when the layer was found.
+		/// Updates _currentOpacity and the slider only when that layer is current, and saves
+		/// composer state only when the layer was found.
 		/// </summary>
 		private void SetOpacity(double newOpacity, string layerId)
 		{
-			_currentOpacity = newOpacity;
-
 			var layer = _imageComposerStorage.CurrentImageComposer?.GetLayerById(layerId);
 			if (layer != null)
 			{
 				layer.SetOpacity((float)newOpacity / _opacityMultiplier);
-				_opacityModel.SetValueModel(newOpacity);
+				if (_imageComposerStorage.CurrentImageComposer?.CurrentLayer?.Id == layerId)
+				{
+					_currentOpacity = newOpacity;
+					_opacityModel.SetValueModel(newOpacity);
+				}
 				_imageComposerStorage.CurrentImageComposer?.DumpState();
 			}
 		}
