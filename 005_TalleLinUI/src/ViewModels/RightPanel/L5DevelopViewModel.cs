@@ -368,7 +368,7 @@ namespace TalleLin.UI.ViewModels.RightPanel
         {
             // Re-navigating only when the tab differs or its panel is hidden, because
             // NavigateToTab toggles the button and would close an already open tab.
-            if (CurrentTab.Type != buttonType || !CurrentTab.IsPanelVisible)
+            if (CurrentTab == null || CurrentTab.Type != buttonType || !CurrentTab.IsPanelVisible)
             {
                 NavigateToTab(buttonType);
             }
