@@ -55,6 +55,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Masking.Tabs
                 // Raised before preview starts so the busy indicator appears at once.
                 RaisePropertyChanged(nameof(IsInProgress));
                 _composerStorage.CurrentImageComposer.StartDetectSAMPreview();
+                _composerStorage.CurrentImageComposer.SmartObjectMaskInitialized -= OnSmartObjectMaskInitialized;
                 _composerStorage.CurrentImageComposer.SmartObjectMaskInitialized += OnSmartObjectMaskInitialized;
             }
         }
@@ -68,6 +69,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Masking.Tabs
                 // Preview mode ends before the results are cleared and events are detached, so
                 // nothing is reset while preview is still running.
                 _composerStorage.CurrentImageComposer.FinishSAMPreviewMode();
+                _composerStorage.CurrentImageComposer.SmartObjectMaskInitialized -= OnSmartObjectMaskInitialized;
                 CleanPreviousResults();
                 UnsubscribeFromEvents();
             }
