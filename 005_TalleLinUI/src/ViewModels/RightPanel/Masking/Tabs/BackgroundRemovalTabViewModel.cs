@@ -172,6 +172,7 @@ public class BackgroundRemovalTabViewModel : BaseBackgroundRemovalTabViewModel
     {
         MaskObjects = null;
         RaisePropertyChanged(nameof(MaskObjects));
+        RaisePropertyChanged(nameof(IsRemoveButtonVisible));
         IsMaskObjectsVisible = false;
         base.CleanPreviousResults();
     }
