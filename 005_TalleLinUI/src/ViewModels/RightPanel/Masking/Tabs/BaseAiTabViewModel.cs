@@ -54,13 +54,16 @@ public abstract class BaseAiTabViewModel : BaseMaskingTabContent
     {
         SetCurrentMaskingType();
         _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.AiMaskingCenterPanel);
-        // Each visit subscribes again, so the token here is overwritten. Only
-        // UnsubscribeFromEvents removes the latest subscription.
+        // Each visit subscribes again; any earlier subscription is removed first so only one is
+        // active at a time. Leaving the tab removes it as well.
+        _eventAggregator.GetEvent<MaskCleared>().Unsubscribe(_maskClearedSubscription);
         _maskClearedSubscription = _eventAggregator.GetEvent<MaskCleared>().Subscribe(ResetTabState);
     }
     
     public override void OnNavigateFrom()
     {
+        _eventAggregator.GetEvent<MaskCleared>().Unsubscribe(_maskClearedSubscription);
+        _maskClearedSubscription = null;
         // The center panel is switched back only if this tab had put the AI panel there, so
         // navigation made elsewhere is left alone.
         if (_navigationManager.IsCurrentModule(NavigationToViewEnum.AiMaskingCenterPanel))
