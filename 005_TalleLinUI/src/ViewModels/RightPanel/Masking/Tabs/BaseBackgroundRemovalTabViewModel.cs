@@ -156,13 +156,8 @@ public abstract class BaseBackgroundRemovalTabViewModel : BaseAiTabViewModel
     public override void Unload()
     {
         base.Unload();
+        // Open refinements are collapsed by ResetRemoveState, which restores the softness.
         CleanPreviousResults();
-        if (PaintSettingsViewModel?.SelectedOption != null)
-        {
-            // This restores the softness saved when refinements were expanded. If they never were,
-            // _previousSoftness is still 0 and softness becomes 0.
-            PaintSettingsViewModel.SelectedOption.Softness = _previousSoftness;
-        }
     }
 
     protected abstract void BackgroundRemoved();
@@ -224,6 +219,10 @@ public abstract class BaseBackgroundRemovalTabViewModel : BaseAiTabViewModel
     
     protected void ResetRemoveState()
     {
+        if (IsRefinementsExpanded)
+        {
+            RefinementsCollapsedCommandExecute();
+        }
         IsRefinementsExpanded = false;
         IsRemoved = false;
         _isRemovingStarted = false;
