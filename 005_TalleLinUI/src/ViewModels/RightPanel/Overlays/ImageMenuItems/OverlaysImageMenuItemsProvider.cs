@@ -39,6 +39,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Overlays.ImageMenuItems
 		{
 			// Rebuilt on every request so the submenu matches the current overlays and selection.
 			_selectLayerMenuItem.Children = GetOverlaysList();
+			_overlaysCommandProvider.Refresh();
 
 			return new ICommonMenuItem[]
 			{
