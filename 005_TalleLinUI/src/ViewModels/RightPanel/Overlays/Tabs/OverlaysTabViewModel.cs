@@ -80,7 +80,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Overlays.Tabs
         /// </summary>
         private void AddOverlays(IReadOnlyCollection<Core.Overlays.Models.IOverlayCategoryModel> overlays)
         {
-            Categories.AddRange(overlays.Select(CreateOverlayCategory));
+            Categories?.AddRange(overlays.Select(CreateOverlayCategory));
         }
     }
 }
