@@ -255,7 +255,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
 				return;
 			}
 
-			if(!_currentPresetViewModel.IsInProcess)
+			if(_currentPresetViewModel != null && !_currentPresetViewModel.IsInProcess)
 				_currentPresetViewModel.SelectCurrent();
 		}
 
