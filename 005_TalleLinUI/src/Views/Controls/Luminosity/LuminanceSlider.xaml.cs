@@ -157,7 +157,7 @@ namespace TalleLin.UI.Views.Controls.Luminosity
             SelectionStart = Math.Clamp(SelectionStart, Minimum, SelectionEnd - minimalRange);
             GradientRangeStart = Math.Clamp(GradientRangeStart, Minimum, SelectionStart);
             GradientRangeEnd = Math.Clamp(GradientRangeEnd, SelectionEnd, Maximum);
-            UpdateGradients();
+            OnTrackGradientRangeChanged(this, default);
         }
 
         public override void OnApplyTemplate()
@@ -363,7 +363,7 @@ namespace TalleLin.UI.Views.Controls.Luminosity
                         // The falloff edge follows the selection edge when they were together at
                         // press, or when the selection edge has already passed inside the falloff
                         // edge, so the falloff never sits inside the selection.
-                        if (SelectionStart < GradientRangeStart || _moveSelectionAndGradientTogether)
+                        if (selectionStart < GradientRangeStart || _moveSelectionAndGradientTogether)
                         {
                             GradientRangeStart = selectionStart;
                         }
@@ -373,7 +373,7 @@ namespace TalleLin.UI.Views.Controls.Luminosity
                         // The end is bounded below by the current SelectionStart plus the minimum
                         // range, so the two ends cannot cross.
                         var selectionEnd = Math.Clamp(_track.ValueFromPoint(mousePosition), SelectionStart + minMoveDistance, Maximum);
-                        if (SelectionEnd > GradientRangeEnd || _moveSelectionAndGradientTogether)
+                        if (selectionEnd > GradientRangeEnd || _moveSelectionAndGradientTogether)
                         {
                             GradientRangeEnd = selectionEnd;
                         }
@@ -417,6 +417,10 @@ namespace TalleLin.UI.Views.Controls.Luminosity
             {
                 var track = slider._track;
                 var trackGradient = slider._trackGradient;
+                if (track is null)
+                {
+                    return;
+                }
 
                 // Maps track values to pixels. The usable width leaves out one thumb width, so
                 // with a 210 px track, a 10 px thumb and range 100, scale is 2 px per unit.
@@ -440,6 +444,10 @@ namespace TalleLin.UI.Views.Controls.Luminosity
         /// </summary>
         void UpdateGradients()
         {
+            if (_selectionRange is null)
+            {
+                return;
+            }
             double xSelectionStart = Canvas.GetLeft(_selectionRange);
             double xSelectionEnd = xSelectionStart + _selectionRange.ActualWidth;
             double xGradientStart = Canvas.GetLeft(_trackGradient);
