@@ -13,6 +13,7 @@ namespace TalleLin.Core.Effects.EffectsDescription.DataModels
     {
         private readonly IToolDescriptionDeserializer _toolDescriptionDeserializer;
         private Dictionary<FilterType, DescriptionInfo> _descriptions;
+        private readonly Dictionary<FilterType, string> _hintKeys = new Dictionary<FilterType, string>();
 
         public DescriptionInfoProvider(IToolDescriptionDeserializer toolDescriptionDeserializer)
         {
@@ -30,9 +31,13 @@ namespace TalleLin.Core.Effects.EffectsDescription.DataModels
 
             if (_descriptions.TryGetValue(filterType, out DescriptionInfo data))
             {
-                // Translates the cached object in place, so each later lookup of the same filter
-                // translates the already translated text again.
-                data.Hint = data.Hint.Translate();
+                // Translates the cached object in place from the original hint key kept on first lookup.
+                if (!_hintKeys.TryGetValue(filterType, out string hintKey))
+                {
+                    hintKey = data.Hint;
+                    _hintKeys[filterType] = hintKey;
+                }
+                data.Hint = hintKey.Translate();
                 return data;
             }
 
