@@ -349,7 +349,16 @@ namespace TalleLin.Core.ImageProcessing
             // again and the method returns null.
             if (!imageComposer.IsComposerInit || cancelToken.IsCancellationRequested)
             {
-                CleanCurrentComposer();
+                if (CurrentImageComposer == imageComposer)
+                {
+                    CleanCurrentComposer();
+                }
+                else
+                {
+                    IImageComposer unpublishedComposer = imageComposer;
+                    unpublishedComposer.CleanComposer();
+                    Task.Run(async () => await DisposeComposerAsync(unpublishedComposer)).DontAwait();
+                }
                 imageComposer = null;
             }
 
