@@ -66,8 +66,8 @@ public class LayerModel : ILayerModel, IDisposable
     /// <summary> Является ли слой базовым</summary>
     public bool IsBaseLayer { get; private set; }
     /// <summary>
-    /// True while an effect is applied, and after a completed parameter render. It is recomputed on
-    /// every tool status change.
+    /// True while an effect is applied, and while a parameter render is started or processing.
+    /// It is recomputed on every tool status change.
     /// </summary>
     public bool EffectRenderInProgress { get; private set; }
 
@@ -677,10 +677,10 @@ public class LayerModel : ILayerModel, IDisposable
     private void OnToolProcessingStatusChanged(ProcessingType type,
         ProcessingStatusEnum status, string toolName)
     {
-        // Completed together with EffectParamRendered is counted as still in progress. Every other
-        // status outside EffectApplied counts as finished and raises ParamRenderFinished.
+        // A parameter render that is started or processing is counted as still in progress. Every
+        // other status outside EffectApplied counts as finished and raises ParamRenderFinished.
         EffectRenderInProgress = type == ProcessingType.EffectApplied ||
-            (status == ProcessingStatusEnum.Completed && type == ProcessingType.EffectParamRendered);
+            ((status is ProcessingStatusEnum.Start or ProcessingStatusEnum.Processing) && type == ProcessingType.EffectParamRendered);
 
         if (!EffectRenderInProgress)
         {
