@@ -156,10 +156,11 @@ namespace TalleLin.Core.Templates.Deserializing
       var lookup = config.Templates.ToIndexedDictionary();
 
       var select = directoryInfo.EnumerateDirectories(_templatePattern)
-        .ToAsyncEnumerable(dir => GetTemplateAsync(dir, lookup));
+        .ToAsyncEnumerable(dir => GetTemplateAsync(dir, lookup))
+        .Where(x => x != null);
 
-      // The sort runs on the models' ISortedItem view. Null results from GetTemplateAsync may also
-      // reach the comparer here.
+      // The sort runs on the models' ISortedItem view. Null results from GetTemplateAsync are
+      // dropped before the sort.
       var templates = await select.OrderBy(x => (ISortedItem)x, _comparer).ToListAsync().FreeContext();
 
       //NOTE: This checking is a temporary solution.
