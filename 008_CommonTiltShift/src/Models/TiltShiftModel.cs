@@ -125,14 +125,14 @@ namespace Common.TiltShift.Models
         /// </summary>
         private Dictionary<IEffectDTO, double> GetEffectParameters(TiltShiftEffectPatameters effectPatameters)
         {
-            return new Dictionary<IEffectDTO, double>
+            return new[]
             {
-                { _centerPositionW, effectPatameters.Center.X * 100 },
-                { _centerPositionH, effectPatameters.Center.Y * 100 },
-                { _centerRegion, effectPatameters.CenterRegion * 100 },
-                { _gradientRegion, effectPatameters.GradientRegion * 100 },
-                { _rotation, effectPatameters.Angle * (180 / Math.PI)},
-            };
+                new KeyValuePair<IEffectDTO, double>(_centerPositionW, effectPatameters.Center.X * 100),
+                new KeyValuePair<IEffectDTO, double>(_centerPositionH, effectPatameters.Center.Y * 100),
+                new KeyValuePair<IEffectDTO, double>(_centerRegion, effectPatameters.CenterRegion * 100),
+                new KeyValuePair<IEffectDTO, double>(_gradientRegion, effectPatameters.GradientRegion * 100),
+                new KeyValuePair<IEffectDTO, double>(_rotation, effectPatameters.Angle * (180 / Math.PI)),
+            }.Where(pair => pair.Key != null).ToDictionary(pair => pair.Key, pair => pair.Value);
         }
 
         #region Event handlers
