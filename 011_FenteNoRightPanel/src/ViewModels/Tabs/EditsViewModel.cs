@@ -541,8 +541,15 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
             if (IsPeopleTab())
             {
                 // The layer list is taken again on each persons update. Handlers on the previously
-                // stored layers are not removed here.
-                _tabPeopleLayers = GetAllTabPeopleLayers(_imageComposerStorage?.CurrentImageComposer);
+                // stored layers are removed first.
+                if (_tabPeopleLayers != null)
+                {
+                    foreach (var oldLayer in _tabPeopleLayers)
+                    {
+                        oldLayer.PeopleLayerUpdated -= OnPeopleLayerUpdated;
+                    }
+                }
+                _tabPeopleLayers = GetAllTabPeopleLayers(_imageComposerStorage?.CurrentImageComposer).ToList();
                 foreach (var layer in _tabPeopleLayers)
                 {
                     layer.PeopleLayerUpdated += OnPeopleLayerUpdated;
@@ -550,6 +557,7 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
 
                 if (_peopleViewModel != null)
                 {
+                    _peopleViewModel.PeopleInited -= OnPeopleInit;
                     _peopleViewModel.PeopleInited += OnPeopleInit;
                 }
             }
