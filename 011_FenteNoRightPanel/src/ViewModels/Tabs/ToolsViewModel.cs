@@ -111,6 +111,11 @@ namespace FenteNo.RightPanel.ViewModels.Tabs
 
         private void OnSelectedEditChanged(IEditFilterView oldTab, IEditFilterView newTab)
         {
+            if (!ReferenceEquals(oldTab, newTab) && oldTab?.Data is ITool oldTool)
+            {
+                oldTool.ExitToolMode(false);
+            }
+
             EnterToolMode(newTab);
 
             _lastSelectedTool = newTab;
