@@ -83,9 +83,10 @@ public class FilterStep : IElementStep
 
     void OnDevelopCreated()
     {
-        // Hooks and immediately unhooks when a develop object is created, leaving the step
-        // unhooked afterwards whatever its state was before.
-        HookElement();
-        UnHookElement();
+        // A hooked step hooks again into the new develop; an unhooked step leaves it alone.
+        if (_isHook)
+        {
+            HookElement();
+        }
     }
 }

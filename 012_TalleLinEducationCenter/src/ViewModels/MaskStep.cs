@@ -82,8 +82,10 @@ public class MaskStep : IElementStep
 
     void OnDevelopCreated()
     {
-        // Hooks then unhooks at once on develop creation, always leaving the step unhooked.
-        HookElement();
-        UnHookElement();
+        // A hooked step hooks again into the new develop; an unhooked step leaves it alone.
+        if (_isHook)
+        {
+            HookElement();
+        }
     }
 }
