@@ -60,7 +60,7 @@ namespace FenteNo.Filters.Behaviors
         {
             // Leaving during a drag does not report an end; the end is sent at DragCompleted
             // instead.
-            if (!_thumb.IsDragging)
+            if (_thumb == null || !_thumb.IsDragging)
             {
                 ManipulationCommand?.Execute(false);
             }
