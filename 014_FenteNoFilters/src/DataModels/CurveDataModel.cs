@@ -100,8 +100,8 @@ namespace FenteNo.Filters.DataModels
 
         public void ResetKnotAt(int index)
         {
-            // A two-knot curve has only its edge knots, and those are never removed.
-            if (_knots.Count <= 2)
+            // Edge knots are never removed; with fewer than two knots there is nothing to reset.
+            if (_knots.Count < 2)
             {
                 return;
             }
@@ -185,8 +185,8 @@ namespace FenteNo.Filters.DataModels
             {
                 int insertIndex = -1;
 
-                // Finds the first knot the new X comes within MinGap of; the knot is then moved to
-                // that slot so the list stays sorted.
+                // Finds the nearest-to-edge knot the new X comes within MinGap of; the knot is then
+                // reinserted in X order so the list stays sorted.
                 for (int i = 0; i < _knots.Count; i++)
                 {
                     if (i == knotIndex)
@@ -203,7 +203,6 @@ namespace FenteNo.Filters.DataModels
                     if (knotIndex < i && point.X > _knots[i].X - MinGap)
                     {
                         insertIndex = i;
-                        break;
                     }
                 }
 
@@ -222,6 +221,7 @@ namespace FenteNo.Filters.DataModels
                 else
                 {
                     _knots.RemoveAt(knotIndex);
+                    insertIndex = Math.Clamp(_knots.FindLastIndex(k => k.X <= point.X) + 1, 1, _knots.Count - 1);
                     _knots.Insert(insertIndex, point);
                     knotIndex = insertIndex;
                 }

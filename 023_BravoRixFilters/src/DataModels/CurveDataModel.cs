@@ -115,13 +115,14 @@ public class CurveDataModel
 			{
 				if (i == knotIndex)
 					continue;
-				// Finds the first knot within MinGap on the wrong side of the moved knot, which
-				// means the drag crossed it.
+				// Finds the first knot on the left, or the last on the right, that the new X comes
+				// within MinGap of.
 				if (knotIndex > i && point.X < _knots[i].X + MinGap ||
 				    knotIndex < i && point.X > _knots[i].X - MinGap)
 				{
 					otherIndex = i;
-					break;
+					if (i < knotIndex)
+						break;
 				}
 			}
 
@@ -135,8 +136,8 @@ public class CurveDataModel
 			{
 				// Crossing an inner knot reorders the list so knots stay sorted by X.
 				_knots.RemoveAt(knotIndex);
-				_knots.Insert(otherIndex, point);
-				knotIndex = otherIndex;
+				knotIndex = Math.Clamp(_knots.FindLastIndex(k => k.X <= point.X) + 1, 1, _knots.Count - 1);
+				_knots.Insert(knotIndex, point);
 			}
 			else
 			{

@@ -138,9 +138,9 @@ namespace FenteNo.Filters.Models.Effects
 
         /// <summary>
         /// Returns the knot's new index. For an inner knot, a move within MinGap of a neighbour
-        /// reorders it: it is taken out and inserted at the first conflicting index. If that
-        /// conflict is with an edge knot the move is dropped and the index returned unchanged. -1
-        /// passes through.
+        /// reorders it: it is taken out and reinserted in X order. If the first conflict on the
+        /// left, or the last on the right, is an edge knot the move is dropped and the index
+        /// returned unchanged. -1 passes through.
         /// </summary>
         public int MoveKnotToPoint(int knotIndex, Point point)
         {
@@ -173,7 +173,10 @@ namespace FenteNo.Filters.Models.Effects
                     }
 
                     previousKnotThatNeedsToReplace = i;
-                    break;
+                    if (i < knotIndex)
+                    {
+                        break;
+                    }
                 }
 
                 if (previousKnotThatNeedsToReplace == 0 || previousKnotThatNeedsToReplace == _knots.Count - 1)
@@ -184,8 +187,9 @@ namespace FenteNo.Filters.Models.Effects
                 if (previousKnotThatNeedsToReplace != -1)
                 {
                     _knots.RemoveAt(knotIndex);
-                    _knots.Insert(previousKnotThatNeedsToReplace, point);
-                    knotIndex = previousKnotThatNeedsToReplace;
+                    // Reinserted by X between the edge knots, so the list stays sorted.
+                    knotIndex = Math.Clamp(_knots.FindLastIndex(k => k.X <= point.X) + 1, 1, _knots.Count - 1);
+                    _knots.Insert(knotIndex, point);
                 }
                 else
                 {
