@@ -385,11 +385,11 @@ namespace FenteNo.Filters.Models
                 _isNeedSave = false;
             }
 
-            _value = EffectData.Default;
+            _value = DefaultValue;
 
             if (!isNeedSaveToHistory)
             {
-                _addedValueToHistory = EffectData.Default;
+                _addedValueToHistory = DefaultValue;
             }           
 
             IsValueChanged = false;
