@@ -226,9 +226,9 @@ public class FilterModel : BaseInstrumentModel, IFilterModel
 
         var effectDTO = effect as EffectDTO;
         // A history parameter forces the write even for an unchanged value, so the commit that
-        // ends a preview drag is still recorded. Without one, only a non-EffectDTO or a value not
-        // close to the current one is skipped.
-        if (historyParameter != null || effectDTO != null && effectDTO.Value.IsNotCloseTo(newValue))
+        // ends a preview drag is still recorded. A non-EffectDTO is always skipped; without a
+        // history parameter, so is a value close to the current one.
+        if (effectDTO != null && (historyParameter != null || effectDTO.Value.IsNotCloseTo(newValue)))
         {
             // The DTO value is set before BeforeValueChanged fires and before GetMiplValue reads
             // it, so the edit receives the new value.
