@@ -172,6 +172,10 @@ namespace FenteNo.Filters.Models.Filters
             {
                 return;
             }
+            if (_lastFaceEnhanceValue == _faceEnhance?.Value)
+            {
+                return;
+            }
             OnRenderStarted();
             AnimationStateChanged?.Invoke();
         }
@@ -201,6 +205,7 @@ namespace FenteNo.Filters.Models.Filters
                 IsAnimationEnabled = true;
                 // Subscribed on each render start. The handler unsubscribes once the count reaches
                 // zero.
+                _currentLayer.ParamRenderFinished -= OnRenderFinished;
                 _currentLayer.ParamRenderFinished += OnRenderFinished;
                 _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.MaskingTab);
             }
@@ -271,6 +276,7 @@ namespace FenteNo.Filters.Models.Filters
             // If the masking tab unloads while a render is running, navigate back so that progress
             // stays visible.
             if (IsFilterExpand &&
+                _currentLayer is not null &&
                 _currentLayer.EffectRenderInProgress)
             {
                 _ = _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.MaskingTab);
