@@ -119,7 +119,10 @@ namespace FenteNo.Filters.Models.Filters
         public override void StartCollapse() 
         {
             base.StartCollapse();
-            _level.ParamRenderStarted -= OnRenderStarted;
+            if (_level is not null)
+            {
+                _level.ParamRenderStarted -= OnRenderStarted;
+            }
 
             if (_currentLayer is not null)
             {
@@ -201,7 +204,7 @@ namespace FenteNo.Filters.Models.Filters
         private void OnMaskingUnloaded()
         {                     
             // Returns to the progress view if any level button is still in progress.
-            if (IsFilterExpand && _level.Values.Any(x => x.IsInProgress))
+            if (IsFilterExpand && _level is not null && _level.Values.Any(x => x.IsInProgress))
             {
                 _ = _navigationManager.NavigateToModuleAsync(NavigationToViewEnum.MaskingTab);
             }
