@@ -298,11 +298,11 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		{
 			// Revert only when something was previewed and it was not then applied. Clearing
 			// _previewTextureFile makes a second close a no-op.
-			if (!String.IsNullOrEmpty(_previewTextureFile) && _previewTextureFile != TextureFile)
+			if (_previewTextureFile != null && _previewTextureFile != TextureFile)
 			{
 				_model.PreviewUpdateValue(_model.Value);
 				_model.UpdateValue(_model.Value, false);
-				_previewTextureFile = String.Empty;
+				_previewTextureFile = null;
 			}
 		}
 
