@@ -104,19 +104,19 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
             get => Model.ValueUI;
             set
             {
-                // The model value is set from the current ValueUI before the incoming value is
-                // compared with it.
-                Model.SetValueModel(Model.ValueUI);
+                // The model value is set from the incoming value before it is compared with the
+                // current ValueUI.
+                Model.SetValueModel(value);
 
                 if (value.IsNotCloseTo(Model.ValueUI))
                 {
-                    Model.PreviewUpdateValue(Model.ValueUI);
+                    Model.PreviewUpdateValue(value);
                 }
 
                 Model.RaiseUserChangedValue();
-                // After a user change, history gets the old Value next to the new UI value, and
-                // StartValue then follows.
-                EffectValueChangedByUser(new HistoryEffectArgument(Model.ParamName, GetHistoryValue(), Value, value, Value));
+                // After a user change, history gets the new UI value next to StartValue as the old
+                // value, and StartValue then follows.
+                EffectValueChangedByUser(new HistoryEffectArgument(Model.ParamName, GetHistoryValue(), value, StartValue, Value));
 
                 StartValue = value;
             }
