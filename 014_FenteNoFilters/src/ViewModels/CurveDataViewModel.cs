@@ -576,6 +576,7 @@ namespace FenteNo.Filters.ViewModels
             }
 
             _pointBeforeDrag = null;
+            _draggingKnotIndex = -1;
             // Analytics are saved on every release, whether or not the curve was committed.
             _model.SaveAnalyticsData(string.Empty); // add to analytics
         }
