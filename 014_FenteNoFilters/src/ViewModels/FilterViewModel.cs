@@ -228,10 +228,12 @@ namespace FenteNo.Filters.ViewModels
 
         protected override void QuickCompareCommandExecute(bool? isQuickCompare)
         {
-            // A null argument, or asking again for a compare that is already on, turns compare off
-            // in the flag only; the model's QuickCompareOff is not called on this path.
+            // A null argument, or asking again for a compare that is already on, turns compare off;
+            // the model's QuickCompareOff is called on this path when compare was on.
             if (isQuickCompare == null || (IsQuickCompare && IsQuickCompare == isQuickCompare))
             {
+                if (IsQuickCompare)
+                    GetModel().QuickCompareOff();
                 IsQuickCompare = false;
                 return;
             }

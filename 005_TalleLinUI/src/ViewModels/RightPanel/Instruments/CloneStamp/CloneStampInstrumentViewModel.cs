@@ -171,7 +171,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Instruments.CloneStamp
         protected override void QuickCompareCommandExecute(bool? isQuickCompare)
         {
             // A non-null request is applied when compare is off or differs from it; null, or
-            // asking for true while already on, turns compare off without re-enabling edits.
+            // asking for true while already on, turns compare off and re-enables edits.
             if (isQuickCompare != null && (!IsQuickCompare || IsQuickCompare != isQuickCompare))
             {
                 IsQuickCompare = (bool)isQuickCompare;
@@ -182,6 +182,8 @@ namespace TalleLin.UI.ViewModels.RightPanel.Instruments.CloneStamp
             }
             else
             {
+                if (IsQuickCompare)
+                    _editsManager.EnableEdit();
                 IsQuickCompare = false;
             }
         }

@@ -287,9 +287,13 @@ public class EraseInstrumentViewModel : InstrumentViewModel, ITool
     protected override void QuickCompareCommandExecute(bool? isQuickCompare)
     {
         // A null value, or the same value while compare is already on, turns compare off and
-        // leaves the edit state as it is.
+        // enables the edit again if compare was on.
         if (!isQuickCompare.HasValue || IsQuickCompare && IsQuickCompare == isQuickCompare)
         {
+            if (IsQuickCompare)
+            {
+                _editsManager.EnableEdit();
+            }
             IsQuickCompare = false;
             return;
         }
