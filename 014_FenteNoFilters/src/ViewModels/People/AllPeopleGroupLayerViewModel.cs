@@ -45,7 +45,7 @@ public class AllPeopleGroupLayerViewModel : PeopleGroupLayerViewModel
         // Exceptions are the groups whose layer is not bound and that still have people, ordered
         // by group type. A null collection means none.
         var exceptions = _allPeopleGroups
-            .Where(group => !group.Layer.IsBinded && group.People.HasItems())
+            .Where(group => group.Layer?.IsBinded == false && group.People.HasItems())
             .OrderBy(group => group.GroupType);
 
         GroupExceptions = exceptions.HasItems() ? exceptions.ToObservableCollection() : null;
