@@ -114,6 +114,7 @@ public class TexturePositionViewModel : BaseFilterItem, IResettableFilterItem
 			if (_oldHistoryParameters is not null && _newParameters is not null)
 			{
 				OnTexturePositionChanged(position);
+				SetCurrentPosition();
 			}
 		}
 	}
