@@ -130,6 +130,8 @@ namespace Common.Luminosity.Models
 					this.BeginMasking();
 
 					_composerStorage.CurrentImageComposer?.AppendLuminosity(settings, false);
+					_isInitialState = false;
+					_previousLuminositySettings = settings;
 					Changed?.Invoke(settings);
 					ResetEnabledChanged?.Invoke(true);
 				};
@@ -155,6 +157,7 @@ namespace Common.Luminosity.Models
 					}
 					
 					ResetEnabledChanged?.Invoke(!prevIsInitialState);
+					_previousLuminositySettings = undoSettings;
 
 					Changed?.Invoke(undoSettings);
 				};
@@ -196,6 +199,7 @@ namespace Common.Luminosity.Models
 
 				_composerStorage.CurrentImageComposer?.AppendLuminosity(undoSettings, false);
 				_isInitialState = false;
+				_previousLuminositySettings = undoSettings;
 				UpdateMask();
 				Changed?.Invoke(undoSettings);
 				ResetEnabledChanged?.Invoke(_isMaskingStarted);
