@@ -809,7 +809,7 @@ namespace FenteNo.DAM.AppBase.ViewModels
             {
                 KeyBinding selectedBinding = GetComposerDependentKeyBindings().OfType<KeyBinding>()
                     .FirstOrDefault(x => x.Key == e.Key && x.Modifiers == Keyboard.Modifiers);
-                if (selectedBinding != null && selectedBinding.Command is DelegateCommand delegateCommand)
+                if (IsKeyBindingsEnabled && selectedBinding != null && selectedBinding.Command is DelegateCommand delegateCommand)
                 {
                     ExecuteCommand(delegateCommand);
                     // Returning here skips the quick compare check for any key that matched a tool
