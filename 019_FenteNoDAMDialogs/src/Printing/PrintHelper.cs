@@ -99,6 +99,8 @@ public static class PrintHelper
         };
 
         displayingGrid.Children.Add(image);
+        FixedPage.SetLeft(displayingGrid, pageImageableArea.OriginWidth);
+        FixedPage.SetTop(displayingGrid, pageImageableArea.OriginHeight);
 
         var fixedPage = new FixedPage
         {
