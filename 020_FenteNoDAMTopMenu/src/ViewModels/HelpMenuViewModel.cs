@@ -32,6 +32,7 @@ namespace FenteNo.DAM.TopMenu.ViewModels
 
         private readonly IEventAggregator _eventAggregator;
         private readonly string _systemInfoExePath;
+        private DelegateCommand _showOnboardingCommand;
 
         #region Dependencies
         [Dependency]
@@ -83,7 +84,7 @@ namespace FenteNo.DAM.TopMenu.ViewModels
         }
 
         /// <summary>
-        /// Each getter returns a new DelegateCommand. Raising CanExecuteChanged on the returned
+        /// Most getters return a new DelegateCommand. Raising CanExecuteChanged on such a returned
         /// object reaches only that object, not any instance already bound.
         /// </summary>
         public DelegateCommand UpdateCommand 
@@ -123,7 +124,7 @@ namespace FenteNo.DAM.TopMenu.ViewModels
 
         public DelegateCommand ShowOnboardingCommand 
         {
-            get { return new DelegateCommand(ShowOnboarding, ShowOnboardingCanExecute); }
+            get { return _showOnboardingCommand ??= new DelegateCommand(ShowOnboarding, ShowOnboardingCanExecute); }
         }
 
         public DelegateCommand TermsOfUseCommand 
