@@ -66,7 +66,7 @@ public class CurveDataModel
 	public void ResetKnotAt(int index)
 	{
 		// The two edge knots are never removed; resetting them restores 0,0 or 1,1 instead.
-		if (_knots.Count <= 2)
+		if (_knots.Count < 2)
 			return;
 		if (0 == index)
 		{
