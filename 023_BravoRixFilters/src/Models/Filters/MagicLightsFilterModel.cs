@@ -81,9 +81,13 @@ public class MagicLightsFilterModel : FilterModel
 
     public override void OnDeleted()
     {
-        // Local history is restarted before base deletion, so the deletion falls into the new
-        // history.
-        _brushHistoryManager.StartLocalHistory(_imageComposerStorage!.CurrentImageComposer, null, null);
+        // The reset went into the open local history, so the strokes and the reset become one
+        // image history step; the local history is reopened while the panel stays expanded.
+        _brushHistoryManager.FinishLocalHistory();
+        if (IsFilterExpand)
+        {
+            _brushHistoryManager.StartLocalHistory(_imageComposerStorage!.CurrentImageComposer, null, null);
+        }
 
         base.OnDeleted();
     }

@@ -101,8 +101,13 @@ public class WaterColorFilterModel : ConditionalEnabledFilterModel
 
     public override void OnDeleted()
     {
-        // Starts a local history instead of finishing one, before the base deletion runs.
-        _brushHistoryManager.StartLocalHistory(_composerStorage.CurrentImageComposer);
+        // The reset went into the open local history, so the strokes and the reset become one
+        // image history step; the local history is reopened while the panel stays expanded.
+        _brushHistoryManager.FinishLocalHistory();
+        if (IsFilterExpand)
+        {
+            _brushHistoryManager.StartLocalHistory(_composerStorage.CurrentImageComposer);
+        }
         base.OnDeleted();
     }
 
