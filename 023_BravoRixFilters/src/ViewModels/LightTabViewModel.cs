@@ -91,8 +91,8 @@ namespace BravoRix.Filters.ViewModels
 
         private void OnCollapseStarted()
         {
-            _isExpanded = false;
             Unsubscribe();
+            _isExpanded = false;
         }
 
         private void Subscribe()
@@ -411,7 +411,10 @@ namespace BravoRix.Filters.ViewModels
         {
             // Rebuilds the tabs in the order held by the filter model, raising Removed and Added
             // events for every tab, then selects the first one, or none when the order is empty.
-            Tabs.Clear();
+            while (Tabs.Count > 0)
+            {
+                Tabs.RemoveAt(Tabs.Count - 1);
+            }
             _filterModel.Order.ForEachNullSafe(x => Tabs.Add(_allLights[(int)x]));
             SelectedTab = Tabs.FirstOrDefault();
             ValuesUpdated();
