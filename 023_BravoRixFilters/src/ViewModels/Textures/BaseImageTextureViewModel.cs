@@ -128,7 +128,7 @@ namespace BravoRix.Filters.ViewModels.Textures
 
         /// <summary>
         /// Subscribes only on the switch from idle to applying so the handler is never added twice;
-        /// any other call unsubscribes.
+        /// a call with false unsubscribes.
         /// </summary>
         public void SetIsApplying(bool isApplying)
         {
@@ -136,7 +136,7 @@ namespace BravoRix.Filters.ViewModels.Textures
             {
                 _processingStatusReporter.StatusChanged += OnProcessingStatusChanged;
             }
-            else
+            else if (!isApplying)
             {
                 _processingStatusReporter.StatusChanged -= OnProcessingStatusChanged;
             }
