@@ -409,14 +409,20 @@ namespace FenteNo.UI.ViewModels
                             }
                             else
                             {
-                                // Nothing was exported, so the wait is completed directly. The
-                                // status handler stays subscribed to this composer.
+                                // Nothing was exported, so the handler is removed, the composer is
+                                // cleaned and the wait is completed directly.
+                                _currentComposer.ExportStatusRequested -= OnMultiExportStatusRequested;
+                                CleanComposer(_currentComposer).DontAwait();
+                                _currentComposer = null;
                                 _exportTaskCompletionSource.SetResult();
                             }
                         }
                         catch (OperationCanceledException)
                         {
                             _logger.WriteLogCancel(ExportPhaseString);
+                            _currentComposer.ExportStatusRequested -= OnMultiExportStatusRequested;
+                            CleanComposer(_currentComposer).DontAwait();
+                            _currentComposer = null;
                             // Cancelling empties the queue, so the while loop ends after this
                             // iteration.
                             _imagesToExport.Clear();
@@ -451,21 +457,27 @@ namespace FenteNo.UI.ViewModels
 
         private void OnMultiExportStatusRequested(bool status)
         {
-            if (_currentComposer != null)
+            try
             {
-                // The handler is unsubscribed first, so a reused composer does not call back into
-                // a later iteration.
-                _currentComposer.ExportStatusRequested -= OnMultiExportStatusRequested;
-                CleanComposer(_currentComposer).DontAwait();
-                _currentComposer = null;
-                if (status)
+                if (_currentComposer != null)
                 {
-                    _exportDialogModel.SetExifToDNGImage(_requestedExportParameters);
+                    // The handler is unsubscribed first, so a reused composer does not call back into
+                    // a later iteration.
+                    _currentComposer.ExportStatusRequested -= OnMultiExportStatusRequested;
+                    CleanComposer(_currentComposer).DontAwait();
+                    _currentComposer = null;
+                    if (status)
+                    {
+                        _exportDialogModel.SetExifToDNGImage(_requestedExportParameters);
+                    }
                 }
             }
-            // The result is set even when _currentComposer is null, so the batch loop always
-            // advances.
-            _exportTaskCompletionSource.SetResult();
+            finally
+            {
+                // The result is set even when _currentComposer is null or the EXIF step throws,
+                // so the batch loop always advances.
+                _exportTaskCompletionSource.SetResult();
+            }
         }
 
         private void OnMultiExportRequested(IExportImageInfo exportImageInfo)
