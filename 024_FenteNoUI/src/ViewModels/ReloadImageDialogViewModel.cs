@@ -110,10 +110,10 @@ namespace FenteNo.UI.ViewModels
 		}
 		
 		public DelegateCommand<Window> RemoveCurrentStepAndReloadCommand
-			=> _removeCurrentStepAndReload ?? (_removeCurrentStepAndReload = new DelegateCommand<Window>(RemoveCurrentState));
+			=> _removeCurrentStepAndReload ?? (_removeCurrentStepAndReload = new DelegateCommand<Window>(RemoveCurrentState, _ => _removeSingleStepAction != null));
 
 		public DelegateCommand<Window> RemoveAllStatesAndReloadCommand
-			=> _removeAllStatesAndReload ?? (_removeAllStatesAndReload = new DelegateCommand<Window>(RemoveAllStates));
+			=> _removeAllStatesAndReload ?? (_removeAllStatesAndReload = new DelegateCommand<Window>(RemoveAllStates, _ => _removeAllStepsAction != null));
 
 		public DelegateCommand<Window> CloseAppCommand
 			=> _closeApp ?? (_closeApp = new DelegateCommand<Window>(CloseApplication));
@@ -187,8 +187,7 @@ namespace FenteNo.UI.ViewModels
 		private void RemoveAllStates(Window window)
 		{
 			window.DialogResult = true;
-			// The RemoveAllStates action is optional, so this call throws if the dictionary had no
-			// such entry.
+			// The RemoveAllStates action is optional; without it the command cannot execute.
 			_removeAllStepsAction(_args.Model);
 		}
 
