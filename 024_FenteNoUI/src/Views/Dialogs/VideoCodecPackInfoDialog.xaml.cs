@@ -70,7 +70,7 @@ public partial class VideoCodecPackInfoDialog : Window
             // inside the failing call.
             await Task.Yield();
 
-            DialogResult = false;
+            try { DialogResult = false; } catch { }
         }
     }
 
