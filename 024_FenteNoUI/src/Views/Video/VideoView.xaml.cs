@@ -19,6 +19,8 @@ namespace FenteNo.UI.Views.Video
 
         private readonly DispatcherTimer _timer = new DispatcherTimer();
 
+        private bool _updatingFromTimer;
+
         public VideoView(INotifyPropertyChanged dataContext)
         {
             InitializeComponent();
@@ -28,6 +30,8 @@ namespace FenteNo.UI.Views.Video
             _timer.Interval = TimeSpan.FromMilliseconds(100);
             _timer.Tick += OnTimerTick;
             _timer.Start();
+            Loaded += (s, e) => _timer.Start();
+            Unloaded += (s, e) => _timer.Stop();
 
             player.Volume = 1;
             ApplyRotateTransform();
@@ -63,9 +67,17 @@ namespace FenteNo.UI.Views.Video
 
         private void OnTimerTick(object sender, EventArgs e)
         {
-            // Setting the slider raises SliderValueChanged, which writes the same position back to
-            // the player.
-            sliderSeek.Value = player.Position.TotalSeconds;
+            // Setting the slider raises SliderValueChanged, which only updates the position text
+            // for timer-driven changes.
+            _updatingFromTimer = true;
+            try
+            {
+                sliderSeek.Value = player.Position.TotalSeconds;
+            }
+            finally
+            {
+                _updatingFromTimer = false;
+            }
         }
 
         private void Play_Click(object sender, RoutedEventArgs e)
@@ -93,8 +105,11 @@ namespace FenteNo.UI.Views.Video
 
         private void SliderValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            // Seeks on every value change, whether from the timer or the user dragging.
-            player.Position = TimeSpan.FromSeconds(sliderSeek.Value);
+            // Seeks only when the user moves the slider, not when the timer updates it.
+            if (!_updatingFromTimer)
+            {
+                player.Position = TimeSpan.FromSeconds(sliderSeek.Value);
+            }
             currentPosition.Text = player.Position.ToString(@"hh\:mm\:ss");
         }
 
