@@ -15,12 +15,14 @@ using Common.Filters.Interfaces;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Enums.Dialogs;
+using Common.Infrastructure.Events.FiltersCommandEvents;
 using Common.Infrastructure.ImageProcessing;
 using Common.Infrastructure.ImageProcessing.Composer;
 using Common.Infrastructure.ImageProcessing.Layers;
 using Common.Infrastructure.ImageProcessing.Layers.Edits;
 using Common.Infrastructure.Interfaces.Dialogs;
 using Common.Infrastructure.Interfaces.Filters;
+using Common.Infrastructure.Interfaces.Managers;
 using Common.Settings;
 using Common.Web.Interfaces;
 using CyraTo;
@@ -29,6 +31,7 @@ using FenteNo.Filters.Helpers;
 using FenteNo.Filters.Interfaces;
 using FenteNo.Filters.Models;
 using FenteNo.Filters.Models.Effects;
+using FenteNo.Filters.Models.Filters;
 using Prism.Events;
 using System.IO.Abstractions;
 using Unity;
@@ -241,6 +244,25 @@ public class BravoRixFiltersTests : IDisposable
         filter.SetEffectParameter(effect, 0.8, false, null);
 
         Assert.Equal(new[] { "parameter", "mask" }, heard);
+    }
+
+    [Fact]
+    public void AiFiltersWithoutALevelOrALayerAreOpenedAndClosedQuietly()
+    {
+        FilterDTO Dto(FilterType type) => new(type, "AI", "AI", new List<EffectsGroup>(), LayerEnabledEnum.LayerOn, MiplBlendMode.Normal, false, 0);
+        var edits = SmallPartsTests.Fake<IEditsManager>.Create().Object;
+        var storage = SmallPartsTests.Fake<IImageComposerStorage>.Create().Object;
+        var navigation = SmallPartsTests.Fake<INavigationManager>.Create();
+        var events = SmallPartsTests.CreateEvents();
+        var denoise = new DenoiseAIFilterModel(Dto(FilterType.DenoiseAI), null, null, edits, null, storage, null, navigation.Object, events, null, null);
+        var deblur = new DeblurAIFilterModel(Dto(FilterType.DeblurAI), null, edits, null, storage, navigation.Object, events, null, null);
+
+        denoise.StartExpand();
+        deblur.StartExpand();
+        events.GetEvent<FilterMaskingTabUnloaded>().Publish();
+        denoise.StartCollapse();
+
+        Assert.Equal(0, navigation.Count("NavigateToModuleAsync"));
     }
 
     [Fact]

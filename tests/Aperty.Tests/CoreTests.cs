@@ -6,9 +6,11 @@ using Common.Core.Models.History;
 using Common.ImageProcessing.Base;
 using Common.ImageProcessing.Base.Edits;
 using Common.ImageProcessing.Base.Parameters;
+using Common.ImageProcessing.Primitives;
 using Common.Infrastructure.ApplicationEnvironment;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageProcessing;
+using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Interfaces.Filters;
 using Common.Infrastructure.Interfaces.Managers;
 using Common.Infrastructure.Interfaces.Migration;
@@ -21,6 +23,7 @@ using FenteNo.DAM.Core.Settings;
 using ImageProcessing;
 using Prism.Events;
 using TalleLin.Core.ImageProcessing;
+using TalleLin.Core.Layers;
 using TalleLin.Core.Overlays.Factories;
 using TalleLin.Core.Overlays.Models;
 using TalleLin.Core.Overlays.Notifiers;
@@ -230,6 +233,24 @@ public class CoreTests : IDisposable
     }
 
     [Fact]
+    public void AParameterRenderIsInProgressFromItsStartUntilTheEngineFinishesOrCompletesIt()
+    {
+        var layer = SmallPartsTests.Fake<Common.ImageProcessing.Base.ILayer>.Create().Returns("Id", "layer-1");
+        var model = new LayerModel(layer.Object, "Photo", SmallPartsTests.Fake<IProcessingStatusReporter>.Create().Object);
+        var finished = new List<string>();
+        model.ParamRenderFinished += finished.Add;
+
+        layer.Raise("ToolProcessingStatusChanged", ProcessingType.EffectParamRendered, ProcessingStatusEnum.Start, "Develop");
+        bool started = model.EffectRenderInProgress;
+        layer.Raise("ToolProcessingStatusChanged", ProcessingType.EffectParamRendered, ProcessingStatusEnum.Finished, "Develop");
+        layer.Raise("ToolProcessingStatusChanged", ProcessingType.EffectParamRendered, ProcessingStatusEnum.Completed, "Develop");
+
+        Assert.True(started);
+        Assert.False(model.EffectRenderInProgress);
+        Assert.Equal(new[] { "layer-1", "layer-1" }, finished);
+    }
+
+    [Fact]
     public void FilterStepIsDoneOnceByAChangeOfItsFilter()
     {
         var executor = SmallPartsTests.Fake<IHintExecutor>.Create();
@@ -244,6 +265,29 @@ public class CoreTests : IDisposable
 
         Assert.Equal(1, done);
         Assert.Equal(FilterType.Develop, executor.Last("UnHookUserChange")[0]);
+    }
+
+    [Fact]
+    public void ANewDevelopHooksTheHookedFilterAndMaskStepsAgainUntilTheirNextChange()
+    {
+        var executor = SmallPartsTests.Fake<IHintExecutor>.Create();
+        var filter = new FilterStep(FilterType.Develop, executor.Object);
+        var mask = new MaskStep(FilterType.Develop, executor.Object);
+        _ = new FilterStep(FilterType.Develop, executor.Object);
+        _ = new MaskStep(FilterType.Develop, executor.Object);
+        int done = 0;
+        filter.StepExecuted += () => done++;
+        mask.StepExecuted += () => done++;
+        filter.HookElement();
+        mask.HookElement();
+
+        executor.Raise("DevelopCreated");
+        var actions = executor.Calls.Where(call => call.Member == "HookUserChange").Select(call => (IUserAction)call.Args[1]).ToList();
+        actions[2].EffectParameterChanged();
+        actions[3].MaskChanged();
+
+        Assert.Equal(4, actions.Count);
+        Assert.Equal(2, done);
     }
 
     internal sealed class AmountParameter : IMiplParameter

@@ -412,6 +412,18 @@ public class LeftPanelOnboardingTests : IDisposable
     }
 
     [Fact]
+    public async Task FlippingWithoutAnImageDoesNothing()
+    {
+        var history = new ImageOperationManager();
+        var flips = new LayerFlipRotateViewModel(SmallPartsTests.Fake<IImageComposerStorage>.Create().Object, history, null);
+
+        flips.FlipHorizontalCommand.Execute();
+        flips.FlipVerticalCommand.Execute();
+
+        Assert.False(await history.UndoAsync());
+    }
+
+    [Fact]
     public void ScaleModesApplyToTheCurrentLayer()
     {
         var layer = SmallPartsTests.Fake<ILayerModel>.Create().Returns("Id", "layer-1").Returns("GetTransform", MatrixData.Identity);

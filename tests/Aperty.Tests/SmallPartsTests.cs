@@ -204,6 +204,7 @@ public class SmallPartsTests
 
     private static readonly LuminositySettings Shadows = new(0f, 0.3f);
     private static readonly LuminositySettings Highlights = new(0.7f, 1f);
+    private static readonly LuminositySettings Midtones = new(0.3f, 0.7f);
 
     private static MaskingAnimationModel CreateMaskingAnimation(Image image, MaskingType type)
     {
@@ -267,6 +268,21 @@ public class SmallPartsTests
         Assert.True(luminosity.Image.History.Redo());
         Assert.Equal((Highlights, false), luminosity.Image.LastAppended());
         Assert.Equal(Highlights, luminosity.Changed.Last());
+    }
+
+    [Fact]
+    public void LuminosityCommitAfterAnUndoIsUndoneToTheSettingsShownBeforeIt()
+    {
+        var luminosity = new Luminosity();
+        luminosity.Model.BeginMasking();
+        luminosity.Model.ApplyMask(Shadows, false);
+        luminosity.Model.ApplyMask(Highlights, false);
+        luminosity.Image.History.Undo();
+        luminosity.Model.ApplyMask(Midtones, false);
+
+        Assert.True(luminosity.Image.History.Undo());
+        Assert.Equal((Shadows, false), luminosity.Image.LastAppended());
+        Assert.Equal(Shadows, luminosity.Changed.Last());
     }
 
     [Fact]
@@ -479,6 +495,12 @@ public class SmallPartsTests
         Assert.Equal(2, luminosity.Image.Composer.Count("StartStroke"));
         Assert.Equal((Shadows, false), luminosity.Image.LastAppended());
         Assert.True(luminosity.ResetEnabled.Last());
+
+        luminosity.Model.ApplyMask(Highlights, false);
+        luminosity.Image.History.Undo();
+
+        Assert.Equal(1, luminosity.Image.Composer.Count("ResetLuminosity"));
+        Assert.Equal((Shadows, false), luminosity.Image.LastAppended());
     }
 
     [Fact]
