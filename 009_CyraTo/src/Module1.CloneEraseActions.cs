@@ -10,7 +10,7 @@ internal partial class Module1
     internal static unsafe ulong MaxCount72(std.aam* self)
     { return 256204778801521550ul; }
     [return:MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsLessThan(std.ani* self, almevik.FullImageCacheType* _Left, almevik.FullImageCacheType* _Right)
+    internal static unsafe bool IsLessThan(std.ani* self, mipl.FullImageCacheType* _Left, mipl.FullImageCacheType* _Right)
     { return *(int*)(_Left)<*(int*)(_Right); }
     internal static unsafe std.aqy** AllocatePointerArray(std.ayb* self, ulong _Count)
     {
@@ -93,9 +93,9 @@ internal partial class Module1
     { return wzn(_Location,*(std.nd*)tagSource,source); }
     internal static unsafe std.ne* ReturnNe(std.ne* _Arg)
     { return _Arg; }
-    internal static unsafe almevik.CloneGeometry* ReturnCloneGeometry(almevik.CloneGeometry* _Arg)
+    internal static unsafe mipl.CloneGeometry* ReturnCloneGeometry(mipl.CloneGeometry* _Arg)
     { return _Arg; }
-    internal static unsafe std.amx* AssignFromNeGeometry(std.amx* _Location, std.ne* tagSource, almevik.CloneGeometry* source)
+    internal static unsafe std.amx* AssignFromNeGeometry(std.amx* _Location, std.ne* tagSource, mipl.CloneGeometry* source)
     { return wzo(_Location,*(std.ne*)tagSource,source); }
     internal static unsafe std.aqw** ReturnAqwPointer(std.aqw** _Arg)
     { return _Arg; }
@@ -112,9 +112,9 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void CopyUint(std.asj* allocator, uint* _Ptr, uint* source)
     { *(int*)(_Ptr)=*(int*)(source); }
-    internal static unsafe void DestroyCloneAction(almevik.CloneAction* _Location)
+    internal static unsafe void DestroyCloneAction(mipl.CloneAction* _Location)
     { afhj(_Location); }
-    internal static unsafe void DestroyEraseAction(almevik.EraseAction* _Location)
+    internal static unsafe void DestroyEraseAction(mipl.EraseAction* _Location)
     { afhk(_Location); }
     internal static unsafe std.aqy*** ReturnAqyPointer3(std.aqy*** _Arg)
     { return _Arg; }
@@ -146,13 +146,13 @@ internal partial class Module1
     /// The destroy step always runs. Bit 0 of flags also frees the storage, sized at 72 bytes,
     /// which matches the stride AllocateCloneActions uses. Other flag bits are ignored.
     /// </summary>
-    internal static unsafe void* DeleteCloneAction(almevik.CloneAction* self, uint flags)
+    internal static unsafe void* DeleteCloneAction(mipl.CloneAction* self, uint flags)
     { afhj(self); if ((flags&1)!=0) { delete((void*)self,72ul); } return (void*)self; }
     /// <summary>
     /// Same pattern as DeleteCloneAction, with 96 bytes, matching the stride of
     /// AllocateEraseActions.
     /// </summary>
-    internal static unsafe void* DeleteEraseAction(almevik.EraseAction* self, uint flags)
+    internal static unsafe void* DeleteEraseAction(mipl.EraseAction* self, uint flags)
     { afhk(self); if ((flags&1)!=0) { delete((void*)self,96ul); } return (void*)self; }
     internal static unsafe std.auq* AssignAuqFromGn(std.auq* self, std.lp tag, std.NativeToolRender* source)
     { vdx((std.NativeToolRender*)self,source); return self; }
@@ -219,7 +219,7 @@ internal partial class Module1
     { xee((std.ana*)self,source); return self; }
     internal static unsafe std.aum* AssignAumFromAnb(std.aum* self, std.na tag, std.anb* source)
     { xes((std.anb*)self,source); return self; }
-    internal static unsafe void DestroyRange(almevik.aeg* _First, almevik.aeg* _Last, std.bci* _Al) { return; }
+    internal static unsafe void DestroyRange(mipl.aeg* _First, mipl.aeg* _Last, std.bci* _Al) { return; }
     internal static unsafe void DisposeAum(std.aum* self) { return; }
     internal static unsafe std.bci* CastToBci(std.bbx* self)
     { return (std.bci*)(self); }
@@ -227,7 +227,7 @@ internal partial class Module1
     /// The byte size is the count times 8, mirroring AllocateAegs. The count passed must be the one
     /// used at allocation.
     /// </summary>
-    internal static unsafe void DeallocateAegs(std.bci* self, almevik.aeg* _Ptr, ulong _Count)
+    internal static unsafe void DeallocateAegs(std.bci* self, mipl.aeg* _Ptr, ulong _Count)
     { vwz((void*)_Ptr,_Count*8); }
     internal static unsafe std.auk* AssignAukFromAnb(std.auk* self, std.lp tag, std.anb* source)
     { xes((std.anb*)self,source); return self; }
@@ -278,12 +278,12 @@ internal partial class Module1
     { return _Arg; }
     internal static unsafe std.azt* ReturnAztArg(std.azt* _Arg)
     { return _Arg; }
-    internal static unsafe almevik.EraseAction** ReturnEraseActionPointer(almevik.EraseAction** _Arg)
+    internal static unsafe mipl.EraseAction** ReturnEraseActionPointer(mipl.EraseAction** _Arg)
     { return _Arg; }
-    internal static unsafe almevik.EraseAction* DereferenceEraseActionIt(almevik.EraseAction** _It)
-    { return (almevik.EraseAction*)*(long*)(_It); }
-    internal static unsafe almevik.EraseAction* DereferenceEraseActionSe(almevik.EraseAction** _Se)
-    { return (almevik.EraseAction*)*(long*)(_Se); }
+    internal static unsafe mipl.EraseAction* DereferenceEraseActionIt(mipl.EraseAction** _It)
+    { return (mipl.EraseAction*)*(long*)(_It); }
+    internal static unsafe mipl.EraseAction* DereferenceEraseActionSe(mipl.EraseAction** _Se)
+    { return (mipl.EraseAction*)*(long*)(_Se); }
     internal static unsafe std.azs* ReturnAzs(std.azs* self, std.azs* _Al)
     { return self; }
     internal static unsafe std.azt* CastToAztFromBay(std.bay* self)
@@ -315,16 +315,16 @@ internal partial class Module1
     { return _Arg; }
     internal static unsafe void CopyAzu(std.azv* allocator, std.azu* _Ptr, std.azu* source)
     { xgx(_Ptr,source); }
-    internal static unsafe almevik.EraseAction** ReturnEraseActionPointerArg(almevik.EraseAction** _Arg)
+    internal static unsafe mipl.EraseAction** ReturnEraseActionPointerArg(mipl.EraseAction** _Arg)
     { return _Arg; }
     internal static unsafe std.azs* ReturnAzsArg(std.azs* _Arg)
     { return _Arg; }
-    internal static unsafe almevik.CloneAction** ReturnCloneActionPointer(almevik.CloneAction** _Arg)
+    internal static unsafe mipl.CloneAction** ReturnCloneActionPointer(mipl.CloneAction** _Arg)
     { return _Arg; }
-    internal static unsafe almevik.CloneAction* DereferenceCloneActionIt(almevik.CloneAction** _It)
-    { return (almevik.CloneAction*)*(long*)(_It); }
-    internal static unsafe almevik.CloneAction* DereferenceCloneActionSe(almevik.CloneAction** _Se)
-    { return (almevik.CloneAction*)*(long*)(_Se); }
+    internal static unsafe mipl.CloneAction* DereferenceCloneActionIt(mipl.CloneAction** _It)
+    { return (mipl.CloneAction*)*(long*)(_It); }
+    internal static unsafe mipl.CloneAction* DereferenceCloneActionSe(mipl.CloneAction** _Se)
+    { return (mipl.CloneAction*)*(long*)(_Se); }
     internal static unsafe std.azu* AllocateAzu(std.azv* _Al, ulong* _Count)
     {
         // The limit is the highest count whose size at 48 bytes per element fits in 64 bits.
@@ -355,18 +355,18 @@ internal partial class Module1
     { return 192153584101141162ul; }
     internal static unsafe std.azu* AssignAzu(std.azu* _Location, std.azu* source)
     { return xgx(_Location,source); }
-    internal static unsafe almevik.EraseAction* ReturnEraseAction(almevik.EraseAction* _Arg)
+    internal static unsafe mipl.EraseAction* ReturnEraseAction(mipl.EraseAction* _Arg)
     { return _Arg; }
-    internal static unsafe void CopyEraseAction(std.azt* allocator, almevik.EraseAction* _Ptr, almevik.EraseAction* source)
+    internal static unsafe void CopyEraseAction(std.azt* allocator, mipl.EraseAction* _Ptr, mipl.EraseAction* source)
     { afhl(_Ptr,source); }
-    internal static unsafe almevik.CloneAction** ReturnCloneActionPointerCopy(almevik.CloneAction** _Arg)
+    internal static unsafe mipl.CloneAction** ReturnCloneActionPointerCopy(mipl.CloneAction** _Arg)
     { return _Arg; }
-    internal static unsafe almevik.EraseAction* AllocateEraseActions(std.azt* _Al, ulong* _Count)
+    internal static unsafe mipl.EraseAction* AllocateEraseActions(std.azt* _Al, ulong* _Count)
     {
         // The limit is the largest count that can be multiplied by the 96-byte element size
         // without wrapping.
         ulong _V = *(ulong*)_Count; if ((_V>192153584101141162ul)) { und(); }
-        return (almevik.EraseAction*)wgv(_V*96ul);
+        return (mipl.EraseAction*)wgv(_V*96ul);
     }
     internal static unsafe ulong MaxCountAzt(std.azt* allocator)
     { return 192153584101141162ul; }
@@ -377,36 +377,36 @@ internal partial class Module1
         if ((_Count>384307168202282325ul)) { und(); }
         return (std.azu*)wgv(_Count*48UL);
     }
-    internal static unsafe almevik.EraseAction* AssignEraseAction(almevik.EraseAction* _Location, almevik.EraseAction* source)
+    internal static unsafe mipl.EraseAction* AssignEraseAction(mipl.EraseAction* _Location, mipl.EraseAction* source)
     { return afhl(_Location,source); }
-    internal static unsafe almevik.CloneAction* ReturnCloneAction(almevik.CloneAction* _Arg)
+    internal static unsafe mipl.CloneAction* ReturnCloneAction(mipl.CloneAction* _Arg)
     { return _Arg; }
-    internal static unsafe void CopyCloneAction(std.azs* allocator, almevik.CloneAction* _Ptr, almevik.CloneAction* source)
+    internal static unsafe void CopyCloneAction(std.azs* allocator, mipl.CloneAction* _Ptr, mipl.CloneAction* source)
     { afhm(_Ptr,source); }
-    internal static unsafe almevik.CloneAction* AllocateCloneActions(std.azs* _Al, ulong* _Count)
+    internal static unsafe mipl.CloneAction* AllocateCloneActions(std.azs* _Al, ulong* _Count)
     {
         // The limit is the largest count that can be multiplied by the 72-byte element size
         // without wrapping. It is the same value MaxCountAzs and MaxCountAnb report.
         ulong _V = *(ulong*)_Count; if ((_V>256204778801521550ul)) { und(); }
-        return (almevik.CloneAction*)wgv(_V*72ul);
+        return (mipl.CloneAction*)wgv(_V*72ul);
     }
     internal static unsafe ulong MaxCountAzs(std.azs* allocator)
     { return 256204778801521550ul; }
-    internal static unsafe almevik.EraseAction* AllocateEraseActionsCount(std.azt* self, ulong _Count)
+    internal static unsafe mipl.EraseAction* AllocateEraseActionsCount(std.azt* self, ulong _Count)
     {
         if ((_Count>192153584101141162ul)) { und(); }
-        return (almevik.EraseAction*)wgv(_Count*96UL);
+        return (mipl.EraseAction*)wgv(_Count*96UL);
     }
-    internal static unsafe almevik.CloneAction* AssignCloneAction(almevik.CloneAction* _Location, almevik.CloneAction* source)
+    internal static unsafe mipl.CloneAction* AssignCloneAction(mipl.CloneAction* _Location, mipl.CloneAction* source)
     { return afhm(_Location,source); }
     internal static unsafe std.ajo* ReturnAjo(std.ajo* self, std.ajo* _Al)
     { return self; }
     internal static unsafe std.ajo* CastToAjo(std.zh* self)
     { return (std.ajo*)(self); }
-    internal static unsafe almevik.CloneAction* AllocateCloneActionsCount(std.azs* self, ulong _Count)
+    internal static unsafe mipl.CloneAction* AllocateCloneActionsCount(std.azs* self, ulong _Count)
     {
         if ((_Count>256204778801521550ul)) { und(); }
-        return (almevik.CloneAction*)wgv(_Count*72UL);
+        return (mipl.CloneAction*)wgv(_Count*72UL);
     }
     internal static unsafe std.ajo* AssignOperatorAjo(std.ajo* self, std.ajo* other)
     { return self; }
@@ -430,14 +430,14 @@ internal partial class Module1
     { return GetAqvFromZhAza(self,_Val); }
     internal static unsafe std.bci* ReturnBciArg(std.bci* _Arg)
     { return _Arg; }
-    internal static unsafe almevik.aeg** ReturnAegPointer(almevik.aeg** _Arg)
+    internal static unsafe mipl.aeg** ReturnAegPointer(mipl.aeg** _Arg)
     { return _Arg; }
-    internal static unsafe almevik.aeg* DereferenceAegIt(almevik.aeg** _It)
-    { return (almevik.aeg*)*(long*)(_It); }
-    internal static unsafe almevik.aeg* DereferenceAegSe(almevik.aeg** _Se)
-    { return (almevik.aeg*)*(long*)(_Se); }
-    internal static unsafe almevik.aeg* DereferenceAegVal(almevik.aeg** _Val)
-    { return (almevik.aeg*)*(long*)(_Val); }
+    internal static unsafe mipl.aeg* DereferenceAegIt(mipl.aeg** _It)
+    { return (mipl.aeg*)*(long*)(_It); }
+    internal static unsafe mipl.aeg* DereferenceAegSe(mipl.aeg** _Se)
+    { return (mipl.aeg*)*(long*)(_Se); }
+    internal static unsafe mipl.aeg* DereferenceAegVal(mipl.aeg** _Val)
+    { return (mipl.aeg*)*(long*)(_Val); }
     internal static unsafe std.ajm* ReturnAjm(std.ajm* _Val)
     { return _Val; }
     internal static unsafe std.amp* CastToAmpFromArv(std.arv* self)
@@ -466,34 +466,34 @@ internal partial class Module1
     /// </summary>
     internal static unsafe std.aqv* GetAqvFromZhAza(std.zh* self, std.aza* value)
     { long _Pback = *(long*)(self); return xjc((std.ajo*)self,_Pback,value); }
-    internal static unsafe almevik.aeg** ReturnAegPointerArg(almevik.aeg** _Arg)
+    internal static unsafe mipl.aeg** ReturnAegPointerArg(mipl.aeg** _Arg)
     { return _Arg; }
-    internal static unsafe almevik.aeg* ReturnAeg(almevik.aeg* _Val)
+    internal static unsafe mipl.aeg* ReturnAeg(mipl.aeg* _Val)
     { return _Val; }
-    internal static unsafe almevik.aeg* ReturnAegPtr(almevik.aeg* _Ptr)
+    internal static unsafe mipl.aeg* ReturnAegPtr(mipl.aeg* _Ptr)
     { return _Ptr; }
     internal static unsafe void DisposeBdi(std.bdi* self) { return; }
     internal static unsafe ulong MaxCountBbx(std.bbx* self)
     { return 2305843009213693951ul; }
     internal static unsafe std.aza* ReturnAza(std.aza* _Arg)
     { return _Arg; }
-    internal static unsafe almevik.aeg* ReturnAegArg(almevik.aeg* _Arg)
+    internal static unsafe mipl.aeg* ReturnAegArg(mipl.aeg* _Arg)
     { return _Arg; }
-    internal static unsafe almevik.aeg* AllocateAegs(std.bci* _Al, ulong* _Count)
+    internal static unsafe mipl.aeg* AllocateAegs(std.bci* _Al, ulong* _Count)
     {
         // This guard is for 8-byte elements, sharing the 2^61 - 1 bound that MaxCountBci reports.
         ulong _V = *(ulong*)_Count; if ((_V>2305843009213693951ul)) { und(); }
-        return (almevik.aeg*)wgv(_V*8ul);
+        return (mipl.aeg*)wgv(_V*8ul);
     }
     internal static unsafe void DestroyAjm(std.ajm* self, std.aqv* _Ptr) { return; }
     internal static unsafe ulong MaxCountBci(std.bci* allocator)
     { return 2305843009213693951ul; }
     internal static unsafe void CopyAqvPointer(std.aqv** _Obj, std.aqv** source)
     { *(long*)(_Obj)=*(long*)(source); }
-    internal static unsafe almevik.aeg* AllocateAegsCount(std.bci* self, ulong _Count)
+    internal static unsafe mipl.aeg* AllocateAegsCount(std.bci* self, ulong _Count)
     {
         if ((_Count>2305843009213693951ul)) { und(); }
-        return (almevik.aeg*)wgv(_Count*8UL);
+        return (mipl.aeg*)wgv(_Count*8UL);
     }
     internal static unsafe std.aqv** ReturnAqvPointer(std.aqv** _Arg)
     { return _Arg; }
@@ -539,27 +539,27 @@ internal partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsNullJx(std.NativeImageData* _Left, void* nullValue)
     { return *(long*)(_Left)==0L; }
-    internal static unsafe almevik.NativeImage* GetXtFromKl(std.kl* self)
-    { return (almevik.NativeImage*)*(long*)(self); }
+    internal static unsafe mipl.NativeImage* GetXtFromKl(std.kl* self)
+    { return (mipl.NativeImage*)*(long*)(self); }
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsNullKa(std.ka* _Left, void* nullValue)
     { return *(long*)(_Left)==0L; }
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsNullIw(std.NativeColorProfile* _Left, void* nullValue)
     { return *(long*)(_Left)==0L; }
-    internal static unsafe void MoveKbToJl(almevik.kb* src, almevik.PackedVector* dst, ulong size)
+    internal static unsafe void MoveKbToJl(mipl.kb* src, mipl.PackedVector* dst, ulong size)
     { afin(src,dst,size); }
-    internal static unsafe void MoveJqToJl(almevik.jq* src, almevik.PackedVector* dst, ulong size)
+    internal static unsafe void MoveJqToJl(mipl.jq* src, mipl.PackedVector* dst, ulong size)
     { afio(src,dst,size); }
-    internal static unsafe void MoveJlToJq(almevik.PackedVector* src, almevik.jq* dst, ulong size)
+    internal static unsafe void MoveJlToJq(mipl.PackedVector* src, mipl.jq* dst, ulong size)
     { afip(src,dst,size); }
     /// <summary>
     /// Clears the slot without releasing what it held.
     /// </summary>
     internal static unsafe std.bmq* ResetBmq(std.bmq* self, void* nullValue)
     { *(long*)(self)=0L; return self; }
-    internal static unsafe almevik.bmv* GetBmvFromJy(std.jy* self)
-    { return (almevik.bmv*)*(long*)(self); }
+    internal static unsafe mipl.bmv* GetBmvFromJy(std.jy* self)
+    { return (mipl.bmv*)*(long*)(self); }
     /// <summary>
     /// The self-check matters: without it, nulling the right-hand slot would also null this slot,
     /// and the old pointer would then be freed while still in use.
@@ -569,13 +569,13 @@ internal partial class Module1
         if ((self!=_Right))
         {
             long tmp;
-            almevik.jq* _Ptr;
+            mipl.jq* _Ptr;
             // Steps run in a fixed order. First take the source pointer and clear the source so
             // only one slot owns it. Then install it here. Only after that is the previous pointer
             // released.
             tmp = *(long*)(_Right);
             *(long*)(_Right)=0L;
-            _Ptr = (almevik.jq*)*(long*)(self);
+            _Ptr = (mipl.jq*)*(long*)(self);
             *(long*)(self)=tmp;
             // The old buffer is freed only after the new pointer is stored. Anything reached
             // through afhr during the release therefore never sees this slot pointing at freed
@@ -584,21 +584,21 @@ internal partial class Module1
         }
         return self;
     }
-    internal static unsafe almevik.anj* GetAnjFromKa(std.ka* self)
-    { return (almevik.anj*)*(long*)(self); }
+    internal static unsafe mipl.anj* GetAnjFromKa(std.ka* self)
+    { return (mipl.anj*)*(long*)(self); }
     internal static unsafe void MoveFloatsToBytes(float* src, byte* dst, ulong size)
     { afiq(src,dst,size); }
-    internal static unsafe almevik.jq* GetJqFromBmi(std.bmi* self)
-    { return (almevik.jq*)*(long*)(self); }
-    internal static unsafe almevik.jq* GetJqFromBmq(std.bmq* self)
-    { return (almevik.jq*)*(long*)(self); }
+    internal static unsafe mipl.jq* GetJqFromBmi(std.bmi* self)
+    { return (mipl.jq*)*(long*)(self); }
+    internal static unsafe mipl.jq* GetJqFromBmq(std.bmq* self)
+    { return (mipl.jq*)*(long*)(self); }
     /// <summary>
     /// Elements are addressed at a stride of 3 bytes from the stored base pointer, so index 2 lands
     /// 6 bytes past the base. No bounds check is made; the caller must keep the index inside the
     /// buffer the slot owns.
     /// </summary>
-    internal static unsafe almevik.jq* GetJqAtIndex(std.bmq* self, ulong _Idx)
-    { return (almevik.jq*)((long)(_Idx*3ul)+*(long*)(self)); }
+    internal static unsafe mipl.jq* GetJqAtIndex(std.bmq* self, ulong _Idx)
+    { return (mipl.jq*)((long)(_Idx*3ul)+*(long*)(self)); }
     /// <summary>
     /// An empty slot is skipped. The pointer is not zeroed afterwards, so the slot must not be
     /// freed twice.
@@ -608,8 +608,8 @@ internal partial class Module1
         ulong _V = *(ulong*)self;
         if ((_V!=0)) { afhr((void*)_V); }
     }
-    internal static unsafe almevik.kb* GetKbFromBmm(std.bmm* self)
-    { return (almevik.kb*)*(long*)(self); }
+    internal static unsafe mipl.kb* GetKbFromBmm(std.bmm* self)
+    { return (mipl.kb*)*(long*)(self); }
     /// <summary>
     /// An empty slot is skipped. Afterwards the slot still holds the freed address.
     /// </summary>
@@ -640,27 +640,27 @@ internal partial class Module1
     { return self; }
     internal static unsafe std.NativeColorProfile* ReturnIw(std.NativeColorProfile* _Arg)
     { return _Arg; }
-    internal static unsafe almevik.NativeImage* ReturnXt(almevik.NativeImage* _Val)
+    internal static unsafe mipl.NativeImage* ReturnXt(mipl.NativeImage* _Val)
     { return _Val; }
-    internal static unsafe almevik.ij* ReturnIj(almevik.ij* _Arg)
+    internal static unsafe mipl.ij* ReturnIj(mipl.ij* _Arg)
     { return _Arg; }
     internal static unsafe std.NativeColorProfile* ReturnIwArg(std.NativeColorProfile* _Arg)
     { return _Arg; }
     internal static unsafe std.NativeMaskPreview* ReturnJj(std.NativeMaskPreview* _Arg)
     { return _Arg; }
-    internal static unsafe almevik.ij* ReturnIjArg(almevik.ij* _Arg)
+    internal static unsafe mipl.ij* ReturnIjArg(mipl.ij* _Arg)
     { return _Arg; }
     /// <summary>
     /// Overwrites the slot without freeing its previous pointer. Use it only on an empty slot, or
     /// after a release.
     /// </summary>
-    internal static unsafe std.bmm* SetKbPointer(std.bmm* self, almevik.kb* _Ptr)
+    internal static unsafe std.bmm* SetKbPointer(std.bmm* self, mipl.kb* _Ptr)
     { *(long*)(self)=(long)_Ptr; return self; }
     /// <summary>
     /// Overwrites the slot without freeing its previous pointer. Use it only on an empty slot, or
     /// after a release.
     /// </summary>
-    internal static unsafe std.bmq* SetJqPointer(std.bmq* self, almevik.jq* _Ptr)
+    internal static unsafe std.bmq* SetJqPointer(std.bmq* self, mipl.jq* _Ptr)
     { *(long*)(self)=(long)_Ptr; return self; }
     internal static unsafe std.bmq* ReturnBmq(std.bmq* _Arg)
     { return _Arg; }
@@ -675,9 +675,9 @@ internal partial class Module1
     /// The new pointer is stored before the old one is released, the same order as the move
     /// assignment. Passing the pointer already held would free the buffer this slot now points at.
     /// </summary>
-    internal static unsafe void ReplaceJqPointer(std.bmq* self, almevik.jq* _Ptr)
+    internal static unsafe void ReplaceJqPointer(std.bmq* self, mipl.jq* _Ptr)
     {
-        almevik.jq* old = (almevik.jq*)*(long*)(self);
+        mipl.jq* old = (mipl.jq*)*(long*)(self);
         *(long*)(self)=(long)_Ptr;
         if ((old!=null)) { afhr((void*)old); }
     }
@@ -692,16 +692,16 @@ internal partial class Module1
     /// <summary>
     /// Frees the given pointer directly. The self argument is not consulted.
     /// </summary>
-    internal static unsafe void FreeBlxJq(std.blx* self, almevik.jq* _Ptr)
+    internal static unsafe void FreeBlxJq(std.blx* self, mipl.jq* _Ptr)
     { afhr((void*)_Ptr); }
-    internal static unsafe void FreeBnkKb(std.bnk* self, almevik.kb* _Ptr)
+    internal static unsafe void FreeBnkKb(std.bnk* self, mipl.kb* _Ptr)
     { afhr((void*)_Ptr); }
     internal static unsafe std.jy* ReturnJy(std.jy* _Arg)
     { return _Arg; }
     internal static unsafe void FreeBnlBytes(std.bnl* self, byte* _Ptr)
     { afhr((void*)_Ptr); }
-    internal static unsafe almevik.bmv* GetBmvFromBna(std.bna* self)
-    { return (almevik.bmv*)*(long*)(self); }
+    internal static unsafe mipl.bmv* GetBmvFromBna(std.bna* self)
+    { return (mipl.bmv*)*(long*)(self); }
     internal static unsafe void AssignBmh(std.bmh* self, std.bmh* _Other)
     { xrh((std.bmi*)(self),(std.bmi*)(_Other)); }
     internal static unsafe std.blx* CastToBlx(std.bnj* self)
@@ -710,21 +710,21 @@ internal partial class Module1
     /// Ownership passes to the caller. The slot is zeroed, so a later FreeBmq on it does nothing
     /// and cannot free the returned buffer a second time.
     /// </summary>
-    internal static unsafe almevik.jq* ReleaseJq(std.bmq* self)
+    internal static unsafe mipl.jq* ReleaseJq(std.bmq* self)
     {
-        almevik.jq* _Result; _Result = (almevik.jq*)*(long*)(self); *(long*)(self)=0L;
+        mipl.jq* _Result; _Result = (mipl.jq*)*(long*)(self); *(long*)(self)=0L;
         return _Result;
     }
     internal static unsafe std.bnk* CastToBnk(std.bnm* self)
     { return (std.bnk*)(self); }
-    internal static unsafe almevik.NativeImage* GetXtFromUg(std.ug* self)
-    { return (almevik.NativeImage*)*(long*)(self); }
+    internal static unsafe mipl.NativeImage* GetXtFromUg(std.ug* self)
+    { return (mipl.NativeImage*)*(long*)(self); }
     internal static unsafe void AssignJy(std.jy* self, std.jy* _Other)
     { xrg((std.bna*)(self),(std.bna*)(_Other)); }
     internal static unsafe void AssignKl(std.kl* self, std.kl* _Other)
     { xrj((std.ug*)(self),(std.ug*)(_Other)); }
-    internal static unsafe almevik.ColorProfile* GetColorProfileAhb(std.ahb* self)
-    { return (almevik.ColorProfile*)*(long*)(self); }
+    internal static unsafe mipl.ColorProfile* GetColorProfileAhb(std.ahb* self)
+    { return (mipl.ColorProfile*)*(long*)(self); }
     internal static unsafe std.bnl* CastToBnl(std.bno* self)
     { return (std.bnl*)(self); }
     internal static unsafe std.blx* ReturnBlxArg(std.blx* _Arg)
@@ -735,12 +735,12 @@ internal partial class Module1
     /// Takes the raw pointer from source. The source slot is left unchanged, so both hold the same
     /// address until one is cleared.
     /// </summary>
-    internal static unsafe std.bnm* InitBnmFromKb(std.bnm* self, std._Zero_then_variadic_args_t tag, almevik.kb** source)
+    internal static unsafe std.bnm* InitBnmFromKb(std.bnm* self, std._Zero_then_variadic_args_t tag, mipl.kb** source)
     { *(long*)(self)=*(long*)(source); return self; }
     /// <summary>
     /// Takes the raw pointer from source. The source slot is left unchanged, so both hold the same
     /// address until one is cleared.
     /// </summary>
-    internal static unsafe std.bnj* InitBnjFromJq(std.bnj* self, std._Zero_then_variadic_args_t tag, almevik.jq** source)
+    internal static unsafe std.bnj* InitBnjFromJq(std.bnj* self, std._Zero_then_variadic_args_t tag, mipl.jq** source)
     { *(long*)(self)=*(long*)(source); return self; }
 }

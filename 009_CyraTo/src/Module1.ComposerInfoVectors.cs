@@ -9,9 +9,9 @@ internal static partial class Module1
 	/// This returns the old pointer and stores the new one. The source slot keeps its value, so
 	/// both slots point at the same object afterwards.
 	/// </summary>
-	internal unsafe static almevik.jq* ExchangeJqPointer(almevik.jq** _Val, almevik.jq** _New_val)
+	internal unsafe static mipl.jq* ExchangeJqPointer(mipl.jq** _Val, mipl.jq** _New_val)
 	{
-		almevik.jq* result = *_Val;
+		mipl.jq* result = *_Val;
 		*_Val = *_New_val;
 		return result;
 	}
@@ -30,10 +30,10 @@ internal static partial class Module1
 	/// This behaves like ExchangeJqPointer, but the new value arrives untyped and is reinterpreted
 	/// as jq*.
 	/// </summary>
-	internal unsafe static almevik.jq* ExchangeJqValue(almevik.jq** _Val, void** _New_val)
+	internal unsafe static mipl.jq* ExchangeJqValue(mipl.jq** _Val, void** _New_val)
 	{
-		almevik.jq* result = *_Val;
-		*_Val = (almevik.jq*)*_New_val;
+		mipl.jq* result = *_Val;
+		*_Val = (mipl.jq*)*_New_val;
 		return result;
 	}
 
@@ -46,12 +46,12 @@ internal static partial class Module1
 	{
 	}
 
-	internal unsafe static almevik.kb** PassThroughKbPointer(almevik.kb** _Arg)
+	internal unsafe static mipl.kb** PassThroughKbPointer(mipl.kb** _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static almevik.jq** PassThroughJqPointer(almevik.jq** _Arg)
+	internal unsafe static mipl.jq** PassThroughJqPointer(mipl.jq** _Arg)
 	{
 		return _Arg;
 	}
@@ -69,9 +69,9 @@ internal static partial class Module1
 	/// <summary>
 	/// Only the leading pointer field is stored. The blx argument is accepted but not read.
 	/// </summary>
-	internal unsafe static std.bnj* InitFromJqPointer(std.bnj* A_0, std._One_then_variadic_args_t A_1, std.blx* A_2, almevik.jq** A_3)
+	internal unsafe static std.bnj* InitFromJqPointer(std.bnj* A_0, std._One_then_variadic_args_t A_1, std.blx* A_2, mipl.jq** A_3)
 	{
-		*(almevik.jq**)A_0 = *A_3;
+		*(mipl.jq**)A_0 = *A_3;
 		return A_0;
 	}
 
@@ -79,9 +79,9 @@ internal static partial class Module1
 	/// The three-step swap uses a temporary, so neither pointer is lost. Passing the same slot
 	/// twice leaves it unchanged.
 	/// </summary>
-	internal unsafe static void SwapBmvPointers(almevik.bmv** _Left, almevik.bmv** _Right)
+	internal unsafe static void SwapBmvPointers(mipl.bmv** _Left, mipl.bmv** _Right)
 	{
-		almevik.bmv* ptr = *_Left;
+		mipl.bmv* ptr = *_Left;
 		*_Left = *_Right;
 		*_Right = ptr;
 	}
@@ -93,16 +93,16 @@ internal static partial class Module1
 		*_Right = ptr;
 	}
 
-	internal unsafe static void SwapJqPointers(almevik.jq** _Left, almevik.jq** _Right)
+	internal unsafe static void SwapJqPointers(mipl.jq** _Left, mipl.jq** _Right)
 	{
-		almevik.jq* ptr = *_Left;
+		mipl.jq* ptr = *_Left;
 		*_Left = *_Right;
 		*_Right = ptr;
 	}
 
-	internal unsafe static void SwapXtPointers(almevik.NativeImage** _Left, almevik.NativeImage** _Right)
+	internal unsafe static void SwapXtPointers(mipl.NativeImage** _Left, mipl.NativeImage** _Right)
 	{
-		almevik.NativeImage* ptr = *_Left;
+		mipl.NativeImage* ptr = *_Left;
 		*_Left = *_Right;
 		*_Right = ptr;
 	}
@@ -112,7 +112,7 @@ internal static partial class Module1
 		return (std.blx*)A_0;
 	}
 
-	internal unsafe static almevik.bmv** PassThroughBmvPointer(almevik.bmv** _Arg)
+	internal unsafe static mipl.bmv** PassThroughBmvPointer(mipl.bmv** _Arg)
 	{
 		return _Arg;
 	}
@@ -122,12 +122,12 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.jq** ForwardJqPointer(almevik.jq** _Arg)
+	internal unsafe static mipl.jq** ForwardJqPointer(mipl.jq** _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static almevik.NativeImage** PassThroughXtPointer(almevik.NativeImage** _Arg)
+	internal unsafe static mipl.NativeImage** PassThroughXtPointer(mipl.NativeImage** _Arg)
 	{
 		return _Arg;
 	}
@@ -172,11 +172,11 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ImageDetectionPublicInterface* GetImageDetectionInterface(std.atf* A_0)
+	internal unsafe static mipl.ImageDetectionPublicInterface* GetImageDetectionInterface(std.atf* A_0)
 	{
 		// This reads the first pointer-sized field of A_0 as the interface pointer. No null check
 		// is done here.
-		return *(almevik.ImageDetectionPublicInterface**)A_0;
+		return *(mipl.ImageDetectionPublicInterface**)A_0;
 	}
 
 	internal unsafe static std.ajo* PassThroughAjo(std.ajo* _Arg)
@@ -257,7 +257,7 @@ internal static partial class Module1
 	/// Bit 0 of A_1 selects whether the 16-byte block is freed after afji tears it down. With the
 	/// bit clear, only the contents are destroyed.
 	/// </summary>
-	internal unsafe static void* DestructComposer(almevik.Composer* A_0, uint A_1)
+	internal unsafe static void* DestructComposer(mipl.Composer* A_0, uint A_1)
 	{
 		// Teardown runs before the free, so afji never touches released memory.
 		afji(A_0);
@@ -304,7 +304,7 @@ internal static partial class Module1
 		yta(A_0);
 	}
 
-	internal unsafe static void AppendParameterDefinition(std.chb* A_0, almevik.ParameterDefinition* A_1)
+	internal unsafe static void AppendParameterDefinition(std.chb* A_0, mipl.ParameterDefinition* A_1)
 	{
 		yqa(A_0, A_1);
 	}
@@ -314,9 +314,9 @@ internal static partial class Module1
 		ytb(A_0);
 	}
 
-	internal unsafe static almevik.EditInfo* GetEditInfoPointer(std.cgs* A_0)
+	internal unsafe static mipl.EditInfo* GetEditInfoPointer(std.cgs* A_0)
 	{
-		return *(almevik.EditInfo**)A_0;
+		return *(mipl.EditInfo**)A_0;
 	}
 
 	internal unsafe static void ClearEditInfos(std.cgs* A_0)
@@ -324,9 +324,9 @@ internal static partial class Module1
 		ytd(A_0);
 	}
 
-	internal unsafe static almevik.ExtLayerInfo* GetExtLayerInfoPointer(std.jc* A_0)
+	internal unsafe static mipl.ExtLayerInfo* GetExtLayerInfoPointer(std.jc* A_0)
 	{
-		return *(almevik.ExtLayerInfo**)A_0;
+		return *(mipl.ExtLayerInfo**)A_0;
 	}
 
 	internal unsafe static void ClearExtLayerInfos(std.jc* A_0)
@@ -344,7 +344,7 @@ internal static partial class Module1
 		yth(A_0);
 	}
 
-	internal unsafe static void AppendToolDescription(std.amm* A_0, almevik.ToolDescription* A_1)
+	internal unsafe static void AppendToolDescription(std.amm* A_0, mipl.ToolDescription* A_1)
 	{
 		yrd(A_0, A_1);
 	}
@@ -363,11 +363,11 @@ internal static partial class Module1
 		yrh((std.ajc*)A_0, (std.ajd*)A_0);
 	}
 
-	internal unsafe static almevik.EffectMaskInfo* GetEffectMaskAt(std.zc* A_0, ulong _Pos)
+	internal unsafe static mipl.EffectMaskInfo* GetEffectMaskAt(std.zc* A_0, ulong _Pos)
 	{
 		// The elements are 72 bytes apart from the buffer start, so position 2 is at byte 144.
 		// _Pos is not range-checked, so the caller must keep it below the element count.
-		return (almevik.EffectMaskInfo*)(*(byte**)A_0 + _Pos * 72uL);
+		return (mipl.EffectMaskInfo*)(*(byte**)A_0 + _Pos * 72uL);
 	}
 
 	internal unsafe static void ClearEffectMasks(std.zc* A_0)
@@ -436,7 +436,7 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.EditInfo* PassThroughEditInfo(almevik.EditInfo* _Ptr)
+	internal unsafe static mipl.EditInfo* PassThroughEditInfo(mipl.EditInfo* _Ptr)
 	{
 		return _Ptr;
 	}
@@ -446,10 +446,10 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.EditInfo* ExchangeEditInfoPointer(almevik.EditInfo** _Val, void** _New_val)
+	internal unsafe static mipl.EditInfo* ExchangeEditInfoPointer(mipl.EditInfo** _Val, void** _New_val)
 	{
-		almevik.EditInfo* result = *_Val;
-		*_Val = (almevik.EditInfo*)*_New_val;
+		mipl.EditInfo* result = *_Val;
+		*_Val = (mipl.EditInfo*)*_New_val;
 		return result;
 	}
 
@@ -458,14 +458,14 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ManagedSlot* ExchangeVjPointer(almevik.ManagedSlot** _Val, void** _New_val)
+	internal unsafe static mipl.ManagedSlot* ExchangeVjPointer(mipl.ManagedSlot** _Val, void** _New_val)
 	{
-		almevik.ManagedSlot* result = *_Val;
-		*_Val = (almevik.ManagedSlot*)*_New_val;
+		mipl.ManagedSlot* result = *_Val;
+		*_Val = (mipl.ManagedSlot*)*_New_val;
 		return result;
 	}
 
-	internal unsafe static almevik.ExtLayerInfo* PassThroughExtLayerInfo(almevik.ExtLayerInfo* _Ptr)
+	internal unsafe static mipl.ExtLayerInfo* PassThroughExtLayerInfo(mipl.ExtLayerInfo* _Ptr)
 	{
 		return _Ptr;
 	}
@@ -475,10 +475,10 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ExtLayerInfo* ExchangeExtLayerInfoPointer(almevik.ExtLayerInfo** _Val, void** _New_val)
+	internal unsafe static mipl.ExtLayerInfo* ExchangeExtLayerInfoPointer(mipl.ExtLayerInfo** _Val, void** _New_val)
 	{
-		almevik.ExtLayerInfo* result = *_Val;
-		*_Val = (almevik.ExtLayerInfo*)*_New_val;
+		mipl.ExtLayerInfo* result = *_Val;
+		*_Val = (mipl.ExtLayerInfo*)*_New_val;
 		return result;
 	}
 
@@ -512,7 +512,7 @@ internal static partial class Module1
 	{
 	}
 
-	internal unsafe static almevik.ToolDescription* PassThroughToolDescription(almevik.ToolDescription* _Arg)
+	internal unsafe static mipl.ToolDescription* PassThroughToolDescription(mipl.ToolDescription* _Arg)
 	{
 		return _Arg;
 	}
@@ -572,9 +572,9 @@ internal static partial class Module1
 		return A_0;
 	}
 
-	internal unsafe static almevik.Transformation* GetTransformation(std.amk* A_0)
+	internal unsafe static mipl.Transformation* GetTransformation(std.amk* A_0)
 	{
-		return *(almevik.Transformation**)A_0;
+		return *(mipl.Transformation**)A_0;
 	}
 
 	internal unsafe static std.chu* CastToChu(std.cgu* A_0)
@@ -719,7 +719,7 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ParameterDefinition* ForwardParameterDefinition(almevik.ParameterDefinition* _Arg)
+	internal unsafe static mipl.ParameterDefinition* ForwardParameterDefinition(mipl.ParameterDefinition* _Arg)
 	{
 		return _Arg;
 	}
@@ -729,22 +729,22 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.EditInfo** ForwardEditInfoPointer(almevik.EditInfo** _Arg)
+	internal unsafe static mipl.EditInfo** ForwardEditInfoPointer(mipl.EditInfo** _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static almevik.EditInfo** ForwardEditInfoSlot(almevik.EditInfo** _Arg)
+	internal unsafe static mipl.EditInfo** ForwardEditInfoSlot(mipl.EditInfo** _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static almevik.EditInfo* DerefEditInfoIterator(almevik.EditInfo** _It)
+	internal unsafe static mipl.EditInfo* DerefEditInfoIterator(mipl.EditInfo** _It)
 	{
 		return *_It;
 	}
 
-	internal unsafe static almevik.EditInfo* DerefEditInfoSentinel(almevik.EditInfo** _Se)
+	internal unsafe static mipl.EditInfo* DerefEditInfoSentinel(mipl.EditInfo** _Se)
 	{
 		return *_Se;
 	}
@@ -754,7 +754,7 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ManagedSlot** ForwardVjPointer(almevik.ManagedSlot** _Arg)
+	internal unsafe static mipl.ManagedSlot** ForwardVjPointer(mipl.ManagedSlot** _Arg)
 	{
 		return _Arg;
 	}
@@ -764,22 +764,22 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ExtLayerInfo** ForwardExtLayerInfoPointer(almevik.ExtLayerInfo** _Arg)
+	internal unsafe static mipl.ExtLayerInfo** ForwardExtLayerInfoPointer(mipl.ExtLayerInfo** _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ExtLayerInfo** ForwardExtLayerInfoSlot(almevik.ExtLayerInfo** _Arg)
+	internal unsafe static mipl.ExtLayerInfo** ForwardExtLayerInfoSlot(mipl.ExtLayerInfo** _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ExtLayerInfo* DerefExtLayerInfoIterator(almevik.ExtLayerInfo** _It)
+	internal unsafe static mipl.ExtLayerInfo* DerefExtLayerInfoIterator(mipl.ExtLayerInfo** _It)
 	{
 		return *_It;
 	}
 
-	internal unsafe static almevik.ExtLayerInfo* DerefExtLayerInfoSentinel(almevik.ExtLayerInfo** _Se)
+	internal unsafe static mipl.ExtLayerInfo* DerefExtLayerInfoSentinel(mipl.ExtLayerInfo** _Se)
 	{
 		return *_Se;
 	}
@@ -804,17 +804,17 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ToolDescription** ForwardToolDescriptionPointer(almevik.ToolDescription** _Arg)
+	internal unsafe static mipl.ToolDescription** ForwardToolDescriptionPointer(mipl.ToolDescription** _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ToolDescription* DerefToolDescriptionIterator(almevik.ToolDescription** _It)
+	internal unsafe static mipl.ToolDescription* DerefToolDescriptionIterator(mipl.ToolDescription** _It)
 	{
 		return *_It;
 	}
 
-	internal unsafe static almevik.ToolDescription* ForwardToolDescription(almevik.ToolDescription* _Arg)
+	internal unsafe static mipl.ToolDescription* ForwardToolDescription(mipl.ToolDescription* _Arg)
 	{
 		return _Arg;
 	}
@@ -902,7 +902,7 @@ internal static partial class Module1
 		return (std.cil*)_Al;
 	}
 
-	internal unsafe static void DeallocateParameterDefinitions(std.cil* _Al, almevik.ParameterDefinition* _Ptr, ulong _Count)
+	internal unsafe static void DeallocateParameterDefinitions(std.cil* _Al, mipl.ParameterDefinition* _Ptr, ulong _Count)
 	{
 		// The freed size is count times 152, the same stride AllocateParameterDefinitions uses.
 		vwz(_Ptr, _Count * 152uL);
@@ -924,7 +924,7 @@ internal static partial class Module1
 		zaw(A_0, _Newcapacity);
 	}
 
-	internal unsafe static void DeallocateEditInfos(std.chx* _Al, almevik.EditInfo* _Ptr, ulong _Count)
+	internal unsafe static void DeallocateEditInfos(std.chx* _Al, mipl.EditInfo* _Ptr, ulong _Count)
 	{
 		// The freed size is count times 120. Passing a count other than the one allocated gives
 		// vwz the wrong size.
@@ -942,7 +942,7 @@ internal static partial class Module1
 		zaz(A_0, _Newcapacity);
 	}
 
-	internal unsafe static void DeallocateExtLayerInfos(std.chz* _Al, almevik.ExtLayerInfo* _Ptr, ulong _Count)
+	internal unsafe static void DeallocateExtLayerInfos(std.chz* _Al, mipl.ExtLayerInfo* _Ptr, ulong _Count)
 	{
 		// The freed size is count times 112, the ExtLayerInfo stride.
 		vwz(_Ptr, _Count * 112uL);
@@ -979,7 +979,7 @@ internal static partial class Module1
 		return (std.arm*)A_0;
 	}
 
-	internal unsafe static void DeallocateToolDescriptions(std.arm* A_0, almevik.ToolDescription* A_1, ulong A_2)
+	internal unsafe static void DeallocateToolDescriptions(std.arm* A_0, mipl.ToolDescription* A_1, ulong A_2)
 	{
 		// The freed size is count times 64, matching AllocateToolDescriptions.
 		vwz(A_1, A_2 * 64uL);
@@ -1019,7 +1019,7 @@ internal static partial class Module1
 		return (std.arr*)A_0;
 	}
 
-	internal unsafe static void DeallocateEffectMasks(std.arr* A_0, almevik.EffectMaskInfo* A_1, ulong A_2)
+	internal unsafe static void DeallocateEffectMasks(std.arr* A_0, mipl.EffectMaskInfo* A_1, ulong A_2)
 	{
 		// The 72-byte stride must match GetEffectMaskAt so the freed size equals the size that was
 		// laid out.
@@ -1051,17 +1051,17 @@ internal static partial class Module1
 		return *_Left == *_Right;
 	}
 
-	internal unsafe static almevik.ParameterDefinition* ForwardParameterDefinitionPtr(almevik.ParameterDefinition* _Ptr)
+	internal unsafe static mipl.ParameterDefinition* ForwardParameterDefinitionPtr(mipl.ParameterDefinition* _Ptr)
 	{
 		return _Ptr;
 	}
 
-	internal unsafe static void ConstructParameterDefinition(std.cil* A_0, almevik.ParameterDefinition* _Ptr, almevik.ParameterDefinition* A_2)
+	internal unsafe static void ConstructParameterDefinition(std.cil* A_0, mipl.ParameterDefinition* _Ptr, mipl.ParameterDefinition* A_2)
 	{
 		zbw(_Ptr, A_2);
 	}
 
-	internal unsafe static almevik.ParameterDefinition* AllocateParameterDefinitions(std.cil* _Al, ulong* _Count)
+	internal unsafe static mipl.ParameterDefinition* AllocateParameterDefinitions(std.cil* _Al, ulong* _Count)
 	{
 		ulong num = *_Count;
 		// The limit is the largest ulong divided by the 152-byte element size, so num * 152 below
@@ -1074,20 +1074,20 @@ internal static partial class Module1
 		}
 		// The byte count is the element count times 152. For example, 3 definitions reserve 456
 		// bytes, and the same 152 is used when the block is freed.
-		return (almevik.ParameterDefinition*)wgv(num * 152uL);
+		return (mipl.ParameterDefinition*)wgv(num * 152uL);
 	}
 
-	internal unsafe static almevik.ParameterDefinition* DerefParameterDefinitionIterator(almevik.ParameterDefinition** _It)
+	internal unsafe static mipl.ParameterDefinition* DerefParameterDefinitionIterator(mipl.ParameterDefinition** _It)
 	{
 		return *_It;
 	}
 
-	internal unsafe static almevik.EditInfo** ForwardEditInfoArray(almevik.EditInfo** _Arg)
+	internal unsafe static mipl.EditInfo** ForwardEditInfoArray(mipl.EditInfo** _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ExtLayerInfo** ForwardExtLayerInfoArray(almevik.ExtLayerInfo** _Arg)
+	internal unsafe static mipl.ExtLayerInfo** ForwardExtLayerInfoArray(mipl.ExtLayerInfo** _Arg)
 	{
 		return _Arg;
 	}
@@ -1124,12 +1124,12 @@ internal static partial class Module1
 		return *_It;
 	}
 
-	internal unsafe static almevik.ToolDescription* ForwardToolDescriptionPtr(almevik.ToolDescription* _Ptr)
+	internal unsafe static mipl.ToolDescription* ForwardToolDescriptionPtr(mipl.ToolDescription* _Ptr)
 	{
 		return _Ptr;
 	}
 
-	internal unsafe static almevik.ToolDescription* AllocateToolDescriptions(std.arm* _Al, ulong* _Count)
+	internal unsafe static mipl.ToolDescription* AllocateToolDescriptions(std.arm* _Al, ulong* _Count)
 	{
 		ulong num = *_Count;
 		// The limit is 2^58 - 1, the largest ulong divided by 64, so num * 64 stays in range.
@@ -1139,20 +1139,20 @@ internal static partial class Module1
 		}
 		// For example, 4 tool descriptions reserve 256 bytes, and DeallocateToolDescriptions frees
 		// with the same 64-byte stride.
-		return (almevik.ToolDescription*)wgv(num * 64uL);
+		return (mipl.ToolDescription*)wgv(num * 64uL);
 	}
 
-	internal unsafe static almevik.ToolDescription* DerefToolDescriptionSentinel(almevik.ToolDescription** _It)
+	internal unsafe static mipl.ToolDescription* DerefToolDescriptionSentinel(mipl.ToolDescription** _It)
 	{
 		return *_It;
 	}
 
-	internal unsafe static almevik.ToolDescription* DerefToolDescriptionSlot(almevik.ToolDescription** _Se)
+	internal unsafe static mipl.ToolDescription* DerefToolDescriptionSlot(mipl.ToolDescription** _Se)
 	{
 		return *_Se;
 	}
 
-	internal unsafe static almevik.ToolDescription* DerefToolDescriptionCursor(almevik.ToolDescription** _It)
+	internal unsafe static mipl.ToolDescription* DerefToolDescriptionCursor(mipl.ToolDescription** _It)
 	{
 		return *_It;
 	}
@@ -1178,37 +1178,37 @@ internal static partial class Module1
 		DestroyZbRange((std.zb*)_Ptr);
 	}
 
-	internal unsafe static void DestroyParameterDefinitionElement(std.cil* A_0, almevik.ParameterDefinition* _Ptr)
+	internal unsafe static void DestroyParameterDefinitionElement(std.cil* A_0, mipl.ParameterDefinition* _Ptr)
 	{
 		ymr(_Ptr);
 	}
 
-	internal unsafe static almevik.EditInfo* ForwardEditInfoPtr(almevik.EditInfo* _Ptr)
+	internal unsafe static mipl.EditInfo* ForwardEditInfoPtr(mipl.EditInfo* _Ptr)
 	{
 		return _Ptr;
 	}
 
-	internal unsafe static void DestroyEditInfoElement(std.chx* A_0, almevik.EditInfo* _Ptr)
+	internal unsafe static void DestroyEditInfoElement(std.chx* A_0, mipl.EditInfo* _Ptr)
 	{
 		afjd(_Ptr);
 	}
 
-	internal unsafe static almevik.ExtLayerInfo* ForwardExtLayerInfoPtr(almevik.ExtLayerInfo* _Ptr)
+	internal unsafe static mipl.ExtLayerInfo* ForwardExtLayerInfoPtr(mipl.ExtLayerInfo* _Ptr)
 	{
 		return _Ptr;
 	}
 
-	internal unsafe static void DestroyExtLayerInfoElement(std.chz* A_0, almevik.ExtLayerInfo* _Ptr)
+	internal unsafe static void DestroyExtLayerInfoElement(std.chz* A_0, mipl.ExtLayerInfo* _Ptr)
 	{
 		ymt(_Ptr);
 	}
 
-	internal unsafe static almevik.EffectMaskInfo* ForwardEffectMaskInfoPtr(almevik.EffectMaskInfo* _Ptr)
+	internal unsafe static mipl.EffectMaskInfo* ForwardEffectMaskInfoPtr(mipl.EffectMaskInfo* _Ptr)
 	{
 		return _Ptr;
 	}
 
-	internal unsafe static void DestroyEffectMaskInfoElement(std.arr* A_0, almevik.EffectMaskInfo* _Ptr)
+	internal unsafe static void DestroyEffectMaskInfoElement(std.arr* A_0, mipl.EffectMaskInfo* _Ptr)
 	{
 		afjg(_Ptr);
 	}
@@ -1238,7 +1238,7 @@ internal static partial class Module1
 	/// <summary>
 	/// Construction for this range is empty. Nothing is written between A_1 and A_2.
 	/// </summary>
-	internal unsafe static void NoOpConstructParameterDefinitions(std.chb* A_0, almevik.ParameterDefinition* A_1, almevik.ParameterDefinition* A_2)
+	internal unsafe static void NoOpConstructParameterDefinitions(std.chb* A_0, mipl.ParameterDefinition* A_1, mipl.ParameterDefinition* A_2)
 	{
 	}
 
@@ -1273,7 +1273,7 @@ internal static partial class Module1
 		return 768614336404564650uL;
 	}
 
-	internal unsafe static void NoOpConstructToolDescriptions(std.amm* A_0, almevik.ToolDescription* A_1, almevik.ToolDescription* A_2)
+	internal unsafe static void NoOpConstructToolDescriptions(std.amm* A_0, mipl.ToolDescription* A_1, mipl.ToolDescription* A_2)
 	{
 	}
 
@@ -1317,27 +1317,27 @@ internal static partial class Module1
 		return uzs(A_0, A_1);
 	}
 
-	internal unsafe static almevik.ParameterDefinition* ForwardParameterDefinitionValue(almevik.ParameterDefinition* _Arg)
+	internal unsafe static mipl.ParameterDefinition* ForwardParameterDefinitionValue(mipl.ParameterDefinition* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static almevik.EditInfo* ForwardEditInfoValue(almevik.EditInfo* _Arg)
+	internal unsafe static mipl.EditInfo* ForwardEditInfoValue(mipl.EditInfo* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static void ConstructEditInfo(std.chx* A_0, almevik.EditInfo* _Ptr, almevik.EditInfo* A_2)
+	internal unsafe static void ConstructEditInfo(std.chx* A_0, mipl.EditInfo* _Ptr, mipl.EditInfo* A_2)
 	{
 		afje(_Ptr, A_2);
 	}
 
-	internal unsafe static almevik.ExtLayerInfo* ForwardExtLayerInfoValue(almevik.ExtLayerInfo* _Arg)
+	internal unsafe static mipl.ExtLayerInfo* ForwardExtLayerInfoValue(mipl.ExtLayerInfo* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal unsafe static void ConstructExtLayerInfo(std.chz* A_0, almevik.ExtLayerInfo* _Ptr, almevik.ExtLayerInfo* A_2)
+	internal unsafe static void ConstructExtLayerInfo(std.chz* A_0, mipl.ExtLayerInfo* _Ptr, mipl.ExtLayerInfo* A_2)
 	{
 		ymu(_Ptr, A_2);
 	}
@@ -1371,7 +1371,7 @@ internal static partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static almevik.ToolDescription* ForwardToolDescriptionValue(almevik.ToolDescription* _Arg)
+	internal unsafe static mipl.ToolDescription* ForwardToolDescriptionValue(mipl.ToolDescription* _Arg)
 	{
 		return _Arg;
 	}
@@ -1400,22 +1400,22 @@ internal static partial class Module1
 		DestroyZbRange((std.zb*)A_0);
 	}
 
-	internal unsafe static void DestroyParameterDefinitionAt(almevik.ParameterDefinition* A_0)
+	internal unsafe static void DestroyParameterDefinitionAt(mipl.ParameterDefinition* A_0)
 	{
 		ymr(A_0);
 	}
 
-	internal unsafe static void DestroyEditInfoAt(almevik.EditInfo* A_0)
+	internal unsafe static void DestroyEditInfoAt(mipl.EditInfo* A_0)
 	{
 		afjd(A_0);
 	}
 
-	internal unsafe static void DestroyExtLayerInfoAt(almevik.ExtLayerInfo* A_0)
+	internal unsafe static void DestroyExtLayerInfoAt(mipl.ExtLayerInfo* A_0)
 	{
 		ymt(A_0);
 	}
 
-	internal unsafe static void DestroyEffectMaskInfoAt(almevik.EffectMaskInfo* A_0)
+	internal unsafe static void DestroyEffectMaskInfoAt(mipl.EffectMaskInfo* A_0)
 	{
 		afjg(A_0);
 	}

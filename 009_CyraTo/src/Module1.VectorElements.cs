@@ -14,22 +14,22 @@ internal partial class Module1 {
     /// </summary>
     internal unsafe static void ReleaseAqvPointerSlot(global::std.aqv** _Obj) {
     }
-    internal unsafe static global::almevik.Person** PassPersonPointerRef(global::almevik.Person** _Arg) {
+    internal unsafe static global::mipl.Person** PassPersonPointerRef(global::mipl.Person** _Arg) {
         return _Arg;
     }
-    internal unsafe static global::almevik.AIMaskingObject** PassMaskingObjectRef(global::almevik.AIMaskingObject** _Arg) {
+    internal unsafe static global::mipl.AIMaskingObject** PassMaskingObjectRef(global::mipl.AIMaskingObject** _Arg) {
         return _Arg;
     }
-    internal unsafe static global::almevik.AIMaskingObject* PassMaskingObjectPtr(global::almevik.AIMaskingObject* _Val) {
+    internal unsafe static global::mipl.AIMaskingObject* PassMaskingObjectPtr(global::mipl.AIMaskingObject* _Val) {
         return _Val;
     }
-    internal unsafe static global::almevik.AIMaskingObject* ForwardMaskingObjectPtr(global::almevik.AIMaskingObject* _Ptr) {
+    internal unsafe static global::mipl.AIMaskingObject* ForwardMaskingObjectPtr(global::mipl.AIMaskingObject* _Ptr) {
         return _Ptr;
     }
     internal unsafe static global::std.NativeToolRender** PassGnRef(global::std.NativeToolRender** _Arg) {
         return _Arg;
     }
-    internal unsafe static global::almevik.Parameter** PassParameterRef(global::almevik.Parameter** _Arg) {
+    internal unsafe static global::mipl.Parameter** PassParameterRef(global::mipl.Parameter** _Arg) {
         return _Arg;
     }
     internal unsafe static global::std.aqw* ExchangeAqwPointer(global::std.aqw** _Val, global::std.aqw** _New_val) {
@@ -78,13 +78,13 @@ internal partial class Module1 {
     internal unsafe static float* ForwardFloatPtr(float* _Val) {
         return _Val;
     }
-    internal unsafe static global::almevik.ManagedSlot* PassManagedSlotPtr(global::almevik.ManagedSlot* _Ptr) {
+    internal unsafe static global::mipl.ManagedSlot* PassManagedSlotPtr(global::mipl.ManagedSlot* _Ptr) {
         return _Ptr;
     }
     /// <summary>
     /// Clears the slot by passing 0 to wuz instead of running a destructor.
     /// </summary>
-    internal unsafe static void ClearManagedSlotElement(global::std.arl* _, global::almevik.ManagedSlot* _Ptr) {
+    internal unsafe static void ClearManagedSlotElement(global::std.arl* _, global::mipl.ManagedSlot* _Ptr) {
         wuz(_Ptr, 0u);
     }
     internal unsafe static global::std.im* PassImPtr(global::std.im* _Ptr) {
@@ -96,19 +96,19 @@ internal partial class Module1 {
     internal unsafe static global::std._Zero_then_variadic_args_t* PassZeroArgTagPtr(global::std._Zero_then_variadic_args_t* _Arg) {
         return _Arg;
     }
-    internal unsafe static global::almevik.Person* PassPersonPtr(global::almevik.Person* _Ptr) {
+    internal unsafe static global::mipl.Person* PassPersonPtr(global::mipl.Person* _Ptr) {
         return _Ptr;
     }
-    internal unsafe static void DestroyPersonElement(global::std.ajr* _, global::almevik.Person* _Ptr) {
+    internal unsafe static void DestroyPersonElement(global::std.ajr* _, global::mipl.Person* _Ptr) {
         wrc(_Ptr);
     }
     internal unsafe static global::std.NativeToolRender* PassGnPtr(global::std.NativeToolRender* _Ptr) {
         return _Ptr;
     }
-    internal unsafe static global::almevik.Parameter* PassParameterPtr(global::almevik.Parameter* _Ptr) {
+    internal unsafe static global::mipl.Parameter* PassParameterPtr(global::mipl.Parameter* _Ptr) {
         return _Ptr;
     }
-    internal unsafe static void DestroyParameterElement(global::std.ajy* _, global::almevik.Parameter* _Ptr) {
+    internal unsafe static void DestroyParameterElement(global::std.ajy* _, global::mipl.Parameter* _Ptr) {
         afhh(_Ptr);
     }
     internal unsafe static global::std.ani* ForwardAniPtr(global::std.ani* _Arg) {
@@ -128,22 +128,22 @@ internal partial class Module1 {
     internal unsafe static global::std.NativeAiMaskingResult* PassJfPtr(global::std.NativeAiMaskingResult* _Arg) {
         return _Arg;
     }
-    internal unsafe static global::almevik.PresetInfo* PassPresetInfoPtr(global::almevik.PresetInfo* _Arg) {
+    internal unsafe static global::mipl.PresetInfo* PassPresetInfoPtr(global::mipl.PresetInfo* _Arg) {
         return _Arg;
     }
-    internal unsafe static global::almevik.StateInfo* PassStateInfoPtr(global::almevik.StateInfo* _Arg) {
+    internal unsafe static global::mipl.StateInfo* PassStateInfoPtr(global::mipl.StateInfo* _Arg) {
         return _Arg;
     }
     internal unsafe static global::std.NativeHistogramData* PassJdPtr(global::std.NativeHistogramData* _Arg) {
         return _Arg;
     }
-    internal unsafe static global::almevik.RenderedData* PassRenderedDataPtr(global::almevik.RenderedData* _Arg) {
+    internal unsafe static global::mipl.RenderedData* PassRenderedDataPtr(global::mipl.RenderedData* _Arg) {
         return _Arg;
     }
     internal unsafe static global::std.NativeDetectionResult* PassJePtr(global::std.NativeDetectionResult* _Arg) {
         return _Arg;
     }
-    internal unsafe static global::almevik.RawRender.AdditionalImages* PassAdditionalImagesPtr(global::almevik.RawRender.AdditionalImages* _Arg) {
+    internal unsafe static global::mipl.RawRender.AdditionalImages* PassAdditionalImagesPtr(global::mipl.RawRender.AdditionalImages* _Arg) {
         return _Arg;
     }
     /// <summary>
@@ -331,7 +331,7 @@ internal partial class Module1 {
     }
     internal unsafe static void ReleaseArwSource(global::std.arw* @__that, global::std.md __unnamed001) {
     }
-    internal unsafe static global::almevik.RawRender.AdditionalImages* AssignAdditionalImages(global::almevik.RawRender.AdditionalImages* _Location, global::almevik.RawRender.AdditionalImages* _Val) {
+    internal unsafe static global::mipl.RawRender.AdditionalImages* AssignAdditionalImages(global::mipl.RawRender.AdditionalImages* _Location, global::mipl.RawRender.AdditionalImages* _Val) {
         return wpk(_Location, _Val);
     }
     internal unsafe static global::std.vl* PassVlPtr(global::std.vl* _Val) {
@@ -361,19 +361,19 @@ internal partial class Module1 {
     internal unsafe static global::std.aza* PassAzaPtr(global::std.aza* _Val) {
         return _Val;
     }
-    internal unsafe static global::almevik.Person* ForwardPersonPtr(global::almevik.Person* _Arg) {
+    internal unsafe static global::mipl.Person* ForwardPersonPtr(global::mipl.Person* _Arg) {
         return _Arg;
     }
-    internal unsafe static void CopyPersonElement(global::std.ajr* _, global::almevik.Person* _Ptr, global::almevik.Person* _1) {
+    internal unsafe static void CopyPersonElement(global::std.ajr* _, global::mipl.Person* _Ptr, global::mipl.Person* _1) {
         wzg(_Ptr, _1);
     }
-    internal unsafe static global::almevik.AIMaskingObject* ForwardMaskingObjectRef(global::almevik.AIMaskingObject* _Arg) {
+    internal unsafe static global::mipl.AIMaskingObject* ForwardMaskingObjectRef(global::mipl.AIMaskingObject* _Arg) {
         return _Arg;
     }
     /// <summary>
     /// Masking objects are copied bytewise with no copy helper, unlike Person or Parameter.
     /// </summary>
-    internal unsafe static void CopyMaskingObjectElement(global::std.ajt* _, global::almevik.AIMaskingObject* _Ptr, global::almevik.AIMaskingObject* _1) {
+    internal unsafe static void CopyMaskingObjectElement(global::std.ajt* _, global::mipl.AIMaskingObject* _Ptr, global::mipl.AIMaskingObject* _1) {
         *_Ptr = *_1;
     }
     internal unsafe static global::std.NativeToolRender* ForwardGnPtr(global::std.NativeToolRender* _Arg) {
@@ -382,10 +382,10 @@ internal partial class Module1 {
     internal unsafe static void CopyGnElement(global::std.ajx* _, global::std.NativeToolRender* _Ptr, global::std.NativeToolRender* _1) {
         vdx(_Ptr, _1);
     }
-    internal unsafe static global::almevik.Parameter* ForwardParameterPtr(global::almevik.Parameter* _Arg) {
+    internal unsafe static global::mipl.Parameter* ForwardParameterPtr(global::mipl.Parameter* _Arg) {
         return _Arg;
     }
-    internal unsafe static void CopyParameterElement(global::std.ajy* _, global::almevik.Parameter* _Ptr, global::almevik.Parameter* _1) {
+    internal unsafe static void CopyParameterElement(global::std.ajy* _, global::mipl.Parameter* _Ptr, global::mipl.Parameter* _1) {
         afhi(_Ptr, _1);
     }
     internal unsafe static global::std.ia* PassIaPtr(global::std.ia* _Val) {
@@ -409,16 +409,16 @@ internal partial class Module1 {
     internal unsafe static void CopyFloatElement(global::std.agk* _, float* _Ptr, float* _1) {
         *_Ptr = *_1;
     }
-    internal unsafe static void ClearManagedSlot(global::almevik.ManagedSlot* _Location) {
+    internal unsafe static void ClearManagedSlot(global::mipl.ManagedSlot* _Location) {
         wuz(_Location, 0u);
     }
     internal unsafe static void DestroyImSlot(global::std.im* _Location) {
         vpa(_Location);
     }
-    internal unsafe static void DestroyPersonSlot(global::almevik.Person* _Location) {
+    internal unsafe static void DestroyPersonSlot(global::mipl.Person* _Location) {
         wrc(_Location);
     }
-    internal unsafe static void DestroyParameterSlot(global::almevik.Parameter* _Location) {
+    internal unsafe static void DestroyParameterSlot(global::mipl.Parameter* _Location) {
         afhh(_Location);
     }
     internal unsafe static global::std.ia* ForwardIaPtr(global::std.ia* _Arg) {
@@ -481,25 +481,25 @@ internal partial class Module1 {
     /// <summary>
     /// Person elements take 56 bytes. The bound matches GetMaxCountAjr and GetMaxCountJg.
     /// </summary>
-    internal unsafe static global::almevik.Person* AllocatePersonBlock(global::std.ajr* _Al, ulong* _Count) {
+    internal unsafe static global::mipl.Person* AllocatePersonBlock(global::std.ajr* _Al, ulong* _Count) {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         if (num > 329406144173384850uL) {
             und();
         }
-        return (global::almevik.Person*)wgv(num * 56);
+        return (global::mipl.Person*)wgv(num * 56);
     }
     /// <summary>
     /// Masking objects take 4 bytes each and are copied by plain assignment in
     /// CopyMaskingObjectElement.
     /// </summary>
-    internal unsafe static global::almevik.AIMaskingObject* AllocateMaskingObjectBlock(global::std.ajt* _Al, ulong* _Count) {
+    internal unsafe static global::mipl.AIMaskingObject* AllocateMaskingObjectBlock(global::std.ajt* _Al, ulong* _Count) {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         if (num > 4611686018427387903uL) {
             und();
         }
-        return (global::almevik.AIMaskingObject*)wgv(num * 4);
+        return (global::mipl.AIMaskingObject*)wgv(num * 4);
     }
     /// <summary>
     /// NativeToolRender elements take 32 bytes. The bound matches GetMaxCountAjx and GetMaxCountZz.
@@ -516,13 +516,13 @@ internal partial class Module1 {
     /// Parameter elements take 216 bytes, the same size DestroyParameterAndFree passes to delete.
     /// 85401592933840516 * 216 stays under 2^64.
     /// </summary>
-    internal unsafe static global::almevik.Parameter* AllocateParameterBlock(global::std.ajy* _Al, ulong* _Count) {
+    internal unsafe static global::mipl.Parameter* AllocateParameterBlock(global::std.ajy* _Al, ulong* _Count) {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         if (num > 85401592933840516uL) {
             und();
         }
-        return (global::almevik.Parameter*)wgv(num * 216);
+        return (global::mipl.Parameter*)wgv(num * 216);
     }
     internal unsafe static global::std.aqy* ForwardAqyPtr(global::std.aqy* _Ptr) {
         return _Ptr;
@@ -596,8 +596,8 @@ internal partial class Module1 {
         }
         return (float*)wgv(num * 4);
     }
-    internal unsafe static global::almevik.FullImageCacheType* CastToFullImageCacheType(global::std.ia* _Val) {
-        return (global::almevik.FullImageCacheType*)_Val;
+    internal unsafe static global::mipl.FullImageCacheType* CastToFullImageCacheType(global::std.ia* _Val) {
+        return (global::mipl.FullImageCacheType*)_Val;
     }
     internal unsafe static global::std.aqq* CastToAqqFromAqp(global::std.aqp* @__that) {
         return (global::std.aqq*)@__that;
@@ -664,13 +664,13 @@ internal partial class Module1 {
     /// Clone actions take 72 bytes and erase actions take 96. Each must match the stride used when
     /// its block was allocated.
     /// </summary>
-    internal unsafe static void FreeCloneActionBlock(global::std.azs* @__that, global::almevik.CloneAction* _Ptr, ulong _Count) {
+    internal unsafe static void FreeCloneActionBlock(global::std.azs* @__that, global::mipl.CloneAction* _Ptr, ulong _Count) {
         vwz(_Ptr, _Count * 72);
     }
     internal unsafe static global::std.azt* CastToAzt2(global::std.ana* @__that) {
         return (global::std.azt*)@__that;
     }
-    internal unsafe static void FreeEraseActionBlock(global::std.azt* @__that, global::almevik.EraseAction* _Ptr, ulong _Count) {
+    internal unsafe static void FreeEraseActionBlock(global::std.azt* @__that, global::mipl.EraseAction* _Ptr, ulong _Count) {
         vwz(_Ptr, _Count * 96);
     }
     internal unsafe static global::std.azv* CastToAzv2(global::std.amz* @__that) {
@@ -769,7 +769,7 @@ internal partial class Module1 {
     /// Same flag rule as DestroyImAndFree. The 56-byte delete size must match the Person allocation
     /// stride.
     /// </summary>
-    internal unsafe static void* DestroyPersonAndFree(global::almevik.Person* _This, uint _Flags) {
+    internal unsafe static void* DestroyPersonAndFree(global::mipl.Person* _This, uint _Flags) {
         wrc(_This);
         if ((_Flags & 1u) != 0) {
             delete(_This, 56u);
@@ -780,7 +780,7 @@ internal partial class Module1 {
     /// Same flag rule as DestroyImAndFree. The 216-byte delete size must match the Parameter
     /// allocation stride.
     /// </summary>
-    internal unsafe static void* DestroyParameterAndFree(global::almevik.Parameter* _This, uint _Flags) {
+    internal unsafe static void* DestroyParameterAndFree(global::mipl.Parameter* _This, uint _Flags) {
         afhh(_This);
         if ((_Flags & 1u) != 0) {
             delete(_This, 216u);
@@ -820,17 +820,17 @@ internal partial class Module1 {
         @this = *(long*)@__that;
         return wzw((global::std.ajh*)@__that, @this, _Val);
     }
-    internal unsafe static global::almevik.Person* AssignPersonValue(global::almevik.Person* _Location, global::almevik.Person* _Val) {
+    internal unsafe static global::mipl.Person* AssignPersonValue(global::mipl.Person* _Location, global::mipl.Person* _Val) {
         return wzg(_Location, _Val);
     }
-    internal unsafe static global::almevik.AIMaskingObject* AssignMaskingObjectValue(global::almevik.AIMaskingObject* _Location, global::almevik.AIMaskingObject* _Val) {
+    internal unsafe static global::mipl.AIMaskingObject* AssignMaskingObjectValue(global::mipl.AIMaskingObject* _Location, global::mipl.AIMaskingObject* _Val) {
         *_Location = *_Val;
         return _Location;
     }
     internal unsafe static global::std.NativeToolRender* AssignGnValue(global::std.NativeToolRender* _Location, global::std.NativeToolRender* _Val) {
         return vdx(_Location, _Val);
     }
-    internal unsafe static global::almevik.Parameter* AssignParameterValue(global::almevik.Parameter* _Location, global::almevik.Parameter* _Val) {
+    internal unsafe static global::mipl.Parameter* AssignParameterValue(global::mipl.Parameter* _Location, global::mipl.Parameter* _Val) {
         return afhi(_Location, _Val);
     }
     /// <summary>
@@ -867,11 +867,11 @@ internal partial class Module1 {
     internal unsafe static void EmplaceAnbNode(global::std.amx* @__that, global::std.nd* _0, global::std.anb* _1) {
         wzn(@__that, *_0, _1);
     }
-    internal unsafe static void EmplaceCloneGeometryNode(global::std.amx* @__that, global::std.ne* _0, global::almevik.CloneGeometry* _1) {
+    internal unsafe static void EmplaceCloneGeometryNode(global::std.amx* @__that, global::std.ne* _0, global::mipl.CloneGeometry* _1) {
         wzo(@__that, *_0, _1);
     }
-    internal unsafe static global::almevik.FullImageCacheType* CastToFullImageCacheFromIa(global::std.ia* _Val) {
-        return (global::almevik.FullImageCacheType*)_Val;
+    internal unsafe static global::mipl.FullImageCacheType* CastToFullImageCacheFromIa(global::std.ia* _Val) {
+        return (global::mipl.FullImageCacheType*)_Val;
     }
     internal unsafe static void CopyIaElement(global::std.akc* _, global::std.ia* _Ptr, global::std.ia* _1) {
         xao(_Ptr, _1);
@@ -928,16 +928,16 @@ internal partial class Module1 {
     internal unsafe static uint** ForwardUintPointerRef(uint** _Arg) {
         return _Arg;
     }
-    internal unsafe static global::almevik.CloneAction* ForwardCloneActionPtr(global::almevik.CloneAction* _Ptr) {
+    internal unsafe static global::mipl.CloneAction* ForwardCloneActionPtr(global::mipl.CloneAction* _Ptr) {
         return _Ptr;
     }
-    internal unsafe static void DestroyCloneActionElement(global::std.azs* _, global::almevik.CloneAction* _Ptr) {
+    internal unsafe static void DestroyCloneActionElement(global::std.azs* _, global::mipl.CloneAction* _Ptr) {
         afhj(_Ptr);
     }
-    internal unsafe static global::almevik.EraseAction* ForwardEraseActionPtr(global::almevik.EraseAction* _Ptr) {
+    internal unsafe static global::mipl.EraseAction* ForwardEraseActionPtr(global::mipl.EraseAction* _Ptr) {
         return _Ptr;
     }
-    internal unsafe static void DestroyEraseActionElement(global::std.azt* _, global::almevik.EraseAction* _Ptr) {
+    internal unsafe static void DestroyEraseActionElement(global::std.azt* _, global::mipl.EraseAction* _Ptr) {
         afhk(_Ptr);
     }
     internal unsafe static global::std.azu* ForwardAzuPtr(global::std.azu* _Ptr) {
@@ -1033,23 +1033,23 @@ internal partial class Module1 {
         }
         return (global::std.im*)wgv(_Count * 24);
     }
-    internal unsafe static global::almevik.Person* AllocatePersonRange(global::std.ajr* _Al, ulong _Count) {
+    internal unsafe static global::mipl.Person* AllocatePersonRange(global::std.ajr* _Al, ulong _Count) {
         if (_Count > 329406144173384850uL) {
             und();
         }
-        return (global::almevik.Person*)wgv(_Count * 56);
+        return (global::mipl.Person*)wgv(_Count * 56);
     }
-    internal unsafe static global::almevik.AIMaskingObject* AllocateMaskingObjectRange(global::std.ajt* _Al, ulong _Count) {
+    internal unsafe static global::mipl.AIMaskingObject* AllocateMaskingObjectRange(global::std.ajt* _Al, ulong _Count) {
         if (_Count > 4611686018427387903uL) {
             und();
         }
-        return (global::almevik.AIMaskingObject*)wgv(_Count * 4);
+        return (global::mipl.AIMaskingObject*)wgv(_Count * 4);
     }
-    internal unsafe static global::almevik.Parameter* AllocateParameterRange(global::std.ajy* _Al, ulong _Count) {
+    internal unsafe static global::mipl.Parameter* AllocateParameterRange(global::std.ajy* _Al, ulong _Count) {
         if (_Count > 85401592933840516uL) {
             und();
         }
-        return (global::almevik.Parameter*)wgv(_Count * 216);
+        return (global::mipl.Parameter*)wgv(_Count * 216);
     }
     internal unsafe static global::std.azs* CastToAzsFromBax2(global::std.bax* @__that) {
         return (global::std.azs*)@__that;
