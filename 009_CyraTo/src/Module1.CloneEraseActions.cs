@@ -16,9 +16,9 @@ internal partial class Module1
     {
         // The guard runs before the multiply so the byte size cannot wrap. The limit is the
         // largest count whose product with 8 fits in 64 bits, which is 2^61 - 1. Larger counts go
-        // to und and never reach the multiply.
-        if ((_Count>2305843009213693951ul)) { und(); }
-        return (std.aqy**)wgv(_Count*8UL);
+        // to ThrowBadArrayLength and never reach the multiply.
+        if ((_Count>2305843009213693951ul)) { ThrowBadArrayLength(); }
+        return (std.aqy**)AllocateBytes(_Count*8UL);
     }
     internal static unsafe ulong MaxCount8(std.ake* allocator)
     { return 1152921504606846975ul; }
@@ -26,14 +26,14 @@ internal partial class Module1
     {
         // This is the same overflow guard for 32-byte elements. 576460752303423487 * 32 stays just
         // below 2^64.
-        if ((_Count>576460752303423487ul)) { und(); }
-        return (std.NativeToolRender*)wgv(_Count*32UL);
+        if ((_Count>576460752303423487ul)) { ThrowBadArrayLength(); }
+        return (std.NativeToolRender*)AllocateBytes(_Count*32UL);
     }
     internal static unsafe float* AllocateFloats(std.agk* self, ulong _Count)
     {
         // This guard is for 4-byte floats. The limit 2^62 - 1 times 4 still fits in 64 bits.
-        if ((_Count>4611686018427387903ul)) { und(); }
-        return (float*)wgv(_Count*4UL);
+        if ((_Count>4611686018427387903ul)) { ThrowBadArrayLength(); }
+        return (float*)AllocateBytes(_Count*4UL);
     }
     internal static unsafe std.amx* AssignFromSc(std.amx* self, std.lp tag, std.sc* source)
     { vea((std.sc*)self,source); return self; }
@@ -128,15 +128,15 @@ internal partial class Module1
     /// </summary>
     internal static ulong MaxCount216(ulong _Count)
     {
-        if ((_Count>85401592933840516ul)) { und(); }
+        if ((_Count>85401592933840516ul)) { ThrowBadArrayLength(); }
         return _Count*216ul;
     }
     internal static unsafe uint* AllocateUints(std.asj* _Al, ulong* _Count)
     {
         // The count is read through a pointer and checked against the 4-byte limit before the
         // multiply.
-        ulong _V = *(ulong*)_Count; if ((_V>4611686018427387903ul)) { und(); }
-        return (uint*)wgv(_V*4ul);
+        ulong _V = *(ulong*)_Count; if ((_V>4611686018427387903ul)) { ThrowBadArrayLength(); }
+        return (uint*)AllocateBytes(_V*4ul);
     }
     internal static unsafe void DisposeBbi(std.bbi* self) { return; }
     internal static unsafe void NoOpAgt(std.agt* self, std.ags* _Ptr) { return; }
@@ -179,8 +179,8 @@ internal partial class Module1
     { xdm(self); }
     internal static unsafe uint* AllocateUintsCount(std.asj* self, ulong _Count)
     {
-        if ((_Count>4611686018427387903ul)) { und(); }
-        return (uint*)wgv(_Count*4UL);
+        if ((_Count>4611686018427387903ul)) { ThrowBadArrayLength(); }
+        return (uint*)AllocateBytes(_Count*4UL);
     }
     internal static unsafe std.auo* AssignAuoFromAmz(std.auo* self, std.lp tag, std.amz* source)
     { xdv((std.amz*)self,source); return self; }
@@ -228,7 +228,7 @@ internal partial class Module1
     /// used at allocation.
     /// </summary>
     internal static unsafe void DeallocateAegs(std.bci* self, mipl.aeg* _Ptr, ulong _Count)
-    { vwz((void*)_Ptr,_Count*8); }
+    { FreeSized((void*)_Ptr,_Count*8); }
     internal static unsafe std.auk* AssignAukFromAnb(std.auk* self, std.lp tag, std.anb* source)
     { xes((std.anb*)self,source); return self; }
     internal static unsafe void DisposeAuk(std.auk* self) { return; }
@@ -328,8 +328,8 @@ internal partial class Module1
     internal static unsafe std.azu* AllocateAzu(std.azv* _Al, ulong* _Count)
     {
         // The limit is the highest count whose size at 48 bytes per element fits in 64 bits.
-        ulong _V = *(ulong*)_Count; if ((_V>384307168202282325ul)) { und(); }
-        return (std.azu*)wgv(_V*48ul);
+        ulong _V = *(ulong*)_Count; if ((_V>384307168202282325ul)) { ThrowBadArrayLength(); }
+        return (std.azu*)AllocateBytes(_V*48ul);
     }
     internal static unsafe std.azs* CastToAzsFromBax(std.bax* self)
     { return (std.azs*)(self); }
@@ -365,8 +365,8 @@ internal partial class Module1
     {
         // The limit is the largest count that can be multiplied by the 96-byte element size
         // without wrapping.
-        ulong _V = *(ulong*)_Count; if ((_V>192153584101141162ul)) { und(); }
-        return (mipl.EraseAction*)wgv(_V*96ul);
+        ulong _V = *(ulong*)_Count; if ((_V>192153584101141162ul)) { ThrowBadArrayLength(); }
+        return (mipl.EraseAction*)AllocateBytes(_V*96ul);
     }
     internal static unsafe ulong MaxCountAzt(std.azt* allocator)
     { return 192153584101141162ul; }
@@ -374,8 +374,8 @@ internal partial class Module1
     { return 256204778801521550ul; }
     internal static unsafe std.azu* AllocateAzuCount(std.azv* self, ulong _Count)
     {
-        if ((_Count>384307168202282325ul)) { und(); }
-        return (std.azu*)wgv(_Count*48UL);
+        if ((_Count>384307168202282325ul)) { ThrowBadArrayLength(); }
+        return (std.azu*)AllocateBytes(_Count*48UL);
     }
     internal static unsafe mipl.EraseAction* AssignEraseAction(mipl.EraseAction* _Location, mipl.EraseAction* source)
     { return afhl(_Location,source); }
@@ -387,15 +387,15 @@ internal partial class Module1
     {
         // The limit is the largest count that can be multiplied by the 72-byte element size
         // without wrapping. It is the same value MaxCountAzs and MaxCountAnb report.
-        ulong _V = *(ulong*)_Count; if ((_V>256204778801521550ul)) { und(); }
-        return (mipl.CloneAction*)wgv(_V*72ul);
+        ulong _V = *(ulong*)_Count; if ((_V>256204778801521550ul)) { ThrowBadArrayLength(); }
+        return (mipl.CloneAction*)AllocateBytes(_V*72ul);
     }
     internal static unsafe ulong MaxCountAzs(std.azs* allocator)
     { return 256204778801521550ul; }
     internal static unsafe mipl.EraseAction* AllocateEraseActionsCount(std.azt* self, ulong _Count)
     {
-        if ((_Count>192153584101141162ul)) { und(); }
-        return (mipl.EraseAction*)wgv(_Count*96UL);
+        if ((_Count>192153584101141162ul)) { ThrowBadArrayLength(); }
+        return (mipl.EraseAction*)AllocateBytes(_Count*96UL);
     }
     internal static unsafe mipl.CloneAction* AssignCloneAction(mipl.CloneAction* _Location, mipl.CloneAction* source)
     { return afhm(_Location,source); }
@@ -405,8 +405,8 @@ internal partial class Module1
     { return (std.ajo*)(self); }
     internal static unsafe mipl.CloneAction* AllocateCloneActionsCount(std.azs* self, ulong _Count)
     {
-        if ((_Count>256204778801521550ul)) { und(); }
-        return (mipl.CloneAction*)wgv(_Count*72UL);
+        if ((_Count>256204778801521550ul)) { ThrowBadArrayLength(); }
+        return (mipl.CloneAction*)AllocateBytes(_Count*72UL);
     }
     internal static unsafe std.ajo* AssignOperatorAjo(std.ajo* self, std.ajo* other)
     { return self; }
@@ -482,8 +482,8 @@ internal partial class Module1
     internal static unsafe mipl.aeg* AllocateAegs(std.bci* _Al, ulong* _Count)
     {
         // This guard is for 8-byte elements, sharing the 2^61 - 1 bound that MaxCountBci reports.
-        ulong _V = *(ulong*)_Count; if ((_V>2305843009213693951ul)) { und(); }
-        return (mipl.aeg*)wgv(_V*8ul);
+        ulong _V = *(ulong*)_Count; if ((_V>2305843009213693951ul)) { ThrowBadArrayLength(); }
+        return (mipl.aeg*)AllocateBytes(_V*8ul);
     }
     internal static unsafe void DestroyAjm(std.ajm* self, std.aqv* _Ptr) { return; }
     internal static unsafe ulong MaxCountBci(std.bci* allocator)
@@ -492,8 +492,8 @@ internal partial class Module1
     { *(long*)(_Obj)=*(long*)(source); }
     internal static unsafe mipl.aeg* AllocateAegsCount(std.bci* self, ulong _Count)
     {
-        if ((_Count>2305843009213693951ul)) { und(); }
-        return (mipl.aeg*)wgv(_Count*8UL);
+        if ((_Count>2305843009213693951ul)) { ThrowBadArrayLength(); }
+        return (mipl.aeg*)AllocateBytes(_Count*8UL);
     }
     internal static unsafe std.aqv** ReturnAqvPointer(std.aqv** _Arg)
     { return _Arg; }

@@ -822,7 +822,7 @@ internal static partial class Module1
 	internal unsafe static void DeallocateAqrBlock(std.ajd* _Al, std.aqr* _Ptr)
 	{
 		// This frees exactly one aqr node of 88 bytes, the single-element case of DeallocateAqrs.
-		vwz(_Ptr, 88uL);
+		FreeSized(_Ptr, 88uL);
 	}
 
 	internal unsafe static std.ajd* ForwardAjd(std.ajd* _Arg)
@@ -894,7 +894,7 @@ internal static partial class Module1
 	internal unsafe static void DeallocateUxArray(std.chu* _Al, std.ux* _Ptr, ulong _Count)
 	{
 		// Each ux element spans 16 bytes, so 5 elements free 80 bytes.
-		vwz(_Ptr, _Count * 16uL);
+		FreeSized(_Ptr, _Count * 16uL);
 	}
 
 	internal unsafe static std.cil* CastToCil(std.chb* _Al)
@@ -905,7 +905,7 @@ internal static partial class Module1
 	internal unsafe static void DeallocateParameterDefinitions(std.cil* _Al, mipl.ParameterDefinition* _Ptr, ulong _Count)
 	{
 		// The freed size is count times 152, the same stride AllocateParameterDefinitions uses.
-		vwz(_Ptr, _Count * 152uL);
+		FreeSized(_Ptr, _Count * 152uL);
 	}
 
 	internal unsafe static std.cil* ForwardCil(std.cil* A_0)
@@ -927,8 +927,8 @@ internal static partial class Module1
 	internal unsafe static void DeallocateEditInfos(std.chx* _Al, mipl.EditInfo* _Ptr, ulong _Count)
 	{
 		// The freed size is count times 120. Passing a count other than the one allocated gives
-		// vwz the wrong size.
-		vwz(_Ptr, _Count * 120uL);
+		// FreeSized the wrong size.
+		FreeSized(_Ptr, _Count * 120uL);
 	}
 
 	internal unsafe static void ReserveExtLayerInfos(std.jc* A_0, ulong _Newcapacity)
@@ -945,7 +945,7 @@ internal static partial class Module1
 	internal unsafe static void DeallocateExtLayerInfos(std.chz* _Al, mipl.ExtLayerInfo* _Ptr, ulong _Count)
 	{
 		// The freed size is count times 112, the ExtLayerInfo stride.
-		vwz(_Ptr, _Count * 112uL);
+		FreeSized(_Ptr, _Count * 112uL);
 	}
 
 	internal unsafe static std.cib* CastToCibFromCic(std.cic* A_0)
@@ -961,7 +961,7 @@ internal static partial class Module1
 	internal unsafe static void DeallocateAmms(std.cib* A_0, std.amm* A_1, ulong A_2)
 	{
 		// The freed size is count times 24, matching AllocateAmms.
-		vwz(A_1, A_2 * 24uL);
+		FreeSized(A_1, A_2 * 24uL);
 	}
 
 	internal unsafe static std.cib* ForwardCib(std.cib* A_0)
@@ -982,7 +982,7 @@ internal static partial class Module1
 	internal unsafe static void DeallocateToolDescriptions(std.arm* A_0, mipl.ToolDescription* A_1, ulong A_2)
 	{
 		// The freed size is count times 64, matching AllocateToolDescriptions.
-		vwz(A_1, A_2 * 64uL);
+		FreeSized(A_1, A_2 * 64uL);
 	}
 
 	internal unsafe static std.arm* ForwardArm(std.arm* A_0)
@@ -1023,7 +1023,7 @@ internal static partial class Module1
 	{
 		// The 72-byte stride must match GetEffectMaskAt so the freed size equals the size that was
 		// laid out.
-		vwz(A_1, A_2 * 72uL);
+		FreeSized(A_1, A_2 * 72uL);
 	}
 
 	internal unsafe static std.yx* ForwardYx(std.yx* _Arg)
@@ -1068,13 +1068,13 @@ internal static partial class Module1
 		// cannot wrap. For example, 18446744073709551615 / 152 = 121360158379668102.
 		if (num > 121360158379668102uL)
 		{
-			// Counts past the limit go to und() before any allocation, so wgv never receives a
+			// Counts past the limit go to ThrowBadArrayLength() before any allocation, so AllocateBytes never receives a
 			// wrapped byte count.
-			und();
+			ThrowBadArrayLength();
 		}
 		// The byte count is the element count times 152. For example, 3 definitions reserve 456
 		// bytes, and the same 152 is used when the block is freed.
-		return (mipl.ParameterDefinition*)wgv(num * 152uL);
+		return (mipl.ParameterDefinition*)AllocateBytes(num * 152uL);
 	}
 
 	internal unsafe static mipl.ParameterDefinition* DerefParameterDefinitionIterator(mipl.ParameterDefinition** _It)
@@ -1113,10 +1113,10 @@ internal static partial class Module1
 		// The limit is the largest ulong divided by 24, which keeps num * 24 from overflowing.
 		if (num > 768614336404564650uL)
 		{
-			und();
+			ThrowBadArrayLength();
 		}
-		// The 24 bytes per element here must match the size DeallocateAmms passes to vwz.
-		return (std.amm*)wgv(num * 24uL);
+		// The 24 bytes per element here must match the size DeallocateAmms passes to FreeSized.
+		return (std.amm*)AllocateBytes(num * 24uL);
 	}
 
 	internal unsafe static std.amm* DerefAmmSentinel(std.amm** _It)
@@ -1135,11 +1135,11 @@ internal static partial class Module1
 		// The limit is 2^58 - 1, the largest ulong divided by 64, so num * 64 stays in range.
 		if (num > 288230376151711743uL)
 		{
-			und();
+			ThrowBadArrayLength();
 		}
 		// For example, 4 tool descriptions reserve 256 bytes, and DeallocateToolDescriptions frees
 		// with the same 64-byte stride.
-		return (mipl.ToolDescription*)wgv(num * 64uL);
+		return (mipl.ToolDescription*)AllocateBytes(num * 64uL);
 	}
 
 	internal unsafe static mipl.ToolDescription* DerefToolDescriptionSentinel(mipl.ToolDescription** _It)
@@ -1291,7 +1291,7 @@ internal static partial class Module1
 	internal unsafe static void DeallocateAqrs(std.ajd* A_0, std.aqr* _Ptr, ulong A_2)
 	{
 		// The freed size is count times 88, the same per-node size as DeallocateAqrBlock.
-		vwz(_Ptr, A_2 * 88uL);
+		FreeSized(_Ptr, A_2 * 88uL);
 	}
 
 	internal unsafe static std.ajc* CastToAjcView(std.zb* A_0)

@@ -10,11 +10,11 @@ internal partial class Module1
         // into a small allocation.
         if (count > 153722867280912930u)
         {
-            und();
+            ThrowBadArrayLength();
         }
         // The multiply below cannot overflow because of the check above. A count of zero requests
         // zero bytes, and no minimum is enforced here.
-        return (mipl.EditInfo*)wgv(count * 120u);
+        return (mipl.EditInfo*)AllocateBytes(count * 120u);
     }
 
     internal static unsafe mipl.ExtLayerInfo* AllocateExtLayerInfos(std.chz* _Al, ulong* _Count)
@@ -24,11 +24,11 @@ internal partial class Module1
         // 18446744073709551600. This keeps the byte count below from wrapping.
         if (count > 164703072086692425u)
         {
-            und();
+            ThrowBadArrayLength();
         }
         // This size of 112 must match the one passed when the block is released and the one in
         // ExtLayerInfoBytes. Otherwise the allocator is handed a different size than it gave out.
-        return (mipl.ExtLayerInfo*)wgv(count * 112u);
+        return (mipl.ExtLayerInfo*)AllocateBytes(count * 112u);
     }
 
     internal static unsafe std.ajc* PassThroughPointer(std.ajc* _Val)
@@ -73,9 +73,9 @@ internal partial class Module1
         // returning a block too short for the elements.
         if (_Count > 121360158379668102u)
         {
-            und();
+            ThrowBadArrayLength();
         }
-        return (mipl.ParameterDefinition*)wgv(_Count * 152u);
+        return (mipl.ParameterDefinition*)AllocateBytes(_Count * 152u);
     }
 
     /// <summary>
@@ -91,9 +91,9 @@ internal partial class Module1
     {
         if (_Count > 768614336404564650u)
         {
-            und();
+            ThrowBadArrayLength();
         }
-        return (std.amm*)wgv(_Count * 24u);
+        return (std.amm*)AllocateBytes(_Count * 24u);
     }
 
     /// <summary>
@@ -109,9 +109,9 @@ internal partial class Module1
     {
         if (_Count > 288230376151711743u)
         {
-            und();
+            ThrowBadArrayLength();
         }
-        return (mipl.ToolDescription*)wgv(_Count * 64u);
+        return (mipl.ToolDescription*)AllocateBytes(_Count * 64u);
     }
 
     internal static unsafe std.amp* ViewAsPair(std.arq* source)
@@ -127,9 +127,9 @@ internal partial class Module1
     {
         if (_Count > 209622091746699450u)
         {
-            und();
+            ThrowBadArrayLength();
         }
-        return (std.aqr*)wgv(_Count * 88u);
+        return (std.aqr*)AllocateBytes(_Count * 88u);
     }
 
     /// <summary>
@@ -138,7 +138,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void DeallocateNodes(std.ajd* allocator, std.aqr* _Ptr, ulong _Count)
     {
-        vwz(_Ptr, _Count * 88u);
+        FreeSized(_Ptr, _Count * 88u);
     }
 
     /// <summary>
@@ -285,7 +285,7 @@ internal partial class Module1
         // that allocation would accept.
         if (_Count > 121360158379668102u)
         {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 152u;
     }
@@ -295,7 +295,7 @@ internal partial class Module1
         // Same limit as the EditInfo allocators. For example, 10 elements give 1200 bytes.
         if (_Count > 153722867280912930u)
         {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 120u;
     }
@@ -305,7 +305,7 @@ internal partial class Module1
         // Same limit as AllocateNodes. For example, 3 nodes give 264 bytes.
         if (_Count > 209622091746699450u)
         {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 88u;
     }
@@ -319,18 +319,18 @@ internal partial class Module1
     {
         if (_Count > 153722867280912930u)
         {
-            und();
+            ThrowBadArrayLength();
         }
-        return (mipl.EditInfo*)wgv(_Count * 120u);
+        return (mipl.EditInfo*)AllocateBytes(_Count * 120u);
     }
 
     internal static unsafe mipl.ExtLayerInfo* AllocateExtLayerInfoBlock(std.chz* allocator, ulong _Count)
     {
         if (_Count > 164703072086692425u)
         {
-            und();
+            ThrowBadArrayLength();
         }
-        return (mipl.ExtLayerInfo*)wgv(_Count * 112u);
+        return (mipl.ExtLayerInfo*)AllocateBytes(_Count * 112u);
     }
 
     internal static unsafe std.amm* MoveAssignPair(std.amm* _Location, std.amm* source)
@@ -350,7 +350,7 @@ internal partial class Module1
     {
         if (_Count > 164703072086692425u)
         {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 112u;
     }

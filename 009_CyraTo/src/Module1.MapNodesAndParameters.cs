@@ -178,7 +178,7 @@ internal partial class Module1 {
     internal static unsafe void DeallocateNodes(std.dso* _Al, std.dsz* _Ptr) {
         // This releases exactly one 128-byte node; a block of several goes through
         // DeallocateNodeArray instead.
-        vwz((void*)_Ptr, 128ul);
+        FreeSized((void*)_Ptr, 128ul);
     }
 
     internal static unsafe std.dso* PassThroughNodeAlloc(std.dso* _Arg) {
@@ -186,7 +186,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe void DeallocateTreeNodes(std.dsr* _Al, std.dtb* _Ptr) {
-        vwz((void*)_Ptr, 128ul);
+        FreeSized((void*)_Ptr, 128ul);
     }
 
     internal static unsafe std.dsr* PassThroughTreeAlloc(std.dsr* _Arg) {
@@ -280,7 +280,7 @@ internal partial class Module1 {
     internal static unsafe void DeallocateElements(std.asb* allocator, std.asa* _Ptr, ulong _Count) {
         // Elements are 16 bytes each, so a block of 4 is released as 64 bytes. The count must
         // match the one used when the block was allocated.
-        vwz((void*)_Ptr, _Count * 16ul);
+        FreeSized((void*)_Ptr, _Count * 16ul);
     }
 
     internal static unsafe void NoOpByteRange(std.NodePointer* pointer, byte* first, byte* last) {
@@ -337,7 +337,7 @@ internal partial class Module1 {
     internal static unsafe void DeallocateNodeArray(std.dso* _Al, std.dsz* _Ptr, ulong _Count) {
         // The size is count * 128, so 3 nodes are released as 384 bytes. The count must equal the
         // one passed to AllocateNodes.
-        vwz((void*)_Ptr, _Count * 128ul);
+        FreeSized((void*)_Ptr, _Count * 128ul);
     }
 
     internal static unsafe std.dsm* CastToMapNodeView(std.drr* map) {
@@ -349,7 +349,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe void DeallocateTreeArray(std.dsr* _Al, std.dtb* _Ptr, ulong _Count) {
-        vwz((void*)_Ptr, _Count * 128ul);
+        FreeSized((void*)_Ptr, _Count * 128ul);
     }
 
     internal static unsafe std.dsp* CastToTreeNodeView(std.drs* tree) {
@@ -424,9 +424,9 @@ internal partial class Module1 {
         // scaling keeps the byte size from wrapping, since 2^60 elements times 16 would come out
         // as 0.
         if (count > 1152921504606846975ul) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (std.asa*)wgv(count * 16ul);
+        return (std.asa*)AllocateBytes(count * 16ul);
     }
 
     internal static unsafe std.amp* CastToDtaView(std.dta* value) {
@@ -438,13 +438,13 @@ internal partial class Module1 {
         // still fits in 64 bits: (2^57 - 1) * 128 = 2^64 - 128. The check has to come before the
         // multiply, because 2^57 nodes would wrap to 0 bytes.
         if (_Count > 144115188075855871ul) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (std.dsz*)wgv(_Count * 128ul);
+        return (std.dsz*)AllocateBytes(_Count * 128ul);
     }
 
     internal static unsafe void DeallocateNodeSpan(std.dso* allocator, std.dsz* _Ptr, ulong _Count) {
-        vwz((void*)_Ptr, _Count * 128ul);
+        FreeSized((void*)_Ptr, _Count * 128ul);
     }
 
     internal static unsafe std.amp* CastToDtcView(std.dtc* value) {
@@ -454,13 +454,13 @@ internal partial class Module1 {
     internal static unsafe std.dtb* AllocateTreeNodes(std.dsr* allocator, ulong _Count) {
         // This uses the same 2^57 - 1 limit as AllocateNodes, for tree nodes of 128 bytes each.
         if (_Count > 144115188075855871ul) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (std.dtb*)wgv(_Count * 128ul);
+        return (std.dtb*)AllocateBytes(_Count * 128ul);
     }
 
     internal static unsafe void DeallocateTreeSpan(std.dsr* allocator, std.dtb* _Ptr, ulong _Count) {
-        vwz((void*)_Ptr, _Count * 128ul);
+        FreeSized((void*)_Ptr, _Count * 128ul);
     }
 
     internal static unsafe ulong GetMaxElementCount(std.asb* allocator) {
@@ -525,7 +525,7 @@ internal partial class Module1 {
         // The byte size is computed only after the 2^57 - 1 check, so it never wraps. For example,
         // 3 nodes give 384 bytes.
         if (_Count > 144115188075855871ul) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 128ul;
     }
@@ -534,9 +534,9 @@ internal partial class Module1 {
         // This uses the same 2^60 - 1 limit as AllocateElements, and the count is checked before
         // it is scaled by the 16-byte element size.
         if (_Count > 1152921504606846975ul) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (std.asa*)wgv(_Count * 16ul);
+        return (std.asa*)AllocateBytes(_Count * 16ul);
     }
 
     internal static unsafe std.dts* PassThroughDtsArg(std.dts* _Arg) {

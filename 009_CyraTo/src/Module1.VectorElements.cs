@@ -59,12 +59,12 @@ internal partial class Module1 {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         // Count above 2305843009213693951 (the largest value that times 8 fits in 64 bits) goes to
-        // und() before multiplying, so num * 8 cannot wrap to a small size and yield an undersized
+        // ThrowBadArrayLength() before multiplying, so num * 8 cannot wrap to a small size and yield an undersized
         // block.
         if (num > 2305843009213693951uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (void**)wgv(num * 8);
+        return (void**)AllocateBytes(num * 8);
     }
     internal unsafe static void** PassVoidPointerRef(void** _Ptr) {
         return _Ptr;
@@ -152,7 +152,7 @@ internal partial class Module1 {
     /// </summary>
     internal static ulong ComputeSixteenByteSize(ulong _Count) {
         if (_Count > 1152921504606846975uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 16;
     }
@@ -162,12 +162,12 @@ internal partial class Module1 {
         return __return_buffer;
     }
     /// <summary>
-    /// 384307168202282325 * 48 stays under 2^64. Any larger count goes to und() rather than
+    /// 384307168202282325 * 48 stays under 2^64. Any larger count goes to ThrowBadArrayLength() rather than
     /// returning a wrapped size.
     /// </summary>
     internal static ulong ComputeFortyEightByteSize(ulong _Count) {
         if (_Count > 384307168202282325uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 48;
     }
@@ -183,11 +183,11 @@ internal partial class Module1 {
     internal unsafe static void ReleaseAxdPtr(global::std.axd* _) {
     }
     /// <summary>
-    /// Free helpers pass the byte size to vwz, recomputed from the count. A count different from
+    /// Free helpers pass the byte size to FreeSized, recomputed from the count. A count different from
     /// the one used to allocate gives a wrong size.
     /// </summary>
     internal unsafe static void FreeContainerProxyBlock(global::std.akd* _Al, global::std._Container_proxy* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 16);
+        FreeSized(_Ptr, _Count * 16);
     }
     internal unsafe static void ReleaseAwqPtr(global::std.awq* _) {
     }
@@ -198,7 +198,7 @@ internal partial class Module1 {
     /// when the block was allocated.
     /// </summary>
     internal unsafe static void FreeAgsBlock(global::std.aiw* _Al, global::std.ags* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 64);
+        FreeSized(_Ptr, _Count * 64);
     }
     /// <summary>
     /// The casts below only reinterpret the pointer. The layouts must line up, because nothing
@@ -229,7 +229,7 @@ internal partial class Module1 {
     internal unsafe static void ReleaseAqsElement(global::std.ajf* _, global::std.aqs* _Ptr) {
     }
     internal unsafe static void FreeAqsBlock(global::std.ajh* _Al, global::std.aqs* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 96);
+        FreeSized(_Ptr, _Count * 96);
     }
     internal unsafe static global::std.ajf* CastToAjf(global::std.zd* @__that) {
         return (global::std.ajf*)@__that;
@@ -238,7 +238,7 @@ internal partial class Module1 {
         return (global::std.amp*)@__that;
     }
     internal unsafe static void FreeAqvBlock(global::std.ajo* _Al, global::std.aqv* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 72);
+        FreeSized(_Ptr, _Count * 72);
     }
     /// <summary>
     /// The bound for 56-byte persons.
@@ -267,31 +267,31 @@ internal partial class Module1 {
     internal unsafe static void ReleaseAqwElement(global::std.aka* _, global::std.aqw* _Ptr) {
     }
     internal unsafe static void FreeAqwBlock(global::std.akc* _Al, global::std.aqw* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 72);
+        FreeSized(_Ptr, _Count * 72);
     }
     internal unsafe static global::std.ani* CastToAni(global::std.aam* @__that) {
         return (global::std.ani*)@__that;
     }
     internal unsafe static void FreeAqyPointerBlock(global::std.ayb* _, global::std.aqy** _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 8);
+        FreeSized(_Ptr, _Count * 8);
     }
     /// <summary>
     /// Aqy elements take 16 bytes. The matching free is FreeAqyBlock with the same count.
     /// </summary>
     internal unsafe static global::std.aqy* AllocateAqyBlock(global::std.ake* _Al, ulong _Count) {
         if (_Count > 1152921504606846975uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::std.aqy*)wgv(_Count * 16);
+        return (global::std.aqy*)AllocateBytes(_Count * 16);
     }
     internal unsafe static void FreeAqyBlock(global::std.ake* _Al, global::std.aqy* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 16);
+        FreeSized(_Ptr, _Count * 16);
     }
     /// <summary>
-    /// Bytes are size 1, so no overflow check is needed before wgv.
+    /// Bytes are size 1, so no overflow check is needed before AllocateBytes.
     /// </summary>
     internal unsafe static byte* AllocateByteBlock(global::std.abz* _Al, ulong _Count) {
-        return (byte*)wgv(_Count);
+        return (byte*)AllocateBytes(_Count);
     }
     internal unsafe static ulong GetMaxCountAdl(global::std.adl* _) {
         return 2305843009213693951uL;
@@ -312,7 +312,7 @@ internal partial class Module1 {
         *_Dest = *_Src;
     }
     internal unsafe static void FreeCharBlock(global::std.wv* _, char* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 2);
+        FreeSized(_Ptr, _Count * 2);
     }
     internal unsafe static ulong GetMaxCountSc(global::std.sc* _) {
         return 4611686018427387903uL;
@@ -462,16 +462,16 @@ internal partial class Module1 {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         if (num > 768614336404564650uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::std.im*)wgv(num * 24);
+        return (global::std.im*)AllocateBytes(num * 24);
     }
     /// <summary>
     /// The count bound is 2^61 - 1, so the result is at most 2^64 - 8.
     /// </summary>
     internal static ulong ComputeEightByteSize(ulong _Count) {
         if (_Count > 2305843009213693951uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 8;
     }
@@ -485,9 +485,9 @@ internal partial class Module1 {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         if (num > 329406144173384850uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::mipl.Person*)wgv(num * 56);
+        return (global::mipl.Person*)AllocateBytes(num * 56);
     }
     /// <summary>
     /// Masking objects take 4 bytes each and are copied by plain assignment in
@@ -497,9 +497,9 @@ internal partial class Module1 {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         if (num > 4611686018427387903uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::mipl.AIMaskingObject*)wgv(num * 4);
+        return (global::mipl.AIMaskingObject*)AllocateBytes(num * 4);
     }
     /// <summary>
     /// NativeToolRender elements take 32 bytes. The bound matches GetMaxCountAjx and GetMaxCountZz.
@@ -508,9 +508,9 @@ internal partial class Module1 {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         if (num > 576460752303423487uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::std.NativeToolRender*)wgv(num * 32);
+        return (global::std.NativeToolRender*)AllocateBytes(num * 32);
     }
     /// <summary>
     /// Parameter elements take 216 bytes, the same size DestroyParameterAndFree passes to delete.
@@ -520,9 +520,9 @@ internal partial class Module1 {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         if (num > 85401592933840516uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::mipl.Parameter*)wgv(num * 216);
+        return (global::mipl.Parameter*)AllocateBytes(num * 216);
     }
     internal unsafe static global::std.aqy* ForwardAqyPtr(global::std.aqy* _Ptr) {
         return _Ptr;
@@ -535,9 +535,9 @@ internal partial class Module1 {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         if (num > 2305843009213693951uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::std.aqy**)wgv(num * 8);
+        return (global::std.aqy**)AllocateBytes(num * 8);
     }
     internal unsafe static global::std.aqy** CopyAqyRange(global::std.aqy** _First, global::std.aqy** _Last, global::std.aqy** _Dest) {
         return CopyAqyRangeUnchecked(_First, _Last, _Dest);
@@ -566,7 +566,7 @@ internal partial class Module1 {
     /// </summary>
     internal static ulong ComputeTwentyFourByteSize(ulong _Count) {
         if (_Count > 768614336404564650uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 24;
     }
@@ -575,7 +575,7 @@ internal partial class Module1 {
     /// </summary>
     internal static ulong ComputeSixtyFourByteSize(ulong _Count) {
         if (_Count > 288230376151711743uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 64;
     }
@@ -584,7 +584,7 @@ internal partial class Module1 {
     /// </summary>
     internal static ulong ComputeThirtyTwoByteSize(ulong _Count) {
         if (_Count > 576460752303423487uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 32;
     }
@@ -592,9 +592,9 @@ internal partial class Module1 {
         ulong num = default(ulong);
         num = (ulong)(*_Count);
         if (num > 4611686018427387903uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (float*)wgv(num * 4);
+        return (float*)AllocateBytes(num * 4);
     }
     internal unsafe static global::mipl.FullImageCacheType* CastToFullImageCacheType(global::std.ia* _Val) {
         return (global::mipl.FullImageCacheType*)_Val;
@@ -608,12 +608,12 @@ internal partial class Module1 {
     /// </summary>
     internal unsafe static global::std.ags* AllocateAgsBlock(global::std.aiw* @__that, ulong _Count) {
         if (_Count > 288230376151711743uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::std.ags*)wgv(_Count * 64);
+        return (global::std.ags*)AllocateBytes(_Count * 64);
     }
     internal unsafe static void FreeAgsRange(global::std.aiw* @__that, global::std.ags* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 64);
+        FreeSized(_Ptr, _Count * 64);
     }
     internal unsafe static ulong GetMaxCountAjt(global::std.ajt* _) {
         return 4611686018427387903uL;
@@ -632,24 +632,24 @@ internal partial class Module1 {
     /// </summary>
     internal unsafe static global::std.aqs* AllocateAqsBlock(global::std.ajh* @__that, ulong _Count) {
         if (_Count > 192153584101141162uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::std.aqs*)wgv(_Count * 96);
+        return (global::std.aqs*)AllocateBytes(_Count * 96);
     }
     internal unsafe static void FreeAqsRange(global::std.ajh* @__that, global::std.aqs* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 96);
+        FreeSized(_Ptr, _Count * 96);
     }
     /// <summary>
     /// Aqv and aqw nodes both take 72 bytes and share the same bound.
     /// </summary>
     internal unsafe static global::std.aqv* AllocateAqvBlock(global::std.ajo* @__that, ulong _Count) {
         if (_Count > 256204778801521550uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::std.aqv*)wgv(_Count * 72);
+        return (global::std.aqv*)AllocateBytes(_Count * 72);
     }
     internal unsafe static void FreeAqvRange(global::std.ajo* @__that, global::std.aqv* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 72);
+        FreeSized(_Ptr, _Count * 72);
     }
     internal unsafe static ulong GetMaxCountAjx(global::std.ajx* _) {
         return 576460752303423487uL;
@@ -665,13 +665,13 @@ internal partial class Module1 {
     /// its block was allocated.
     /// </summary>
     internal unsafe static void FreeCloneActionBlock(global::std.azs* @__that, global::mipl.CloneAction* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 72);
+        FreeSized(_Ptr, _Count * 72);
     }
     internal unsafe static global::std.azt* CastToAzt2(global::std.ana* @__that) {
         return (global::std.azt*)@__that;
     }
     internal unsafe static void FreeEraseActionBlock(global::std.azt* @__that, global::mipl.EraseAction* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 96);
+        FreeSized(_Ptr, _Count * 96);
     }
     internal unsafe static global::std.azv* CastToAzv2(global::std.amz* @__that) {
         return (global::std.azv*)@__that;
@@ -680,25 +680,25 @@ internal partial class Module1 {
     /// azu elements take 48 bytes. This matches ComputeFortyEightByteSize.
     /// </summary>
     internal unsafe static void FreeAzuBlock(global::std.azv* @__that, global::std.azu* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 48);
+        FreeSized(_Ptr, _Count * 48);
     }
     internal unsafe static global::std.ani* CastToAniFromAqx(global::std.aqx* @__that) {
         return (global::std.ani*)@__that;
     }
     internal unsafe static global::std.aqw* AllocateAqwBlock(global::std.akc* _Al, ulong _Count) {
         if (_Count > 256204778801521550uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::std.aqw*)wgv(_Count * 72);
+        return (global::std.aqw*)AllocateBytes(_Count * 72);
     }
     internal unsafe static void FreeAqwRange(global::std.akc* _Al, global::std.aqw* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 72);
+        FreeSized(_Ptr, _Count * 72);
     }
     internal unsafe static global::std.akc* ForwardAkcPtr(global::std.akc* __return_buffer) {
         return __return_buffer;
     }
     internal unsafe static void FreeContainerProxyRange(global::std.akd* _Al, global::std._Container_proxy* _Ptr, ulong _Count) {
-        vwz(_Ptr, _Count * 16);
+        FreeSized(_Ptr, _Count * 16);
     }
     internal unsafe static ulong GetMaxCountAap(global::std.aap* _) {
         return 1152921504606846975uL;
@@ -708,9 +708,9 @@ internal partial class Module1 {
     }
     internal unsafe static void** AllocateVoidPointerRange(global::std.alo* _Al, ulong _Count) {
         if (_Count > 2305843009213693951uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (void**)wgv(_Count * 8);
+        return (void**)AllocateBytes(_Count * 8);
     }
     internal unsafe static global::std.asj* CastToAsjFromAlt(global::std.alt* @__that) {
         return (global::std.asj*)@__that;
@@ -746,9 +746,9 @@ internal partial class Module1 {
     /// </summary>
     internal unsafe static char* AllocateCharBlock(global::std.wv* _Al, ulong _Count) {
         if (_Count > 9223372036854775807uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (char*)wgv(_Count * 2);
+        return (char*)AllocateBytes(_Count * 2);
     }
     internal unsafe static ulong GetMaxCountAgk(global::std.agk* _) {
         return 4611686018427387903uL;
@@ -972,7 +972,7 @@ internal partial class Module1 {
     /// </summary>
     internal static ulong ComputeNinetySixByteSize(ulong _Count) {
         if (_Count > 192153584101141162uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 96;
     }
@@ -981,7 +981,7 @@ internal partial class Module1 {
     /// </summary>
     internal static ulong ComputeFiftySixByteSize(ulong _Count) {
         if (_Count > 329406144173384850uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 56;
     }
@@ -990,7 +990,7 @@ internal partial class Module1 {
     /// </summary>
     internal static ulong ComputeSeventyTwoByteSize(ulong _Count) {
         if (_Count > 256204778801521550uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 72;
     }
@@ -1012,7 +1012,7 @@ internal partial class Module1 {
     /// </summary>
     internal static ulong ComputeFourByteSize(ulong _Count) {
         if (_Count > 4611686018427387903uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 4;
     }
@@ -1021,7 +1021,7 @@ internal partial class Module1 {
     /// </summary>
     internal static ulong ComputeTwoByteSize(ulong _Count) {
         if (_Count > 9223372036854775807uL) {
-            und();
+            ThrowBadArrayLength();
         }
         return _Count * 2;
     }
@@ -1029,27 +1029,27 @@ internal partial class Module1 {
     }
     internal unsafe static global::std.im* AllocateImRange(global::std.aja* _Al, ulong _Count) {
         if (_Count > 768614336404564650uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::std.im*)wgv(_Count * 24);
+        return (global::std.im*)AllocateBytes(_Count * 24);
     }
     internal unsafe static global::mipl.Person* AllocatePersonRange(global::std.ajr* _Al, ulong _Count) {
         if (_Count > 329406144173384850uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::mipl.Person*)wgv(_Count * 56);
+        return (global::mipl.Person*)AllocateBytes(_Count * 56);
     }
     internal unsafe static global::mipl.AIMaskingObject* AllocateMaskingObjectRange(global::std.ajt* _Al, ulong _Count) {
         if (_Count > 4611686018427387903uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::mipl.AIMaskingObject*)wgv(_Count * 4);
+        return (global::mipl.AIMaskingObject*)AllocateBytes(_Count * 4);
     }
     internal unsafe static global::mipl.Parameter* AllocateParameterRange(global::std.ajy* _Al, ulong _Count) {
         if (_Count > 85401592933840516uL) {
-            und();
+            ThrowBadArrayLength();
         }
-        return (global::mipl.Parameter*)wgv(_Count * 216);
+        return (global::mipl.Parameter*)AllocateBytes(_Count * 216);
     }
     internal unsafe static global::std.azs* CastToAzsFromBax2(global::std.bax* @__that) {
         return (global::std.azs*)@__that;
