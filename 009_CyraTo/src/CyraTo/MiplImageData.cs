@@ -80,9 +80,9 @@ public partial class MiplImageData : IMiplImageData, ICommonImage
         return MiplGLTextureFormat.RGB32F;
     }
 
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             // The finally block frees the native image even if managed cleanup throws.
             try
@@ -98,7 +98,7 @@ public partial class MiplImageData : IMiplImageData, ICommonImage
 
     public void Dispose()
     {
-        Dispose(A_0: true);
+        Dispose(disposing: true);
         GC.SuppressFinalize(this);
         GC.KeepAlive(this);
     }

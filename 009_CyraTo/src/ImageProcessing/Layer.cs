@@ -16,15 +16,15 @@ internal partial class Layer : BaseLayer, ILayer
     /// The native engine calls back with a status code and a pointer to a render record; the
     /// pointer is only read during the callback.
     /// </summary>
-    private unsafe delegate void ToolRenderDelegate(int A_0, NativeToolRender* A_1);
+    private unsafe delegate void ToolRenderDelegate(int status, NativeToolRender* render);
 
     private delegate void EventDelegate();
 
-    private unsafe delegate void MaskPreviewDelegate(NativeMaskPreview* A_0);
+    private unsafe delegate void MaskPreviewDelegate(NativeMaskPreview* preview);
 
-    private delegate void CompletionDelegate(int A_0);
+    private delegate void CompletionDelegate(int status);
 
-    private delegate void EraseDelegate(EImageInpaintStatus A_0);
+    private delegate void EraseDelegate(EImageInpaintStatus status);
 
     private delegate void ResetEditCollectionDelegate();
 
@@ -69,12 +69,12 @@ internal partial class Layer : BaseLayer, ILayer
     }
 
     /// <summary>
-    /// A_0 is true when called from Dispose() and false from a finalizer; managed resources are
+    /// disposing is true when called from Dispose() and false from a finalizer; managed resources are
     /// released only in the first case.
     /// </summary>
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             ReleaseManagedResources();
         }
@@ -86,7 +86,7 @@ internal partial class Layer : BaseLayer, ILayer
     /// </summary>
     public sealed override void Dispose()
     {
-        Dispose(A_0: true);
+        Dispose(disposing: true);
         GC.SuppressFinalize(this);
         GC.KeepAlive(this);
     }
