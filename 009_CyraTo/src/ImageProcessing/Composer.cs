@@ -31,9 +31,9 @@ namespace ImageProcessing
         /// </summary>
         public override IReadOnlyCollection<ExtendedLayerInfo> GetLayersInfo()
         {
-            var _result = _miplApi.GetLayersInfo();
+            var result = _miplApi.GetLayersInfo();
             GC.KeepAlive(this);
-            return _result;
+            return result;
         }
 
         /// <summary>
@@ -217,8 +217,8 @@ namespace ImageProcessing
         /// </summary>
         public override void SetBrushMode(BrushModesEnum mode)
         {
-            var _mode = MiplApi.ToComposerBrushMode(mode);
-            _miplApi.SetBrushMode(_mode);
+            var brushMode = MiplApi.ToComposerBrushMode(mode);
+            _miplApi.SetBrushMode(brushMode);
             GC.KeepAlive(this);
         }
         #endregion
