@@ -35,7 +35,7 @@ public class MiplColorProfile : IDisposable
             }
             finally
             {
-                ((IDisposable)_miplProfile)?.Dispose();
+                _miplProfile?.Dispose();
             }
         }
     }
@@ -125,7 +125,7 @@ public class ColorProfileData : IDisposable
     {
         if (disposing)
         {
-            ((IDisposable)FileData)?.Dispose();
+            FileData?.Dispose();
         }
     }
 }

@@ -91,7 +91,7 @@ public partial class MiplImageData : IMiplImageData, ICommonImage
             }
             finally
             {
-                ((IDisposable)_imageData).Dispose();
+                _imageData.Dispose();
             }
         }
     }
