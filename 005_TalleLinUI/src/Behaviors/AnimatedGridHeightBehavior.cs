@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Common.MVVM.Helper;
 
-namespace TalleLin.UI.Behavors
+namespace TalleLin.UI.Behaviors
 {
     /// <summary>
     /// Animates the grid's height to the measured height of its "ErrorTextBlock" child, collapsing

@@ -6,7 +6,7 @@ using Microsoft.Xaml.Behaviors;
 using FenteNo.RightPanel.ViewModels.Tabs;
 using System.Collections.Specialized;
 
-namespace TalleLin.UI.Behavors;
+namespace TalleLin.UI.Behaviors;
 
 /// <summary>
 /// Saves the scroll offset into the outgoing EditsViewModel and restores the incoming model's

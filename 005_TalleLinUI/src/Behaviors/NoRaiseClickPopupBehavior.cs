@@ -2,7 +2,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Microsoft.Xaml.Behaviors;
 
-namespace TalleLin.UI.Behavors;
+namespace TalleLin.UI.Behaviors;
 
 public class NoRaiseClickPopupBehavior : Behavior<Popup>
 {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using Common.MVVM.Helper;
 using Microsoft.Xaml.Behaviors;
 
-namespace TalleLin.UI.Behavors;
+namespace TalleLin.UI.Behaviors;
 
 /// <summary>
 /// Scrolls the list to its selected item. When the list is hidden, the scroll is deferred until its

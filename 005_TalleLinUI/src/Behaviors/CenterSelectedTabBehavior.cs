@@ -7,7 +7,7 @@ using System.Windows.Input;
 using Microsoft.Xaml.Behaviors;
 using Common.MVVM.Helper;
 
-namespace TalleLin.UI.Behavors
+namespace TalleLin.UI.Behaviors
 {
     /// <summary>
     /// Centres the checked tab in the horizontal scroller when the selection changes, and turns the

@@ -2,7 +2,7 @@ using LottieSharp.WPF;
 using Microsoft.Xaml.Behaviors;
 using System.Windows;
 
-namespace TalleLin.UI.Behavors;
+namespace TalleLin.UI.Behaviors;
 
 /// <summary>
 /// Starts or stops the Lottie animation as IsPlayAnimation toggles, and starts it on attach if

@@ -13,7 +13,7 @@ using FenteNo.UI.Models;
 using TalleLin.UI.ViewModels.RightPanel.Library;
 using TalleLin.UI.ViewModels.RightPanel.Templates;
 
-namespace TalleLin.UI.Behavors;
+namespace TalleLin.UI.Behaviors;
 
 /// <summary>
 /// Attached-property driven drag source for library items that keeps the dragged or drop item at

@@ -4,7 +4,7 @@ using FenteNo.DAM.Core.Mediators;
 using System.Windows;
 using System.Windows.Input;
 
-namespace TalleLin.UI.Behavors
+namespace TalleLin.UI.Behaviors
 {
     public class GlobalUndoRedoBehavior : Behavior<FrameworkElement>
     {

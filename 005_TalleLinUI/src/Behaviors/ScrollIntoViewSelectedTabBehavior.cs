@@ -4,7 +4,7 @@ using Microsoft.Xaml.Behaviors;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace TalleLin.UI.Behavors;
+namespace TalleLin.UI.Behaviors;
 
 /// <summary>
 /// Brings the enclosing AnimatedExpander's header into view when the tab selection changes.

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Xaml.Behaviors;
 
-namespace TalleLin.UI.Behavors;
+namespace TalleLin.UI.Behaviors;
 
 /// <summary>
 /// Marks every left mouse down as handled so parent elements do not react to the click.
