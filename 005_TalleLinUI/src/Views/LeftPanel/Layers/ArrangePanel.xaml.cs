@@ -130,12 +130,12 @@ public class ArrangePanel : Panel
             _startIndex = GetOrder(_draggingObject);
             _draggingObject.SetValue(OpacityProperty, 0.5);
             _draggingObject.SetValue(ZIndexProperty, 100);
-            Rect position2 = GetPosition(_draggingObject);
-            _delta = position2.TopLeft - _startPosition;
+            Rect currentPosition = GetPosition(_draggingObject);
+            _delta = currentPosition.TopLeft - _startPosition;
             // Stops any running move animation first, otherwise it would keep overwriting Position
             // while the item is dragged.
             _draggingObject.BeginAnimation(PositionProperty, null);
-            SetPosition(_draggingObject, position2);
+            SetPosition(_draggingObject, currentPosition);
         }
     }
 
@@ -159,12 +159,12 @@ public class ArrangePanel : Panel
             SetOrder(_draggingObject, index);
             ShowDragLine(index);
         }
-        Point point2 = point + _delta;
+        Point draggedTopLeft = point + _delta;
         // Clamps the dragged item inside the panel: near the bottom it sticks to the last slot
         // height, near the top to 0, otherwise it follows the cursor plus the grab offset. E.g.
         // height 30, margin 10: the bottom clamp starts 20 px above the bottom edge.
-        Rect val = (point.Y > base.ActualHeight - (_draggingObjectHeight + _draggingObjectMargin) / 2.0) ? new Rect(new Point(0.0, base.ActualHeight - (_draggingObjectHeight + _draggingObjectMargin)), GetPosition(_draggingObject).Size) : ((!(point.Y < (_draggingObjectHeight + _draggingObjectMargin) / 2.0)) ? new Rect(new Point(0.0, point2.Y), GetPosition(_draggingObject).Size) : new Rect(new Point(0.0, 0.0), GetPosition(_draggingObject).Size));
-        SetPosition(_draggingObject, val);
+        Rect clampedPosition = (point.Y > base.ActualHeight - (_draggingObjectHeight + _draggingObjectMargin) / 2.0) ? new Rect(new Point(0.0, base.ActualHeight - (_draggingObjectHeight + _draggingObjectMargin)), GetPosition(_draggingObject).Size) : ((!(point.Y < (_draggingObjectHeight + _draggingObjectMargin) / 2.0)) ? new Rect(new Point(0.0, draggedTopLeft.Y), GetPosition(_draggingObject).Size) : new Rect(new Point(0.0, 0.0), GetPosition(_draggingObject).Size));
+        SetPosition(_draggingObject, clampedPosition);
         _objectMoved = true;
     }
 
@@ -173,8 +173,8 @@ public class ArrangePanel : Panel
         base.OnRender(drawingContext);
         if (_showLine)
         {
-            double num = Math.Floor(_lineY) + 0.5;
-            drawingContext.DrawLine(new Pen(_lineColorBrush, 1.0), new Point(1.0, num), new Point(base.ActualWidth, num));
+            double lineY = Math.Floor(_lineY) + 0.5;
+            drawingContext.DrawLine(new Pen(_lineColorBrush, 1.0), new Point(1.0, lineY), new Point(base.ActualWidth, lineY));
         }
     }
 
@@ -212,17 +212,17 @@ public class ArrangePanel : Panel
             if (_objectMoved)
             {
                 Point position = Mouse.GetPosition(this);
-                int num = _strategy.GetIndex(position);
+                int dropIndex = _strategy.GetIndex(position);
                 // Dropping over the base element places the item just before it.
                 if (_strategy.IsBaseElement(position))
                 {
-                    num--;
+                    dropIndex--;
                 }
-                SetOrder(_draggingObject, num);
+                SetOrder(_draggingObject, dropIndex);
                 // Must run after SetOrder so the other children shift to close the gap and give
                 // way for the dropped item.
                 ReorderOthers();
-                if (num != _startIndex)
+                if (dropIndex != _startIndex)
                 {
                     ItemMovedEventArgs itemMovedEventArgs = new ItemMovedEventArgs
                     {
@@ -231,7 +231,7 @@ public class ArrangePanel : Panel
                         {
                             Item = ((_draggingObject as FrameworkElement)?.DataContext),
                             FromIndex = _startIndex,
-                            ToIndex = num
+                            ToIndex = dropIndex
                         }
                     };
                     RaiseEvent(itemMovedEventArgs);
@@ -264,13 +264,13 @@ public class ArrangePanel : Panel
     /// </summary>
     private UIElement GetMyChildOfUiElement(UIElement e)
     {
-        UIElement val = e;
-        UIElement val2;
-        for (val2 = (UIElement)(VisualTreeHelper.GetParent(val) as UIElement); val2 != null && val2 != this; val2 = VisualTreeHelper.GetParent(val) as UIElement)
+        UIElement child = e;
+        UIElement parent;
+        for (parent = (UIElement)(VisualTreeHelper.GetParent(child) as UIElement); parent != null && parent != this; parent = VisualTreeHelper.GetParent(child) as UIElement)
         {
-            val = val2;
+            child = parent;
         }
-        return val;
+        return child;
     }
 
     protected override Size MeasureOverride(Size availableSize)
@@ -287,17 +287,17 @@ public class ArrangePanel : Panel
             ReorderOthers();
         }
         _strategy.Calculate(availableSize, MeasureChildren());
-        int num = -1;
+        int slot = -1;
         // The dragged item is skipped so its Position keeps following the cursor instead of
         // animating to a slot.
         foreach (UIElement item in from ch in base.Children.OfType<UIElement>()
                                     orderby GetOrder(ch)
                                     select ch)
         {
-            num++;
+            slot++;
             if (item != _draggingObject)
             {
-                SetDesiredPosition(item, _strategy.GetPosition(num));
+                SetDesiredPosition(item, _strategy.GetPosition(slot));
             }
         }
         return _strategy.ResultSize;
@@ -331,13 +331,13 @@ public class ArrangePanel : Panel
             {
                 child.Measure(availableSize);
             }
-            int num = 0;
+            int index = 0;
             foreach (Size item in from ch in base.Children.OfType<UIElement>()
                                   orderby GetOrder(ch)
                                   select ch.DesiredSize)
             {
-                _measures[num] = item;
-                num++;
+                _measures[index] = item;
+                index++;
             }
         }
         return _measures;
@@ -349,37 +349,37 @@ public class ArrangePanel : Panel
     /// </summary>
     private void ReorderOthers()
     {
-        int num = GetOrder(_draggingObject);
-        int num2 = 0;
+        int draggedOrder = GetOrder(_draggingObject);
+        int nextOrder = 0;
         foreach (UIElement item in from ch in base.Children.OfType<UIElement>()
                                    orderby GetOrder(ch)
                                    select ch)
         {
-            if (num2 == num)
+            if (nextOrder == draggedOrder)
             {
-                num2++;
+                nextOrder++;
             }
             if (item != _draggingObject)
             {
                 int order = GetOrder(item);
-                if (num2 != order)
+                if (nextOrder != order)
                 {
-                    SetOrder(item, num2);
+                    SetOrder(item, nextOrder);
                 }
-                num2++;
+                nextOrder++;
             }
         }
     }
 
     private void InitializeEmptyOrder()
     {
-        int num = base.Children.OfType<UIElement>().Max((UIElement ch) => GetOrder(ch)) + 1;
+        int nextOrder = base.Children.OfType<UIElement>().Max((UIElement ch) => GetOrder(ch)) + 1;
         foreach (UIElement item in from child in base.Children.OfType<UIElement>()
                                    where GetOrder(child) == -1
                                    select child)
         {
-            SetOrder(item, num);
-            num++;
+            SetOrder(item, nextOrder);
+            nextOrder++;
         }
     }
 
@@ -415,7 +415,7 @@ public class ArrangePanel : Panel
         }
         // Duration is 2 ms per pixel of the larger corner movement, e.g. a 40 px move takes 80 ms.
         TimeSpan duration = TimeSpan.FromMilliseconds(Math.Max((desiredPosition.TopLeft - position.TopLeft).Length, (desiredPosition.BottomRight - position.BottomRight).Length) * 2.0);
-        RectAnimation obj = new RectAnimation(position, desiredPosition, new Duration(duration))
+        RectAnimation animation = new RectAnimation(position, desiredPosition, new Duration(duration))
         {
             EasingFunction = new CubicEase
             {
@@ -423,7 +423,7 @@ public class ArrangePanel : Panel
             },
             DecelerationRatio = 1.0
         };
-        ((UIElement)d).BeginAnimation(PositionProperty, obj);
+        ((UIElement)d).BeginAnimation(PositionProperty, animation);
     }
 
     public static int GetOrder(DependencyObject obj)
