@@ -89,12 +89,12 @@ namespace TalleLin.UI.LayerTransform.Models
 			{
 				int width = _renderManager.ImageStorage.ImageInfo.CurrentImageSize.Width;
 				int height = _renderManager.ImageStorage.ImageInfo.CurrentImageSize.Height;
-				int num = currentLayer.GetSize().Width - width;
-				int num2 = currentLayer.GetSize().Height - height;
+				int widthDifference = currentLayer.GetSize().Width - width;
+				int heightDifference = currentLayer.GetSize().Height - height;
 				// Uses the same centring offset as the view's hit-test; both must stay in step or
 				// clicks will miss the drawn layer.
-				Vector val = new Vector(Math.Round((double)num / 2.0), Math.Round((double)num2 / 2.0));
-				position.Offset(val.X, val.Y);
+				Vector centringOffset = new Vector(Math.Round((double)widthDifference / 2.0), Math.Round((double)heightDifference / 2.0));
+				position.Offset(centringOffset.X, centringOffset.Y);
 			}
 			return position;
 		}

@@ -296,7 +296,7 @@ internal class MoveTextureViewModel : ObservableItem, INavigateAware
 		// The layer id is captured now, so undo and redo target this layer even if the selection
 		// changes later.
 		string layerId = _composerStorage.CurrentImageComposer?.CurrentLayer?.Id;
-		Func<Task> func = delegate
+		Func<Task> redoAction = delegate
 		{
 			SetTransform(currentTransform, layerId);
 			return Task.CompletedTask;
@@ -306,7 +306,7 @@ internal class MoveTextureViewModel : ObservableItem, INavigateAware
 			SetTransform(previousTransform, layerId);
 			return Task.CompletedTask;
 		};
-		_historyService.RecordActionWithoutExecute(func, undoAction, null);
+		_historyService.RecordActionWithoutExecute(redoAction, undoAction, null);
 	}
 
 	/// <summary>
@@ -419,8 +419,8 @@ internal class MoveTextureViewModel : ObservableItem, INavigateAware
 		{
 			// A null argument means the caller gave no matrix, so the layer's stored transform is
 			// read instead.
-			Matrix obj = currentTransform ?? _model.GetCurrentTransform();
-			SetMatrixAction?.Invoke(obj);
+			Matrix transform = currentTransform ?? _model.GetCurrentTransform();
+			SetMatrixAction?.Invoke(transform);
 		}
 	}
 }

@@ -85,33 +85,33 @@ public partial class MoveTextureView : UserControl
 	private void SelectLayer(Point point)
 	{
 		double scale = _moveTextureViewModel.GetScale();
-		IEnumerable<ILayerModel> enumerable = _moveTextureViewModel.GetLayers()?.Reverse();
-		if (enumerable?.Any() == true)
+		IEnumerable<ILayerModel> layersTopFirst = _moveTextureViewModel.GetLayers()?.Reverse();
+		if (layersTopFirst?.Any() == true)
 		{
 			Point imagePosition = _moveTextureViewModel.GetImagePosition();
 			Common.ImageProcessing.Primitives.IntSize imageSize = _moveTextureViewModel.GetImageSize();
-			foreach (ILayerModel item in enumerable)
+			foreach (ILayerModel item in layersTopFirst)
 			{
 				Common.ImageProcessing.Primitives.IntSize size = item.GetSize();
-				int num = size.Width - imageSize.Width;
-				int num2 = size.Height - imageSize.Height;
-				Point point2 = new Point(imagePosition.X, imagePosition.Y);
+				int widthDifference = size.Width - imageSize.Width;
+				int heightDifference = size.Height - imageSize.Height;
+				Point layerOrigin = new Point(imagePosition.X, imagePosition.Y);
 				// Centres a layer of a different size on the image. For example, a layer 101
 				// pixels wider than the image gives a shift of 50.5, which rounds to 50 (banker's
 				// rounding of halves).
-				Vector vector = new Vector(Math.Round((double)num / 2.0), Math.Round((double)num2 / 2.0));
-				point2.Offset(vector.X, vector.Y);
-				Matrix identity = Matrix.Identity;
-				identity.Translate(point2.X, point2.Y);
+				Vector centringOffset = new Vector(Math.Round((double)widthDifference / 2.0), Math.Round((double)heightDifference / 2.0));
+				layerOrigin.Offset(centringOffset.X, centringOffset.Y);
+				Matrix layerToView = Matrix.Identity;
+				layerToView.Translate(layerOrigin.X, layerOrigin.Y);
 				// Integer division here truncates odd sizes, so a 101-pixel-wide layer scales
 				// about x = 50, not 50.5.
-				identity.ScaleAt(scale, scale, (double)(size.Width / 2), (double)(size.Height / 2));
+				layerToView.ScaleAt(scale, scale, (double)(size.Width / 2), (double)(size.Height / 2));
 				// The layer's own transform is applied before the view placement and zoom, so
 				// hit-testing matches what is drawn.
-				identity = item.GetTransform().ToMatrix() * identity;
+				layerToView = item.GetTransform().ToMatrix() * layerToView;
 				// The layer is also centred within the control's current rendered size.
-				identity.Translate((base.RenderSize.Width - (double)size.Width) / 2.0, (base.RenderSize.Height - (double)size.Height) / 2.0);
-				Geometry geometry = new RectangleGeometry(new Rect(0.0, 0.0, size.Width, size.Height), 0.0, 0.0, new MatrixTransform(identity));
+				layerToView.Translate((base.RenderSize.Width - (double)size.Width) / 2.0, (base.RenderSize.Height - (double)size.Height) / 2.0);
+				Geometry geometry = new RectangleGeometry(new Rect(0.0, 0.0, size.Width, size.Height), 0.0, 0.0, new MatrixTransform(layerToView));
 				if (geometry.FillContains(point))
 				{
 					_moveTextureViewModel.SetCurrentLayer(item);
