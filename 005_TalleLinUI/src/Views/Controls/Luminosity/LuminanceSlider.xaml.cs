@@ -188,7 +188,7 @@ namespace TalleLin.UI.Views.Controls.Luminosity
                 _mouseCaptureMode = TrackMouseCaptureMode.None;
                 _moveSelectionAndGradientTogether = false;
 
-                if (e.OriginalSource is FrameworkElement element && element.Name == "PART_SelectionStartThumb")
+                if (e.OriginalSource is FrameworkElement startThumb && startThumb.Name == "PART_SelectionStartThumb")
                 {
                     // A double click resets this edge and its falloff to Minimum and reports the
                     // change as a finished drag.
@@ -209,10 +209,10 @@ namespace TalleLin.UI.Views.Controls.Luminosity
                         _moveSelectionAndGradientTogether = SelectionStart.IsCloseTo(GradientRangeStart, _tolerance);
                         // Stores where the cursor sits inside the thumb, less a fixed 4 pixels, so
                         // the value does not jump to the cursor on the first move.
-                        _mouseCaptureOffset = new Vector(e.GetPosition(element).X - 4, 0);
+                        _mouseCaptureOffset = new Vector(e.GetPosition(startThumb).X - 4, 0);
                     }
                 }
-                else if (e.OriginalSource is FrameworkElement element2 && element2.Name == "PART_SelectionEndThumb")
+                else if (e.OriginalSource is FrameworkElement endThumb && endThumb.Name == "PART_SelectionEndThumb")
                 {
                     if (e.ClickCount == 2)
                     {
@@ -228,10 +228,10 @@ namespace TalleLin.UI.Views.Controls.Luminosity
                         _moveSelectionAndGradientTogether = SelectionEnd.IsCloseTo(GradientRangeEnd, _tolerance);
                         _mouseCaptureMode = TrackMouseCaptureMode.SelectionEnd;
                         // workaround for right hand gradient thumb being a pixel narrower
-                        _mouseCaptureOffset = new Vector(e.GetPosition(element2).X - 4 - 1, 0);
+                        _mouseCaptureOffset = new Vector(e.GetPosition(endThumb).X - 4 - 1, 0);
                     }
                 }
-                else if (e.OriginalSource is FrameworkElement element3 && element3.Name == "PART_TrackGradientStartThumb")
+                else if (e.OriginalSource is FrameworkElement gradientStartThumb && gradientStartThumb.Name == "PART_TrackGradientStartThumb")
                 {
                     if (e.ClickCount == 2)
                     {
@@ -247,10 +247,10 @@ namespace TalleLin.UI.Views.Controls.Luminosity
                         _mouseCaptureMode = TrackMouseCaptureMode.TrackGradientStart;
                         // Offset from the thumb centre, so dragging keeps the point under the
                         // cursor stable.
-                        _mouseCaptureOffset = new Vector(e.GetPosition(element3).X - element3.ActualWidth / 2.0, 0);
+                        _mouseCaptureOffset = new Vector(e.GetPosition(gradientStartThumb).X - gradientStartThumb.ActualWidth / 2.0, 0);
                     }
                 }
-                else if (e.OriginalSource is FrameworkElement element4 && element4.Name == "PART_TrackGradientEndThumb")
+                else if (e.OriginalSource is FrameworkElement gradientEndThumb && gradientEndThumb.Name == "PART_TrackGradientEndThumb")
                 {
                     if (e.ClickCount == 2)
                     {
@@ -264,10 +264,10 @@ namespace TalleLin.UI.Views.Controls.Luminosity
                         VisualStateManager.GoToElementState(_trackGradient, "GradientEndThumbPressed", false);
                         slider.Cursor = Cursors.SizeWE;
                         _mouseCaptureMode = TrackMouseCaptureMode.TrackGradientEnd;
-                        _mouseCaptureOffset = new Vector(e.GetPosition(element4).X - element4.ActualWidth / 2.0, 0);
+                        _mouseCaptureOffset = new Vector(e.GetPosition(gradientEndThumb).X - gradientEndThumb.ActualWidth / 2.0, 0);
                     }
                 }
-                else if (e.OriginalSource is FrameworkElement element5 && element5.Name == "PART_SelectionRange")
+                else if (e.OriginalSource is FrameworkElement selectionRange && selectionRange.Name == "PART_SelectionRange")
                 {
                     if (e.ClickCount == 2)
                     {
