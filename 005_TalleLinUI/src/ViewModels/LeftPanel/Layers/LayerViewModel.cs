@@ -255,7 +255,7 @@ public class LayerViewModel : ObservableItem
                               
         // The closures capture the id and not the model, so redo and undo run against whichever
         // composer is current when they run.
-        Func<Task> del = () =>
+        Func<Task> redoAction = () =>
         {
             DisableLayer(layerId);
             return Task.CompletedTask;
@@ -263,7 +263,7 @@ public class LayerViewModel : ObservableItem
 
         // The undo step is the reverse toggle, so visibility goes back to what it was before the
         // click.
-        Func<Task> undel = () =>
+        Func<Task> undoAction = () =>
         {
             EnableLayer(layerId);
             return Task.CompletedTask;
@@ -271,26 +271,26 @@ public class LayerViewModel : ObservableItem
 
         // No history name is passed for visibility toggles, while fill, clear and invert are named
         // through GetHistoryActionName.
-        _historyService.RecordAction(del, undel, null);
+        _historyService.RecordAction(redoAction, undoAction, null);
     }
 
     private void EnableLayerExecute()
     {
         string layerId = _layerModel?.Id;
 
-        Func<Task> del = () =>
+        Func<Task> redoAction = () =>
         {
             EnableLayer(layerId);
             return Task.CompletedTask;
         };
 
-        Func<Task> undel = () =>
+        Func<Task> undoAction = () =>
         {
             DisableLayer(layerId);
             return Task.CompletedTask;
         };
 
-        _historyService.RecordAction(del, undel, null);
+        _historyService.RecordAction(redoAction, undoAction, null);
     }
 
     private void RemoveLayerExecute()
@@ -308,13 +308,13 @@ public class LayerViewModel : ObservableItem
         // layer exactly as it was before the fill.
         string stateId = _layerModel?.StoreAdjustmentLayerState();
 
-        Func<Task> del = () =>
+        Func<Task> redoAction = () =>
         {
             _layerManipulator.FillLayer(layerId);
             return Task.CompletedTask;
         };
 
-        Func<Task> undel = () =>
+        Func<Task> undoAction = () =>
         {
             // The layer is looked up by id when undo runs. If it no longer exists in the current
             // composer, undo does nothing.
@@ -326,7 +326,7 @@ public class LayerViewModel : ObservableItem
             return Task.CompletedTask;
         };
 
-        _historyService.RecordAction(del, undel, GetHistoryActionName());
+        _historyService.RecordAction(redoAction, undoAction, GetHistoryActionName());
         Analytics.Send(AnalyticsEventsEnum.Uncategorized, "Fill");
     }
 
@@ -336,13 +336,13 @@ public class LayerViewModel : ObservableItem
         // The state snapshot is taken before the clear, for the same undo path that fill uses.
         string stateId = _layerModel?.StoreAdjustmentLayerState();
 
-        Func<Task> del = () =>
+        Func<Task> redoAction = () =>
         {
             _layerManipulator.ClearLayer(_layerModel.Id);
             return Task.CompletedTask;
         };
 
-        Func<Task> undel = () =>
+        Func<Task> undoAction = () =>
         {
             ILayerModel layer = _composerStorage.CurrentImageComposer?.GetLayerById(layerId);
             if (layer != null)
@@ -352,7 +352,7 @@ public class LayerViewModel : ObservableItem
             return Task.CompletedTask;
         };
 
-        _historyService.RecordAction(del, undel, GetHistoryActionName());
+        _historyService.RecordAction(redoAction, undoAction, GetHistoryActionName());
         Analytics.Send(AnalyticsEventsEnum.Uncategorized, "Clear");
     }
 
@@ -362,14 +362,14 @@ public class LayerViewModel : ObservableItem
         {
             string layerId = _layerModel.Id;
             
-            Func<Task> del = () =>
+            Func<Task> invertAction = () =>
             {
                 _layerManipulator.InvertLayer(layerId);
                 return Task.CompletedTask;
             };
             // Inverting is its own inverse, so the same delegate serves as both the action and its
             // undo.
-            _historyService.RecordAction(del, del, GetHistoryActionName());
+            _historyService.RecordAction(invertAction, invertAction, GetHistoryActionName());
             Analytics.Send(AnalyticsEventsEnum.Uncategorized, "Invert");
         }
     }
