@@ -44,7 +44,7 @@ public partial class GalleryHeaderViewModel : ObservableItem, IDisposable
 	private FilterTypeEnum _currentFilterType;
 	private bool _isCurrentNodeTrash;
 	private bool _isCurrentNodeTutorial;
-	private bool _isShowSortFilters;
+	private bool _isHideSortFilters;
 	private bool _isPhotosDateIntervalVisible;
 	private bool _isImagesStatisticVisible;
 	private bool _isSelectedImagesVisible;
@@ -165,8 +165,8 @@ public partial class GalleryHeaderViewModel : ObservableItem, IDisposable
 
 	public bool IsHideSortFilters
 	{
-		get => _isShowSortFilters;
-		set => SetProperty(ref _isShowSortFilters, value);
+		get => _isHideSortFilters;
+		set => SetProperty(ref _isHideSortFilters, value);
 	}
 
 	public bool IsCurrentNodeTrash
@@ -225,7 +225,7 @@ public partial class GalleryHeaderViewModel : ObservableItem, IDisposable
 		SetIsCurrentNodeLostEdits(nodeModel);
 		// Must run after the trash, tutorial and date-added flags are set, since it reads all
 		// three.
-		SetIsShowSortFilters();
+		SetIsHideSortFilters();
 		if (nodeModel is not null)
 		{
 			// Runs before the filter settings are read back below, so the filter menu shows the
@@ -346,7 +346,7 @@ public partial class GalleryHeaderViewModel : ObservableItem, IDisposable
 		IsCurrentNodeTutorial = nodeModel is TutorialNodeModel;
 	}
 
-	private void SetIsShowSortFilters()
+	private void SetIsHideSortFilters()
 	{
 		// Sort and filter menus are hidden for trash, tutorial and nodes that sort only by date
 		// added.
