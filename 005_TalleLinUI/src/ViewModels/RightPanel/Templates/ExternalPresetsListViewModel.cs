@@ -52,7 +52,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
                     Collections.AddRange(externalCollections.Select(CreateExternalPresetsCollectionViewModel));
                 });
 
-			SetIsHideInfo();
+			UpdateIsShowInfo();
 		}
 
         private CollectionViewModel CreateExternalPresetsCollectionViewModel(INewTemplateCollectionModel model)
@@ -63,7 +63,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
         /// <summary>
         /// Always hides the hint, even while the list is still empty.
         /// </summary>
-        protected override void SetIsHideInfo()
+        protected override void UpdateIsShowInfo()
         {
 			IsShowInfo = false;
         }

@@ -55,7 +55,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
                     RemoveFromFavorites(model);
                 }
                 
-                SetIsHideInfo();
+                UpdateIsShowInfo();
             }
         }
 

@@ -152,7 +152,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
 			_currentPresetViewModel = presetViewModel;
 		}
 
-		protected virtual void SetIsHideInfo()
+		protected virtual void UpdateIsShowInfo()
 		{
 			// Info is shown when there is nothing to list, which is judged by the first collection
 			// alone; later collections are not checked.

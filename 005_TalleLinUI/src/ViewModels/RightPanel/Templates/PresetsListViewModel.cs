@@ -16,7 +16,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
             : base(type, items, presetImageCreator, presetsProvider)
         {
 			// Virtual call, so derived tabs apply their own rule here.
-			SetIsHideInfo();
+			UpdateIsShowInfo();
 		}
 		#endregion		
 	}

@@ -38,7 +38,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
                         var newPresetViewModel = new PresetViewModel(model);
                         SelectNewPreset(newPresetViewModel);
 
-                        SetIsHideInfo();
+                        UpdateIsShowInfo();
                     }
                 }
             }
@@ -69,7 +69,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
 
                         userCategory.PresetsList.Remove(deletedPreset);
 
-                        SetIsHideInfo();
+                        UpdateIsShowInfo();
                     }
                 }
             }
