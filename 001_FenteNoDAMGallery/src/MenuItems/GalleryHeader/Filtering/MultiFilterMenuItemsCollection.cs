@@ -9,8 +9,8 @@ namespace FenteNo.DAM.Gallery.MenuItems.GalleryHeader.Filtering
     /// </summary>
     public class MultiFilterMenuItemsCollection : FilterMenuItemsCollection
     {
-        public MultiFilterMenuItemsCollection(FilterMenuItemsCreator itemsCreatoranalyticsHelper) 
-            : base(itemsCreatoranalyticsHelper)
+        public MultiFilterMenuItemsCollection(FilterMenuItemsCreator itemsCreator) 
+            : base(itemsCreator)
         {
         }
 
