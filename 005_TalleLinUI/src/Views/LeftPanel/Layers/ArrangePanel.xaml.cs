@@ -186,15 +186,15 @@ public class ArrangePanel : Panel
             double y = e.GetPosition(scrollViewer).Y;
             // Scrolls only a tenth of a pixel per mouse move, so edge scrolling is slow and
             // depends on how often moves arrive.
-            if (y < 10.0)
+            if (y < ScrollTolerance)
             {
-                scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset - 0.10000000149011612);
+                scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset - DragScrollStep);
             }
             // The lower trigger lies 10 px beyond the viewer's bottom, so it fires only once the
             // cursor is outside the viewer.
-            if (y > scrollViewer.ActualHeight + 10.0)
+            if (y > scrollViewer.ActualHeight + ScrollTolerance)
             {
-                scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset + 0.10000000149011612);
+                scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset + DragScrollStep);
             }
         }
     }
