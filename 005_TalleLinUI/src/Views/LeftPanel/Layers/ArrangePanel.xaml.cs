@@ -126,7 +126,7 @@ public class ArrangePanel : Panel
         {
             _startPosition = e.GetPosition(this);
             _draggingObject = GetMyChildOfUiElement((UIElement)e.OriginalSource);
-            _draggingObjectHeight = ((FrameworkElement)(object)_draggingObject).ActualHeight;
+            _draggingObjectHeight = ((FrameworkElement)_draggingObject).ActualHeight;
             _startIndex = GetOrder(_draggingObject);
             _draggingObject.SetValue(OpacityProperty, 0.5);
             _draggingObject.SetValue(ZIndexProperty, 100);
@@ -266,7 +266,7 @@ public class ArrangePanel : Panel
     {
         UIElement child = e;
         UIElement parent;
-        for (parent = (UIElement)(VisualTreeHelper.GetParent(child) as UIElement); parent != null && parent != this; parent = VisualTreeHelper.GetParent(child) as UIElement)
+        for (parent = VisualTreeHelper.GetParent(child) as UIElement; parent != null && parent != this; parent = VisualTreeHelper.GetParent(child) as UIElement)
         {
             child = parent;
         }
