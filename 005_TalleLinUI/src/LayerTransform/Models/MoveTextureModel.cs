@@ -93,7 +93,7 @@ namespace TalleLin.UI.LayerTransform.Models
 				int heightDifference = currentLayer.GetSize().Height - height;
 				// Uses the same centring offset as the view's hit-test; both must stay in step or
 				// clicks will miss the drawn layer.
-				Vector centringOffset = new Vector(Math.Round((double)widthDifference / 2.0), Math.Round((double)heightDifference / 2.0));
+				Vector centringOffset = new Vector(Math.Round(widthDifference / 2.0), Math.Round(heightDifference / 2.0));
 				position.Offset(centringOffset.X, centringOffset.Y);
 			}
 			return position;

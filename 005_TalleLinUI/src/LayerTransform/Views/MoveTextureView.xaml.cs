@@ -99,18 +99,18 @@ public partial class MoveTextureView : UserControl
 				// Centres a layer of a different size on the image. For example, a layer 101
 				// pixels wider than the image gives a shift of 50.5, which rounds to 50 (banker's
 				// rounding of halves).
-				Vector centringOffset = new Vector(Math.Round((double)widthDifference / 2.0), Math.Round((double)heightDifference / 2.0));
+				Vector centringOffset = new Vector(Math.Round(widthDifference / 2.0), Math.Round(heightDifference / 2.0));
 				layerOrigin.Offset(centringOffset.X, centringOffset.Y);
 				Matrix layerToView = Matrix.Identity;
 				layerToView.Translate(layerOrigin.X, layerOrigin.Y);
 				// Integer division here truncates odd sizes, so a 101-pixel-wide layer scales
 				// about x = 50, not 50.5.
-				layerToView.ScaleAt(scale, scale, (double)(size.Width / 2), (double)(size.Height / 2));
+				layerToView.ScaleAt(scale, scale, size.Width / 2, size.Height / 2);
 				// The layer's own transform is applied before the view placement and zoom, so
 				// hit-testing matches what is drawn.
 				layerToView = item.GetTransform().ToMatrix() * layerToView;
 				// The layer is also centred within the control's current rendered size.
-				layerToView.Translate((base.RenderSize.Width - (double)size.Width) / 2.0, (base.RenderSize.Height - (double)size.Height) / 2.0);
+				layerToView.Translate((base.RenderSize.Width - size.Width) / 2.0, (base.RenderSize.Height - size.Height) / 2.0);
 				Geometry geometry = new RectangleGeometry(new Rect(0.0, 0.0, size.Width, size.Height), 0.0, 0.0, new MatrixTransform(layerToView));
 				if (geometry.FillContains(point))
 				{
