@@ -13,7 +13,6 @@ using Common.UI.Extensions;
 using TalleLin.UI.LayerTransform.Models;
 using TalleLin.UI.LayerTransform.ViewModels;
 using Unity;
-using Unity.Resolution;
 
 namespace TalleLin.UI.LayerTransform.Views;
 
@@ -40,11 +39,11 @@ public partial class MoveTextureView : UserControl
 
 	private void LoadDataContext()
 	{
-		MoveTextureModel model = IOContainer.Instance.Resolve<MoveTextureModel>(new ResolverOverride[0]);
-		IImageComposerStorage composerStorage = IOContainer.Instance.Resolve<IImageComposerStorage>(new ResolverOverride[0]);
-		Prism.Events.IEventAggregator eventAggregator = IOContainer.Instance.Resolve<Prism.Events.IEventAggregator>(new ResolverOverride[0]);
-		Common.Core.Models.History.IImageOperationManager historyService = IOContainer.Instance.Resolve<Common.Core.Models.History.IImageOperationManager>(new ResolverOverride[0]);
-		Common.Core.Interfaces.History.IHistoryNavigator historyNavigator = IOContainer.Instance.Resolve<Common.Core.Interfaces.History.IHistoryNavigator>(new ResolverOverride[0]);
+		MoveTextureModel model = IOContainer.Instance.Resolve<MoveTextureModel>();
+		IImageComposerStorage composerStorage = IOContainer.Instance.Resolve<IImageComposerStorage>();
+		Prism.Events.IEventAggregator eventAggregator = IOContainer.Instance.Resolve<Prism.Events.IEventAggregator>();
+		Common.Core.Models.History.IImageOperationManager historyService = IOContainer.Instance.Resolve<Common.Core.Models.History.IImageOperationManager>();
+		Common.Core.Interfaces.History.IHistoryNavigator historyNavigator = IOContainer.Instance.Resolve<Common.Core.Interfaces.History.IHistoryNavigator>();
 		_moveTextureViewModel = new MoveTextureViewModel(model, _imageView, composerStorage, eventAggregator, historyService, historyNavigator);
 		MoveTextureViewModel dataContext = _moveTextureViewModel;
 		base.DataContext = dataContext;
