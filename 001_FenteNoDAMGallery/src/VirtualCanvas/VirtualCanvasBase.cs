@@ -525,8 +525,7 @@ namespace FenteNo.DAM.Gallery.VirtualCanvas
             // objects, and the band rectangle is returned rather than the requested one.
             ScrollIntoView(visual);
 
-            var visibleRect = GetVisibleRect();
-            return visibleRect;
+            return GetVisibleRect();
         }
 
         public void LineUp()
@@ -691,8 +690,7 @@ namespace FenteNo.DAM.Gallery.VirtualCanvas
             var width = Math.Min(_viewport.Width + _viewport.Width * 2, ExtentWidth);
             var height = Math.Min(_viewport.Height + _viewport.Height * 2, ExtentHeight);
 
-            var visibleRect = new Rect(x, y, width, height);
-            return visibleRect;
+            return new Rect(x, y, width, height);
         }
 
         private void OnScrollChanged()
