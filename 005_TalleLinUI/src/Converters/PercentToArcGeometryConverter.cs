@@ -28,8 +28,7 @@ namespace TalleLin.UI.Converters
             // For 100%: return a full circle, not a line
             if (percent >= 100)
             {
-                var full = new EllipseGeometry(Center, Radius, Radius);
-                return full;
+                return new EllipseGeometry(Center, Radius, Radius);
             }
 
             // 25% gives 90 degrees, so the arc runs clockwise from the top to the right-hand side.

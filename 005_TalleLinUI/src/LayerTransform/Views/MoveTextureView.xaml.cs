@@ -45,8 +45,7 @@ public partial class MoveTextureView : UserControl
 		Common.Core.Models.History.IImageOperationManager historyService = IOContainer.Instance.Resolve<Common.Core.Models.History.IImageOperationManager>();
 		Common.Core.Interfaces.History.IHistoryNavigator historyNavigator = IOContainer.Instance.Resolve<Common.Core.Interfaces.History.IHistoryNavigator>();
 		_moveTextureViewModel = new MoveTextureViewModel(model, _imageView, composerStorage, eventAggregator, historyService, historyNavigator);
-		MoveTextureViewModel dataContext = _moveTextureViewModel;
-		base.DataContext = dataContext;
+		base.DataContext = _moveTextureViewModel;
 	}
 
 	private void OnMouseDown(object sender, MouseButtonEventArgs e)

@@ -438,8 +438,7 @@ namespace TalleLin.UI.ViewModels.RightPanel.Templates
         {
             var result = await GetNewNameAsync().FreeContext();
             // A cancelled edit yields null, which is turned into an empty string here.
-            var name = result.HasText() ? result : string.Empty;
-            return name;
+            return result.HasText() ? result : string.Empty;
         }
 
         private void ContextMenuOpeningCommandExecute()
