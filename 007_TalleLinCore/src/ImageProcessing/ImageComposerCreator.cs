@@ -376,8 +376,7 @@ namespace TalleLin.Core.ImageProcessing
                 CurrentImageComposer = composer;
                 _historyService.Clear();
                 _localOperationManager.Clear();
-                IImageComposer newComposer = CurrentImageComposer;
-                SubscribeComposer(newComposer);
+                SubscribeComposer(CurrentImageComposer);
             }
         }
 

@@ -19,7 +19,6 @@ internal class EffectsLayoutDeserializer : IEffectsLayoutDeserializer
     public EffectsLayoutInfo GetEffectsLayout()
     {
         var json = _effectsLayoutProvider.GetEffectsLayoutJson();
-        var effectsLayoutInfo = JsonConvert.DeserializeObject<EffectsLayoutInfo>(json);
-        return effectsLayoutInfo;
+        return JsonConvert.DeserializeObject<EffectsLayoutInfo>(json);
     }
 }

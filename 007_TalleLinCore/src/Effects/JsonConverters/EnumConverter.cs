@@ -31,7 +31,6 @@ public class EnumConverter<T> : JsonConverter
         // A null token is parsed as an empty string, so the outcome depends on how
         // ParseByDescription handles an unmatched value.
         var readerValue = reader.Value?.ToString() ?? string.Empty;
-        var parsedValue = readerValue.ParseByDescription<T>();
-        return parsedValue;
+        return readerValue.ParseByDescription<T>();
     }
 }

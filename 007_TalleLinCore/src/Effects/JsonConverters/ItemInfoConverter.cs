@@ -25,8 +25,7 @@ internal class ItemInfoConverter : BaseJsonConverter<IItemInfo>
 
     protected override IItemInfo DeserializeObject(JObject jObject)
     {
-        var filterInfo = GetFilterInfo(jObject);
-        return filterInfo;
+        return GetFilterInfo(jObject);
     }
 
     /// <summary>

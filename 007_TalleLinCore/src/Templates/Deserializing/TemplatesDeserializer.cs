@@ -210,8 +210,7 @@ namespace TalleLin.Core.Templates.Deserializing
 
     private string PresetFilePath(string directoryPath)
     {
-      string presetName = _presetName;
-      string filePath = Path.Combine(directoryPath, presetName);
+      string filePath = Path.Combine(directoryPath, _presetName);
       return GetPresetFilePath(filePath);
     }
 

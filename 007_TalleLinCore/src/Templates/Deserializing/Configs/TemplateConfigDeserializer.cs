@@ -56,7 +56,6 @@ public class TemplateConfigDeserializer : ITemplateConfigDeserializer
             return null;
         
         var config = await fileInfo.ReaAllTextAsync().FreeContext();
-        var deserializedData = JsonConvert.DeserializeObject<T>(config);
-        return deserializedData;
+        return JsonConvert.DeserializeObject<T>(config);
     }
 }
