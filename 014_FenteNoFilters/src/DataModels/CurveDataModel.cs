@@ -243,15 +243,13 @@ namespace FenteNo.Filters.DataModels
             UpdatePowerAdjuster(Middle);
         }
 
-        public bool IsDefault()
+        public bool DiffersFromDefault()
         {
-            // Both flags are true when the value differs from default, so the result is true for a
-            // changed curve despite the method name.
-            bool defaultPower = Power != Middle;
-            bool defaultKnots = Knots.Count != 2 ||
+            bool isPowerChanged = Power != Middle;
+            bool areKnotsChanged = Knots.Count != 2 ||
                 Knots[0].X != Minimum || Knots[0].Y != Minimum || Knots[1].X != Maximum || Knots[1].Y != Maximum;
 
-            return defaultPower || defaultKnots;
+            return isPowerChanged || areKnotsChanged;
         }
 
         /// <summary>

@@ -223,7 +223,7 @@ namespace FenteNo.Filters.ViewModels
 
         private void SetIsChanged()
         {
-            IsChanged = _data.IsDefault();
+            IsChanged = _data.DiffersFromDefault();
         }
 
         private void ReadDataFromModel()

@@ -158,12 +158,11 @@ public class CurveDataModel
 		UpdatePowerAdjuster(0.5d);
 	}
 
-	public bool IsDefault()
+	public bool DiffersFromDefault()
 	{
 		var powerEquals = (Power == 0.5d);
 		var defaultKnots = (Knots.Count == 2 && Knots[0].X == 0d && Knots[0].Y == 0d && Knots[1].X == 1.0d &&
 		                    Knots[1].Y == 1.0d);
-		// Returns true when the curve differs from the default, despite the name.
 		return !(powerEquals && defaultKnots);
 	}
 

@@ -215,9 +215,9 @@ namespace FenteNo.Filters.Models.Effects
         }
 
         /// <summary>
-        /// Returns true when the curve differs from the default, despite the name.
+        /// Returns true when the curve differs from the default.
         /// </summary>
-        public bool IsDefault()
+        public bool DiffersFromDefault()
         {
             return Power != Middle ||
                 Knots.Count != 2 ||
