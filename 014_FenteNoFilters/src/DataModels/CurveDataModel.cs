@@ -323,32 +323,31 @@ namespace FenteNo.Filters.DataModels
         /// <returns> Новое значение с учетом gap </returns>
         private double CalculatePowerValue(double newValue)
         {
-            // Despite the names, white is the first knot's X and black the last knot's X.
-            double white = Knots[0].X;
-            double black = Knots[Knots.Count - 1].X;
+            double black = Knots[0].X;
+            double white = Knots[Knots.Count - 1].X;
 
             // Power too close to the first knot pushes that knot down by MinGap unless it is
             // already at Minimum, then Power is placed MinGap above it.
-            if (white + MinGap > newValue)
+            if (black + MinGap > newValue)
             {
-                if (white == Minimum)
+                if (black == Minimum)
                 {
-                    return white + MinGap;
+                    return black + MinGap;
                 }
 
-                white = SetMinX(newValue - MinGap);
-                return white + MinGap;
+                black = SetMinX(newValue - MinGap);
+                return black + MinGap;
             }
             
-            if (black - MinGap < newValue)
+            if (white - MinGap < newValue)
             {
-                if (black == Maximum)
+                if (white == Maximum)
                 {
-                    return black - MinGap;
+                    return white - MinGap;
                 }
 
-                black = SetMaxX(newValue + MinGap);
-                return black - MinGap;
+                white = SetMaxX(newValue + MinGap);
+                return white - MinGap;
             }
 
             return newValue;
@@ -361,16 +360,16 @@ namespace FenteNo.Filters.DataModels
         /// <returns>Если gap проверка пройдена - изначальное значение. Иначе - белая точка - gap</returns>
         private double CalculateBlackValue(double newValue, bool updatePowerValue = true)
         {
-            double whiteValue = Knots[0].X;
-            double blackValue = Knots[Knots.Count - 1].X;
+            double blackValue = Knots[0].X;
+            double whiteValue = Knots[Knots.Count - 1].X;
 
             // Near Power the whole Power point shifts with the edge; example: edge 0.2 to 0.3
             // moves Power 0.5 to 0.6, if that stays MinGap below the far edge.
             if (newValue >= Power - MinGap)
             {
-                double powerDiff = newValue - whiteValue;
+                double powerDiff = newValue - blackValue;
 
-                if (Power + powerDiff < blackValue - MinGap)
+                if (Power + powerDiff < whiteValue - MinGap)
                 {
                     if (updatePowerValue)
                     {
@@ -388,7 +387,7 @@ namespace FenteNo.Filters.DataModels
             // it stays MinGap clear of both ends.
             double newPower = CalculatePowerWhenBlackChanged(newValue);
 
-            if (blackValue - MinGap > newPower && newValue + MinGap < newPower && updatePowerValue)
+            if (whiteValue - MinGap > newPower && newValue + MinGap < newPower && updatePowerValue)
             {
                 UpdatePowerAdjuster(newPower);
             }
@@ -403,14 +402,14 @@ namespace FenteNo.Filters.DataModels
         /// <returns>Если gap проверка пройдена - изначальное значение. Иначе - черная точка + gap</returns>
         private double CalculateWhiteValue(double newValue, bool updatePowerValue = true)
         {
-            double whiteValue = Knots[0].X;
-            double blackValue = Knots[Knots.Count - 1].X;
+            double blackValue = Knots[0].X;
+            double whiteValue = Knots[Knots.Count - 1].X;
 
             if (newValue <= Power + MinGap)
             {
-                double powerDiff = newValue - blackValue;
+                double powerDiff = newValue - whiteValue;
 
-                if (Power + powerDiff > whiteValue + MinGap)
+                if (Power + powerDiff > blackValue + MinGap)
                 {
                     if (updatePowerValue)
                     {
@@ -425,7 +424,7 @@ namespace FenteNo.Filters.DataModels
 
             double newPower = CalculatePowerWhenWhiteChanged(newValue);
 
-            if (newValue - MinGap > newPower && whiteValue + MinGap < newPower && updatePowerValue)
+            if (newValue - MinGap > newPower && blackValue + MinGap < newPower && updatePowerValue)
             {
                 UpdatePowerAdjuster(newPower);
             }
@@ -439,16 +438,16 @@ namespace FenteNo.Filters.DataModels
         /// <param name="newBlackValue">Новое значение черной точки</param>
         private double CalculatePowerWhenBlackChanged(double newBlackValue)
         {
-            double whiteValue = Knots[0].X;
-            double blackValue = Knots[Knots.Count - 1].X;
+            double blackValue = Knots[0].X;
+            double whiteValue = Knots[Knots.Count - 1].X;
 
             // alpha is the ratio of the two distances from Power to the edges; it divides by zero
             // if Power equals the first knot X.
-            double alpha = (blackValue - Power) / (Power - whiteValue);
+            double alpha = (whiteValue - Power) / (Power - blackValue);
 
             // With edges 0 and 1 and Power 0.5, alpha is 1; a new first edge of 0.2 gives Power
             // 0.6.
-            double newPower = (blackValue + alpha * newBlackValue) / (1 + alpha);
+            double newPower = (whiteValue + alpha * newBlackValue) / (1 + alpha);
 
             return newPower;
         }
@@ -459,13 +458,13 @@ namespace FenteNo.Filters.DataModels
         /// <param name="newWhiteValue">Новое значение белой точки</param>
         private double CalculatePowerWhenWhiteChanged(double newWhiteValue)
         {
-            double whiteValue = Knots[0].X;
-            double blackValue = Knots[Knots.Count - 1].X;
+            double blackValue = Knots[0].X;
+            double whiteValue = Knots[Knots.Count - 1].X;
 
-            double alpha = (blackValue - Power) / (Power - whiteValue);
+            double alpha = (whiteValue - Power) / (Power - blackValue);
 
             // With edges 0 and 1 and Power 0.5, a new last edge of 0.8 gives Power 0.4.
-            double newPower = (newWhiteValue + alpha * whiteValue) / (1 + alpha);
+            double newPower = (newWhiteValue + alpha * blackValue) / (1 + alpha);
 
             return newPower;
         }
