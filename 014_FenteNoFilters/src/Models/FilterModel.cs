@@ -647,13 +647,13 @@ public class FilterModel : BaseInstrumentModel, IFilterModel
     public void ShowHideMask(bool isShow)
     {
         // The global mask-visibility setting is updated before the mask manager is told.
-        HideMask(isShow);
+        SetMaskVisibleSetting(isShow);
         _maskManager.SetShowMask(isShow);
     }
 
-    public void HideMask(bool isShow)
+    public void SetMaskVisibleSetting(bool isVisible)
     {
-        Settings.IsMaskVisible = isShow;
+        Settings.IsMaskVisible = isVisible;
     }
     /// <summary>
     /// Check if filter mask modified

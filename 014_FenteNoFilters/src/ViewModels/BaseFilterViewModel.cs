@@ -332,7 +332,7 @@ namespace FenteNo.Filters.ViewModels
 
         private void UpdateMaskVisibility()
         {
-            GetModel().HideMask(false);
+            GetModel().SetMaskVisibleSetting(false);
             RaisePropertyChanged(nameof(IsMaskVisible));
         }
 
