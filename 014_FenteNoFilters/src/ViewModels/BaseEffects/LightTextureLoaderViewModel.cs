@@ -67,7 +67,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 			set => SetProperty(ref _selectedMenuItem, value);
 		}
 
-		public DelegateCommand<ICommonMenuItem> DeleteProfileCommand =>
+		public DelegateCommand<ICommonMenuItem> DeleteTextureCommand =>
 			_deleteTextureCommand ?? (_deleteTextureCommand = new DelegateCommand<ICommonMenuItem>(DeleteTextureCommandExecute));
 
 		public DelegateCommand<ICommonMenuItem> LoadCustomTextureCommand =>
@@ -237,7 +237,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 				var name = GetTextureName(custImg.FilePath);
 
 				var newTexture = new DeletableMenuItem(custImg.FilePath, name, LoadFile, PreviewTexture)
-								 {DeleteCommand = DeleteProfileCommand};
+								 {DeleteCommand = DeleteTextureCommand};
 
 				_customTexturesItems.Add(newTexture);
 			}
@@ -368,7 +368,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 				var name = GetTextureName(newFile);
 
 				var newTexture = new DeletableMenuItem(newFile, name, LoadFile, PreviewTexture)
-								 {DeleteCommand = DeleteProfileCommand};
+								 {DeleteCommand = DeleteTextureCommand};
 
 				_customTexturesItems.Add(newTexture);
 			}
