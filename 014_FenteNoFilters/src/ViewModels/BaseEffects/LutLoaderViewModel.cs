@@ -189,7 +189,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		/// table applied. The menu is rebuilt before LoadLut so the new item exists when its check
 		/// mark is set.
 		/// </summary>
-		private void LoadTextures()
+		private void AddCustomLutFiles()
 		{
 			IOpenDialog obj = _dialogCreator.CreateLutFileDialog();
 			if (obj.ShowDialog() != DialogResult.Ok)
@@ -382,7 +382,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		{
 			ObservableCollection<ICommonMenuItem> observableCollection = new ObservableCollection<ICommonMenuItem>
 			{
-				new NotSelectableMenuItem(TranslatorExtension.Translate("Add Custom LUT File..."), LoadTextures),
+				new NotSelectableMenuItem(TranslatorExtension.Translate("Add Custom LUT File..."), AddCustomLutFiles),
 				MenuSeparator
 			};
 			if (!_applicationInfo.IsChineseVersion)
@@ -684,9 +684,9 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 			}
 		}
 
-		private void SendAnalytics(string textureName)
+		private void SendAnalytics(string lutName)
 		{
-			Analytics.Send(AnalyticsEventsEnum.PresetSelected, textureName);
+			Analytics.Send(AnalyticsEventsEnum.PresetSelected, lutName);
 		}
 
 		private string GetOptionalDataInfoOrNullIfEmpty()
