@@ -75,9 +75,8 @@ public partial class RestoreFromBackupDialogView : Window
     /// </summary>
     /// <param name="sender">specifies the sender on which event have been performed.</param>
     /// <param name="e">reference of <see cref="RoutedEventArgs"/> event arguments.</param>
-    private void OnViewClosed(object sender, RoutedEventArgs e)
+    private void OnCloseButtonClick(object sender, RoutedEventArgs e)
     {
-        // Despite its name, this handles the close button and only closes the window.
         this.Close();
     }
 }
