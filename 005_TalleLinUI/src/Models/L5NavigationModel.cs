@@ -114,7 +114,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
                            IImageComposerStorage imageComposerStorage,
                            ISurveyWebClient surveyWebClient,
                            INewsScreenWebClient newsScreenWebClient,
-                           IExtensionsShowWebClient extensionsShowWebClient,
+                           IExtensionsShopWebClient extensionsShopWebClient,
                            INavigationManager navigationManager,
                            IExtensionsManager extensionsManager,
                            IAssetsLoader assetsLoader,
@@ -148,7 +148,7 @@ public class L5NavigationModel: INavigationModel, IAccountManager
 
         navigationSynchronizer.NavigationStarted += OnNavigationStarted;
 
-        _webHelper = new WebHelper(hardwareHelper, specialWebHelper, appDataFolderName, OnClosePopup, onlineUrls, applicationInfo, surveyWebClient, newsScreenWebClient, extensionsShowWebClient, extensionsManager, assetsLoader, evderiaAPIHelper, dialogCreator, licenseChecker);
+        _webHelper = new WebHelper(hardwareHelper, specialWebHelper, appDataFolderName, OnClosePopup, onlineUrls, applicationInfo, surveyWebClient, newsScreenWebClient, extensionsShopWebClient, extensionsManager, assetsLoader, evderiaAPIHelper, dialogCreator, licenseChecker);
 
         _licenseChecker = licenseChecker;
         _nodeManager    = nodeManager;

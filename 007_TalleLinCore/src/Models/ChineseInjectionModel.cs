@@ -145,7 +145,7 @@ public class ChineseInjectionModel : IInjectionModel
 
         _unityContainer.RegisterSingleton<ISurveyWebClient, SurveyWebClient>();
         _unityContainer.RegisterSingleton<INewsScreenWebClient, NewsScreenWebClient>();
-        _unityContainer.RegisterSingleton<IExtensionsShowWebClient, ExtensionsShopWebClient>();
+        _unityContainer.RegisterSingleton<IExtensionsShopWebClient, ExtensionsShopWebClient>();
         // IExtensionsManager resolves to DummyExtensionsManager here, while the shop web client
         // above is still registered.
         _unityContainer.RegisterSingleton<IExtensionsManager, DummyExtensionsManager>();

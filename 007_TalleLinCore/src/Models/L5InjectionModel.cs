@@ -137,7 +137,7 @@ internal class L5InjectionModel : IInjectionModel
 
         _unityContainer.RegisterSingleton<ISurveyWebClient, SurveyWebClient>();
         _unityContainer.RegisterSingleton<INewsScreenWebClient, NewsScreenWebClient>();
-        _unityContainer.RegisterSingleton<IExtensionsShowWebClient, ExtensionsShopWebClient>();
+        _unityContainer.RegisterSingleton<IExtensionsShopWebClient, ExtensionsShopWebClient>();
         // IExtensionsManager resolves to DummyExtensionsManager, while the extensions shop web
         // client above is registered as a real client.
         _unityContainer.RegisterSingleton<IExtensionsManager, DummyExtensionsManager>();

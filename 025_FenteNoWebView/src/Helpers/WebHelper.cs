@@ -87,7 +87,7 @@ namespace FenteNo.WebView.Helpers
         private readonly IOnlineUrls _onlineUrls;
         private readonly IApplicationInfo _applicationInfo;
         private readonly ISurveyWebClient _surveyWebClient;
-        private readonly IExtensionsShowWebClient _extensionsShowWebClient;
+        private readonly IExtensionsShopWebClient _extensionsShopWebClient;
         private readonly INewsScreenWebClient _newsScreenWebClient;
         private readonly EvderiaAPIHelper _evderiaAPIHelper;
         private readonly IExtensionsManager _extensionsManager;
@@ -96,7 +96,7 @@ namespace FenteNo.WebView.Helpers
         private readonly ILicenseChecker _licenseChecker;
 
         public WebHelper(IHardwareHelper hardwareHelper, ISpecialWebHelper specialWebHelper, string productName, Action<string> onClosePopup, IOnlineUrls onlineUrls, IApplicationInfo applicationInfo,
-            ISurveyWebClient surveyWebClient, INewsScreenWebClient newsScreenWebClient, IExtensionsShowWebClient extensionsWebClient, IExtensionsManager extensionsManager, IAssetsLoader assetsLoader, EvderiaAPIHelper evderiaAPIHelper, IDialogCreator dialogCreator, ILicenseChecker licenseChecker)
+            ISurveyWebClient surveyWebClient, INewsScreenWebClient newsScreenWebClient, IExtensionsShopWebClient extensionsWebClient, IExtensionsManager extensionsManager, IAssetsLoader assetsLoader, EvderiaAPIHelper evderiaAPIHelper, IDialogCreator dialogCreator, ILicenseChecker licenseChecker)
         {
             _onClosePopup = onClosePopup;
             // Takes the process-wide aggregator rather than an injected one, so it subscribes on
@@ -113,7 +113,7 @@ namespace FenteNo.WebView.Helpers
             _applicationInfo = applicationInfo;
             _surveyWebClient = surveyWebClient;
             _newsScreenWebClient = newsScreenWebClient;
-            _extensionsShowWebClient = extensionsWebClient;
+            _extensionsShopWebClient = extensionsWebClient;
             _evderiaAPIHelper = evderiaAPIHelper;
             _extensionsManager = extensionsManager;
             _assetsLoader = assetsLoader;
@@ -415,7 +415,7 @@ namespace FenteNo.WebView.Helpers
                 {
                     string token = _licenseChecker.GetUserToken();
 
-                    var extensionsShopWebSettings = new ExtensionsShopWebSettings(_extensionsShowWebClient)
+                    var extensionsShopWebSettings = new ExtensionsShopWebSettings(_extensionsShopWebClient)
                     {
                         BrowserUri = link
                     };

@@ -7,13 +7,13 @@ namespace Common.Web.DataModels
     /// </summary>
     public class ExtensionsShopWebSettings : WebBrowserSettingsBase
     {
-        public ExtensionsShopWebSettings(IExtensionsShowWebClient extensionsShowWebClient)
+        public ExtensionsShopWebSettings(IExtensionsShopWebClient extensionsShopWebClient)
         {
-            WebClient = extensionsShowWebClient;
+            WebClient = extensionsShopWebClient;
             CefJsObjectContainer = new CefJsObjectCallBackContainer(CefJsObjectCallBack);
         }
 
-        public IExtensionsShowWebClient WebClient { get; }
+        public IExtensionsShopWebClient WebClient { get; }
 
         public CefJsObjectCallBack CefJsObjectCallBack { get; } = new CefJsObjectCallBack();
     }

@@ -5,7 +5,7 @@ namespace Common.Web.ExtensionsShop
     /// <summary>
     /// Stands in for the extensions shop's client: it reaches no server.
     /// </summary>
-    public class ExtensionsShopWebClient : IExtensionsShowWebClient
+    public class ExtensionsShopWebClient : IExtensionsShopWebClient
     {
     }
 }

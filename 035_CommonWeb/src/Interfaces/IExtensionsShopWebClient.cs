@@ -1,6 +1,6 @@
 namespace Common.Web.Interfaces
 {
-    public interface IExtensionsShowWebClient
+    public interface IExtensionsShopWebClient
     {
     }
 }
