@@ -6,11 +6,11 @@ namespace Common.Core
     /// </summary>
     public class EraseHistoryStepEventArgs : LocalHistoryStepEventArgs
     {
-        public EraseHistoryStepEventArgs(bool haskMask)
+        public EraseHistoryStepEventArgs(bool hasMask)
         {
-            HaskMask = haskMask;
+            HasMask = hasMask;
         }
 
-        public bool HaskMask { get; }
+        public bool HasMask { get; }
     }
 }

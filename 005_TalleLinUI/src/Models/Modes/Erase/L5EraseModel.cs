@@ -446,7 +446,7 @@ namespace TalleLin.UI.Models.Modes.Erase
             {
                 // Undoing or redoing a mask step restores whether a mask exists, which controls
                 // whether subtract strokes are allowed.
-                IsMaskChanged = argsErase.HaskMask;
+                IsMaskChanged = argsErase.HasMask;
             }
             EditUpdated?.Invoke();
         }
