@@ -7,6 +7,6 @@ namespace Common.Localizer.Helpers
         /// <summary>
         /// The language's data: its strings file is named after it ("de.strings").
         /// </summary>
-        public static LanguageData GeLanguageData(this TranslationLanguagesEnum language) => new LanguageData(language + ".strings");
+        public static LanguageData GetLanguageData(this TranslationLanguagesEnum language) => new LanguageData(language + ".strings");
     }
 }

@@ -923,7 +923,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 
 		private static string GetLocalizationFilePath(IDirectoryInfo directoryInfo, TranslationLanguagesEnum currentLanguage)
 		{
-			var translationData = currentLanguage.GeLanguageData();
+			var translationData = currentLanguage.GetLanguageData();
 			string fileName = translationData.StringsFile;
 			return Path.Combine(directoryInfo.FullName, LocalizationsDirName, fileName);
 		}
