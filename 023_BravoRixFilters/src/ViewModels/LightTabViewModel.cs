@@ -105,11 +105,11 @@ namespace BravoRix.Filters.ViewModels
                 _filterModel.FilterUpdated += OnFilterUpdated;
                 _filterModel.Subscribe();
                 _navigationSubscribeToken = _eventAggregator.GetEvent<NavigationToModuleEvent>()
-                    .Subscribe(OnNavigationModeleChanged, ThreadOption.UIThread, false);
+                    .Subscribe(OnNavigationModuleChanged, ThreadOption.UIThread, false);
                 SubscribeLights();
                 // Applies the current module right away, since the navigation event only reports
                 // later changes.
-                OnNavigationModeleChanged(_navigationManager.GetCurrentModule());
+                OnNavigationModuleChanged(_navigationManager.GetCurrentModule());
                 _isSubscribe = true;
             }
         }
@@ -147,7 +147,7 @@ namespace BravoRix.Filters.ViewModels
             }
         }
 
-        private void OnNavigationModeleChanged(NavigationToViewEnum mode)
+        private void OnNavigationModuleChanged(NavigationToViewEnum mode)
         {
             // Besides toggling the mode, the check state of this button is kept in line with the
             // current module.

@@ -293,7 +293,7 @@ namespace FenteNo.UI.ViewModels.BottomPanel
         /// </summary>
         private void Init()
         {
-            _eventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(OnNavigationModeleChanged, ThreadOption.UIThread, false);
+            _eventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(OnNavigationModuleChanged, ThreadOption.UIThread, false);
             _eventAggregator.GetEvent<FilmStripVisibilityChanged>().Subscribe(OnFilmStripVisibilityChanged, ThreadOption.UIThread, false);
             _eventAggregator.GetEvent<SelectedImageModelChanged>().Subscribe(OnSelectedImageModelChanged, ThreadOption.UIThread, false);
 
@@ -400,7 +400,7 @@ namespace FenteNo.UI.ViewModels.BottomPanel
             RaiseSplitCompareCanExecute();
         }
 
-        private void OnNavigationModeleChanged(NavigationToViewEnum mode)
+        private void OnNavigationModuleChanged(NavigationToViewEnum mode)
         {
             if (mode == NavigationToViewEnum.DAMMode)
             {
