@@ -48,7 +48,7 @@ namespace FenteNo.UI.ViewModels.BottomPanel
         /// Field name kept as is; it holds the DAMStorage whose SelectedModel gates the zoom
         /// commands.
         /// </summary>
-        private readonly DAMStorage _strorage;
+        private readonly DAMStorage _damStorage;
         private readonly IEventAggregator _eventAggregator;
         private readonly IImageComposerStorage _imageComposerStorage;
         private readonly IPresetsProvider _templatesCreator;
@@ -259,7 +259,7 @@ namespace FenteNo.UI.ViewModels.BottomPanel
             IDispatcher dispatcher
             )
         {
-            _strorage = damStorage;
+            _damStorage = damStorage;
             _eventAggregator = eventAggregator;
             _imageComposerStorage = imageComposerStorage;
             _templatesCreator = templatesCreator;
@@ -640,7 +640,7 @@ namespace FenteNo.UI.ViewModels.BottomPanel
             if (IsGalleryVisible)
                 return false;
 
-            if (_strorage.SelectedModel?.IsVideo != false)
+            if (_damStorage.SelectedModel?.IsVideo != false)
                 return false;
 
             return _settingsToolbarEnableModel.GetIsZoomCanExecute() &&
@@ -652,7 +652,7 @@ namespace FenteNo.UI.ViewModels.BottomPanel
             if (IsGalleryVisible)
                 return false;
 
-            if (_strorage.SelectedModel?.IsVideo != false)
+            if (_damStorage.SelectedModel?.IsVideo != false)
                 return false;
 
             return _settingsToolbarEnableModel.GetIsZoomCanExecute() &&
@@ -675,7 +675,7 @@ namespace FenteNo.UI.ViewModels.BottomPanel
             if (IsGalleryVisible)
                 return false;
 
-            if (_strorage.SelectedModel?.IsVideo != false)
+            if (_damStorage.SelectedModel?.IsVideo != false)
                 return false;
 
             return _settingsToolbarEnableModel.GetIsZoomCanExecute();
