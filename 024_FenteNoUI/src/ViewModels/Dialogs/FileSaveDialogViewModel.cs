@@ -15,7 +15,7 @@ namespace FenteNo.UI.ViewModels.Dialogs
     public class FileSaveDialogViewModel
     {
         private DelegateCommand<Window> _cancelCommand;
-        private DelegateCommand<Window> _dontSaveCommad;
+        private DelegateCommand<Window> _dontSaveCommand;
         private DelegateCommand<Window> _saveCommand;
         private BitmapImage _logo;
         private string _message;
@@ -125,7 +125,7 @@ namespace FenteNo.UI.ViewModels.Dialogs
         {
             get
             {
-                return _dontSaveCommad ?? (_dontSaveCommad = new DelegateCommand<Window>(_model.DontSave));
+                return _dontSaveCommand ?? (_dontSaveCommand = new DelegateCommand<Window>(_model.DontSave));
             }
         }
         public DelegateCommand<Window> SaveCommand
