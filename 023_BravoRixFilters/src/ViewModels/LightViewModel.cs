@@ -33,7 +33,7 @@ namespace BravoRix.Filters.ViewModels
         private readonly SliderViewModel _saturation;
 
         private ObservableCollection<ICommonMenuItem> _contextMenuItems;
-        private bool _isHiden;
+        private bool _isHidden;
         private bool _isCanRemoveLights;
         private Color _color;
         private DelegateCommand _hideCommand;
@@ -75,8 +75,8 @@ namespace BravoRix.Filters.ViewModels
 
         public bool IsHidden
         {
-            get => _isHiden;
-            set => SetProperty(ref _isHiden, value);
+            get => _isHidden;
+            set => SetProperty(ref _isHidden, value);
         }
 
         public Point RelativePosition
