@@ -60,24 +60,24 @@ public class SkyItemsCollectionViewModel : BaseTextureItemsCollectionViewModel
         _isFirstUserLogin = false;
     }
 
-    private void OnAssetLoaded(AssetWebType asssetType, AssetWebPage webPage)
+    private void OnAssetLoaded(AssetWebType assetType, AssetWebPage webPage)
     {
         // Only marketplace assets matter: a loaded purchases page refreshes purchased items, a
         // loaded skies page refreshes membership items, and other combinations are ignored.
-        if (asssetType == AssetWebType.MarketplaceAsset && webPage == AssetWebPage.Purchases)
+        if (assetType == AssetWebType.MarketplaceAsset && webPage == AssetWebPage.Purchases)
         {
             ReloadPurchasedItems();
         }
-        else if (asssetType == AssetWebType.MarketplaceAsset && webPage == AssetWebPage.Skies)
+        else if (assetType == AssetWebType.MarketplaceAsset && webPage == AssetWebPage.Skies)
         {
             ReloadXMembershipItems();
         }
     }
 
-    private void OnPurchasedAssetLoaded(AssetType asssetType)
+    private void OnPurchasedAssetLoaded(AssetType assetType)
     {
         // one marketplace item has been purchased
-        if (asssetType == AssetType.Marketplace)
+        if (assetType == AssetType.Marketplace)
         {
             ReloadXMembershipItems();
         }

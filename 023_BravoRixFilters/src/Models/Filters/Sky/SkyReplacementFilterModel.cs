@@ -125,11 +125,11 @@ public class SkyReplacementFilterModel : SkyFilterModel
 		base.StartExpand();
 	}
 
-	private void OnAssetLoaded(AssetWebType asssetType, AssetWebPage webPage)
+	private void OnAssetLoaded(AssetWebType assetType, AssetWebPage webPage)
 	{
 		// Only a finished zip of the sky page changes the suggestions; other asset loads are
 		// ignored.
-		if (asssetType == AssetWebType.Zip && webPage == AssetWebPage.Skies)
+		if (assetType == AssetWebType.Zip && webPage == AssetWebPage.Skies)
 			Application.Current.Dispatcher.Invoke(() =>
 			{
 				SuggestedItemsViewModel?.UpdateItemsForDocument(_composerStorage.CurrentImageComposer);
