@@ -21,7 +21,7 @@ public class DenoiseAIFilterViewModel : RAWFilterViewModel
     /// <summary>
     /// Used as a format string; {0} is filled with the translated Low, Middle or High level.
     /// </summary>
-    private const string RecommendaionText = "Advice: use the {0} adjustment for this image";
+    private const string RecommendationText = "Advice: use the {0} adjustment for this image";
     private const string Low = "Low";
     private const string Middle = "Middle";
     private const string High = "High";
@@ -66,7 +66,7 @@ public class DenoiseAIFilterViewModel : RAWFilterViewModel
         _filterModel.ComposerChanged += (s, e) => ChangeRecommendation();
         _filterModel.CurrentLayerChanged += (s, e) => ChangeRecommendation();
         _filterModel.AnimationStateChanged += OnAnimationStateChanged;
-        _recommendationViewModel = new FilterRecommendationViewModel(RecommendaionText.Translate(), GetRecommendation().Translate());
+        _recommendationViewModel = new FilterRecommendationViewModel(RecommendationText.Translate(), GetRecommendation().Translate());
         // Inserted at index 0 so the advice is the first item in the panel, above every effect
         // control.
         Items.Insert(0, _recommendationViewModel);
