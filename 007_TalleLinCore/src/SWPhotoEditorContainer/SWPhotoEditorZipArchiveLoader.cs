@@ -71,7 +71,7 @@ namespace TalleLin.Core.SWPhotoEditorContainer
         private ISWPhotoEditorContainerLoader GetLoaderFromConfig(
             IFileInfo containerConfigFile)
         {
-            var json = containerConfigFile.ReaAllText();
+            var json = containerConfigFile.ReadAllText();
             // The Newtonsoft deserializer used here does not read the System.Text.Json attributes
             // on ContainerConfig, so property names are matched case-insensitively by Newtonsoft
             // instead.

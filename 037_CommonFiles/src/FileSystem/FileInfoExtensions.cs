@@ -11,7 +11,7 @@ namespace Common.Files.FileSystem
     /// </summary>
     public static class FileInfoExtensions
     {
-        public static string ReaAllText(this IFileInfo file)
+        public static string ReadAllText(this IFileInfo file)
         {
             if (file == null || !file.Exists)
             {
@@ -21,7 +21,7 @@ namespace Common.Files.FileSystem
             return file.FileSystem.File.ReadAllText(file.FullName);
         }
 
-        public static async Task<string> ReaAllTextAsync(this IFileInfo file)
+        public static async Task<string> ReadAllTextAsync(this IFileInfo file)
         {
             if (file == null || !file.Exists)
             {

@@ -194,7 +194,7 @@ namespace TalleLin.Core.Templates.Deserializing
           return null;
         }
 
-        var text = await presetFileInfo.ReaAllTextAsync().FreeContext();
+        var text = await presetFileInfo.ReadAllTextAsync().FreeContext();
         var configModel = JsonConvert.DeserializeObject<TemplateRootConfig>(text);
         // The order is looked up by the template folder's name, not by the name inside the preset
         // JSON.

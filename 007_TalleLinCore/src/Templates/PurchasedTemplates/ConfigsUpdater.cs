@@ -133,7 +133,7 @@ namespace TalleLin.Core.Templates.PurchasedTemplates
 
             if (configFile?.Exists == true)
             {
-                string configText = await configFile.ReaAllTextAsync().FreeContext();
+                string configText = await configFile.ReadAllTextAsync().FreeContext();
                 if (configText.HasText())
                 {
                     purchasedConfig = JsonConvert.DeserializeObject<ConfigDeserializing.PurchasedConfig>(configText);
@@ -152,7 +152,7 @@ namespace TalleLin.Core.Templates.PurchasedTemplates
 
             if (configFile?.Exists == true)
             {
-                string configText = await configFile.ReaAllTextAsync().FreeContext();
+                string configText = await configFile.ReadAllTextAsync().FreeContext();
                 if (configText.HasText())
                 {
                     externalConfig = JsonConvert.DeserializeObject<ConfigDeserializing.ExternalConfig>(configText);

@@ -816,7 +816,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		private CategoryConfig GetCategoryConfig(IDirectoryInfo categoryDir)
 		{
 			IFileInfo file = categoryDir.GetFile(ConfigFileName);
-			string text = ((file != null && File.Exists(file.FullName)) ? file.ReaAllText() : string.Empty);
+			string text = ((file != null && File.Exists(file.FullName)) ? file.ReadAllText() : string.Empty);
 			if (!string.IsNullOrEmpty(text))
 			{
 				return JsonConvert.DeserializeObject<CategoryConfig>(text);
@@ -851,7 +851,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		/// </summary>
 		private IFileInfo GetConfigInfo(IDirectoryInfo dir)
 		{
-			LutConfig lutConfig = JsonConvert.DeserializeObject<LutConfig>(dir.GetFile(ConfigFileName).ReaAllText());
+			LutConfig lutConfig = JsonConvert.DeserializeObject<LutConfig>(dir.GetFile(ConfigFileName).ReadAllText());
 			IFileInfo result = null;
 			if (IsConfigValid(lutConfig))
 			{

@@ -55,7 +55,7 @@ public class TemplateConfigDeserializer : ITemplateConfigDeserializer
         if (!fileInfo.Exists)
             return null;
         
-        var config = await fileInfo.ReaAllTextAsync().FreeContext();
+        var config = await fileInfo.ReadAllTextAsync().FreeContext();
         return JsonConvert.DeserializeObject<T>(config);
     }
 }
