@@ -191,24 +191,23 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		/// </summary>
 		private void AddCustomLutFiles()
 		{
-			IOpenDialog obj = _dialogCreator.CreateLutFileDialog();
-			if (obj.ShowDialog() != DialogResult.Ok)
+			IOpenDialog dialog = _dialogCreator.CreateLutFileDialog();
+			if (dialog.ShowDialog() != DialogResult.Ok)
 			{
 				return;
 			}
-			if (obj.FileNames.Length == 1)
+			if (dialog.FileNames.Length == 1)
 			{
-				string paramPath = obj.FileNames[0];
-				string name = AddCustomLut(paramPath);
+				string path = dialog.FileNames[0];
+				string copiedPath = AddCustomLut(path);
 				UpdateMenuItems();
-				LoadLut(name);
+				LoadLut(copiedPath);
 			}
 			else
 			{
-				for (int i = 0; i < obj.FileNames.Length; i++)
+				for (int i = 0; i < dialog.FileNames.Length; i++)
 				{
-					string paramPath2 = obj.FileNames[i];
-					AddCustomLut(paramPath2);
+					AddCustomLut(dialog.FileNames[i]);
 				}
 				UpdateMenuItems();
 			}
@@ -323,17 +322,17 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		/// </summary>
 		private void UpdateCheckedInRecentList(string selectedLutFile)
 		{
-			HashSet<string> basItems = _allLutFiles.Select((ICommonMenuItem x) => x.ItemData).OfType<string>().Distinct()
+			HashSet<string> baseItems = _allLutFiles.Select((ICommonMenuItem x) => x.ItemData).OfType<string>().Distinct()
 				.ToHashSet();
 			foreach (SelectableMenuItem menuItem in MenuItems.OfType<SelectableMenuItem>())
 			{
-				UpdateCheckedItem(menuItem, selectedLutFile, basItems);
+				UpdateCheckedItem(menuItem, selectedLutFile, baseItems);
 				ObservableCollection<ICommonMenuItem> children = menuItem.Children;
 				if (children != null)
 				{
 					children.ForEachNullSafe(delegate(ICommonMenuItem item)
 					{
-						UpdateCheckedItem(item, selectedLutFile, basItems);
+						UpdateCheckedItem(item, selectedLutFile, baseItems);
 					});
 				}
 			}
@@ -380,42 +379,42 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		/// </summary>
 		protected override ObservableCollection<ICommonMenuItem> GetMenuItems()
 		{
-			ObservableCollection<ICommonMenuItem> observableCollection = new ObservableCollection<ICommonMenuItem>
+			ObservableCollection<ICommonMenuItem> menuItems = new ObservableCollection<ICommonMenuItem>
 			{
 				new NotSelectableMenuItem(TranslatorExtension.Translate("Add Custom LUT File..."), AddCustomLutFiles),
 				MenuSeparator
 			};
 			if (!_applicationInfo.IsChineseVersion)
 			{
-				observableCollection.Add(new NotSelectableMenuItem(TranslatorExtension.Translate("Get more LUTs..."), DownloadFiles));
-				observableCollection.Add(MenuSeparator);
+				menuItems.Add(new NotSelectableMenuItem(TranslatorExtension.Translate("Get more LUTs..."), DownloadFiles));
+				menuItems.Add(MenuSeparator);
 			}
 			if (_isRecentLutsMenuItemVisible)
 			{
-				observableCollection.AddRange(GetRecentLutsMenuItem());
+				menuItems.AddRange(GetRecentLutsMenuItem());
 			}
 			if (_customLutFiles.Any())
 			{
-				observableCollection.Add(GetCustomLutsMenuItem());
+				menuItems.Add(GetCustomLutsMenuItem());
 			}
 			if (_purchasedLutFiles.Any())
 			{
-				observableCollection.Add(GetPurchasedLutsMenuItem());
+				menuItems.Add(GetPurchasedLutsMenuItem());
 			}
 			// Recorded before the membership item is added, even when there is none, so
 			// OnUserChanged can insert one later at this slot. For example, with two actions, two
 			// separators, a three-entry recent block and a custom submenu, the position is 8.
-			_membershipsItemsPosition = observableCollection.Count;
+			_membershipsItemsPosition = menuItems.Count;
 			if (_membershipsLutFiles.Any())
 			{
-				observableCollection.Add(GetMembershipLutsMenuItem());
+				menuItems.Add(GetMembershipLutsMenuItem());
 			}
 			if (_customFoldersLutFiles.Any())
 			{
-				observableCollection.AddRange(_customFoldersLutFiles);
+				menuItems.AddRange(_customFoldersLutFiles);
 			}
-			observableCollection.AddRange(_allLutFiles);
-			return observableCollection;
+			menuItems.AddRange(_allLutFiles);
+			return menuItems;
 		}
 
 		protected override void OnUpdateItems()
@@ -437,20 +436,20 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		/// </summary>
 		private IEnumerable<ICommonMenuItem> GetRecentLutsMenuItem()
 		{
-			List<ICommonMenuItem> list = new List<ICommonMenuItem>();
+			List<ICommonMenuItem> items = new List<ICommonMenuItem>();
 			CreateRecentList();
-			list.Add(new HeaderMenuItem(TranslatorExtension.Translate("RECENT LUTS")));
-			list.AddRange(_recentLutFiles);
+			items.Add(new HeaderMenuItem(TranslatorExtension.Translate("RECENT LUTS")));
+			items.AddRange(_recentLutFiles);
 			if (_recentLutFiles.Count > 0)
 			{
-				list.Add(MenuSeparator);
+				items.Add(MenuSeparator);
 			}
-			return list;
+			return items;
 		}
 
 		private ICommonMenuItem GetMembershipLutsMenuItem()
 		{
-			SelectableMenuItem selectableMenuItem = new SelectableMenuItem(TranslatorExtension.Translate(HeaderXMembership))
+			SelectableMenuItem submenu = new SelectableMenuItem(TranslatorExtension.Translate(HeaderXMembership))
 			{
 				SubmenuClosedCommand = DropDownCloseCommand,
 				MouseLeaveCommand = DropDownCloseCommand,
@@ -459,12 +458,12 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 				SubmenuMouseLeaveCommand = DropDownMouseLeaveCommand,
 				Children = _membershipsLutFiles.ToObservableCollection()
 			};
-			return selectableMenuItem;
+			return submenu;
 		}
 
 		private ICommonMenuItem GetPurchasedLutsMenuItem()
 		{
-			SelectableMenuItem selectableMenuItem = new SelectableMenuItem(TranslatorExtension.Translate(HeaderPurchased))
+			SelectableMenuItem submenu = new SelectableMenuItem(TranslatorExtension.Translate(HeaderPurchased))
 			{
 				SubmenuClosedCommand = DropDownCloseCommand,
 				MouseLeaveCommand = DropDownCloseCommand,
@@ -472,12 +471,12 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 				SubmenuMouseLeaveCommand = DropDownMouseLeaveCommand,
 				Children = _purchasedLutFiles.ToObservableCollection()
 			};
-			return selectableMenuItem;
+			return submenu;
 		}
 
 		private ICommonMenuItem GetCustomLutsMenuItem()
 		{
-			SelectableMenuItem selectableMenuItem = new SelectableMenuItem(TranslatorExtension.Translate("Custom LUTs"))
+			SelectableMenuItem submenu = new SelectableMenuItem(TranslatorExtension.Translate("Custom LUTs"))
 			{
 				SubmenuClosedCommand = DropDownCloseCommand,
 				MouseLeaveCommand = DropDownCloseCommand,
@@ -485,7 +484,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 				SubmenuMouseLeaveCommand = DropDownMouseLeaveCommand,
 				Children = _customLutFiles.ToObservableCollection()
 			};
-			return selectableMenuItem;
+			return submenu;
 		}
 
 		/// <summary>
@@ -533,21 +532,20 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		private void CreateCustomFoldersList()
 		{
 			IDirectoryInfo customDirectory = _fileSystem.DirectoryInfo.New(_customDirectory);
-			IDirectoryInfo[] array = ((customDirectory != null && customDirectory.Exists) ? customDirectory.GetDirectories() : new IDirectoryInfo[0]);
+			IDirectoryInfo[] folders = ((customDirectory != null && customDirectory.Exists) ? customDirectory.GetDirectories() : new IDirectoryInfo[0]);
 			_customFoldersLutFiles = new List<ICommonMenuItem>();
-			IDirectoryInfo[] array2 = array;
-			foreach (IDirectoryInfo allFilesFromFolder in array2)
+			foreach (IDirectoryInfo folder in folders)
 			{
-				if (allFilesFromFolder.FullName == _membershipDirectory || allFilesFromFolder.FullName == _purchasedDirectory)
+				if (folder.FullName == _membershipDirectory || folder.FullName == _purchasedDirectory)
 				{
 					continue;
 				}
-				ObservableCollection<ICommonMenuItem> menuItemsList = (from x in CreateCustomList(allFilesFromFolder)
+				ObservableCollection<ICommonMenuItem> menuItemsList = (from x in CreateCustomList(folder)
 					orderby x.Name
 					select x).ToObservableCollection();
 				if (menuItemsList != null && menuItemsList.Count > 0)
 				{
-					SelectableMenuItem category = new SelectableMenuItem(allFilesFromFolder.Name)
+					SelectableMenuItem category = new SelectableMenuItem(folder.Name)
 					{
 						SubmenuClosedCommand = DropDownCloseCommand,
 						MouseLeaveCommand = DropDownCloseCommand,
@@ -597,15 +595,15 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		private string AddCustomLut(string imagePath)
 		{
 			string customResourcesDirectoryPath = _resourceProvider.GetCustomResourcesDirectoryPath();
-			string text = FileSystemHelper.CopyFile(imagePath, customResourcesDirectoryPath, true);
-			if (!string.IsNullOrEmpty(text) && _customLutFiles.All((ICommonMenuItem x) => (string)x.ItemData != text))
+			string copiedPath = FileSystemHelper.CopyFile(imagePath, customResourcesDirectoryPath, true);
+			if (!string.IsNullOrEmpty(copiedPath) && _customLutFiles.All((ICommonMenuItem x) => (string)x.ItemData != copiedPath))
 			{
-				_customLutFiles.Add(new DeletableMenuItem(text, GetLutName(text), LoadFile, PreviewLut)
+				_customLutFiles.Add(new DeletableMenuItem(copiedPath, GetLutName(copiedPath), LoadFile, PreviewLut)
 				{
 					DeleteCommand = DeleteLutCommand
 				});
 			}
-			return text;
+			return copiedPath;
 		}
 
 		/// <summary>
@@ -737,25 +735,25 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		/// </summary>
 		private List<ICommonMenuItem> CreateCategoryMenuItemsList(List<IDirectoryInfo> items, bool isXMembership = false)
 		{
-			List<ICommonMenuItem> list = new List<ICommonMenuItem>();
+			List<ICommonMenuItem> menuItems = new List<ICommonMenuItem>();
 			for (int i = 0; i < items.Count; i++)
 			{
-				List<ICommonMenuItem> source = CreateSubCategory(items[i], isXMembership);
-				if (source != null && source.Count > 0)
+				List<ICommonMenuItem> subCategoryItems = CreateSubCategory(items[i], isXMembership);
+				if (subCategoryItems != null && subCategoryItems.Count > 0)
 				{
-					list.AddRange(source);
+					menuItems.AddRange(subCategoryItems);
 					if (i < items.Count - 1)
 					{
-						list.Add(MenuSeparator);
+						menuItems.Add(MenuSeparator);
 					}
 				}
 			}
-			return list;
+			return menuItems;
 		}
 
 		private ObservableCollection<ICommonMenuItem> CreateCustomList(IDirectoryInfo directory, SearchOption searchOption = SearchOption.AllDirectories)
 		{
-			ObservableCollection<ICommonMenuItem> observableCollection = new ObservableCollection<ICommonMenuItem>();
+			ObservableCollection<ICommonMenuItem> menuItems = new ObservableCollection<ICommonMenuItem>();
 			if (directory != null && directory.Exists)
 			{
 				IFileInfo[] files = directory.GetFiles("", searchOption);
@@ -764,11 +762,11 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 					DeletableMenuItem deletableMenuItem = CreateCustomMenuItem(file);
 					if (deletableMenuItem != null)
 					{
-						observableCollection.Add(deletableMenuItem);
+						menuItems.Add(deletableMenuItem);
 					}
 				}
 			}
-			return observableCollection;
+			return menuItems;
 		}
 
 		private DeletableMenuItem CreateCustomMenuItem(IFileInfo file)
@@ -816,10 +814,10 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		private CategoryConfig GetCategoryConfig(IDirectoryInfo categoryDir)
 		{
 			IFileInfo file = categoryDir.GetFile(ConfigFileName);
-			string text = ((file != null && File.Exists(file.FullName)) ? file.ReadAllText() : string.Empty);
-			if (!string.IsNullOrEmpty(text))
+			string configJson = ((file != null && File.Exists(file.FullName)) ? file.ReadAllText() : string.Empty);
+			if (!string.IsNullOrEmpty(configJson))
 			{
-				return JsonConvert.DeserializeObject<CategoryConfig>(text);
+				return JsonConvert.DeserializeObject<CategoryConfig>(configJson);
 			}
 			return null;
 		}
