@@ -322,7 +322,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		/// </summary>
 		private void UpdateCheckedInRecentList(string selectedLutFile)
 		{
-			HashSet<string> baseItems = _allLutFiles.Select((ICommonMenuItem x) => x.ItemData).OfType<string>().Distinct()
+			HashSet<string> baseItems = _allLutFiles.Select(x => x.ItemData).OfType<string>().Distinct()
 				.ToHashSet();
 			foreach (SelectableMenuItem menuItem in MenuItems.OfType<SelectableMenuItem>())
 			{
@@ -426,7 +426,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		/// </summary>
 		private void UpdateMenuItems()
 		{
-			_customLutFiles = _customLutFiles.OrderBy((ICommonMenuItem x) => x.Name).ToList();
+			_customLutFiles = _customLutFiles.OrderBy(x => x.Name).ToList();
 			ResetMenuItems();
 			RaisePropertyChanged("MenuItems");
 		}
@@ -596,7 +596,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		{
 			string customResourcesDirectoryPath = _resourceProvider.GetCustomResourcesDirectoryPath();
 			string copiedPath = FileSystemHelper.CopyFile(imagePath, customResourcesDirectoryPath, true);
-			if (!string.IsNullOrEmpty(copiedPath) && _customLutFiles.All((ICommonMenuItem x) => (string)x.ItemData != copiedPath))
+			if (!string.IsNullOrEmpty(copiedPath) && _customLutFiles.All(x => (string)x.ItemData != copiedPath))
 			{
 				_customLutFiles.Add(new DeletableMenuItem(copiedPath, GetLutName(copiedPath), LoadFile, PreviewLut)
 				{
@@ -702,7 +702,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 			List<ICommonMenuItem> xMemberShipItemsList = new List<ICommonMenuItem>();
 			if (membershipDirInfo.Exists && _extensionsManager.AssetsInstalledList != null)
 			{
-				List<string> assetsInstalled = _extensionsManager.AssetsInstalledList.Select((KeyValuePair<int, string> x) => x.Value).ToList();
+				List<string> assetsInstalled = _extensionsManager.AssetsInstalledList.Select(x => x.Value).ToList();
 				List<IDirectoryInfo> directoriesInfo = (from x in membershipDirInfo.EnumerateDirectories()
 					where x.Name.IsGuid() && assetsInstalled.Contains(x.Name)
 					select x).ToList();
