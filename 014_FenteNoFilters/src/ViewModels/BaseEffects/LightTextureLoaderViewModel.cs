@@ -205,12 +205,12 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 				new SelectableMenuItem(String.Empty, EmptyTextureName.Translate(), LoadFile, PreviewTexture),
 			};
 
-			foreach (var currimg in _resourceProvider.GetResources(null))
+			foreach (var resource in _resourceProvider.GetResources(null))
 			{
-				var name = GetTextureName(currimg.FilePath);
+				var name = GetTextureName(resource.FilePath);
 
 				_defaultTexturesItems.Add(
-					new SelectableMenuItem(currimg.FilePath, name, LoadFile, PreviewTexture));
+					new SelectableMenuItem(resource.FilePath, name, LoadFile, PreviewTexture));
 			}
 		}
 
@@ -232,11 +232,11 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		{
 			_customTexturesItems = new List<ICommonMenuItem>();
 
-			foreach (var custImg in _resourceProvider.GetCustomResources(null))
+			foreach (var customResource in _resourceProvider.GetCustomResources(null))
 			{
-				var name = GetTextureName(custImg.FilePath);
+				var name = GetTextureName(customResource.FilePath);
 
-				var newTexture = new DeletableMenuItem(custImg.FilePath, name, LoadFile, PreviewTexture)
+				var newTexture = new DeletableMenuItem(customResource.FilePath, name, LoadFile, PreviewTexture)
 								 {DeleteCommand = DeleteTextureCommand};
 
 				_customTexturesItems.Add(newTexture);
@@ -327,20 +327,20 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 
 			if (result != DialogResult.Ok) return;
 
-			var fileName = String.Empty;
+			var addedPath = String.Empty;
 			// Every selected file is copied, but only the result of the last copy is loaded. If
 			// that copy yields an empty path, nothing is loaded, even when earlier files were
 			// added.
 			foreach (var newFile in dlg.FileNames)
 			{
-				fileName = AddCustomTexture(newFile);
+				addedPath = AddCustomTexture(newFile);
 			}
 
 			// The menu is rebuilt so that newly added custom items appear.
 			InitMenu();
 
-			if (!String.IsNullOrEmpty(fileName))
-				LoadTexture(fileName);
+			if (!String.IsNullOrEmpty(addedPath))
+				LoadTexture(addedPath);
 
 			ItemsAdded?.Invoke(this, EventArgs.Empty);
 		}
@@ -382,9 +382,9 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 			if (_customTexturesItems.Contains(item))
 				_customTexturesItems.Remove(item);
 
-			var newFile = item.ItemData as String;
-			if (File.Exists(newFile))
-				FileSystemHelper.DeleteFile(newFile);
+			var filePath = item.ItemData as String;
+			if (File.Exists(filePath))
+				FileSystemHelper.DeleteFile(filePath);
 			DeleteTexture(item);
 
 			UpdateControls();
