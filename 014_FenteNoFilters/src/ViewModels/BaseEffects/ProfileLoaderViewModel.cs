@@ -292,7 +292,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 
         private void UseProfileCommandExecute(ICommonMenuItem item)
         {
-            var model = (string)item.ItemData;
+            var profilePath = (string)item.ItemData;
             string category;
             // Only custom items carry a delete command, so they all report "Custom" to analytics;
             // others report their own name.
@@ -304,15 +304,15 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
             {
 	            category = item.Name;
             }
-            LoadProfile(model, category);
+            LoadProfile(profilePath, category);
         }
 
         private void PreviewProfileCommandExecute(ICommonMenuItem item)
         {
-            var preview = (string)item.ItemData;
+            var profilePath = (string)item.ItemData;
             // Preview changes the shown image without committing; RestoreCurrentProfileCommand
             // undoes it by previewing the committed value.
-            _model.PreviewUpdateValue(preview);
+            _model.PreviewUpdateValue(profilePath);
         }
 
         private void RestoreCurrentProfileCommandExecute()
