@@ -53,25 +53,25 @@ namespace FenteNo.Filters.Models
             // slider interface comes last, so more specific models match before general ones.
             switch (effect)
             {
-                case ImageComboBoxModel model1:
-                    var res1 = _filterModel.GetExpandedFilterData(model1.ParamName, layerInfo) as List<string>;
-                    return new ImageComboboxViewModel(model1, res1);
-                case TitledComboBoxModel model:
-                    var res = _filterModel.GetExpandedFilterData(model.ParamName, layerInfo) as List<string>;
-                    return new TitledComboboxViewModel(model, res);
+                case ImageComboBoxModel imageComboBoxModel:
+                    var imageComboBoxValues = _filterModel.GetExpandedFilterData(imageComboBoxModel.ParamName, layerInfo) as List<string>;
+                    return new ImageComboboxViewModel(imageComboBoxModel, imageComboBoxValues);
+                case TitledComboBoxModel titledComboBoxModel:
+                    var titledComboBoxValues = _filterModel.GetExpandedFilterData(titledComboBoxModel.ParamName, layerInfo) as List<string>;
+                    return new TitledComboboxViewModel(titledComboBoxModel, titledComboBoxValues);
                 case ComboBoxModel comboBoxModel:
-                    var res2 = _filterModel.GetExpandedFilterData(comboBoxModel.ParamName, layerInfo) as List<string>;
-                    return new ComboboxViewModel(comboBoxModel, res2);
+                    var comboBoxValues = _filterModel.GetExpandedFilterData(comboBoxModel.ParamName, layerInfo) as List<string>;
+                    return new ComboboxViewModel(comboBoxModel, comboBoxValues);
                 // A triple button is built only when at least three options come back; otherwise
                 // the switch goes on to the later cases.
-                case TripleButtonModel model2
-                    when _filterModel.GetExpandedFilterData(model2.ParamName, layerInfo) is List<string> { Count: >= 3 } res3:
-                    return new TripleButtonViewModel(model2, res3, layerInfo);
+                case TripleButtonModel tripleButtonModel
+                    when _filterModel.GetExpandedFilterData(tripleButtonModel.ParamName, layerInfo) is List<string> { Count: >= 3 } tripleButtonValues:
+                    return new TripleButtonViewModel(tripleButtonModel, tripleButtonValues, layerInfo);
                 // A radio button needs its option list; when none is returned, matching falls
                 // through to the later cases.
                 case RadioButtonModel radioButtonModel
-                    when _filterModel.GetExpandedFilterData(radioButtonModel.ParamName, layerInfo) is List<string> res4:
-                    return new RadioButtonViewModel(radioButtonModel, res4);
+                    when _filterModel.GetExpandedFilterData(radioButtonModel.ParamName, layerInfo) is List<string> radioButtonValues:
+                    return new RadioButtonViewModel(radioButtonModel, radioButtonValues);
                 case CheckBoxModel checkBoxModel:
                     return new CheckboxViewModel(checkBoxModel, layerInfo);
                 case ToggleButtonModel toggleButtonModel:
