@@ -162,13 +162,13 @@ namespace FenteNo.Filters.Models.Filters
                 filterItem.IsEnabled = isEnabled;
                 if (filterItem.GetParamName() == "Color Denoise")
                 {
-                    var _composer = _composerStorage.CurrentImageComposer;
-                    var _layer = _composer?.CurrentLayer;
-                    if (_layer is not null)
+                    var composer = _composerStorage.CurrentImageComposer;
+                    var layer = composer?.CurrentLayer;
+                    if (layer is not null)
                     {
                         // Colour denoise is additionally disabled for a monochrome layer while
                         // editing raw.
-                        filterItem.IsEnabled &= (!IsEditRaw() || !_layer.IsMonochrome);
+                        filterItem.IsEnabled &= (!IsEditRaw() || !layer.IsMonochrome);
                     }
                 }
             }
