@@ -132,9 +132,9 @@ public class TexturePositionViewModel : BaseFilterItem, IResettableFilterItem
         if (_oldHistoryParameters is not null)
         {
             // The localized caption names this entry in the undo/redo history.
-            string fade = "Position".Translate();
+            string historyName = "Position".Translate();
 			HistoryEffectParameters historyParameters =
-                new(_newParameters, _oldHistoryParameters, UpdateValuesAfterUndoRedo, fade);
+                new(_newParameters, _oldHistoryParameters, UpdateValuesAfterUndoRedo, historyName);
 			_filterModel.SetEffectParameters(_newParameters, historyParameters);
 
 			// Clearing the snapshot lets the next drag take a fresh "before" state.
