@@ -41,9 +41,9 @@ namespace FenteNo.Filters.Converters
                 // Путь может равняться не только collection.Count
                 result = System.Convert.ToInt32(value);
             }
-            catch (InvalidCastException exc)
+            catch (InvalidCastException exception)
             {
-                Common.Infrastructure.Logics.Loggers.Log.Info(exc.Message);
+                Common.Infrastructure.Logics.Loggers.Log.Info(exception.Message);
             }
 
             return result;
@@ -52,18 +52,18 @@ namespace FenteNo.Filters.Converters
         private static object GetLastItem(ItemsControl itemsControl, int count)
         {
             // expandable and all its derivatives don't participate in LastVisible calculation
-            object exp = itemsControl.Items[count];
+            object item = itemsControl.Items[count];
 
             // Walks back past expandable items; returns null if all items up to index 0 are
             // expandable.
-            if (exp is ExpandableFilterItemViewModel || exp is ConditionalEnabledExpandableItemWrapper)
+            if (item is ExpandableFilterItemViewModel || item is ConditionalEnabledExpandableItemWrapper)
             {
                 return count <= 0
                     ? (object)null
                     : GetLastItem(itemsControl, --count);
             }
 
-            return exp;
+            return item;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
