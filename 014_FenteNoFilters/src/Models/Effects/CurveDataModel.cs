@@ -507,10 +507,10 @@ namespace FenteNo.Filters.Models.Effects
             for (int i = 1; i < _knots.Count - 1; i++)
             {
                 Point point = _knots[i];
-                double val1 = (point.X - prevPointX) / (nextPointX - prevPointX);
-                val1 = Math.Pow(val1, targetPower);
-                val1 = Math.Pow(val1, startPower);
-                point.X = val1 * (nextPointX - prevPointX) + prevPointX;
+                double relativeX = (point.X - prevPointX) / (nextPointX - prevPointX);
+                relativeX = Math.Pow(relativeX, targetPower);
+                relativeX = Math.Pow(relativeX, startPower);
+                point.X = relativeX * (nextPointX - prevPointX) + prevPointX;
                 _knots[i] = point;
             }
 
