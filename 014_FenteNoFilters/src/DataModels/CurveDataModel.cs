@@ -261,20 +261,18 @@ namespace FenteNo.Filters.DataModels
             double leftLine = Knots[0].X;
             double rightLine = Knots[Knots.Count - 1].X;
 
-            double bIn = newValue;
-
-            if (bIn < leftLine + MinGap)
+            if (newValue < leftLine + MinGap)
             {
-                leftLine = bIn - MinGap;
+                leftLine = newValue - MinGap;
 
                 if (leftLine < Minimum)
                 {
                     leftLine = Minimum;
                 }
             }
-            else if (bIn > rightLine - MinGap)
+            else if (newValue > rightLine - MinGap)
             {
-                rightLine = bIn + MinGap;
+                rightLine = newValue + MinGap;
 
                 if (rightLine > Maximum)
                 {
@@ -283,7 +281,7 @@ namespace FenteNo.Filters.DataModels
             }
 
             // The span is always at least MinGap wide here, so the division does not hit zero.
-            Bend = (bIn - leftLine) / (rightLine - leftLine);
+            Bend = (newValue - leftLine) / (rightLine - leftLine);
         }
 
         private void UpdatePowerAdjuster(double newValue)
