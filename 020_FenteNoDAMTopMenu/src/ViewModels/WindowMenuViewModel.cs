@@ -83,8 +83,8 @@ namespace FenteNo.DAM.TopMenu.ViewModels
 		{
 			// When nothing is selected or the path is null, the previous name is kept, so the last
 			// name stays visible after the selection is cleared.
-			var imagePathModel = GalleryManager?.CurrentSelectedModel?.GetImagePath();
-			if (imagePathModel != null)
+			var imagePath = GalleryManager?.CurrentSelectedModel?.GetImagePath();
+			if (imagePath != null)
 			{
 				if (IsPluginMode)
 				{
@@ -94,7 +94,7 @@ namespace FenteNo.DAM.TopMenu.ViewModels
 				}
 				else
 				{
-					SelectedImageName = System.IO.Path.GetFileName(imagePathModel);
+					SelectedImageName = System.IO.Path.GetFileName(imagePath);
 				}
 			}
 
