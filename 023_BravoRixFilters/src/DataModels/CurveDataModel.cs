@@ -152,17 +152,17 @@ public class CurveDataModel
 	{
 		Knots = new List<Point>
 		{
-			new Point(0d, 0d),
-			new Point(1d, 1d)
+			new Point(Minimum, Minimum),
+			new Point(Maximum, Maximum)
 		};
-		UpdatePowerAdjuster(0.5d);
+		UpdatePowerAdjuster(Middle);
 	}
 
 	public bool DiffersFromDefault()
 	{
-		var powerEquals = (Power == 0.5d);
-		var defaultKnots = (Knots.Count == 2 && Knots[0].X == 0d && Knots[0].Y == 0d && Knots[1].X == 1.0d &&
-		                    Knots[1].Y == 1.0d);
+		var powerEquals = (Power == Middle);
+		var defaultKnots = (Knots.Count == 2 && Knots[0].X == Minimum && Knots[0].Y == Minimum && Knots[1].X == Maximum &&
+		                    Knots[1].Y == Maximum);
 		return !(powerEquals && defaultKnots);
 	}
 

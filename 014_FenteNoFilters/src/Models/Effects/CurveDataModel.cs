@@ -14,10 +14,10 @@ namespace FenteNo.Filters.Models.Effects
     public class CurveDataModel
     {
         /// <summary>
-        /// 0.5 matches Middle, the value SetDefault writes back.
+        /// Both start at Middle, the value SetDefault writes back.
         /// </summary>
-        private double _power = 0.5;
-        private double _bend = 0.5;
+        private double _power = Middle;
+        private double _bend = Middle;
 
         public event Action<double> MinXChanged;
         public event Action<double> MaxXChanged;
