@@ -78,7 +78,7 @@ public class DodgeBurnFilterModel : FilterModel
         if (!_amount.IsValueChanged)
         {
             // When the stored amount is still at its default, the slider is shown at 100.
-            _amount.SetVisualValue(100);
+            _amount.SetVisualValue(DefaultAmount);
         }
     }
 
