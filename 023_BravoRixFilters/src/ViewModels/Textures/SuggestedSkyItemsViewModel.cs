@@ -105,7 +105,7 @@ public class SuggestedSkyItemsViewModel : BaseImageTexturesViewModel
             {
                 promoSkies = GetBestCategoriesFrom(promoCategories.ToList(), 1);
                 purchasedSkies = GetBestCategoriesFrom(purchasedCategories.ToList(), 1);
-                builtInSkies = GetBestCategoriesFrom(embeddedCategories.ToList(), 3 - promoSkies.Count - purchasedSkies.Count);
+                builtInSkies = GetBestCategoriesFrom(embeddedCategories.ToList(), _suggestedItemsNumber - promoSkies.Count - purchasedSkies.Count);
             }
             else if (!promoCategories.Any())
             {
@@ -115,7 +115,7 @@ public class SuggestedSkyItemsViewModel : BaseImageTexturesViewModel
             else if (!purchasedCategories.Any())
             {
                 promoSkies = GetBestCategoriesFrom(promoCategories.ToList(), 1);
-                builtInSkies = GetBestCategoriesFrom(embeddedCategories.ToList(), 3 - promoSkies.Count);
+                builtInSkies = GetBestCategoriesFrom(embeddedCategories.ToList(), _suggestedItemsNumber - promoSkies.Count);
             }
 
             // Built-in picks come first, then purchased, then promo. Each category contributes one
