@@ -59,7 +59,7 @@ namespace FenteNo.Filters.Converters
             if (item is ExpandableFilterItemViewModel || item is ConditionalEnabledExpandableItemWrapper)
             {
                 return count <= 0
-                    ? (object)null
+                    ? null
                     : GetLastItem(itemsControl, --count);
             }
 

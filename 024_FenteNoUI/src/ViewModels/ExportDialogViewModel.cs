@@ -445,7 +445,7 @@ namespace FenteNo.UI.ViewModels
                 }
                 if (_multiExportedImagesNumber > 0)
                 {
-                    Analytics.Send(AnalyticsEventsEnum.ExportMultipleImages, (object)_multiExportedImagesNumber);
+                    Analytics.Send(AnalyticsEventsEnum.ExportMultipleImages, _multiExportedImagesNumber);
                 }
                 _exportDialogModel.RaiseHideProgress();
                 // Only the parameters of the last processed image are saved.
