@@ -72,8 +72,7 @@ namespace FenteNo.Filters.Tabs
             foreach (ITabButton<TContent> tabButton in TabButtons)
             {
                 // Tabs match by TypeName, not by reference. A null new tab unchecks every button.
-                bool value = tabButton.GetTab().TypeName.Equals(newTab?.TypeName);
-                tabButton.IsChecked = value;
+                tabButton.IsChecked = tabButton.GetTab().TypeName.Equals(newTab?.TypeName);
             }
 
             // The old tab leaves before the new one enters.

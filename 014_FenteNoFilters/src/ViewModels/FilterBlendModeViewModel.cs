@@ -101,8 +101,7 @@ namespace FenteNo.Filters.ViewModels
         /// </summary>
         private void SetBlendModeCommandExecute(ICommonMenuItem item)
         {
-            var data = item.ItemData;
-            if (data is MiplBlendMode blendMode)
+            if (item.ItemData is MiplBlendMode blendMode)
             {
                 // The model's FilterUpdated event then moves the check mark through
                 // UpdateSelectionBlendMode.

@@ -417,8 +417,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 		{
 			// For example, extensions ".png" and ".jpg" give "Files|*.png;*.jpg".
 			var extensions = GetSupportedTextureExtensions().Select(x => "*" + x);
-			var result = "Files|" + String.Join(";", extensions);
-			return result;
+			return "Files|" + String.Join(";", extensions);
 		}
 	}
 }

@@ -448,8 +448,7 @@ namespace FenteNo.Filters.ViewModels.BaseEffects
 
         private static string GetProfileName(string pathToFile)
         {
-            var file = Path.GetFileNameWithoutExtension(pathToFile);
-            return file;
+            return Path.GetFileNameWithoutExtension(pathToFile);
         }
 
         private void InitLoadItems()
