@@ -89,8 +89,7 @@ public class OverlayFilterModel : FilterModel
     {
         var modelInfo = GetTexture();
         // Asserted non-null; the helper is expected to resolve every stored texture.
-        var resource = TexturesOptionalDataHelper.GetResourceInfo(modelInfo)!;
-        return resource;
+        return TexturesOptionalDataHelper.GetResourceInfo(modelInfo)!;
     }
 
     public void SetOverlay(ResourceInfo resourceInfo)

@@ -71,8 +71,7 @@ namespace BravoRix.Filters.Models.Textures
         {
             var customResourcesDirectoryPath = _resourcesProvider.GetCustomResourcesDirectoryPath();
             var fileName = Path.GetFileName(pathToSourceFile);
-            bool result = _pathValidator.ValidatePath(Path.Combine(customResourcesDirectoryPath, fileName), out pathToOutputFile);
-            return result;
+            return _pathValidator.ValidatePath(Path.Combine(customResourcesDirectoryPath, fileName), out pathToOutputFile);
         }
 
         private IEnumerable<string> GetSupportedTextureExtensions()
