@@ -74,8 +74,7 @@ namespace FenteNo.UI.Models
             // A null image info is passed, so the exporter must obtain the image through the
             // provider.
             string path = _exportDialogModel.ExportImagePlugin(null, _infoProvider, useTempFolder:true);
-            bool res = ApplyPsPlugin(path, pluginTitle, pluginPath);
-            if (res)
+            if (ApplyPsPlugin(path, pluginTitle, pluginPath))
             {
                 AddImageLayerAfterCurrent(path, pluginTitle);
                 _eventAggregator.GetEvent<RefreshExtraPluginsEvent>().Publish();

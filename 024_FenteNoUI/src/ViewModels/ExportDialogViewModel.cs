@@ -588,8 +588,7 @@ namespace FenteNo.UI.ViewModels
         private static bool IsTextNumeric(string str)
         {
             // Matches any non-digit character. An empty string therefore counts as numeric.
-            Regex reg = new Regex("[^0-9]");
-            return !reg.IsMatch(str);
+            return !new Regex("[^0-9]").IsMatch(str);
         }
 
         private void PreviewTextInputCommandExecute(TextCompositionEventArgs args)

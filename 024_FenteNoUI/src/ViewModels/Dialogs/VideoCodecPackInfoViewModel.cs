@@ -195,8 +195,7 @@ namespace FenteNo.UI.ViewModels.Dialogs
                             // still running.
                             while (downloadOperation.Status == Windows.Foundation.AsyncStatus.Started)
                             {
-                                var ct = _cancelationTokenSource.Token;
-                                if (ct.IsCancellationRequested)
+                                if (_cancelationTokenSource.Token.IsCancellationRequested)
                                 {
                                     downloadOperation.Cancel();
                                     return false;

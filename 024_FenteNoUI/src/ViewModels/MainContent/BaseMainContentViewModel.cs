@@ -470,8 +470,7 @@ namespace FenteNo.UI.ViewModels.MainContent
 
             // Init does not reach the composer subscriptions and the tooltip setup until this
             // remote query completes. If the query throws, Init faults and they are skipped.
-            bool isShouldDisplayNps = await _evderiaAPIHelper.GetShowNps();
-            _isShouldDisplayNps = isShouldDisplayNps;
+            _isShouldDisplayNps = await _evderiaAPIHelper.GetShowNps();
 
             _imageComposerCreator.StateChanged += OnStateChanged;
             _imageComposerCreator.ComposerLoading += OnComposerLoading;
