@@ -327,7 +327,7 @@ public abstract class ApplicationBase : Application
         var applicationInfo = unityContainer.Resolve<IApplicationInfo>();
         InitWebBrowserEngine(hardwareHelper, applicationInfo);
 
-        // Fix issue with left menu alignment
+        // Menus open to the right of their parent, whatever the system's handedness setting.
         DisableSystemProperty_LeftMenuDropAlignment();
 
         MainWindowBase window = CreateMainWindow();
@@ -531,7 +531,8 @@ public abstract class ApplicationBase : Application
     }
 
     /// <summary>
-    /// https://github.com/dotnet/wpf/issues/8772
+    /// Makes menus drop to the right of their parent even when the Windows handedness setting
+    /// would open them to the left, by clearing SystemParameters' cached MenuDropAlignment.
     /// </summary>
     private static void DisableSystemProperty_LeftMenuDropAlignment()
     {
