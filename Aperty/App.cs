@@ -67,7 +67,7 @@ namespace Aperty
         protected override string GetSentryLink() => AppContext.GetData("Aperty.SentryLink") as string ?? string.Empty;
 
         /// <summary>
-        /// The program has no splash window yet: starting goes straight on to the main window.
+        /// The program has no splash window: starting goes straight on to the main window.
         /// </summary>
         protected override Task ShowSplashWindowAsync(bool startupSoundEnabled) => Task.CompletedTask;
 

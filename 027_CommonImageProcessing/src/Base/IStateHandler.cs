@@ -1,7 +1,7 @@
 namespace Common.ImageProcessing.Base
 {
     /// <summary>
-    /// One of the image engine's handlers that the start registers; nothing asks it anything yet.
+    /// One of the image engine's handlers that the start registers; nothing asks it anything.
     /// </summary>
     public interface IStateHandler
     {

@@ -1,7 +1,7 @@
 namespace Common.Infrastructure.Common.CrashLogging
 {
     /// <summary>
-    /// Registered by the core injection model; nothing in the program asks it anything yet.
+    /// Registered by the core injection model; nothing in the program asks it anything.
     /// </summary>
     public interface ISentryLoggerValidator
     {
