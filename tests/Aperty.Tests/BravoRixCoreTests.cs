@@ -143,12 +143,13 @@ public class BravoRixCoreTests
     [Fact]
     public void LogicalExpressionBecomesFilterAndDictionaryForms()
     {
-        const string condition = "( SELF.Amount.value = 0) &amp;&amp; ('Mode'.hasChanges)";
+        const string condition = "(SELF.Amount.value = 0) &amp;&amp; ('Mode'.hasChanges)";
 
         Assert.Equal("(ParamName == \"Amount\") && (Value == 0) && (Mode.hasChanges)", LogicalExpressionsParser.ParseExpression(condition));
         Assert.Equal("(it[\"Amount\"] != null && it[\"Amount\"].Value = 0) && (it[\"Mode\"] != null && it[\"Mode\"].IsEffectChanged())",
             LogicalExpressionsParser.ParseToDictionaryExpression(condition));
         Assert.Equal(new[] { "Amount" }, LogicalExpressionsParser.ParseDependencies(condition));
+        Assert.Equal(new[] { "Amount" }, LogicalExpressionsParser.ParseDependencies("( Amount.value = 0)"));
     }
 
     [Fact]
@@ -171,11 +172,14 @@ public class BravoRixCoreTests
     [Fact]
     public void DiscreteValuesAreSentToTheEngineTimesTenAndTheirMultiplier()
     {
-        var effect = ParseOne("Mode", 30, new DictionaryNode { ["Type"] = new StringNode("List"), ["NumberMultiplier"] = new RealNode(2) });
+        var effect = ParseOne("Mode", 15, new DictionaryNode { ["Type"] = new StringNode("List") });
+        var multiplied = ParseOne("Mode", 30, new DictionaryNode { ["Type"] = new StringNode("List"), ["NumberMultiplier"] = new RealNode(2) });
 
         Assert.Equal(1.5, effect.Default);
         Assert.Equal(1.5, effect.Value);
-        Assert.Equal(30f, effect.ConverterToMipl(effect));
+        Assert.Equal(15f, effect.ConverterToMipl(effect));
+        Assert.Equal(1.5, multiplied.Default);
+        Assert.Equal(30f, multiplied.ConverterToMipl(multiplied));
     }
 
     [Fact]
