@@ -1212,11 +1212,11 @@ internal partial class Module1
 
     internal static unsafe long* LargerOf(long* _Left, long* _Right)
     {
-        if (*_Right >= *_Left)
+        if (*_Left < *_Right)
         {
-            return _Left;
+            return _Right;
         }
-        return _Right;
+        return _Left;
     }
 
     internal static unsafe void ReleaseErrorCategory(std.error_category* category)

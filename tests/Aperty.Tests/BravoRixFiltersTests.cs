@@ -158,6 +158,13 @@ public class BravoRixFiltersTests : IDisposable
         Assert.Equal(("dusk", "Custom", copy), (added[0].Name, added[0].Category, added[0].FilePath));
         Assert.Same(added[1], skies.Texture.Last("UpdateTexture")[0]);
         Assert.Equal(copy, skies.Settings.GetCustomSkyTexture());
+
+        // A file that cannot be copied is neither chosen nor remembered.
+        skies.Dialog.Returns("FileName", Path.Combine(_folder, "gone.jpg"));
+        skies.Add.AddTextureCommand.Execute();
+        Assert.Null(added[2]);
+        Assert.Equal(2, skies.Texture.Count("UpdateTexture"));
+        Assert.Equal(copy, skies.Settings.GetCustomSkyTexture());
     }
 
     [Fact]

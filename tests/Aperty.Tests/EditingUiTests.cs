@@ -264,6 +264,33 @@ public class EditingUiTests
         await erase.OnNavigateFromAsync();
 
         Assert.Equal(0, tool.ImageHistory.Count("RecordActionWithoutExecute"));
+
+        // A visit with no current layer finishes nothing on the layer of the earlier one.
+        tool.Composer.Returns("CurrentLayer", null);
+        await erase.OnNavigateToAsync();
+        await erase.OnNavigateFromAsync();
+        Assert.Equal(1, tool.Layer.Count("FinishEraseMode"));
+    }
+
+    [Fact]
+    public async Task Erase_answered_for_an_earlier_layer_still_waits_for_the_current_layers_answer()
+    {
+        var tool = new Tool();
+        var erase = tool.Erase(tool.EraseHistory());
+        var answered = new List<ImageInpaintStatuses>();
+        erase.MaskedErased += answered.Add;
+        await erase.OnNavigateToAsync();
+        erase.Erase();
+        await erase.OnNavigateFromAsync();
+        var second = Fake<ILayerModel>.Create().Returns("Id", "layer-2");
+        tool.Composer.Returns("CurrentLayer", second.Object);
+        await erase.OnNavigateToAsync();
+        erase.Erase();
+
+        tool.Layer.Raise("EraseMaskedRequested", ImageInpaintStatuses.Success, "layer-1");
+        second.Raise("EraseMaskedRequested", ImageInpaintStatuses.TooWide, "layer-2");
+
+        Assert.Equal(new[] { ImageInpaintStatuses.TooWide }, answered);
     }
 
     /// <summary>

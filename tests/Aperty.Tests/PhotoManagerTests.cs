@@ -482,6 +482,11 @@ public class PhotoManagerTests : IDisposable
         Select(images[0]);
         menu.MenuSelectedCommand.Execute();
         Assert.Equal("a.ppm", menu.SelectedImageName);
+
+        // With no project left, adding images to one stays off in Detailed too.
+        projects.DeleteProject(CatalogPath);
+        _events.GetEvent<SearchDialogVisibilityChanged>().Publish(false);
+        Assert.Equal((true, false), (menu.FileMenuEnable, menu.IsAddImagesToProjectEnabled));
     }
 
     [Fact]

@@ -190,7 +190,9 @@ namespace FenteNo.Filters.ViewModels
                 if (presetId == null || _layerPresets == null || _layerPresets.All(x => x.Name != presetId))
                     return;
 
-                var preset = _layerPresets.First(x => x.Name == presetId).Preset;
+                // A preset without parameters, such as the default-values one, sets the tracked
+                // effects to their defaults.
+                var preset = _layerPresets.First(x => x.Name == presetId).Preset ?? GetDefaultValuesPreset();
 
                 // Only parameters that really change are recorded, so history holds just the
                 // differing values.

@@ -84,10 +84,10 @@ public class PrintModel : IPrintModel
             // Exports at the image's full pixel size.
             var exportSize = new IntSize(currentModel.Width, currentModel.Height);
 
-            _currentComposer.GenerateDataForExport(exportSize, false);
-            // The handler is attached after the export starts, so it sees only an ExportRequested
-            // raised after this line.
+            // The handler is attached before the export starts, so an ExportRequested raised
+            // during the call is not missed.
             _currentComposer.ExportRequested += OnExportRequested;
+            _currentComposer.GenerateDataForExport(exportSize, false);
         }
     }
 

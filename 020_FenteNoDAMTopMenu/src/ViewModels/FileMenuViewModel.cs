@@ -392,10 +392,9 @@ namespace FenteNo.DAM.TopMenu.ViewModels
             else if (navigationToViewMode == NavigationToViewEnum.Training)
                 PurchaseVisible = false;
 
-            // Outside Settings, adding images requires at least one project. On Settings the
-            // condition is inverted and requires none. In both cases FileMenuEnable must also be
-            // true.
-            IsAddImagesToProjectEnabled = (navigationToViewMode != NavigationToViewEnum.Settings ? !_projectsStorage.Projects.IsNullOrEmpty() : _projectsStorage.Projects.IsNullOrEmpty()) && FileMenuEnable;
+            // Outside Settings, adding images requires at least one project; on Settings it is
+            // off. In both cases FileMenuEnable must also be true.
+            IsAddImagesToProjectEnabled = navigationToViewMode != NavigationToViewEnum.Settings && !_projectsStorage.Projects.IsNullOrEmpty() && FileMenuEnable;
             IsInProjectsFileMenuItemsEnabled = navigationToViewMode != NavigationToViewEnum.Settings && FileMenuEnable;
             // Export depends on ImageMenuEnable, not FileMenuEnable, and is always off on
             // Settings.

@@ -330,9 +330,9 @@ namespace FenteNo.DAM.TopMenu.ViewModels
                     : state;
             }
 
-            // Outside Detailed this needs at least one project; inside Detailed it needs none. In
+            // Outside Detailed this needs at least one project; inside Detailed it is off. In
             // both cases it is disabled when state is false.
-            IsAddImagesToProjectEnabled = (!isDetailedModule ? !_projectsStorage.Projects.IsNullOrEmpty() : _projectsStorage.Projects.IsNullOrEmpty()) && state;
+            IsAddImagesToProjectEnabled = !isDetailedModule && !_projectsStorage.Projects.IsNullOrEmpty() && state;
         }
 
         /// <summary>

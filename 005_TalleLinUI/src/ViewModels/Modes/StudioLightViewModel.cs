@@ -201,12 +201,9 @@ namespace TalleLin.UI.ViewModels.Modes
                 {
                     SelectedLightSpot = lightSpotViewModel;
                 }
-
-                // The value is the same on every pass. If every spot is hidden, the loop body
-                // never runs and _countLights keeps its old value.
-                _countLights = e.LightSpots.Count();
             }
 
+            _countLights = e.LightSpots.Count();
             LightSpotsUpdated();
         }
 
@@ -399,7 +396,9 @@ namespace TalleLin.UI.ViewModels.Modes
                         break;
                     case StudioLightSpotActions.Removed:
                     case StudioLightSpotActions.Hided:
-                        if (lightSpot == null)
+                        // A hidden spot has no item but is still counted, so its Removed lowers
+                        // the count too.
+                        if (lightSpot == null && e.Action == StudioLightSpotActions.Hided)
                         {
                             break;
                         }

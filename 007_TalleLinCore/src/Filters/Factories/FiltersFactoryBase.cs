@@ -367,8 +367,7 @@ namespace TalleLin.Core.Filters.Factories
         }
 
         /// <summary>
-        /// Builds a view model with no parent button info. Every branch of the overload below reads
-        /// parentInfo.Name, so this throws NullReferenceException.
+        /// Builds a view model with no parent button info, so it has no parent panel name.
         /// </summary>
         public FilterViewModel CreateViewModel(FilterModel filterModel)
         {

@@ -206,12 +206,16 @@ namespace BravoRix.Filters.Models.Textures
         }
 
         /// <summary>
-        /// The texture is applied and remembered using pathToOutputFile, whatever the copy
-        /// returned. SetTexture runs before SaveToSettings, so listeners see the new texture first.
+        /// The texture is applied and remembered using pathToOutputFile once the copy succeeded;
+        /// a failed copy gives null and changes nothing. SetTexture runs before SaveToSettings, so
+        /// listeners see the new texture first.
         /// </summary>
         public ResourceInfo LoadCustomTexture(string pathToSourceFile, string pathToOutputFile)
         {
-            _texturesSaver.TrySaveToCustomResources(pathToSourceFile, pathToOutputFile, out string resultFile);
+            if (!_texturesSaver.TrySaveToCustomResources(pathToSourceFile, pathToOutputFile, out string resultFile))
+            {
+                return null;
+            }
             var resourceInfo = CreateCustomResourceInfo(pathToOutputFile);
             SetTexture(resourceInfo);
             SaveToSettings(resourceInfo.FilePath);

@@ -33,8 +33,8 @@ namespace BravoRix.Filters.ViewModels.Textures
 
         protected void LoadCustomTexture()
         {
-            // Only a successful load from a user-picked file adds the texture and raises
-            // NewTextureAdded.
+            // Only a successful load from a user-picked file raises NewTextureAdded; when the
+            // file's copy fails it carries null and nothing is added.
             if (_textureLoader.TryLoadCustomTexture(_textureLoader.GetTexturesExtensions(), out var fullName, out var guid))
             {
                 var resourceInfo = _texturesModel.LoadCustomTexture(fullName, guid);

@@ -110,12 +110,13 @@ namespace TalleLin.UI.Models.Modes.Erase
         {
             var currentImageComposer = _imageComposerStorage.CurrentImageComposer;
             var currentLayer = currentImageComposer?.CurrentLayer;
-            // With no current layer the base navigation is skipped and drawing stays disabled.
+            // With no current layer the base navigation is skipped and drawing stays disabled; the
+            // layer of an earlier visit is dropped, so leaving finishes nothing on it.
+            _currentLayer = currentLayer;
             if (currentLayer == null)
             {
                 return;
             }
-            _currentLayer = currentLayer;
 
             await base.OnNavigateToAsync();
 
@@ -334,12 +335,11 @@ namespace TalleLin.UI.Models.Modes.Erase
 
         private void OnEraseMaskedRequested(ImageInpaintStatuses status, string layerId)
         {
-            // Detaching before the id check means a callback for another layer removes the
-            // handler, and the status end and re-enabling of drawing never happen.
-            _currentLayer.EraseMaskedRequested -= OnEraseMaskedRequested;
-
-            if (_currentLayer.Id == layerId)
+            // A callback for another layer leaves the handler on the current one, whose erase is
+            // still pending.
+            if (_currentLayer?.Id == layerId)
             {
+                _currentLayer.EraseMaskedRequested -= OnEraseMaskedRequested;
                 MaskedErased?.Invoke(status);
                 _processingStatusReporter.NotifyStatusChanged(ProcessingType.Erase, ProcessingStatusEnum.End, FilterType.ToString());
                 UpdateIsDrawingAllowed(true);
