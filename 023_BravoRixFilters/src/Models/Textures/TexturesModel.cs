@@ -216,6 +216,7 @@ namespace BravoRix.Filters.Models.Textures
             {
                 return null;
             }
+
             var resourceInfo = CreateCustomResourceInfo(pathToOutputFile);
             SetTexture(resourceInfo);
             SaveToSettings(resourceInfo.FilePath);
